@@ -1,0 +1,9 @@
+namespace Gardalor.Archiving
+{
+    public enum FrameSearchDirection
+    {
+        Near,
+        Greater,
+        Less
+    }
+}

@@ -1,0 +1,9 @@
+namespace Gardalor
+{
+  public interface IReleasable
+  {
+    void AddConsumers(int cnt);
+
+    void DelConsumers(int cnt);
+  }
+}

@@ -1,0 +1,6 @@
+namespace Gardalor.OutputSound {
+	public class DynamicOutputSoundCodec : OutputSoundCodec {
+		public DynamicOutputSoundCodec() {
+		}
+	}
+}

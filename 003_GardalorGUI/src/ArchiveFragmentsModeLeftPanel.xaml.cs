@@ -1,0 +1,15 @@
+using GUISDK;
+
+namespace Gardalor.GUI
+{
+    /// <summary>
+    /// Interaction logic for ArchiveFragmentsModeLeftPanel.xaml
+    /// </summary>
+    public partial class ArchiveFragmentsModeLeftPanel
+    {
+        public ArchiveFragmentsModeLeftPanel()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,25 @@
+/*
+ * Declares the grouping options for archive search.
+ */
+using System.Net.Sockets;
+using System.Xml.Serialization;
+using Gardalor.Analysis.TrackerNS;
+using Gardalor.Network;
+using GUISDK;
+using GUISDK.Controls;
+using GUISDK.Database;
+using GUISDK.Tracking;
+using System.Windows;
+using Localization;
+
+namespace Gardalor.GUI.ArchiveSearch
+{
+    public enum GroupMode
+    { 
+        ByTracks = 0,
+        /// <summary>
+        /// Implicitly numbered 1, following ByTracks.
+        /// </summary>
+        None
+    }
+}

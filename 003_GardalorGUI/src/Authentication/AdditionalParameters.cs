@@ -1,0 +1,15 @@
+using Gardalor.Diagnostics;
+
+namespace Gardalor.GUI.Authentication
+{
+	public sealed class AdditionalParameters
+	{
+		public bool ShouldLoadLastAuthInfo { get; set; }
+		public SelfDiagnostics SelfDiagnostics { get; set; }
+
+		public AdditionalParameters()
+		{
+			ShouldLoadLastAuthInfo = true;
+		}
+	}
+}

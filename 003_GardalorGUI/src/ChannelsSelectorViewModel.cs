@@ -1,0 +1,29 @@
+/*
+ * Carries the frame decoding service, the root security object description and the time zone
+ * settings a channel selector needs. The constructor stores them as read-only properties and does
+ * no checks.
+ */
+using Gardalor.GUI.ArchiveBrowser;
+using Gardalor.GUI.Skeleton;
+using Gardalor.GUI.Timeline;
+using Gardalor.GUI.TimeZones;
+
+namespace Gardalor.GUI
+{
+    internal class ChannelsSelectorViewModel
+    {
+        public FrameDecodingService FrameDecodingService { get; }
+        public ISecObjectDescription RootSecObjectDescription { get; }
+        public TimeZoneSettingsProvider TimeZoneSettingsProvider { get; }
+
+
+        public ChannelsSelectorViewModel(FrameDecodingService frameDecodingService,
+            ISecObjectDescription rootSecObject,
+            TimeZoneSettingsProvider timeZoneSettingsProvider)
+        {
+            FrameDecodingService = frameDecodingService;
+            RootSecObjectDescription = rootSecObject;
+            TimeZoneSettingsProvider = timeZoneSettingsProvider; 
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Gardalor.GUI.ColorPicker
+{
+  [Flags]
+  public enum DialogResult
+  {
+    Ok = 1,
+    Cancel = 2
+  }
+}

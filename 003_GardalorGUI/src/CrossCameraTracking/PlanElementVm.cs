@@ -1,0 +1,15 @@
+using System;
+using System.Windows.Media;
+
+namespace Gardalor.GUI.CrossCameraTracking
+{
+	public class PlanElementVm
+	{
+		public DateTime StartTime { get; set; }
+		public DateTime EndTime { get; set; } 
+		public Guid ChannelId { get; set; }
+		public string ChannelName { get; set; }
+		public ImageSource Image { get; set; }
+		public string RepString => $"{ChannelName}: {StartTime.ToLocalTime():hh:mm:ss}-{EndTime.ToLocalTime():hh:mm:ss}";
+	}
+}

@@ -1,0 +1,44 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Gardalor.GUI.CrossCameraTracking
+{
+    public partial class VideoTrajectoryThumb : UserControl
+    {
+        private VideoTrajectoryThumbVm _dataContext;
+
+        public VideoTrajectoryThumb()
+        {
+            InitializeComponent();
+            DataContextChanged += OnDataContextChanged;
+            Loaded += OnLoaded;
+        }
+        private void OnLoaded(object sender, RoutedEventArgs routedEventArgs)
+        {
+            DrawTrajectory();
+        }
+
+        private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs dpChangedEventArgs)
+        {
+            _dataContext = DataContext as VideoTrajectoryThumbVm;
+
+            if (_dataContext == null)
+                return;
+
+            PlanViewer.CommonConfig = _dataContext.CommonConfig;
+        }
+
+        private void DrawTrajectory()
+        {
+            if (_dataContext == null)
+                return;
+
+            var trajectory = _dataContext.TrajectoryPlanSegment;
+
+            for (int i = 0; i < trajectory.GetPoints().Count - 1; i++)
+            {
+                PlanViewer.SetTrajectory(trajectory.GetPoints()[i], trajectory.GetPoints()[i + 1], 1);
+            }
+        }
+    }
+}

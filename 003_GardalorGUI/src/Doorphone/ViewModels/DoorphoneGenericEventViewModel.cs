@@ -1,0 +1,18 @@
+using System.Windows.Input;
+using GUISDK.Helpers;
+
+namespace Gardalor.GUI.Doorphone.ViewModels
+{
+    internal class DoorphoneGenericEventViewModel : BaseViewModel
+    {
+        private ICommand _removeCommand;
+
+        public ICommand RemoveCommand => _removeCommand ?? (_removeCommand = new RelayCommand(RemoveCommandClick));
+
+        private void RemoveCommandClick(object o)
+        {
+            var model = o as DoorphoneLogViewModel;
+            model?.RemoveSelectedEventViewModel();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace Gardalor.GUI.Doorphone.Views
+{
+    public partial class DoorphoneRingingView : Window
+    {
+        public DoorphoneRingingView()
+        {
+            InitializeComponent();
+        }
+    }
+}

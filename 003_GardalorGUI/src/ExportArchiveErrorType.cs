@@ -1,0 +1,8 @@
+namespace Gardalor.GUI
+{
+  internal enum ExportArchiveErrorType
+  {
+    WhenConvertation,
+    WhenCreatingAviFile
+  }
+}

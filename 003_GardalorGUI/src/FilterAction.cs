@@ -1,0 +1,11 @@
+namespace Gardalor.GUI
+{
+    public enum FilterAction
+    {
+        Alarm,
+        Analyst,
+        Bookmarks,
+        Action,
+        Motion
+    }
+}

@@ -1,0 +1,17 @@
+namespace Gardalor.GUI
+{
+	public enum FilteredTextBoxType
+	{
+		Digits,
+
+		Letters,
+
+		Punctuation,
+
+		Symbol,
+
+		Number,
+
+		Any
+	}
+}

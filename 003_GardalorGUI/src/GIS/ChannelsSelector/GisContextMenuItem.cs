@@ -1,0 +1,5 @@
+namespace Gardalor.GUI.GIS.ChannelsSelector {
+    class GisContextMenuItem : System.Windows.Controls.MenuItem{
+        public bool IsVisibleOnlyinConfigurator { get; set; }
+    }
+}

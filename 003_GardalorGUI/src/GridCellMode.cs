@@ -1,0 +1,15 @@
+using System;
+
+namespace Gardalor.GUI
+{
+    [Serializable]
+    [GardalorSerializable]
+    public enum GridCellMode
+    {
+        Realtime,
+
+        Archive,
+
+        DeviceArchive
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Gardalor.GUI
+{
+    internal interface IArchiveVisualizer
+    {
+        bool IsNeedVisualizeEvent(DateTime eventTime);
+
+        bool IsWaitingForFrame();
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+
+namespace Gardalor.GUI
+{
+    public interface ICellConfigsProvider : IService
+    {
+        List<Guid> GetCamerasIdsWithDeviceArchive();
+
+        Dictionary<Guid, GridCellConfig> GetCellConfigsWithFishEyeByCameraIds();
+    }
+}

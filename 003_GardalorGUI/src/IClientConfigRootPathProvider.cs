@@ -1,0 +1,9 @@
+using Gardalor.Config;
+
+namespace Gardalor.GUI
+{
+    public interface IClientConfigRootPathProvider : IService
+    {
+        string ConfigPaths { get; }
+    }
+}

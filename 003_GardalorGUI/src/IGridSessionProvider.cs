@@ -1,0 +1,18 @@
+/*
+ * Exposes four grid sessions: current, monitoring, archive and remote client.
+ */
+using GUISDK.Tracking;
+
+namespace Gardalor.GUI
+{
+    public interface IGridSessionProvider
+    {
+        Session CurrentGridSession { get; }
+        
+        Session MonitoringGridSession { get; }
+
+        Session ArchiveGridSession { get; }
+
+        Session RemoteClientGridSession { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Gardalor.GUI
+{
+    public interface IInitializableExternalData
+    {
+        event Action ExternalDataInitialized;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Gardalor.GUI
+{
+    internal interface IPreviewPresenter<in T>
+    {
+        void SetPreviewElement(T element);
+
+        void ClearPreviewElement();
+    }
+}

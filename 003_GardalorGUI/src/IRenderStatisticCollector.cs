@@ -1,0 +1,9 @@
+using System;
+
+namespace Gardalor.GUI
+{
+    public interface IRenderStatisticCollector
+    {
+        void Collect(IRenderableCell renderableCell, DateTime timeStamp);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Gardalor.GUI.LocalViews
+{
+    public enum ViewType
+    {
+        Client,
+        Server
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gardalor.GUI.Mail
+{
+	public interface IEmailValidator
+	{
+		bool IsValidEmail(string email);
+	}
+}

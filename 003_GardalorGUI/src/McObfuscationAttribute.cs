@@ -1,0 +1,4 @@
+internal class McObfuscationAttribute : System.Attribute
+{
+  public McObfuscationAttribute(string dummy) { }
+}

@@ -1,0 +1,36 @@
+using System;
+using Gardalor.Config;
+using Gardalor.GUI.Icons;
+using Gardalor.RealTimeFrameProviding;
+using Gardalor.RealTimeFrameProviding.SaveableEvents.UserActions;
+using Dpk;
+
+namespace Gardalor.GUI
+{
+    public class MissedAlarmController
+    {
+        public event Action OnMissedAlarmReceived;
+        public bool IsMissedAlarmNotificationEnabled { get; set; }
+
+        public void AddAlarm(AlarmInfo alarmInfo)
+        {
+            if (IsMissedAlarmNotificationEnabled)
+            {
+                OnMissedAlarmReceived?.Invoke();
+            }
+
+            if (alarmInfo.GenerateUnifiedLogEvents)
+            {
+                var coreEvent = alarmInfo.CoreEvent;
+                var channelId = alarmInfo.ChannelId;
+                var rawEvent = coreEvent.RawEvent;
+                var rawEventGuid = rawEvent.GetType().GUID;
+                var iconId = (rawEvent as UserScenariosEvent)?.UserScenario.Name;
+                var lostAlarmEvent = new LostAlarmEvent(rawEventGuid, iconId);
+                var eventInit = CurrentUser.GetInitiator();
+                var alarmEvent = CoreEvent.CreateChannelEvent(channelId, lostAlarmEvent, eventInit);
+                EventBroker.GenerateCoreEventOnServer(alarmEvent);
+            }
+        }
+    }
+}

@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using Gardalor.GUI.Videowall;
+using Gardalor.Util;
+
+
+#pragma warning disable 67
+namespace Gardalor.GUI
+{
+    internal class MouseActionSender:IDisposable
+    {
+        public event SetMouse OnSetMouse;
+        private volatile bool _terminate;
+        private readonly List<VideowallMonitorVm> _monitors;
+        private readonly MouseActionProvider _mouseActionProvider;
+        private VideowallPositionCalculator _positionCalculator;
+        public MouseActionSender(IVideowallMouseController videowallMouseController, List<VideowallMonitorVm> monitors)
+        {
+            _monitors = monitors;
+            Guid controlMonitorIdInfo = VideowallConfig.ReadControlMonitorIdFromFile();
+            var controlClient = _monitors.First(x => x.MonitorId == controlMonitorIdInfo);
+            _mouseActionProvider = new MouseActionProvider(videowallMouseController);
+            _positionCalculator = new VideowallPositionCalculator(videowallMouseController, _monitors) { ControlClient = controlClient };
+
+            Point point;
+            MouseActionsNativeMethods.GetCursorPos(out point);
+            _positionCalculator.VideowallPosition = new Point
+            {
+                X = controlClient.Location.Left + point.X,
+                Y = controlClient.Location.Top + point.Y
+            };
+            ThreadUtils.StartThread(MouseActionExecutorFunc, "MouseActionSender");
+        }
+
+        public void Dispose()
+        {
+            _positionCalculator = null;
+            _terminate = true;
+        }
+
+        private void MouseActionExecutorFunc()
+        {
+            try
+            {
+                var isMouseOnRemoteMonitor = false;
+                while (!_terminate)
+                {
+                    Point offset = _mouseActionProvider.GetOffset(isMouseOnRemoteMonitor);
+                    if (offset != Point.Empty)
+                    {
+                        _positionCalculator.CalculateVideowallPosition(offset.X, offset.Y);
+                        Point local = _positionCalculator.GetLocalPositionOnMonitor();
+                        VideowallMonitorVm remoteClient = _positionCalculator.FindFitMonitor();
+                        isMouseOnRemoteMonitor = _positionCalculator.IsMouseOnRemoteMonitor();
+                        RaiseMouseSet(local.X, local.Y, remoteClient, isMouseOnRemoteMonitor);
+
+                        if (!isMouseOnRemoteMonitor)
+                        {
+                            _mouseActionProvider.Reinit();
+                            Thread.Sleep(30);
+                        }
+                    }
+                }
+
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "Ошибка в процессе обработки команд мыши");
+            }
+
+        }
+
+        private void RaiseMouseSet(int x, int y, VideowallMonitorVm client, bool isMouseOnRemoteMonitor)
+        {
+            var handler = OnSetMouse;
+            if (handler != null) handler(x, y, client, isMouseOnRemoteMonitor);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/*
+ * Declares a callback that takes one Archiving.FramePartWithReqId frame and returns nothing.
+ */
+namespace Gardalor.GUI
+{
+    public delegate void MoveArchiveToHandler(Archiving.FramePartWithReqId frame);
+}

@@ -1,0 +1,7 @@
+namespace Gardalor.GUI.NetworkPortsSetup.Model
+{
+  public interface INetworkPortAvailabilityCheckerFactory
+  {
+    INetworkPortAvailabilityChecker Create();
+  }
+}

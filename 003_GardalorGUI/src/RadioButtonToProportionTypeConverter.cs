@@ -1,0 +1,37 @@
+/*
+ * Links radio buttons to a Proportion setting. Each button passes its own Proportion as the
+ * converter parameter and shows as checked when the bound value equals it.
+ */
+using Gardalor.TrainPositionMap;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+
+namespace Gardalor.GUI
+{
+    public class RadioButtonToProportionTypeConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            Proportion proportion = (Proportion)value;
+            if (((Proportion)parameter).Equals(proportion))
+            {
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The value passed in is not read, so every call writes this button's own Proportion back
+        /// to the source.
+        /// </summary>
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return (Proportion)parameter;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Gardalor.GUI.Reports
+{
+    public abstract class BasePluginReport<TReportState> : BaseReport<TReportState>, IPluginReport
+    {
+        public abstract void Initialize(IPluginClientToolSet pluginClientReportSettings,
+            IPluginReportSettings pluginReportSettings,
+            IFullScreenController fullScreenController);
+    }
+}

@@ -1,0 +1,7 @@
+using System;
+using CSDK;
+
+namespace Gardalor.GUI.Reports
+{
+	public delegate void OpenReportsAction(Guid pluginId, IPluginReportSettings pluginReportSettings);
+}

@@ -1,0 +1,9 @@
+namespace Gardalor.GUI.Security
+{
+	internal enum CertificateDecisionState
+	{
+		WaitingForDecision,
+		Accepted,
+		Rejected
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Gardalor.GUI.Security.DigitalSignature
+{
+    public interface IArchiveDigitalSignatureProvider
+    {
+        DigitalSignatureInfo FindSignatureForChannel(Guid cameraId);
+    }
+}

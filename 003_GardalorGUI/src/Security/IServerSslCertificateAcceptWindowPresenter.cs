@@ -1,0 +1,7 @@
+namespace Gardalor.GUI.Security
+{
+	public interface IServerSslCertificateAcceptWindowPresenter
+	{
+		bool ShowServerSslCertificateAcceptDialog(string serverUrl);
+	}
+}

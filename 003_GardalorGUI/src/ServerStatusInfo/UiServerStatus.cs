@@ -1,0 +1,12 @@
+namespace Gardalor.GUI.ServerStatusInfo
+{
+    public enum UiServerStatus
+    {
+        Active,
+        ActiveWithCriticalErrors,
+        ActiveWithErrors,
+        Stopped,
+        Loading,
+        LicenseError
+    }
+}

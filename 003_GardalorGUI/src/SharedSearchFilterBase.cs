@@ -1,0 +1,6 @@
+namespace Gardalor.GUI
+{
+    abstract class SharedSearchFilterBase : SearchFilterBase
+    {
+    }
+}

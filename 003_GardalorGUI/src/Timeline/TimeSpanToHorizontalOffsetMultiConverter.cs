@@ -1,0 +1,40 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+
+namespace Gardalor.GUI.Timeline
+{
+    internal class TimeSpanToHorizontalOffsetMultiConverter : IMultiValueConverter
+    {
+        public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+        {
+            var valueDateTime = values[0] as DateTime?;
+            if (!valueDateTime.HasValue)
+                return 0;
+
+            var startDateTime = values[1] as DateTime?;
+            if (!startDateTime.HasValue)
+                return 0;
+
+            var timeSpanPerScaleDivision = values[2] as TimeSpan?;
+            if (!timeSpanPerScaleDivision.HasValue) 
+                return 0;
+
+            if (timeSpanPerScaleDivision.Value == TimeSpan.Zero)
+                return 0;
+
+            var componentWidth = values[3] as double?;
+            if (componentWidth == 0)
+                return 0;
+
+            double offset = (startDateTime.Value - valueDateTime.Value).Ticks / timeSpanPerScaleDivision.Value.Ticks;
+
+            return offset - componentWidth/2;
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

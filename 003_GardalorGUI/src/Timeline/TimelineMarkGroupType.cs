@@ -1,0 +1,9 @@
+namespace Gardalor.GUI.Timeline
+{
+    public enum TimelineMarkGroupType
+    {
+        Event,
+        Alarm,
+        Mixed
+    }
+}

@@ -1,0 +1,18 @@
+namespace Gardalor.GUI.Timeline
+{
+    using System.Windows;
+    using System.Windows.Controls;
+    using CommonTools.Interfaces;
+    using GUISDK.Helpers;
+
+    /// <summary>
+    /// Логика взаимодействия для TimelineScale.xaml
+    /// </summary>
+    public partial class TimelineScale : UserControl
+    {
+        public TimelineScale()
+        {
+            InitializeComponent();
+        }
+    }
+}

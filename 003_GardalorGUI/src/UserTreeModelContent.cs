@@ -1,0 +1,14 @@
+using GUISDK;
+using System;
+
+namespace Gardalor.GUI
+{
+    public class UserTreeModelContent : TreeViewModelContent
+    {
+        #region Properties
+
+        public Guid Id { get; set; }
+
+        #endregion
+    }
+}

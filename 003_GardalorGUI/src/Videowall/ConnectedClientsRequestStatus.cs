@@ -1,0 +1,8 @@
+namespace Gardalor.GUI.Videowall
+{
+    public enum ConnectedClientsRequestStatus
+    {
+        Receiving,
+        Success
+    }
+}

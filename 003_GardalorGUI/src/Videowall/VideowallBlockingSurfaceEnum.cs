@@ -1,0 +1,11 @@
+namespace Gardalor.GUI.Videowall
+{
+    public enum VideowallBlockingSurfaceEnum
+    {
+        Error,
+        PopupText,
+        BlockingLoadingIndicator,
+        LoadingIndicator,
+        Empty
+    }
+}

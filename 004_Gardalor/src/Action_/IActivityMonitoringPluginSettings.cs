@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Gardalor.Action_
+{
+    public interface IActivityMonitoringPluginSettings
+    {
+        List<System.Guid> MonitoringZoneIds { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gardalor.Analysis
+{
+	public interface IClassifiedObjectDescription : IMotionObjectDescription
+	{
+		double ClassifierWeight { get; }
+	}
+}

@@ -1,0 +1,4 @@
+namespace Gardalor.Analysis
+{
+	public delegate void ReplaceMotionDetectorDelegate(MotionDetector motionDetector);
+}
