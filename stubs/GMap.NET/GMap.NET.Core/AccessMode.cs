@@ -1,0 +1,10 @@
+// Stand-in for GMap.NET: map control without tile fetching.
+namespace GMap.NET
+{
+    public enum AccessMode
+    {
+        ServerOnly,
+        ServerAndCache,
+        CacheOnly
+    }
+}
