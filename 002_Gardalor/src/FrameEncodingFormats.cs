@@ -21,6 +21,7 @@ namespace Gardalor
     G729A = 13,
     GSMAMR = 14,
     IMA = 15,
-    MSADPCM = 16
+    MSADPCM = 16,
+    MPEGAudio = 17
   }
 }

@@ -8,8 +8,6 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
 
-using Gardalor.ApiServer;
-using Gardalor.NewArchive;
 using Gardalor.RealTimeFrameProviding;
 using Gardalor.VideoAnalyticsServer;
 

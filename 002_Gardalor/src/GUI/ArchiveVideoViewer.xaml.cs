@@ -4,10 +4,8 @@ using System.Windows;
 using System.Reflection;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Gardalor.Views;
 using System.Windows.Media;
 
-using Gardalor.GUI.Channels;
 
 namespace Gardalor.GUI
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using Gardalor.Events;
-using Gardalor.IpDevices;
 
 namespace Gardalor.RealTimeFrameProviding
 {

@@ -3,6 +3,7 @@
  * filter for a given type.
  */
 using System.Collections.Generic;
+using CommonTools.Indexing;
 
 namespace Gardalor.Search
 {

@@ -1,0 +1,4 @@
+namespace Gardalor.Action_
+{
+    public delegate void ExecuteCommandDelegate(object command);
+}

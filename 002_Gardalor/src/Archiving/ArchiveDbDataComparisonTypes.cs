@@ -1,0 +1,20 @@
+namespace Gardalor.Archiving
+{
+    public enum ArchiveDbDataComparisonTypes
+    {
+        Smaller,
+        SmallerOrEqual,
+        Equal,
+        BiggerOrEqual,
+        Bigger,
+        NotEqual,
+        Like,
+        InRangeInclusive,
+        Containing,
+        BitwiseAnd,
+        In,
+        NotIn,
+        MoreOrEqual = BiggerOrEqual,
+        LessOrEqual = SmallerOrEqual
+    }
+}

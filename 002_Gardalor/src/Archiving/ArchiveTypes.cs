@@ -1,0 +1,7 @@
+namespace Gardalor.Archiving
+{
+    public enum ArchiveTypes
+    {
+        Main = 1
+    }
+}

@@ -1,0 +1,8 @@
+namespace Gardalor.Archiving
+{
+    public enum ComparisonType
+    {
+        And,
+        Or
+    }
+}

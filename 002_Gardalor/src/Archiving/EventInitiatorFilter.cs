@@ -1,0 +1,10 @@
+using System;
+
+namespace Gardalor.Archiving
+{
+    [Serializable]
+    [GardalorSerializable]
+    public class EventInitiatorFilter
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Gardalor.RealTimeFrameProviding;
+
+namespace Gardalor.Archiving
+{
+    public interface IArchiveEvent
+    {
+        RawEvent RawEvent { get; }
+    }
+}

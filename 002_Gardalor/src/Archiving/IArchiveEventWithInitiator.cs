@@ -1,0 +1,6 @@
+namespace Gardalor.Archiving
+{
+    public interface IArchiveEventWithInitiator : IArchiveEvent
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Gardalor
+{
+    public interface IReferencedData : IDisposable
+    {
+        IReferencedData CreateReferencedCopy();
+    }
+}

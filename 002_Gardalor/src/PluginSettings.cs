@@ -1,0 +1,10 @@
+using System;
+
+namespace Gardalor
+{
+    [Serializable]
+    [GardalorSerializable]
+    public class PluginSettings
+    {
+    }
+}

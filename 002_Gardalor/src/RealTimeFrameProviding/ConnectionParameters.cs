@@ -1,0 +1,9 @@
+using System;
+
+namespace Gardalor.RealTimeFrameProviding
+{
+    [Serializable]
+    public class ConnectionParameters
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Gardalor.RealTimeFrameProviding
+{
+    [Serializable]
+    [GardalorSerializable]
+    public class RawEvent
+    {
+        public DateTime EventTime { get; set; }
+    }
+}

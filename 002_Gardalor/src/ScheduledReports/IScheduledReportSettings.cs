@@ -1,0 +1,6 @@
+namespace Gardalor.ScheduledReports
+{
+    public interface IScheduledReportSettings
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Gardalor.Search
+{
+    public interface ISearchResult
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gardalor.Search
+{
+    public abstract class SearchFilterSdkBase
+    {
+        public abstract SearchFilterSettingsBase Settings { get; }
+    }
+}
