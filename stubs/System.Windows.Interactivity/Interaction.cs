@@ -16,36 +16,30 @@ namespace System.Windows.Interactivity
 
         public static BehaviorCollection GetBehaviors(DependencyObject obj)
         {
-            if (obj == null)
-            {
-                throw new ArgumentNullException(nameof(obj));
-            }
-
-            BehaviorCollection behaviors = (BehaviorCollection)obj.GetValue(ShadowBehaviorsProperty);
-            if (behaviors == null)
-            {
-                behaviors = new BehaviorCollection();
-                obj.SetValue(ShadowBehaviorsProperty, behaviors);
-            }
-
-            return behaviors;
+            return GetCollection(obj, ShadowBehaviorsProperty, () => new BehaviorCollection());
         }
 
         public static TriggerCollection GetTriggers(DependencyObject obj)
+        {
+            return GetCollection(obj, ShadowTriggersProperty, () => new TriggerCollection());
+        }
+
+        private static T GetCollection<T>(DependencyObject obj, DependencyProperty property, Func<T> create)
+            where T : DependencyObject
         {
             if (obj == null)
             {
                 throw new ArgumentNullException(nameof(obj));
             }
 
-            TriggerCollection triggers = (TriggerCollection)obj.GetValue(ShadowTriggersProperty);
-            if (triggers == null)
+            T collection = (T)obj.GetValue(property);
+            if (collection == null)
             {
-                triggers = new TriggerCollection();
-                obj.SetValue(ShadowTriggersProperty, triggers);
+                collection = create();
+                obj.SetValue(property, collection);
             }
 
-            return triggers;
+            return collection;
         }
 
         private static void OnCollectionChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)

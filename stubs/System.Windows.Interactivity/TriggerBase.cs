@@ -1,12 +1,11 @@
 // Stand-in for the System.Windows.Interactivity library: the base of triggers, objects attached
 // to one element that invoke their Actions when something happens to it.
 using System.Windows.Markup;
-using System.Windows.Media.Animation;
 
 namespace System.Windows.Interactivity
 {
     [ContentProperty("Actions")]
-    public abstract class TriggerBase : Animatable, IAttachedObject
+    public abstract class TriggerBase : AttachableObject
     {
         private static readonly DependencyPropertyKey ActionsPropertyKey =
             DependencyProperty.RegisterReadOnly(nameof(Actions), typeof(TriggerActionCollection), typeof(TriggerBase),
@@ -14,9 +13,8 @@ namespace System.Windows.Interactivity
 
         public static readonly DependencyProperty ActionsProperty = ActionsPropertyKey.DependencyProperty;
 
-        private DependencyObject _associatedObject;
-
         internal TriggerBase()
+            : base("trigger")
         {
             SetValue(ActionsPropertyKey, new TriggerActionCollection());
         }
@@ -29,51 +27,6 @@ namespace System.Windows.Interactivity
             }
         }
 
-        protected DependencyObject AssociatedObject
-        {
-            get
-            {
-                ReadPreamble();
-                return _associatedObject;
-            }
-        }
-
-        DependencyObject IAttachedObject.AssociatedObject
-        {
-            get
-            {
-                return AssociatedObject;
-            }
-        }
-
-        public void Attach(DependencyObject dependencyObject)
-        {
-            if (dependencyObject == _associatedObject)
-            {
-                return;
-            }
-
-            if (_associatedObject != null)
-            {
-                throw new InvalidOperationException("The trigger is already attached to another element.");
-            }
-
-            WritePreamble();
-            _associatedObject = dependencyObject;
-            WritePostscript();
-            Actions.Attach(dependencyObject);
-            OnAttached();
-        }
-
-        public void Detach()
-        {
-            OnDetaching();
-            WritePreamble();
-            _associatedObject = null;
-            WritePostscript();
-            Actions.Detach();
-        }
-
         protected void InvokeActions(object parameter)
         {
             foreach (TriggerAction action in Actions)
@@ -82,17 +35,14 @@ namespace System.Windows.Interactivity
             }
         }
 
-        protected virtual void OnAttached()
+        private protected override void AttachParts(DependencyObject dependencyObject)
         {
+            Actions.Attach(dependencyObject);
         }
 
-        protected virtual void OnDetaching()
+        private protected override void DetachParts()
         {
-        }
-
-        protected override Freezable CreateInstanceCore()
-        {
-            return (Freezable)Activator.CreateInstance(GetType());
+            Actions.Detach();
         }
     }
 }

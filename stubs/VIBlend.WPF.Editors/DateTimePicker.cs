@@ -3,20 +3,15 @@
 using System;
 using System.Globalization;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Input;
 
 namespace VIBlend.WPF.Controls
 {
-    public class DateTimePicker : TextBox
+    public class DateTimePicker : TextValueEditor
     {
         public static readonly DependencyProperty ValueProperty =
             DependencyProperty.Register(nameof(Value), typeof(DateTime?), typeof(DateTimePicker),
                 new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
                     OnValuePropertyChanged));
-
-        private bool _isUpdatingFromText;
-        private bool _isUpdatingText;
 
         public DateTime? Value
         {
@@ -32,75 +27,24 @@ namespace VIBlend.WPF.Controls
 
         public event EventHandler<DateTimeValueEventArgs> ValueChanged;
 
-        protected override void OnTextChanged(TextChangedEventArgs e)
+        private protected override void SetValueFromText(string text)
         {
-            base.OnTextChanged(e);
-            if (_isUpdatingText)
-            {
-                return;
-            }
-
             DateTime parsed;
-            if (DateTime.TryParse(Text, CultureInfo.CurrentCulture, DateTimeStyles.AllowWhiteSpaces, out parsed))
+            if (DateTime.TryParse(text, CultureInfo.CurrentCulture, DateTimeStyles.AllowWhiteSpaces, out parsed))
             {
-                _isUpdatingFromText = true;
-                try
-                {
-                    Value = parsed;
-                }
-                finally
-                {
-                    _isUpdatingFromText = false;
-                }
+                Value = parsed;
             }
         }
 
-        protected override void OnKeyDown(KeyEventArgs e)
-        {
-            if (e.Key == Key.Enter)
-            {
-                UpdateText();
-            }
-
-            base.OnKeyDown(e);
-        }
-
-        protected override void OnLostKeyboardFocus(KeyboardFocusChangedEventArgs e)
-        {
-            UpdateText();
-            base.OnLostKeyboardFocus(e);
-        }
-
-        private static void OnValuePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            DateTimePicker picker = (DateTimePicker)d;
-            if (!picker._isUpdatingFromText)
-            {
-                picker.UpdateText();
-            }
-
-            picker.ValueChanged?.Invoke(picker, new DateTimeValueEventArgs());
-        }
-
-        private void UpdateText()
+        private protected override string FormatValue()
         {
             DateTime? value = Value;
-            string text = value.HasValue ? value.Value.ToString("G", CultureInfo.CurrentCulture) : string.Empty;
-            if (Text == text)
-            {
-                return;
-            }
+            return value.HasValue ? value.Value.ToString("G", CultureInfo.CurrentCulture) : string.Empty;
+        }
 
-            _isUpdatingText = true;
-            try
-            {
-                Text = text;
-                CaretIndex = text.Length;
-            }
-            finally
-            {
-                _isUpdatingText = false;
-            }
+        private protected override void RaiseValueChanged()
+        {
+            ValueChanged?.Invoke(this, new DateTimeValueEventArgs());
         }
     }
 }

@@ -3,12 +3,10 @@
 using System;
 using System.Globalization;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Input;
 
 namespace VIBlend.WPF.Controls
 {
-    public class NumberEditor : TextBox
+    public class NumberEditor : TextValueEditor
     {
         public static readonly DependencyProperty ValueProperty =
             DependencyProperty.Register(nameof(Value), typeof(decimal), typeof(NumberEditor),
@@ -22,9 +20,6 @@ namespace VIBlend.WPF.Controls
         public static readonly DependencyProperty MaximumProperty =
             DependencyProperty.Register(nameof(Maximum), typeof(decimal), typeof(NumberEditor),
                 new PropertyMetadata(decimal.MaxValue, OnRangePropertyChanged));
-
-        private bool _isUpdatingFromText;
-        private bool _isUpdatingText;
 
         public NumberEditor()
         {
@@ -69,54 +64,23 @@ namespace VIBlend.WPF.Controls
 
         public event EventHandler<ValueChangedEditorEventArgs> ValueChanged;
 
-        protected override void OnTextChanged(TextChangedEventArgs e)
+        private protected override void SetValueFromText(string text)
         {
-            base.OnTextChanged(e);
-            if (_isUpdatingText)
-            {
-                return;
-            }
-
             decimal parsed;
-            if (decimal.TryParse(Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out parsed))
+            if (decimal.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out parsed))
             {
-                _isUpdatingFromText = true;
-                try
-                {
-                    Value = parsed;
-                }
-                finally
-                {
-                    _isUpdatingFromText = false;
-                }
+                Value = parsed;
             }
         }
 
-        protected override void OnKeyDown(KeyEventArgs e)
+        private protected override string FormatValue()
         {
-            if (e.Key == Key.Enter)
-            {
-                UpdateText();
-            }
-
-            base.OnKeyDown(e);
+            return Value.ToString("G29", CultureInfo.CurrentCulture);
         }
 
-        protected override void OnLostKeyboardFocus(KeyboardFocusChangedEventArgs e)
+        private protected override void RaiseValueChanged()
         {
-            UpdateText();
-            base.OnLostKeyboardFocus(e);
-        }
-
-        private static void OnValuePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            NumberEditor editor = (NumberEditor)d;
-            if (!editor._isUpdatingFromText)
-            {
-                editor.UpdateText();
-            }
-
-            editor.ValueChanged?.Invoke(editor, new ValueChangedEditorEventArgs());
+            ValueChanged?.Invoke(this, new ValueChangedEditorEventArgs());
         }
 
         private static object CoerceValueProperty(DependencyObject d, object baseValue)
@@ -139,26 +103,6 @@ namespace VIBlend.WPF.Controls
         private static void OnRangePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             d.CoerceValue(ValueProperty);
-        }
-
-        private void UpdateText()
-        {
-            string text = Value.ToString("G29", CultureInfo.CurrentCulture);
-            if (Text == text)
-            {
-                return;
-            }
-
-            _isUpdatingText = true;
-            try
-            {
-                Text = text;
-                CaretIndex = text.Length;
-            }
-            finally
-            {
-                _isUpdatingText = false;
-            }
         }
     }
 }
