@@ -8,7 +8,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using Gardalor.GUI.LanguageChecker;
 using Gardalor.GUI.Main;
-using Gardalor.GUI.Notifications;
 using Localization;
 using Strings = Localization.Strings;
 

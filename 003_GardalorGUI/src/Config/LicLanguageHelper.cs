@@ -1,0 +1,9 @@
+using System.Globalization;
+
+namespace Gardalor.Config
+{
+    public static class LicLanguageHelper
+    {
+        public static readonly CultureInfo MultiLanguage = CultureInfo.InvariantCulture;
+    }
+}

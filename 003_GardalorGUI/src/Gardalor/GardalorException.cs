@@ -1,0 +1,16 @@
+using System;
+
+namespace Gardalor
+{
+    [Serializable]
+    public class GardalorException : Exception
+    {
+        public GardalorException(string message) : base(message)
+        {
+        }
+
+        public GardalorException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Gardalor
+{
+    public interface IMcLogger
+    {
+        void LogInfo(string message);
+
+        void LogError(string message);
+    }
+}
