@@ -257,7 +257,7 @@ namespace Gardalor.GUI
 
             var userId = _userAuthenticationService.CurrentUser.Id;
             var configId = GetCommonConfigId();
-            return _clientConfigFilesProvider.GetViewsFilePath(userId, configId, monitorNumber);
+            return _clientConfigFilesProvider.GetViewsFilePath(configId, userId, monitorNumber);
         }
 
         private string GetSessionNewFormatFilePath(int monitorNumber)
