@@ -10,7 +10,13 @@ namespace GUISDK.Themes
 
         public static readonly double RegularFontSize = 12;
 
+        private const double MediumFontSize = 14;
+
+        private static readonly Brush DarkBrush = CreateFrozenBrush(Color.FromRgb(0x33, 0x33, 0x33));
+
         public static readonly Style LightToolTipStyle = CreateLightToolTipStyle();
+
+        public static readonly Style DarkMediumTextBlockStyle = CreateDarkMediumTextBlockStyle();
 
         private static Style CreateLightToolTipStyle()
         {
@@ -18,6 +24,24 @@ namespace GUISDK.Themes
             style.Setters.Add(new Setter(Control.BackgroundProperty, Brushes.White));
             style.Setters.Add(new Setter(Control.ForegroundProperty, Brushes.Black));
             return style;
+        }
+
+        private static Style CreateDarkMediumTextBlockStyle()
+        {
+            var style = new Style(typeof(TextBlock));
+            style.Setters.Add(new Setter(TextBlock.FontFamilyProperty, RegularFontFamily));
+            style.Setters.Add(new Setter(TextBlock.FontSizeProperty, MediumFontSize));
+            style.Setters.Add(new Setter(TextBlock.ForegroundProperty, DarkBrush));
+            style.Setters.Add(new Setter(TextBlock.TextWrappingProperty, TextWrapping.Wrap));
+            style.Seal();
+            return style;
+        }
+
+        private static Brush CreateFrozenBrush(Color color)
+        {
+            var brush = new SolidColorBrush(color);
+            brush.Freeze();
+            return brush;
         }
     }
 }

@@ -1,0 +1,6 @@
+namespace GUISDK.Controls
+{
+    public interface IWaitDialogProgress
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System.IO;
+
+namespace GUISDK.Utils
+{
+    public static class FileSystemHelper
+    {
+        public static bool FileExists(string path)
+        {
+            return File.Exists(path);
+        }
+    }
+}
