@@ -1,11 +1,14 @@
 using System;
 using System.Text;
+using System.Windows.Threading;
 
 namespace Gardalor
 {
     public static class SDKCommon
     {
         public static readonly string UserAgent = "ClientSDK/" + typeof(SDKCommon).Assembly.GetName().Version;
+
+        public static DispatcherPriority DefaultPluginDispatcherPriority => DispatcherPriority.Normal;
 
         public static string Base64EncodeString(string text)
         {
