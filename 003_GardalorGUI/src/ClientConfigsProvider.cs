@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using Gardalor.Config;
-using Gardalor.GUI.ArchiveBrowser;
 using Gardalor.GUI.Common.ClientConfig;
 using GUISDK;
 using Localization;
@@ -186,8 +185,6 @@ namespace Gardalor.GUI
             var allowedChannels = new List<Guid>();
             foreach (var secChannel in CommonConfig.ChannelsConfig.SecChannels)
             {
-                // The archive permission check reads ClientContext.CurrentUser, not the
-                // authentication service used by the real-time check.
                 if (IsArchiveForbiddenForCurrent(secChannel.Id))
                     continue;
                 // Example: a channel with its own archive disabled but using the device archive is
@@ -269,7 +266,7 @@ namespace Gardalor.GUI
             // Example: proxy servers enabled locally but only one server gives false here, so the
             // proxy is used only if the union-user rule below applies.
             var mustBeUseProxy = LocalConfig.IsProxyServers && CommonConfig.ServersCount > 1;
-            var unionUserProxy = ClientContext.CurrentUser.IsUnionUser && LocalConfig.IsShouldEnableProxyByDefault;
+            var unionUserProxy = _userAuthenticationService.CurrentUser.IsUnionUser && LocalConfig.IsShouldEnableProxyByDefault;
             ConnectionSettings.IsUseProxy = mustBeUseProxy || unionUserProxy;
 
             // With no current user the comparison yields false, so only an explicit lack of this
@@ -369,8 +366,8 @@ namespace Gardalor.GUI
         private bool IsArchiveForbiddenForCurrent(Guid channelId)
         {
             // Looks up the channel's binding through the indexer and checks it against
-            // ClientContext.CurrentUser's group.
-            return CommonConfig.ChannelsBindings[channelId].IsArchiveForbidden(ClientContext.CurrentUser.Group);
+            // the current user's group.
+            return CommonConfig.ChannelsBindings[channelId].IsArchiveForbidden(_userAuthenticationService.CurrentUser.Group);
         }
 
         private void RaiseLoadGuardRequest()

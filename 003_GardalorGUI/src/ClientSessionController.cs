@@ -5,8 +5,6 @@ using System.Threading;
 using System.Windows;
 using Gardalor.Config;
 using Gardalor.GUI.LocalViews;
-using Gardalor.Network;
-using Gardalor.Win32;
 using GUISDK;
 
 namespace Gardalor.GUI
@@ -130,7 +128,7 @@ namespace Gardalor.GUI
                         }
                         catch (Exception ex)
                         {
-                            Log.Error(ex, "Failed to save the current session.");
+                            Logger.GetLogger().LogExceptionAsError(ex, "Failed to save the current session.");
                             if (File.Exists(_sessionFilePath))
                             {
                                 File.Delete(_sessionFilePath);
@@ -211,7 +209,7 @@ namespace Gardalor.GUI
             {
                 using (var stream = new MemoryStream(File.ReadAllBytes(sessionFilePath)))
                 {
-                    Log.Info("Session file length = " + stream.Length.ToString(CultureInfo.InvariantCulture));
+                    Logger.GetLogger().LogInfo("Session file length = " + stream.Length.ToString(CultureInfo.InvariantCulture));
                     session = SessionSerializer.ReadFromStream<Session>(stream);
                 }
 
@@ -219,7 +217,7 @@ namespace Gardalor.GUI
             }
             catch (Exception ex)
             {
-                Log.Error(ex, "Failed to load session {3A081B16-10FE-459D-8B34-3097CB683E02}");
+                Logger.GetLogger().LogExceptionAsError(ex, "Failed to load session {3A081B16-10FE-459D-8B34-3097CB683E02}");
                 _userInteractiveService.ShowInfo(Localization.Strings.GUI.MainWindow.LoadingSessionError);
                 File.Delete(sessionFilePath);
             }

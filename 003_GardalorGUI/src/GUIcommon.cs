@@ -14,10 +14,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using Interop.Macroscop;
 using Microsoft.Win32;
 using Gardalor.GUI;
-using Gardalor.GUI.GUIDisplays;
 
 namespace Gardalor.GUI
 {

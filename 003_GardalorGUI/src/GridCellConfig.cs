@@ -6,7 +6,6 @@
  * only at run time.
  */
 using System;
-using Gardalor.Types;
 using Gardalor.Util;
 using System.Runtime.Serialization;
 namespace Gardalor.GUI

@@ -8,7 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Gardalor.Config;
-using Localization.Strings;
+using static Localization.Strings;
 
 namespace Gardalor.GUI
 {

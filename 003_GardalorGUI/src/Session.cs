@@ -14,7 +14,6 @@ using System.Runtime.Serialization;
 using Gardalor.Analysis;
 using Gardalor.Archiving.InteractiveSearch;
 using Gardalor.Config;
-using Gardalor.Log;
 using Gardalor.Util;
 
 namespace Gardalor.GUI

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
 
 namespace Gardalor.Config
 {
@@ -15,12 +17,84 @@ namespace Gardalor.Config
 
         public Dictionary<int, Guid> StartingViewsForMonitors = new Dictionary<int, Guid>();
 
+        [OptionalField]
+        public bool IsProxyServers;
+
+        [OptionalField]
+        public bool IsShouldEnableProxyByDefault;
+
+        [OptionalField]
+        public bool IsAlarmOnPlanEnabled;
+
+        [OptionalField]
+        public bool IsAutoAcceptAlarmEnabled;
+
+        [OptionalField]
+        public bool IsDigitalSignatureEnabled;
+
+        [OptionalField]
+        public string DigitalSignatureCertificateThumbprint;
+
+        [OptionalField]
+        public bool AlwaysUseClientTimeZone;
+
+        [OptionalField]
+        public bool ShowSelfDiagnosticsNotifications;
+
+        [OptionalField]
+        public bool IsMaximumFpsActivated;
+
+        [OptionalField]
+        public int MaximumFps;
+
+        [OptionalField]
+        public bool? IsUseDXVA;
+
+        [OptionalField]
+        public PreferableStreamTypes PreferableStreamType;
+
+        [OptionalField]
+        public bool IsVisualizeHighQuality;
+
+        [OptionalField]
+        public SoundConfig SoundConfig = new SoundConfig();
+
+        [OptionalField]
+        public bool IsUseGuardShedulerEnadle;
+
+        [OptionalField]
+        public Dictionary<Guid, DayIntervals> GuardSheduledChannels = new Dictionary<Guid, DayIntervals>();
+
         public void ValidateAndRepair()
         {
             if (StartingViewsForMonitors == null)
             {
                 StartingViewsForMonitors = new Dictionary<int, Guid>();
             }
+            if (SoundConfig == null)
+            {
+                SoundConfig = new SoundConfig();
+            }
+            if (GuardSheduledChannels == null)
+            {
+                GuardSheduledChannels = new Dictionary<Guid, DayIntervals>();
+            }
+        }
+
+        public void Initialize(CommonConfig commonConfig)
+        {
+            ValidateAndRepair();
+
+            var channelIds = new HashSet<Guid>(commonConfig.ChannelsConfig.SecChannels.Select(c => c.Id));
+            foreach (var channelId in GuardSheduledChannels.Keys.Where(id => !channelIds.Contains(id)).ToList())
+            {
+                GuardSheduledChannels.Remove(channelId);
+            }
+        }
+
+        public ChannelsConfig ConstructLocalChannelsConfig(ChannelsConfig channelsConfig, bool realtimeAllowed, bool archiveAllowed)
+        {
+            return new ChannelsConfig { SecChannels = new List<SecChannel>(channelsConfig.SecChannels) };
         }
     }
 }

@@ -26,9 +26,19 @@ namespace Gardalor
                 Write("INFO", message);
             }
 
+            public void LogWarning(string message)
+            {
+                Write("WARN", message);
+            }
+
             public void LogError(string message)
             {
                 Write("ERROR", message);
+            }
+
+            public void LogExceptionAsError(Exception exception, string message)
+            {
+                Write("ERROR", $"{message} {exception}");
             }
 
             private void Write(string level, string message)

@@ -3,6 +3,7 @@ namespace Gardalor.GUI.LocalViews
     public enum ViewType
     {
         Client,
+        Local = Client,
         Server
     }
 }

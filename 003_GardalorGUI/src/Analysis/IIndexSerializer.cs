@@ -1,0 +1,7 @@
+namespace Gardalor.Analysis
+{
+    public interface IIndexSerializer
+    {
+        MotionObjectIndex Deserialize(byte[] data);
+    }
+}

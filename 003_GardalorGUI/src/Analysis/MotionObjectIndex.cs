@@ -1,0 +1,6 @@
+namespace Gardalor.Analysis
+{
+    public class MotionObjectIndex
+    {
+    }
+}

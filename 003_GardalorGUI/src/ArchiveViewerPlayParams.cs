@@ -1,0 +1,13 @@
+using System;
+
+namespace Gardalor.GUI
+{
+    [Serializable]
+    [GardalorSerializable]
+    public class ArchiveViewerPlayParams
+    {
+        public DateTime? PlayTime { get; set; }
+
+        public double? PlaySpeed { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Gardalor.Archiving.InteractiveSearch
+{
+    [Serializable]
+    [GardalorSerializable]
+    public class CrossCameraResults
+    {
+    }
+}

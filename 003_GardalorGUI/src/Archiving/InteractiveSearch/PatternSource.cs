@@ -1,0 +1,11 @@
+using System;
+
+namespace Gardalor.Archiving.InteractiveSearch
+{
+    [Serializable]
+    public enum PatternSource
+    {
+        Other,
+        DrawnByUser
+    }
+}

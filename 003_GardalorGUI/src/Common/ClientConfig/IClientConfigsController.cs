@@ -1,0 +1,7 @@
+namespace Gardalor.GUI.Common.ClientConfig
+{
+    public interface IClientConfigsController
+    {
+        bool ShowSelfDiagnosticsNotifications { set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gardalor.Config
+{
+    public static class ConnectionSettings
+    {
+        public static bool IsUseProxy { get; set; }
+    }
+}

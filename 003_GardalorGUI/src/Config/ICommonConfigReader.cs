@@ -1,0 +1,9 @@
+namespace Gardalor.Config
+{
+    public interface ICommonConfigReader
+    {
+        bool ConfigExists { get; }
+
+        CommonConfig GetCommonConfig();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Gardalor.Config
+{
+    [Serializable]
+    public enum PreferableStreamTypes
+    {
+    }
+}

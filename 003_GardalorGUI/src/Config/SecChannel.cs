@@ -1,0 +1,15 @@
+using System;
+
+namespace Gardalor.Config
+{
+    [Serializable]
+    [GardalorSerializable]
+    public class SecChannel
+    {
+        public Guid Id { get; set; }
+
+        public bool ArchiveEnabled { get; set; }
+
+        public bool IsUseDeviceArchive { get; set; }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace Gardalor.Config
+{
+    [Serializable]
+    [GardalorSerializable]
+    public class User
+    {
+        public Guid Id { get; set; }
+
+        public string Name { get; set; }
+
+        public string UserName => Name;
+
+        public UserType UserType { get; set; }
+
+        public UserGroup Group { get; set; }
+
+        public bool IsUnionUser { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace Gardalor.Config
+{
+    [Serializable]
+    [GardalorSerializable]
+    public class UserGroup
+    {
+        public Guid Id { get; set; }
+
+        public bool CanExportVideoToAvi { get; set; }
+
+        public bool CanUseArchiveExport { get; set; }
+
+        public bool CanConfigureWorkplace { get; set; }
+
+        public bool CanAcceptAlarmWithoutConfirmation { get; set; }
+    }
+}

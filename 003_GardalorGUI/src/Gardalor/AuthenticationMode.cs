@@ -1,0 +1,12 @@
+namespace Gardalor
+{
+    public enum AuthenticationMode
+    {
+        None,
+        LocalServer,
+        Windows,
+        Software,
+        Cloud,
+        Sso
+    }
+}

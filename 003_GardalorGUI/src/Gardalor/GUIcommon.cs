@@ -1,0 +1,35 @@
+using System;
+using System.Windows;
+using System.Windows.Media;
+using Gardalor.Config;
+
+namespace Gardalor
+{
+    public static class GUIcommon
+    {
+        public static PreferableStreamTypes PreferableStreamType { get; set; }
+
+        public static bool IsVisualizeLowQuality { get; set; }
+
+        public static bool IsPlaySoundWhenActive { get; set; }
+
+        public static OutputSoundButtonMode OutputSoundButtonMode { get; set; }
+
+        public static Guid SoundCaptureDevicePreferredId { get; set; }
+
+        public static T FindAncestor<T>(DependencyObject current) where T : DependencyObject
+        {
+            while (current != null)
+            {
+                if (current is T found)
+                {
+                    return found;
+                }
+                current = current is Visual || current is System.Windows.Media.Media3D.Visual3D
+                    ? VisualTreeHelper.GetParent(current)
+                    : LogicalTreeHelper.GetParent(current);
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Gardalor.Config;
+
+namespace Gardalor
+{
+    public interface IUserAuthenticationService
+    {
+        User CurrentUser { get; }
+
+        ConnectionData GetCurrentConnectionData();
+    }
+}

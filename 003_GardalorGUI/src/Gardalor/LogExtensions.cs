@@ -1,0 +1,17 @@
+using System;
+
+namespace Gardalor
+{
+    public static class LogExtensions
+    {
+        public static void LogToFile(this Exception exception, string message = null)
+        {
+            Logger.GetLogger().LogExceptionAsError(exception, message ?? string.Empty);
+        }
+
+        public static void LogAsWarn(this Exception exception, string message)
+        {
+            Logger.GetLogger().LogWarning($"{message} {exception}");
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Gardalor.GUI
+{
+    [Serializable]
+    [GardalorSerializable]
+    public class PluginVisualizerParams
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace GUISDK
+{
+    public interface IUserInteractiveService
+    {
+        void ShowInfo(string message);
+    }
+}
