@@ -95,7 +95,7 @@ namespace Gardalor.GUI
             }
             catch (Exception e)
             {
-                LogAgent.Error(e, " dispose monitors controller");
+                Logger.GetLogger().LogExceptionAsError(e, " dispose monitors controller");
             }
         }
 
@@ -157,7 +157,7 @@ namespace Gardalor.GUI
             }
             else
             {
-                LogAgent.Instance.LogInfo("Verification Mutex'ov.");
+                Logger.GetLogger().LogInfo("Verification Mutex'ov.");
 
                 var runningOnMonitorsNumbers = CheckMutexes(_clientConfigsProvider.CommonConfig.Id);
                 if (runningOnMonitorsNumbers.Count == 0)
@@ -293,7 +293,7 @@ namespace Gardalor.GUI
                     }
                     catch(Exception e)
                     {
-                        LogAgent.Error(e, string.Empty);
+                        Logger.GetLogger().LogExceptionAsError(e, string.Empty);
                     }
                 }, selectMonitorEvent);
                     
@@ -329,7 +329,7 @@ namespace Gardalor.GUI
         /// <returns>True if successfully launched</returns>
         private bool InitializeOnMonitor(int monNum)
         {
-            var logger = LogAgent.Instance;
+            var logger = Logger.GetLogger();
 
             try
             {
@@ -425,16 +425,16 @@ namespace Gardalor.GUI
 
                     foreach (var monitorNumber in toRunOnOtherMonitors)
                     {
-                        var authInfo = LocalUser.CurrentUser.GetAuthInfo();
+                        var authInfo = _commandLineArgs;
                         
                         var userType = CommandLineArgs.GetUserTypeString(authInfo);
                         var password = CommandLineArgs.GetUserPasswordString(authInfo);
                         
-                        var nsslstr = (LocalUser.GetCommonConfig().GetProtocolType() == NetworkProtocol.Tls)
-                                          ? $"-sslport {LocalUser.GetCommonConfig().SecondaryPort}"
-                                          : $"-port {LocalUser.GetCommonConfig().SecondaryPort}";
+                        var nsslstr = (_clientConfigsProvider.CommonConfig.GetProtocolType() == NetworkProtocol.Tls)
+                                          ? $"-sslport {_clientConfigsProvider.CommonConfig.SecondaryPort}"
+                                          : $"-port {_clientConfigsProvider.CommonConfig.SecondaryPort}";
                         
-                        var args = $"-s {LocalUser.GetCommonConfig().IP} {nsslstr} -login \"{authInfo.UserName}\" -ph {password} -connectionprotocol {(int)LocalUser.GetCommonConfig().GetProtocolType()} -mon {monitorNumber} -usertype {userType} -noautoupdate -nosplash";
+                        var args = $"-s {_clientConfigsProvider.CommonConfig.IP} {nsslstr} -login \"{authInfo.UserName}\" -ph {password} -connectionprotocol {(int)_clientConfigsProvider.CommonConfig.GetProtocolType()} -mon {monitorNumber} -usertype {userType} -noautoupdate -nosplash";
 
                         Process.Start(srFilePath, args);
                         Thread.Sleep(1000);
@@ -442,7 +442,7 @@ namespace Gardalor.GUI
                 }
                 catch (Exception e)
                 {
-                      LogAgent.Error(e, string.Empty);
+                      Logger.GetLogger().LogExceptionAsError(e, string.Empty);
                 }
             });
         }
@@ -464,7 +464,7 @@ namespace Gardalor.GUI
                 catch (WaitHandleCannotBeOpenedException) { }
                 catch (Exception e)
                 {
-                    LogAgent.Error(e, "Error opening Mutex.");
+                    Logger.GetLogger().LogExceptionAsError(e, "Error opening Mutex.");
                 }
             }
             return mutexNames;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Gardalor.Network;
 
 namespace Gardalor.Config
 {
@@ -13,6 +14,12 @@ namespace Gardalor.Config
 
         public int ServersCount { get; set; }
 
+        public string IP { get; set; }
+
+        public int SecondaryPort { get; set; }
+
+        public NetworkProtocol ProtocolType { get; set; }
+
         public ChannelsConfig ChannelsConfig { get; private set; } = new ChannelsConfig();
 
         public List<SecMap> SecMaps { get; set; } = new List<SecMap>();
@@ -20,6 +27,11 @@ namespace Gardalor.Config
         public ArchiveServiceSettings ArchiveServiceSettings { get; set; } = new ArchiveServiceSettings();
 
         public Dictionary<Guid, ChannelBinding> ChannelsBindings { get; set; } = new Dictionary<Guid, ChannelBinding>();
+
+        public NetworkProtocol GetProtocolType()
+        {
+            return ProtocolType;
+        }
 
         public void SetChannelsConfig(ChannelsConfig channelsConfig)
         {

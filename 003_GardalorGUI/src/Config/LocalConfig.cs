@@ -18,6 +18,9 @@ namespace Gardalor.Config
         public Dictionary<int, Guid> StartingViewsForMonitors = new Dictionary<int, Guid>();
 
         [OptionalField]
+        public List<int> UsedMonitors = new List<int>();
+
+        [OptionalField]
         public bool IsProxyServers;
 
         [OptionalField]
@@ -70,6 +73,10 @@ namespace Gardalor.Config
             if (StartingViewsForMonitors == null)
             {
                 StartingViewsForMonitors = new Dictionary<int, Guid>();
+            }
+            if (UsedMonitors == null)
+            {
+                UsedMonitors = new List<int>();
             }
             if (SoundConfig == null)
             {

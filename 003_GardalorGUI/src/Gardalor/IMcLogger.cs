@@ -10,6 +10,8 @@ namespace Gardalor
 
         void LogError(string message);
 
+        void LogException(Exception exception, string message);
+
         void LogExceptionAsError(Exception exception, string message);
     }
 }

@@ -36,6 +36,11 @@ namespace Gardalor
                 Write("ERROR", message);
             }
 
+            public void LogException(Exception exception, string message)
+            {
+                Write("ERROR", $"{message} {exception}");
+            }
+
             public void LogExceptionAsError(Exception exception, string message)
             {
                 Write("ERROR", $"{message} {exception}");

@@ -1,0 +1,7 @@
+namespace Gardalor.Network
+{
+    public enum InterprocessEventsListenOption
+    {
+        ReadLastEventAsync
+    }
+}

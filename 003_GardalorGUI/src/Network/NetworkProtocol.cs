@@ -1,0 +1,8 @@
+namespace Gardalor.Network
+{
+    public enum NetworkProtocol
+    {
+        Tcp,
+        Tls
+    }
+}

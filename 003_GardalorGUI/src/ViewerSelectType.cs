@@ -1,0 +1,11 @@
+using System;
+
+namespace Gardalor.GUI
+{
+    [Serializable]
+    public enum ViewerSelectType
+    {
+        SelectFirst,
+        SelectLast
+    }
+}
