@@ -5,7 +5,6 @@ namespace Gardalor.Config
     [Serializable]
     public enum SelectedStatus
     {
-        None,
         Always,
         On = Always,
         ByIntruder,
