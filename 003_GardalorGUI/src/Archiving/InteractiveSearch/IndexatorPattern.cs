@@ -4,12 +4,12 @@ namespace Gardalor.Archiving.InteractiveSearch
 {
     public class IndexatorPattern
     {
+        private readonly byte[] _objectIndex;
+
         public IndexatorPattern(byte[] objectIndex)
         {
-            ObjectIndex = objectIndex;
+            _objectIndex = objectIndex;
         }
-
-        public byte[] ObjectIndex { get; }
 
         public Guid ChannelId { get; set; }
 
