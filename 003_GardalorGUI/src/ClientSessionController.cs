@@ -48,6 +48,7 @@ namespace Gardalor.GUI
             _sessionFilePath = GetSessionFilePath(monitorNumber);
 
             var session = TryReadSessionFromFile(_sessionFilePath);
+            _sessionFilePath = GetSessionNewFormatFilePath(monitorNumber);
             _session = session ?? CreateSession();
             LocalViewsProvider = new LocalViewsProvider(commonConfigReader, _viewsFilePath, _session, userInteractiveService, monitorConfigProvider);
 
