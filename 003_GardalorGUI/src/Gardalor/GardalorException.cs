@@ -12,5 +12,10 @@ namespace Gardalor
         public GardalorException(string message, Exception innerException) : base(message, innerException)
         {
         }
+
+        public static void Catch(Exception exception)
+        {
+            Logger.GetLogger().LogExceptionAsError(exception, string.Empty);
+        }
     }
 }
