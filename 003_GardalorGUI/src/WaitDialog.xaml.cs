@@ -6,6 +6,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using Gardalor.GUI;
 using GUISDK;
+using GUISDK.Helpers;
 using System.Threading;
 
 // ReSharper disable once CheckNamespace

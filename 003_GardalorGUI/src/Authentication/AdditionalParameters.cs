@@ -5,7 +5,7 @@ namespace Gardalor.GUI.Authentication
 	public sealed class AdditionalParameters
 	{
 		public bool ShouldLoadLastAuthInfo { get; set; }
-		public SelfDiagnostics SelfDiagnostics { get; set; }
+		public Diagnostics.SelfDiagnostics SelfDiagnostics { get; set; }
 
 		public AdditionalParameters()
 		{

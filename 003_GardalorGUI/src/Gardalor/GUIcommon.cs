@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
+using System.Windows.Threading;
 using Gardalor.Config;
 
 namespace Gardalor
@@ -30,6 +31,32 @@ namespace Gardalor
                     : LogicalTreeHelper.GetParent(current);
             }
             return null;
+        }
+
+        public static void BeginInvokeIfRequired(Action action)
+        {
+            var dispatcher = Application.Current?.Dispatcher;
+            if (dispatcher == null || dispatcher.CheckAccess())
+            {
+                action();
+                return;
+            }
+            dispatcher.BeginInvoke(action, DispatcherPriority.Normal);
+        }
+
+        public static void BringWindowToForeground(Window window)
+        {
+            if (window == null)
+            {
+                return;
+            }
+            if (window.WindowState == WindowState.Minimized)
+            {
+                window.WindowState = WindowState.Normal;
+            }
+            window.Topmost = true;
+            window.Topmost = false;
+            window.Focus();
         }
     }
 }

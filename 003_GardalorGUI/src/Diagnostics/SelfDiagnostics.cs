@@ -1,0 +1,6 @@
+namespace Gardalor.Diagnostics
+{
+    public class SelfDiagnostics
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Gardalor
+{
+    public static class ExceptionExtensions
+    {
+        public static void ProcessException(this Exception exception, string message)
+        {
+            Logger.GetLogger().LogException(exception, message ?? string.Empty);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Gardalor
+{
+    public interface IIssue
+    {
+        IReadOnlyList<string> Parameters { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gardalor.SelfDiagnostics.Issues
+{
+    public enum IssueCode
+    {
+        ConnectionToServerImpossible
+    }
+}
