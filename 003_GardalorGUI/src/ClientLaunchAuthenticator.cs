@@ -203,7 +203,7 @@ namespace Gardalor.GUI
                             commonConfig.ServersCount > 1;
 
                         bool needEnableProxyInSilverlightOrUnionUserCase =
-                            GlobalUserManager.CurrentUser.IsUnionUser &&
+                            _userAuthenticationController.CurrentUser.IsUnionUser &&
                             clientConfig.IsShouldEnableProxyByDefault;
 
                         bool needEnableProxy = needEnableProxyByDefault || needEnableProxyInSilverlightOrUnionUserCase;
@@ -223,7 +223,7 @@ namespace Gardalor.GUI
                     }
                     catch (Exception ex)
                     {
-                        Log.Inner(ex, "Failed to download the local configuration file immediately after authorization.");
+                        Logger.LogError(ex, "Failed to download the local configuration file immediately after authorization.");
                     }
                 }
 
@@ -238,7 +238,7 @@ namespace Gardalor.GUI
                 }
                 catch (Exception ex)
                 {
-                    Log.Inner(ex, "Failed to find out the name of the host.");
+                    Logger.LogError(ex, "Failed to find out the name of the host.");
                 }
 
                 string authLogMessage = string.Empty;
@@ -256,20 +256,20 @@ namespace Gardalor.GUI
                         authLogMessage = Strings.GUI.AuthenticateWnd.UseActiveDirectoryCredentials;
                     }
 
-                    UserAuthenticationController.RegisterViewerConnection(user.Id, NetworkAddressHelper.LocalClientIp, hostName, domainName, ClientType.CLIENT.GetLocalizedDescription());
+                    _userAuthenticationController.RegisterViewerConnection(user.Id, NetworkAddressHelper.LocalClientIp, hostName, domainName, ClientType.CLIENT.GetLocalizedDescription());
                 }
 
                 LogController.Log("LoginSuccessful", authLogMessage);
 
-                Log.Channel("Authentification").LogInfo("Successful authorization: " + _userAuthenticationController.CurrentUser.Name + ".");
-                CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(new AuthorizationEvent(), UserAuthenticationController.GetInitiator(), EventCategories.None));
+                Logger.Get("Authentification").LogInfo("Successful authorization: " + _userAuthenticationController.CurrentUser.Name + ".");
+                CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(new AuthorizationEvent(), _userAuthenticationController.GetInitiator(), EventCategories.None));
 
                 StartPerformanceCounters.Start(PerformanceCountersSettings.Instance.GetCounters());
                 return true;
             }
             catch (Exception ex)
             {
-                Log.Inner(ex, "");
+                Logger.LogError(ex, "");
                 return false;
             }
         }
@@ -309,7 +309,7 @@ namespace Gardalor.GUI
                 }
                 catch (SynchronizeSystemTimeException ex)
                 {
-                    Log.LogWarning(ex.ToString());
+                    Logger.GetLogger().LogWarning(ex.ToString());
                 }
             });
         }
@@ -424,7 +424,7 @@ namespace Gardalor.GUI
             }
             catch (Exception ex)
             {
-                Log.Inner(ex, "TryLoginToServerAndGetConfig -> ProcessAutoUpdate");
+                Logger.LogError(ex, "TryLoginToServerAndGetConfig -> ProcessAutoUpdate");
             }
 
             return false;
@@ -555,7 +555,7 @@ namespace Gardalor.GUI
             catch (Exception ex)
             {
                 _userInteractiveService.ShowInfo(string.Format(Strings.Configurator.ConfigStorage.CantFindServer, credentials.GetServerUrls()));
-                Log.Inner(ex, "Exception occurred while TryReceiveCommonConfig from server: " + credentials.GetServerUrls());
+                Logger.LogError(ex, "Exception occurred while TryReceiveCommonConfig from server: " + credentials.GetServerUrls());
             }
 
             return null;
@@ -660,7 +660,7 @@ namespace Gardalor.GUI
             }
             catch (Exception ex)
             {
-                Log.Inner(ex, "Error trying to connect with Active Directory data to the old version");
+                Logger.LogError(ex, "Error trying to connect with Active Directory data to the old version");
             }
 
             return false;

@@ -1,7 +1,25 @@
+using Gardalor.Network;
+
 namespace Gardalor.GUI
 {
     public class CommandLineArgs
     {
+        public string ServerIp { get; set; } = string.Empty;
+
+        public int ServerPort { get; set; }
+
+        public int ServerSslPort { get; set; }
+
+        public NetworkProtocol UserConnectionProtocol { get; set; }
+
+        public bool IsExternalUser { get; set; }
+
+        public bool IsCloud { get; set; }
+
+        public bool NoAutoUpdate { get; set; }
+
+        public bool UnsuccessfullUpdate { get; set; }
+
         public int MonitorNumber { get; set; } = -1;
 
         public string UserName { get; set; }

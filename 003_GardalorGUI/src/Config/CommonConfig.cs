@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Gardalor.ClientServer;
 using Gardalor.Network;
 
 namespace Gardalor.Config
@@ -27,6 +30,37 @@ namespace Gardalor.Config
         public ArchiveServiceSettings ArchiveServiceSettings { get; set; } = new ArchiveServiceSettings();
 
         public Dictionary<Guid, ChannelBinding> ChannelsBindings { get; set; } = new Dictionary<Guid, ChannelBinding>();
+
+        public List<SecServer> Servers { get; set; } = new List<SecServer>();
+
+        public List<User> Users { get; set; } = new List<User>();
+
+        public List<SecPlan> Plans { get; set; } = new List<SecPlan>();
+
+        public CultureInfo AllowedLanguage { get; set; }
+
+        public CultureInfo GetAllowedLanguage()
+        {
+            return AllowedLanguage;
+        }
+
+        public bool HasServer(Guid serverId)
+        {
+            return Servers.Any(server => server.Id == serverId);
+        }
+
+        public SecServer GetServer(Guid serverId)
+        {
+            return Servers.FirstOrDefault(server => server.Id == serverId);
+        }
+
+        public User FindUserByAuthInfo(AuthInfo authInfo)
+        {
+            if (authInfo == null)
+                throw new ArgumentNullException(nameof(authInfo));
+
+            return Users.FirstOrDefault(user => string.Equals(user.Name, authInfo.UserName, StringComparison.OrdinalIgnoreCase));
+        }
 
         public NetworkProtocol GetProtocolType()
         {

@@ -63,6 +63,15 @@ namespace Gardalor.Config
         public SoundConfig SoundConfig = new SoundConfig();
 
         [OptionalField]
+        public bool IsShowVideoInfo;
+
+        [OptionalField]
+        public bool IsShowDebugVideoInfo;
+
+        [OptionalField]
+        public ViewerCaptionParameters VideoViewerCaptionParameters = new ViewerCaptionParameters();
+
+        [OptionalField]
         public bool IsUseGuardShedulerEnadle;
 
         [OptionalField]

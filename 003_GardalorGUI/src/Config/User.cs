@@ -17,5 +17,11 @@ namespace Gardalor.Config
         public UserGroup Group { get; set; }
 
         public bool IsUnionUser { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public bool IsExternal => UserType == UserType.External
+            || UserType == UserType.ActiveDirectoryUnencrypted
+            || UserType == UserType.ActiveDirectoryEncrypted;
     }
 }

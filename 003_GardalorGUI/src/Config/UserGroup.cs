@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Gardalor.Config
 {
@@ -15,5 +16,7 @@ namespace Gardalor.Config
         public bool CanConfigureWorkplace { get; set; }
 
         public bool CanAcceptAlarmWithoutConfirmation { get; set; }
+
+        public List<Guid> ForbiddenEventIds { get; set; } = new List<Guid>();
     }
 }

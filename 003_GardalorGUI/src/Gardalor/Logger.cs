@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 
 namespace Gardalor
@@ -6,10 +7,36 @@ namespace Gardalor
     public static class Logger
     {
         private static readonly IMcLogger ClientLogger = new TraceLogger("Client");
+        private static readonly ConcurrentDictionary<string, IMcLogger> ChannelLoggers = new ConcurrentDictionary<string, IMcLogger>();
 
         public static IMcLogger GetLogger()
         {
             return ClientLogger;
+        }
+
+        public static IMcLogger Get(string channel)
+        {
+            return ChannelLoggers.GetOrAdd(channel ?? string.Empty, name => new TraceLogger(name));
+        }
+
+        public static IMcLogger BuildClientLogger(string channel)
+        {
+            return Get(channel);
+        }
+
+        public static void LogError(Exception exception, string message)
+        {
+            ClientLogger.LogExceptionAsError(exception, message);
+        }
+
+        public static void LogHandledException(Exception exception, string message)
+        {
+            ClientLogger.LogException(exception, message);
+        }
+
+        public static void WriteLogUi(Exception exception, string message)
+        {
+            Get("UI").LogExceptionAsError(exception, message);
         }
 
         private class TraceLogger : IMcLogger

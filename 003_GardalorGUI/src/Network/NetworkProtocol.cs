@@ -3,6 +3,10 @@ namespace Gardalor.Network
     public enum NetworkProtocol
     {
         Tcp,
-        Tls
+        Unencrypted = Tcp,
+        HTTP = Tcp,
+        Tls,
+        Encrypted = Tls,
+        SSH = Tls
     }
 }

@@ -1,0 +1,9 @@
+namespace Gardalor.GUI.Authentication.Cloud
+{
+    public enum ClientCloudAuthenticationResult
+    {
+        Ok,
+        Failed,
+        Skipped
+    }
+}

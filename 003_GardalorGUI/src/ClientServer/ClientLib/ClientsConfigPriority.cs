@@ -1,0 +1,7 @@
+namespace Gardalor.ClientServer.ClientLib
+{
+    public enum ClientsConfigPriority
+    {
+        NetworkHighLocalLow
+    }
+}

@@ -1,0 +1,9 @@
+using Gardalor.Config;
+
+namespace Gardalor.ClientServer.ClientLib
+{
+    public interface ISingleUserConfigProvider
+    {
+        CommonConfig GetSingleUserConfig(ClientsConfigPriority priority);
+    }
+}

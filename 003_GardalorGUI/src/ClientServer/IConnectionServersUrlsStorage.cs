@@ -1,0 +1,7 @@
+namespace Gardalor.ClientServer
+{
+    public interface IConnectionServersUrlsStorage
+    {
+        void SetFirstConnectedServer(ServerUrls serverUrls);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gardalor.ClientServer
+{
+    public interface IServerRequestHandler
+    {
+        object Execute(ServerRequest request);
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Gardalor.ClientServer
+{
+    [Serializable]
+    public class ServerConnectionsLimitReachedException : Exception
+    {
+        public ServerConnectionsLimitReachedException(string message)
+            : base(message)
+        {
+        }
+    }
+}

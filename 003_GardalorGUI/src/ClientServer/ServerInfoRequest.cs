@@ -1,0 +1,10 @@
+namespace Gardalor.ClientServer
+{
+    public class ServerInfoRequest : ServerRequest
+    {
+        public ServerInfoRequest(ServerUrls serverUrls)
+            : base(serverUrls)
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Gardalor.ClientServer
+{
+    [Serializable]
+    public class ServerNotAuthentificatedException : Exception
+    {
+        public ServerNotAuthentificatedException(string message)
+            : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Gardalor.ClientServer
+{
+    [Serializable]
+    public class ServerRequestDeserializationException : Exception
+    {
+        public ServerRequestDeserializationException(string message)
+            : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Gardalor.ClientServer
+{
+    [Serializable]
+    public class SslServerConnectionException : ServerConnectionException
+    {
+        public SslServerConnectionException(string message)
+            : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gardalor.Config
+{
+    public interface ICommonConfigController : ICommonConfigReader
+    {
+        void SetCommonConfig(CommonConfig commonConfig);
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Gardalor.Config
+{
+    [Serializable]
+    [GardalorSerializable]
+    public class ViewerCaptionParameters
+    {
+    }
+}

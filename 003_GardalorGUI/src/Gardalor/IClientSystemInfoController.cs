@@ -1,0 +1,9 @@
+using Gardalor.Config;
+
+namespace Gardalor
+{
+    public interface IClientSystemInfoController
+    {
+        void AddSystemInfo(string systemName, CommonConfig commonConfig);
+    }
+}

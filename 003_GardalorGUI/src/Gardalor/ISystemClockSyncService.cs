@@ -1,0 +1,7 @@
+namespace Gardalor
+{
+    public interface ISystemClockSyncService
+    {
+        void SynchronizeSystemTimeWithServer(string serverIp);
+    }
+}

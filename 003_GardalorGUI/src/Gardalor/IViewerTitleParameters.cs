@@ -1,0 +1,11 @@
+using Gardalor.Config;
+
+namespace Gardalor
+{
+    public interface IViewerTitleParameters
+    {
+        ViewerCaptionParameters CaptionParameters { get; set; }
+
+        void AddTitleType(ViewerTitleInfoType titleType);
+    }
+}

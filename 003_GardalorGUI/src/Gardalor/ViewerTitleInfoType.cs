@@ -1,0 +1,8 @@
+namespace Gardalor
+{
+    public enum ViewerTitleInfoType
+    {
+        FrameInfo,
+        Debug
+    }
+}

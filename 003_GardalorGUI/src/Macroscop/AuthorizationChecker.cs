@@ -1,0 +1,6 @@
+namespace Macroscop
+{
+    public interface AuthorizationChecker
+    {
+    }
+}

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using Gardalor.Config;
+
+namespace Gardalor.GUI
+{
+    public class ViewerTitleParameters : IViewerTitleParameters
+    {
+        private readonly object _locker = new object();
+        private readonly HashSet<ViewerTitleInfoType> _titleTypes = new HashSet<ViewerTitleInfoType>();
+
+        public ViewerCaptionParameters CaptionParameters { get; set; } = new ViewerCaptionParameters();
+
+        public void AddTitleType(ViewerTitleInfoType titleType)
+        {
+            lock (_locker)
+            {
+                _titleTypes.Add(titleType);
+            }
+        }
+
+        public bool HasTitleType(ViewerTitleInfoType titleType)
+        {
+            lock (_locker)
+            {
+                return _titleTypes.Contains(titleType);
+            }
+        }
+    }
+}
