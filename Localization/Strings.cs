@@ -421,7 +421,21 @@ namespace Localization
 
             public static class AuthenticateWnd
             {
+                public static string ActiveDirectoryUser => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.ActiveDirectoryUser");
+
+                public static string Cancel => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.Cancel");
+
+                public static string Password => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.Password");
+
+                public static string SecureConnection => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.SecureConnection");
+
+                public static string SignIn => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.SignIn");
+
+                public static string Title => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.Title");
+
                 public static string UseActiveDirectoryCredentials => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.UseActiveDirectoryCredentials");
+
+                public static string UserName => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.UserName");
 
                 public static string UseMacroscopCredentials => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.UseMacroscopCredentials");
             }

@@ -9,6 +9,11 @@ namespace Gardalor.ActiveDirectory
 
         public static readonly Version VersionWithEncryptedPassword = new Version(2, 5);
 
+        public static string GetEncryptedPassword(string password)
+        {
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(password ?? string.Empty));
+        }
+
         public static string GetDecryptedPassword(string encryptedPassword)
         {
             if (string.IsNullOrEmpty(encryptedPassword))

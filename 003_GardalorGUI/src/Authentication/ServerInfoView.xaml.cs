@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Localization.Strings;
+using static Localization.Strings;
 
 namespace Gardalor.GUI.Authentication
 {

@@ -5,7 +5,7 @@ using Gardalor.ClientServer;
 using Gardalor.Config;
 using GUISDK;
 using GUISDK.Controls;
-using Localization.Strings;
+using static Localization.Strings;
 
 namespace Gardalor.GUI.Authentication.Cloud
 {

@@ -1,0 +1,72 @@
+using System;
+using Gardalor.ClientServer;
+using Gardalor.Network;
+using Gardalor.Util;
+using Macroscop;
+
+namespace Gardalor.GUI.Authentication
+{
+    public class AuthenticationService : IAuthenticationService
+    {
+        private readonly AuthHistoryController _authHistoryController;
+
+        public AuthenticationService(AuthHistoryController authHistoryController)
+        {
+            _authHistoryController = authHistoryController ?? throw new ArgumentNullException(nameof(authHistoryController));
+        }
+
+        public bool IsReloginAvailable => true;
+
+        public UserCredentials Credentials { get; private set; }
+
+        public bool Authenticate(AuthorizationChecker authorizationChecker, AuthorizationParams authorizationParams)
+        {
+            var connectionParameters = authorizationParams as ConnectionParameters;
+            var serverInfoVm = new ServerInfoVm(_authHistoryController, null);
+
+            try
+            {
+                if (!string.IsNullOrEmpty(connectionParameters?.ServerUrls))
+                {
+                    var serverUrl = new ServerUrls(connectionParameters.ServerUrls).Urls[0];
+                    serverInfoVm.UseSafeConnection = UrlHelper.GetNetworkProtocolFromUrl(serverUrl) == NetworkProtocol.Encrypted;
+                    serverInfoVm.CurrentServerUrl = serverUrl;
+                }
+                else
+                {
+                    serverInfoVm.SetFirstServer(ComboboxType.HistoryServerUrl);
+                }
+
+                var window = new AuthenticationWindow(serverInfoVm, connectionParameters?.ServerName,
+                    credentials => TryAuthorize(authorizationChecker, credentials));
+
+                if (Credentials != null)
+                {
+                    window.UserName = Credentials.GetAuthInfo().UserName;
+                }
+
+                if (window.ShowDialog() != true || window.Credentials == null)
+                    return false;
+
+                Credentials = window.Credentials;
+                serverInfoVm.AddToHistory(new ServerUrlWithInfo(serverInfoVm.ServerUrl, string.Empty));
+                return true;
+            }
+            finally
+            {
+                serverInfoVm.Dispose();
+            }
+        }
+
+        private static bool TryAuthorize(AuthorizationChecker authorizationChecker, UserCredentials credentials)
+        {
+            if (string.IsNullOrEmpty(credentials.Host) || credentials.Port == 0 || string.IsNullOrEmpty(credentials.GetAuthInfo().UserName))
+                return false;
+
+            if (authorizationChecker is IClientLaunchAuthenticator launchAuthenticator)
+                return launchAuthenticator.TryAuthorize(credentials);
+
+            return true;
+        }
+    }
+}

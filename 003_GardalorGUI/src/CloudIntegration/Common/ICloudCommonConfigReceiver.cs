@@ -1,0 +1,9 @@
+using Gardalor.ClientServer;
+
+namespace Gardalor.CloudIntegration.Common
+{
+    public interface ICloudCommonConfigReceiver
+    {
+        CloudConfigReceivingResult ReceiveCommonConfig(ClientConnectionCredentialsBase credentials);
+    }
+}

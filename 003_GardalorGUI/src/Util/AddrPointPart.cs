@@ -1,0 +1,8 @@
+namespace Gardalor.Util
+{
+    public enum AddrPointPart
+    {
+        Host,
+        Port
+    }
+}
