@@ -889,9 +889,25 @@ namespace Localization
             {
                 public static string AcceptCertificateHeader => LocalizationManager.Instance.Translate("GUI.SslCertificate.AcceptCertificateHeader");
 
+                public static string Cancel => LocalizationManager.Instance.Translate("GUI.SslCertificate.Cancel");
+
+                public static string CertificateUnavailable => LocalizationManager.Instance.Translate("GUI.SslCertificate.CertificateUnavailable");
+
+                public static string IssuedBy => LocalizationManager.Instance.Translate("GUI.SslCertificate.IssuedBy");
+
+                public static string IssuedTo => LocalizationManager.Instance.Translate("GUI.SslCertificate.IssuedTo");
+
                 public static string NotificationFullText => LocalizationManager.Instance.Translate("GUI.SslCertificate.NotificationFullText");
 
                 public static string NotificationShortText => LocalizationManager.Instance.Translate("GUI.SslCertificate.NotificationShortText");
+
+                public static string Server => LocalizationManager.Instance.Translate("GUI.SslCertificate.Server");
+
+                public static string Thumbprint => LocalizationManager.Instance.Translate("GUI.SslCertificate.Thumbprint");
+
+                public static string ValidFrom => LocalizationManager.Instance.Translate("GUI.SslCertificate.ValidFrom");
+
+                public static string ValidTo => LocalizationManager.Instance.Translate("GUI.SslCertificate.ValidTo");
             }
 
             public static class ToolPanel

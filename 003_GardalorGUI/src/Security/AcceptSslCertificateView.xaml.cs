@@ -1,7 +1,7 @@
 using System.Linq.Expressions;
 using System.Windows.Controls;
 using GUISDK.GuiEngine;
-using Localization.Strings;
+using Localization;
 using Gardalor.Security;
 
 namespace Gardalor.GUI.Security
