@@ -1,9 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using Gardalor.Arm.RealTimeFrameProviders.ClientProtocols.ConfigProviding;
-using Gardalor.ClientLib.ConfigProvider;
 using Gardalor.Config;
-using Gardalor.GUI.Properties;
 using Gardalor.Support;
 using Localization;
 

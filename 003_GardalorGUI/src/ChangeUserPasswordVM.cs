@@ -1,5 +1,4 @@
 using System;
-using Gardalor.Arm.RealTimeFrameProviders.ClientProtocols.ConfigProviding;
 using Gardalor.Config;
 using Gardalor.ConfigProviding;
 using Gardalor.Support;
@@ -71,7 +70,7 @@ namespace Gardalor.GUI
                 return;
             }
             _newUser.ApplyPassword(UserPasswordConfirmNoHash);
-            ArmGuiEventService.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(new ChangeUserPasswordFromClientEvent(), InitiatorProvider.GetInitiator(),
+            CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(new ChangeUserPasswordFromClientEvent(), InitiatorProvider.GetInitiator(),
                 EventCategories.None));
             Logger.BuildClientLogger("Authentification").LogInfo($"Password change by user: {AuthG.CurrentUser.Name} was successful.");
             var connectionData = AuthG.GetConnectionData();

@@ -1,4 +1,5 @@
 using System;
+using Gardalor.Support;
 
 namespace Gardalor.ClientServer
 {
@@ -11,5 +12,15 @@ namespace Gardalor.ClientServer
         public string Password { get; set; }
 
         public UserType UserType { get; set; }
+
+        public static AuthInfo GetCurrent()
+        {
+            var connectionData = AuthBase.GetConnectionData();
+            var user = connectionData?.GetUser();
+            if (user == null)
+                return null;
+
+            return new AuthInfo { UserName = user.Name, Password = connectionData.PassHash, UserType = user.UserType };
+        }
     }
 }

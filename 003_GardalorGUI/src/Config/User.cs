@@ -1,4 +1,5 @@
 using System;
+using Gardalor.Util;
 
 namespace Gardalor.Config
 {
@@ -20,8 +21,15 @@ namespace Gardalor.Config
 
         public string DisplayName { get; set; }
 
+        public string PasswordHash { get; set; }
+
         public bool IsExternal => UserType == UserType.External
             || UserType == UserType.ActiveDirectoryUnencrypted
             || UserType == UserType.ActiveDirectoryEncrypted;
+
+        public void ApplyPassword(string password)
+        {
+            PasswordHash = MD5Helper.MD5HashWithCheckEmpty(password);
+        }
     }
 }

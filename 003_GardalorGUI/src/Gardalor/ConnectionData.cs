@@ -9,5 +9,17 @@ namespace Gardalor
         public int ServerPort { get; set; }
 
         public User User { get; set; }
+
+        public string PassHash { get; set; }
+
+        public string GetLoginName()
+        {
+            return User?.Name;
+        }
+
+        public User GetUser()
+        {
+            return User;
+        }
     }
 }
