@@ -12,5 +12,11 @@ namespace GUISDK
         void ShowError(string message);
 
         bool TryShowWaitInfo(string text, Func<IWaitDialogProgress, object> action);
+
+        bool GetUserConfirmation(string message);
+
+        bool GetAutoClosedUserConfirmation(string message, int timeoutSeconds);
+
+        void ShowAutoClosedInfo(string message, int timeoutSeconds, string buttonText);
     }
 }

@@ -51,6 +51,49 @@ namespace GUISDK
             }
         }
 
+        public bool GetUserConfirmation(string message)
+        {
+            var application = Application.Current;
+            if (application == null)
+                return false;
+
+            if (!application.Dispatcher.CheckAccess())
+                return (bool)application.Dispatcher.Invoke(new Func<bool>(() => GetUserConfirmation(message)));
+
+            var owner = ActiveWindow.Find();
+            var result = owner != null
+                ? MessageBox.Show(owner, message, owner.Title, MessageBoxButton.YesNo, MessageBoxImage.Question)
+                : MessageBox.Show(message, string.Empty, MessageBoxButton.YesNo, MessageBoxImage.Question);
+            return result == MessageBoxResult.Yes;
+        }
+
+        public bool GetAutoClosedUserConfirmation(string message, int timeoutSeconds)
+        {
+            var application = Application.Current;
+            if (application == null)
+                return true;
+
+            if (!application.Dispatcher.CheckAccess())
+                return (bool)application.Dispatcher.Invoke(new Func<bool>(() => GetAutoClosedUserConfirmation(message, timeoutSeconds)));
+
+            return new AutoClosedMessageWindow(message, timeoutSeconds, "Yes", "No", true).ShowAndWait();
+        }
+
+        public void ShowAutoClosedInfo(string message, int timeoutSeconds, string buttonText)
+        {
+            var application = Application.Current;
+            if (application == null)
+                return;
+
+            if (!application.Dispatcher.CheckAccess())
+            {
+                application.Dispatcher.Invoke(new Action(() => ShowAutoClosedInfo(message, timeoutSeconds, buttonText)));
+                return;
+            }
+
+            new AutoClosedMessageWindow(message, timeoutSeconds, string.IsNullOrEmpty(buttonText) ? "OK" : buttonText, null, true).ShowAndWait();
+        }
+
         private static void ShowMessage(string message, MessageBoxImage image)
         {
             var application = Application.Current;

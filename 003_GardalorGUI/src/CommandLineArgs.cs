@@ -1,3 +1,4 @@
+using Gardalor.ClientServer;
 using Gardalor.Network;
 
 namespace Gardalor.GUI
@@ -31,6 +32,16 @@ namespace Gardalor.GUI
         public static string GetUserTypeString(CommandLineArgs commandLineArgs)
         {
             return ((int)commandLineArgs.UserType).ToString();
+        }
+
+        public static string GetUserTypeString(AuthInfo authInfo)
+        {
+            return ((int)authInfo.UserType).ToString();
+        }
+
+        public static string GetUserPasswordString(AuthInfo authInfo)
+        {
+            return authInfo.Password;
         }
 
         public static string GetUserPasswordString(CommandLineArgs commandLineArgs)

@@ -17,7 +17,7 @@ namespace Gardalor.GUI.AutoUpdate
         readonly IUserInteractiveService _userInteractiveService;
         readonly IAutoUpdatePacketDownloader _autoUpdatePacketDownloader;
         readonly ZipService _zipService;
-        readonly IMcLogger _logger = LoggerManager.GetLogger("AutoUpdate");
+        readonly IMcLogger _logger = Logger.Get("AutoUpdate");
 
         #endregion
 

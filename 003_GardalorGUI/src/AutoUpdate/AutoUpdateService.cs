@@ -25,7 +25,7 @@ namespace Gardalor.GUI.AutoUpdate
                 var request = new AutoUpdateStatusRequest(serverUrls, credentials, Environment.Is64BitProcess);
                 object result;
                 using (var dlg = new WaitDialog(null, Strings.GUI.AutoUpdate.CheckingForUpdates,
-                    (IWaitDialogProgress host) => { return request.Execute(); }))
+                    (WaitDialogHost host) => { return request.Execute(); }))
                 {
                     dlg.Run();
                     result = dlg.Result;
@@ -65,7 +65,7 @@ namespace Gardalor.GUI.AutoUpdate
             }
 
             _autoUpdateRoutines.ShowUpdateWarningDialog();
-            _autoUpdateRoutines.ShowDownloadUpdatesDialog(credentials);
+            _autoUpdateRoutines.ShowDownloadUpdatesDialog((Credentials)credentials);
         }
     }
 }

@@ -98,11 +98,11 @@ namespace Gardalor.GUI.AutoUpdate
 
         private void ProcessUpdateInternal(IGardalorClientServerCredentials credentials, IGardalorClientServerCredentials reservCredentials = null)
         {
-            if (!_autoUpdateRoutines.ShowCheckClientUpdateNeededDialog(credentials))
+            if (!_autoUpdateRoutines.ShowCheckClientUpdateNeededDialog((Credentials)credentials))
             {
                 return;
             }
-            if (!_autoUpdateRoutines.ShowCheckIfUpdatePackageExistsOnServerDialog(credentials, false))
+            if (!_autoUpdateRoutines.ShowCheckIfUpdatePackageExistsOnServerDialog((Credentials)credentials, false))
             {
                 return;
             }
@@ -114,7 +114,7 @@ namespace Gardalor.GUI.AutoUpdate
             }
 
             _autoUpdateRoutines.ShowUpdateWarningDialog();            
-            _autoUpdateRoutines.ShowDownloadUpdatesDialog(credentials, reservCredentials);
+            _autoUpdateRoutines.ShowDownloadUpdatesDialog((Credentials)credentials, (Credentials)reservCredentials);
         }
     }
 

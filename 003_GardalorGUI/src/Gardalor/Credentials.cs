@@ -76,7 +76,21 @@ namespace Gardalor
             return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(token));
         }
 
-        public IGardalorClientServerCredentials Clone()
+        public AuthInfo User => _authInfo;
+
+        public NetworkProtocol Connection => _connectionProtocol;
+
+        public string GetUrl()
+        {
+            return GetServerUrls();
+        }
+
+        IGardalorClientServerCredentials IGardalorClientServerCredentials.Clone()
+        {
+            return Clone();
+        }
+
+        public Credentials Clone()
         {
             return new Credentials(Host, Port, _connectionProtocol, _authInfo.UserName, _authInfo.Password, _authInfo.UserType,
                 AuthenticationMode);

@@ -40,6 +40,11 @@ namespace Gardalor.Support
             }, connectionCredentials.AuthenticationMode);
         }
 
+        public static AuthenticationMode GetAuthenticationMode()
+        {
+            return GetService()?.AuthenticationMode ?? AuthenticationMode.None;
+        }
+
         private static UserAuthenticationService GetService()
         {
             lock (Locker)

@@ -1,0 +1,7 @@
+namespace Gardalor.GUI.AutoUpdate
+{
+    public enum AutoUpdateType
+    {
+        Update
+    }
+}

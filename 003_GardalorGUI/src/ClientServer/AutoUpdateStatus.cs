@@ -1,0 +1,9 @@
+namespace Gardalor.ClientServer
+{
+    public enum AutoUpdateStatus
+    {
+        Unknown,
+        UpToDate,
+        DownloadRequired
+    }
+}

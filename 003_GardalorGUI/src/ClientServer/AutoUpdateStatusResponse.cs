@@ -1,0 +1,11 @@
+using System;
+
+namespace Gardalor.ClientServer
+{
+    [Serializable]
+    [GardalorSerializable]
+    public class AutoUpdateStatusResponse
+    {
+        public AutoUpdateStatus Status { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace CommonTools.RegistryKey
+{
+    public enum RegistryKeyLocation
+    {
+        LocalMachine,
+        CurrentUser
+    }
+}

@@ -1,0 +1,15 @@
+using CommonTools.RegistryKey;
+
+namespace Gardalor.Util
+{
+    public static class RegistryPaths
+    {
+        private const string SoftwareKey = @"SOFTWARE\Gardalor\";
+
+        public static string GetKeyPath(string keyName, RegistryKeyLocation location)
+        {
+            var root = location == RegistryKeyLocation.CurrentUser ? @"HKEY_CURRENT_USER\" : @"HKEY_LOCAL_MACHINE\";
+            return root + SoftwareKey + keyName;
+        }
+    }
+}
