@@ -86,6 +86,9 @@ namespace Gardalor.GUI.Authentication
         {
             listView.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(itemsPath));
             listView.DisplayMemberPath = nameof(ComboboxServerItem.DisplayText);
+            var itemStyle = new Style(typeof(ListViewItem));
+            itemStyle.Setters.Add(new Setter(VisibilityProperty, new Binding(nameof(ComboboxServerItem.Visibility))));
+            listView.ItemContainerStyle = itemStyle;
             listView.MouseDoubleClick += (sender, args) => SelectServer(listView);
             listView.KeyDown += (sender, args) =>
             {

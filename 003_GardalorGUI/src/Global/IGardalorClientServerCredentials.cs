@@ -1,5 +1,3 @@
-using Gardalor;
-
 public interface IGardalorClientServerCredentials
 {
     string ServerHost { get; set; }

@@ -15,7 +15,6 @@ namespace Gardalor.GUI
             var result = MessageBoxResult.None;
             var window = new Window
             {
-                Title = string.IsNullOrEmpty(caption) ? GetTypeCaption(type) : caption,
                 SizeToContent = SizeToContent.WidthAndHeight,
                 ResizeMode = ResizeMode.NoResize,
                 ShowInTaskbar = false,
@@ -24,6 +23,7 @@ namespace Gardalor.GUI
             };
 
             var ownerWindow = owner != null ? Window.GetWindow(owner) : null;
+            window.Title = string.IsNullOrEmpty(caption) ? ownerWindow?.Title ?? string.Empty : caption;
             if (ownerWindow != null && ownerWindow.IsVisible)
             {
                 window.Owner = ownerWindow;
@@ -101,11 +101,6 @@ namespace Gardalor.GUI
             var field = typeof(MessageBoxButtonType).GetField(buttonType.ToString());
             var description = field?.GetCustomAttribute<DescriptionAttribute>();
             return description != null ? LocalizationManager.Instance.Translate(description.Description) : buttonType.ToString();
-        }
-
-        private static string GetTypeCaption(MessageBoxType type)
-        {
-            return type == MessageBoxType.Info ? string.Empty : type.ToString();
         }
     }
 }
