@@ -421,7 +421,21 @@ namespace Localization
 
             public static class AuthenticateWnd
             {
+                public static string ActiveDirectoryUser => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.ActiveDirectoryUser");
+
+                public static string Cancel => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.Cancel");
+
+                public static string Password => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.Password");
+
+                public static string SecureConnection => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.SecureConnection");
+
+                public static string SignIn => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.SignIn");
+
+                public static string Title => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.Title");
+
                 public static string UseActiveDirectoryCredentials => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.UseActiveDirectoryCredentials");
+
+                public static string UserName => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.UserName");
 
                 public static string UseMacroscopCredentials => LocalizationManager.Instance.Translate("GUI.AuthenticateWnd.UseMacroscopCredentials");
             }
@@ -875,9 +889,25 @@ namespace Localization
             {
                 public static string AcceptCertificateHeader => LocalizationManager.Instance.Translate("GUI.SslCertificate.AcceptCertificateHeader");
 
+                public static string Cancel => LocalizationManager.Instance.Translate("GUI.SslCertificate.Cancel");
+
+                public static string CertificateUnavailable => LocalizationManager.Instance.Translate("GUI.SslCertificate.CertificateUnavailable");
+
+                public static string IssuedBy => LocalizationManager.Instance.Translate("GUI.SslCertificate.IssuedBy");
+
+                public static string IssuedTo => LocalizationManager.Instance.Translate("GUI.SslCertificate.IssuedTo");
+
                 public static string NotificationFullText => LocalizationManager.Instance.Translate("GUI.SslCertificate.NotificationFullText");
 
                 public static string NotificationShortText => LocalizationManager.Instance.Translate("GUI.SslCertificate.NotificationShortText");
+
+                public static string Server => LocalizationManager.Instance.Translate("GUI.SslCertificate.Server");
+
+                public static string Thumbprint => LocalizationManager.Instance.Translate("GUI.SslCertificate.Thumbprint");
+
+                public static string ValidFrom => LocalizationManager.Instance.Translate("GUI.SslCertificate.ValidFrom");
+
+                public static string ValidTo => LocalizationManager.Instance.Translate("GUI.SslCertificate.ValidTo");
             }
 
             public static class ToolPanel

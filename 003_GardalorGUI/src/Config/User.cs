@@ -1,4 +1,5 @@
 using System;
+using Gardalor.Util;
 
 namespace Gardalor.Config
 {
@@ -17,5 +18,18 @@ namespace Gardalor.Config
         public UserGroup Group { get; set; }
 
         public bool IsUnionUser { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public string PasswordHash { get; set; }
+
+        public bool IsExternal => UserType == UserType.External
+            || UserType == UserType.ActiveDirectoryUnencrypted
+            || UserType == UserType.ActiveDirectoryEncrypted;
+
+        public void ApplyPassword(string password)
+        {
+            PasswordHash = MD5Helper.MD5HashWithCheckEmpty(password);
+        }
     }
 }

@@ -1,0 +1,26 @@
+using System;
+using Gardalor.Support;
+
+namespace Gardalor.ClientServer
+{
+    [Serializable]
+    [GardalorSerializable]
+    public class AuthInfo
+    {
+        public string UserName { get; set; }
+
+        public string Password { get; set; }
+
+        public UserType UserType { get; set; }
+
+        public static AuthInfo GetCurrent()
+        {
+            var connectionData = AuthBase.GetConnectionData();
+            var user = connectionData?.GetUser();
+            if (user == null)
+                return null;
+
+            return new AuthInfo { UserName = user.Name, Password = connectionData.PassHash, UserType = user.UserType };
+        }
+    }
+}
