@@ -14,7 +14,7 @@ namespace Gardalor.GUI.Authentication
         private readonly string _historyFilePath;
 
         public AuthHistoryController()
-            : this(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Gardalor", "Client", HistoryFileName))
+            : this(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SurveillanceClient", HistoryFileName))
         {
         }
 

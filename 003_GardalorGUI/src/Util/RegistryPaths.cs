@@ -4,7 +4,7 @@ namespace Gardalor.Util
 {
     public static class RegistryPaths
     {
-        private const string SoftwareKey = @"SOFTWARE\Gardalor\";
+        private const string SoftwareKey = @"SOFTWARE\SurveillanceClient\";
 
         public static string GetKeyPath(string keyName, RegistryKeyLocation location)
         {
