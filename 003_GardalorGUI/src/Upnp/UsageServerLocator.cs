@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -13,7 +14,7 @@ namespace Gardalor.Upnp
         private const string SearchTarget = "urn:schemas-upnp-org:device:Basic:1";
         private const int SearchPeriodMs = 10000;
         private const int MissedSearchesBeforeDisconnect = 3;
-        private static readonly IPEndPoint MulticastEndPoint = new IPEndPoint(IPAddress.Parse("239.255.255.250"), 1900);
+        private static readonly IPEndPoint MulticastEndPoint = ParseEndPoint(ConfigurationManager.AppSettings["ServerSearchEndPoint"] ?? "127.0.0.1:1900");
 
         private readonly object _locker = new object();
         private readonly Dictionary<string, FoundServer> _servers = new Dictionary<string, FoundServer>();
@@ -81,7 +82,7 @@ namespace Gardalor.Upnp
                 }
 
                 var request = "M-SEARCH * HTTP/1.1\r\n" +
-                              "HOST: 239.255.255.250:1900\r\n" +
+                              $"HOST: {MulticastEndPoint}\r\n" +
                               "MAN: \"ssdp:discover\"\r\n" +
                               "MX: 2\r\n" +
                               $"ST: {SearchTarget}\r\n\r\n";
@@ -173,6 +174,12 @@ namespace Gardalor.Upnp
                 _servers.Add(serverUrl, new FoundServer(model));
                 return model;
             }
+        }
+
+        private static IPEndPoint ParseEndPoint(string endPoint)
+        {
+            int colon = endPoint.LastIndexOf(':');
+            return new IPEndPoint(IPAddress.Parse(endPoint.Substring(0, colon)), int.Parse(endPoint.Substring(colon + 1)));
         }
 
         private sealed class FoundServer
