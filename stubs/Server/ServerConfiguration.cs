@@ -1,9 +1,14 @@
 // Stand-in for the video-surveillance server: the configuration it serves, read from a local XML
-// file (servers, channels, users and groups with password hashes).
+// file (servers, channels, plans, users and groups with password hashes, the licensed language).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Net;
 using System.Xml.Linq;
+using Gardalor;
+using Gardalor.ClientServer;
 using Gardalor.Config;
 using Gardalor.Network;
 
@@ -11,7 +16,8 @@ namespace Server
 {
     public class ServerConfiguration
     {
-        private readonly Dictionary<string, string> _passwordHashes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private readonly object _locker = new object();
+        private readonly Dictionary<Guid, ServerInfoEx> _serverInfos = new Dictionary<Guid, ServerInfoEx>();
 
         public CommonConfig CommonConfig { get; }
 
@@ -28,8 +34,32 @@ namespace Server
                 IP = (string)server.Attribute("ip"),
                 SecondaryPort = (int)server.Attribute("port"),
                 ProtocolType = (NetworkProtocol)Enum.Parse(typeof(NetworkProtocol), (string)server.Attribute("protocol")),
-                ServersCount = root.Elements("Server").Count()
+                ServersCount = root.Elements("Server").Count(),
+                AllowedLanguage = ReadLicensedLanguage(root.Element("Licence"))
             };
+
+            foreach (XElement s in root.Elements("Server"))
+            {
+                var secServer = new SecServer
+                {
+                    Id = (Guid)s.Attribute("id"),
+                    Name = (string)s.Attribute("name"),
+                    ServerNetworkInfo = new ServerNetworkInfo
+                    {
+                        Ip = (string)s.Attribute("ip"),
+                        Port = (int)s.Attribute("port"),
+                        SslPort = (int?)s.Attribute("sslPort") ?? NetworkAddressHelper.DefaultSecurePort
+                    }
+                };
+                CommonConfig.Servers.Add(secServer);
+                _serverInfos[secServer.Id] = new ServerInfoEx
+                {
+                    ServerId = secServer.Id,
+                    ServerVersion = (string)s.Attribute("version"),
+                    WebServerVersion = (string)s.Attribute("webServerVersion"),
+                    ProtocolVersion = (string)s.Attribute("protocolVersion")
+                };
+            }
 
             Dictionary<Guid, UserGroup> groups = root.Element("Groups").Elements("Group").Select(g => new UserGroup
             {
@@ -42,14 +72,15 @@ namespace Server
 
             foreach (XElement u in root.Element("Users").Elements("User"))
             {
-                var user = new User
+                Users.Add(new User
                 {
                     Id = (Guid)u.Attribute("id"),
                     Name = (string)u.Attribute("name"),
-                    Group = groups[(Guid)u.Attribute("group")]
-                };
-                Users.Add(user);
-                _passwordHashes[user.Name] = (string)u.Attribute("passwordHash");
+                    DisplayName = (string)u.Attribute("name"),
+                    UserType = UserType.ServerUser,
+                    Group = groups[(Guid)u.Attribute("group")],
+                    PasswordHash = (string)u.Attribute("passwordHash")
+                });
             }
 
             foreach (XElement c in root.Element("Channels").Elements("Channel"))
@@ -57,6 +88,7 @@ namespace Server
                 var channel = new SecChannel
                 {
                     Id = (Guid)c.Attribute("id"),
+                    Name = (string)c.Attribute("name"),
                     ArchiveEnabled = (bool?)c.Attribute("archiveEnabled") ?? false,
                     IsUseDeviceArchive = (bool?)c.Attribute("useDeviceArchive") ?? false
                 };
@@ -66,16 +98,122 @@ namespace Server
                 binding.ArchiveForbiddenGroupIds.AddRange(c.Elements("ArchiveForbidden").Select(f => (Guid)f.Attribute("group")));
                 CommonConfig.ChannelsBindings[channel.Id] = binding;
             }
+
+            CommonConfig.Plans.AddRange(root.Element("Plans")?.Elements("Plan").Select(p => new SecPlan
+            {
+                Id = (Guid)p.Attribute("id"),
+                Name = (string)p.Attribute("name")
+            }) ?? Enumerable.Empty<SecPlan>());
         }
 
         public User FindUser(string userName, string passwordHash)
         {
-            string expected;
-            if (userName == null || !_passwordHashes.TryGetValue(userName, out expected) || !string.Equals(expected, passwordHash, StringComparison.OrdinalIgnoreCase))
+            lock (_locker)
+            {
+                User user = Users.FirstOrDefault(u => string.Equals(u.Name, userName, StringComparison.OrdinalIgnoreCase));
+                if (user == null || !string.Equals(user.PasswordHash ?? string.Empty, passwordHash ?? string.Empty, StringComparison.OrdinalIgnoreCase))
+                {
+                    return null;
+                }
+                return user;
+            }
+        }
+
+        public User FindUser(AuthInfo authInfo)
+        {
+            if (authInfo == null || authInfo.UserType != UserType.ServerUser)
             {
                 return null;
             }
-            return Users.First(u => string.Equals(u.Name, userName, StringComparison.OrdinalIgnoreCase));
+            return FindUser(authInfo.UserName, authInfo.Password);
+        }
+
+        public bool ChangePasswordHash(User user, string oldPasswordHash, string newPasswordHash)
+        {
+            lock (_locker)
+            {
+                if (!string.Equals(user.PasswordHash ?? string.Empty, oldPasswordHash, StringComparison.OrdinalIgnoreCase))
+                {
+                    return false;
+                }
+                user.PasswordHash = newPasswordHash;
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// The configuration as the given user receives it: a copy holding that user alone, whose
+        /// rights are those of the user's group.
+        /// </summary>
+        public CommonConfig GetUserConfig(User user)
+        {
+            lock (_locker)
+            {
+                CommonConfig config = CommonConfig.ToRealCopy();
+                config.Users.Add(user.ToRealCopy());
+                return config;
+            }
+        }
+
+        /// <summary>
+        /// The configured server that the given addresses reach: its port for the address's scheme,
+        /// and its own host or any address of this machine, where the stand-in runs.
+        /// </summary>
+        public SecServer FindServer(ServerUrls serverUrls)
+        {
+            foreach (string url in serverUrls?.Urls ?? new List<string>())
+            {
+                Uri uri = ParseUrl(url);
+                if (uri == null)
+                {
+                    continue;
+                }
+                bool encrypted = uri.Scheme == Uri.UriSchemeHttps;
+                SecServer server = CommonConfig.Servers.FirstOrDefault(s =>
+                    (encrypted ? s.ServerNetworkInfo.SslPort : s.ServerNetworkInfo.Port) == uri.Port &&
+                    (string.Equals(s.ServerNetworkInfo.Ip, uri.Host, StringComparison.OrdinalIgnoreCase) || IsThisMachine(uri.Host)));
+                if (server != null)
+                {
+                    return server;
+                }
+            }
+            return null;
+        }
+
+        public ServerInfoEx GetServerInfo(Guid serverId, string clientIp)
+        {
+            ServerInfoEx info = _serverInfos[serverId];
+            return new ServerInfoEx
+            {
+                ServerId = info.ServerId,
+                ServerVersion = info.ServerVersion,
+                WebServerVersion = info.WebServerVersion,
+                ProtocolVersion = info.ProtocolVersion,
+                ClientIp = clientIp
+            };
+        }
+
+        internal static Uri ParseUrl(string url)
+        {
+            return Uri.TryCreate(url.Contains("://") ? url : "http://" + url, UriKind.Absolute, out Uri uri) ? uri : null;
+        }
+
+        private static bool IsThisMachine(string host)
+        {
+            host = host.Trim('[', ']');
+            return NetworkAddressHelper.IsLocalHost(host)
+                || string.Equals(host, Dns.GetHostName(), StringComparison.OrdinalIgnoreCase)
+                || NetworkAdapters.GetAll().Any(a => a.IpAddresses.Contains(host, StringComparer.OrdinalIgnoreCase));
+        }
+
+        private static CultureInfo ReadLicensedLanguage(XElement licence)
+        {
+            var language = new CultureInfo((string)licence?.Attribute("language") ?? string.Empty);
+            if (language.Equals(LicLanguageHelper.MultiLanguage))
+            {
+                throw new InvalidDataException("The server's licence names one interface language.");
+            }
+            return language;
         }
     }
 }

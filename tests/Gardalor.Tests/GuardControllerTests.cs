@@ -1,31 +1,27 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Gardalor.ClientServer;
+using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
 using Gardalor.GUI;
+using Gardalor.Network;
+using Gardalor.Util;
+using Server;
 using Xunit;
 
 namespace Gardalor.Tests
 {
+    [Collection(ServerStandInTests.Collection)]
     public class GuardControllerTests
     {
-        private class ConfigReader : ICommonConfigReader
-        {
-            private readonly CommonConfig _config;
-            public ConfigReader(CommonConfig config) { _config = config; }
-            public bool ConfigExists => true;
-            public CommonConfig GetCommonConfig() => _config;
-        }
-
         [Fact]
         public void GuardChannelsAreKeptPerConfigAndFollowTheSchedule()
         {
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             var files = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(folder));
-            Guid scheduled = Guid.NewGuid(), manual = Guid.NewGuid(), removed = Guid.NewGuid();
-            var config = new CommonConfig { Id = Guid.NewGuid() };
-            config.ChannelsConfig.SecChannels.Add(new SecChannel { Id = scheduled });
-            config.ChannelsConfig.SecChannels.Add(new SecChannel { Id = manual });
+            CommonConfig config = new ServerConfiguration(ServerStandInTests.ConfigurationPath).CommonConfig;
+            Guid scheduled = config.ChannelsConfig.SecChannels[0].Id, manual = config.ChannelsConfig.SecChannels[1].Id, removed = Guid.NewGuid();
             var localConfig = new LocalConfig { IsUseGuardShedulerEnadle = true };
             var wholeDay = new DayIntervals();
             wholeDay.AddInterval(DateTime.Today, DateTime.Today.AddDays(1), SelectedStatus.On);
@@ -34,7 +30,7 @@ namespace Gardalor.Tests
             try
             {
                 LocalConfigSerializer.SaveLocalConfig(localConfig, files.GetLocalConfigFilePath(config.Id));
-                var provider = Start(files, config);
+                var provider = Start(files);
                 var guard = new GuardController(provider);
                 guard.SetGuardChannels(new List<Guid> { manual });
                 guard.UpdateChannelsBySheduler();
@@ -45,7 +41,7 @@ namespace Gardalor.Tests
                 Assert.False(provider.LocalConfig.GuardSheduledChannels.ContainsKey(removed));
                 Assert.Equal(files.GetGuardConfigFilePath(config.Id), provider.GuardConfigFilePath);
 
-                var again = new GuardController(Start(files, config));
+                var again = new GuardController(Start(files));
                 again.ReadGuardConfigFromDrive();
                 again.Dispose();
                 Assert.Equal(new[] { manual, scheduled }, again.GuardChannels);
@@ -57,11 +53,17 @@ namespace Gardalor.Tests
             }
         }
 
-        private static ClientConfigsProvider Start(IClientConfigFilesProvider files, CommonConfig config)
+        private static ClientConfigsProvider Start(IClientConfigFilesProvider files)
         {
             var authentication = new UserAuthenticationService();
-            authentication.SetAuthenticated(new ConnectionData { User = new User { Group = new UserGroup() } }, AuthenticationMode.LocalServer);
-            var provider = new ClientConfigsProvider(new ConfigReader(config), new VideoRenderParams(), files, authentication);
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, authentication);
+            var credentials = new Credentials("127.0.0.1", 8080, NetworkProtocol.Unencrypted, "admin", MD5Helper.MD5HashWithCheckEmpty("admin"),
+                UserType.ServerUser, AuthenticationMode.LocalServer);
+            server.ConfigController.SetCommonConfig(server.ClientLibServicesFabric
+                .CreateSingleUserConfigProvider(new ServerUrls(credentials.GetServerUrls()), credentials.GetAuthInfo())
+                .GetSingleUserConfig(ClientsConfigPriority.NetworkHighLocalLow));
+            server.UserAuthenticationController.SaveUserPreferencesSettings(credentials);
+            var provider = new ClientConfigsProvider(server.ConfigController, new VideoRenderParams(), files, authentication);
             provider.InitializeLocalConfig();
             return provider;
         }

@@ -8,6 +8,8 @@ namespace Gardalor.Config
     {
         public Guid Id { get; set; }
 
+        public string Name { get; set; }
+
         public bool ArchiveEnabled { get; set; }
 
         public bool IsUseDeviceArchive { get; set; }

@@ -1,0 +1,75 @@
+// Stand-in for the video-surveillance server: answers the client's requests from the
+// configuration, in-process.
+using System;
+using System.Linq;
+using System.Text;
+using Gardalor.ClientServer;
+using Gardalor.Config;
+using Gardalor.ConfigProviding;
+using Gardalor.Util;
+using Localization;
+
+namespace Server
+{
+    public class ServerRequestHandler : IServerRequestHandler
+    {
+        private readonly ServerConfiguration _configuration;
+
+        public ServerRequestHandler(ServerConfiguration configuration)
+        {
+            _configuration = configuration;
+        }
+
+        public object Execute(ServerRequest request)
+        {
+            SecServer server = _configuration.FindServer(request.ServerUrls)
+                ?? throw new ServerConnectionException($"No server answers at {request.ServerUrls}.");
+
+            switch (request)
+            {
+                case ServerInfoRequest _:
+                    return _configuration.GetServerInfo(server.Id, request.ServerUrls.Urls.Select(ServerConfiguration.ParseUrl).First(uri => uri != null).Host.Trim('[', ']'));
+                case NetworkAdaptersRequester adaptersRequest:
+                    Authenticate(adaptersRequest.AuthInfo);
+                    return NetworkAdapters.GetAll();
+                case AutoUpdateStatusRequest autoUpdateRequest:
+                    Authenticate(autoUpdateRequest.Credentials.GetAuthenticationToken());
+                    return new AutoUpdateStatusResponse { Status = AutoUpdateStatus.UpToDate };
+                case SAUAddressRequest _:
+                    throw new ServerRequestErrorException($"The server {server.Name} names no update server.");
+                case ChangeUserPasswordRequest passwordRequest:
+                    return ChangeUserPassword(passwordRequest);
+                default:
+                    throw new ServerRequestErrorException($"The server does not serve {request.GetType().Name}.");
+            }
+        }
+
+        private User Authenticate(AuthInfo authInfo)
+        {
+            return _configuration.FindUser(authInfo) ?? throw new ServerNotAuthentificatedException(Strings.Common.MsgWrongAuthentificate);
+        }
+
+        private void Authenticate(string authenticationToken)
+        {
+            string token = Encoding.UTF8.GetString(Convert.FromBase64String(authenticationToken ?? string.Empty));
+            int colon = token.IndexOf(':');
+            if (colon < 0 || _configuration.FindUser(token.Substring(0, colon), token.Substring(colon + 1)) == null)
+                throw new ServerNotAuthentificatedException(Strings.Common.MsgWrongAuthentificate);
+        }
+
+        /// <summary>
+        /// The callers send the old and the new password in clear; the requester may change only
+        /// its own password, and only when the old one matches the stored hash.
+        /// </summary>
+        private bool ChangeUserPassword(ChangeUserPasswordRequest request)
+        {
+            User requester = _configuration.FindUser(request.RequesterAuthInfo);
+            if (requester == null || !string.Equals(requester.Name, request.UserAuthInfo?.UserName, StringComparison.OrdinalIgnoreCase))
+                return false;
+
+            return _configuration.ChangePasswordHash(requester,
+                MD5Helper.MD5HashWithCheckEmpty(request.UserAuthInfo.Password),
+                MD5Helper.MD5HashWithCheckEmpty(request.NewPassword));
+        }
+    }
+}

@@ -1,0 +1,38 @@
+// Stand-in for the video-surveillance server and its client library: serves a local
+// configuration file in-process through the client-library interfaces the client calls.
+using Gardalor;
+using Gardalor.ClientServer;
+using Gardalor.ClientServer.ClientLib;
+using Gardalor.Config;
+
+namespace Server
+{
+    public class ServerStandIn
+    {
+        public ServerStandIn(string configurationFilePath, UserAuthenticationService userAuthenticationService)
+        {
+            Configuration = new ServerConfiguration(configurationFilePath);
+            ConfigController = new CommonConfigController();
+            ClientLibServicesFabric = new ClientLibServicesFabric(Configuration);
+            PlanImagesProvider = new PlanImagesProvider();
+            PlatformServicesProvider = new PlatformServicesProvider();
+            UserAuthenticationController = new UserAuthenticationController(Configuration, ConfigController, userAuthenticationService);
+            ClientSystemInfoController = new ClientSystemInfoController();
+            ServerRequest.Handler = new ServerRequestHandler(Configuration);
+        }
+
+        public ServerConfiguration Configuration { get; }
+
+        public ICommonConfigController ConfigController { get; }
+
+        public IClientLibServicesFabric ClientLibServicesFabric { get; }
+
+        public IPlanImagesProvider PlanImagesProvider { get; }
+
+        public IPlatformServicesProvider PlatformServicesProvider { get; }
+
+        public IUserAuthenticationController UserAuthenticationController { get; }
+
+        public IClientSystemInfoController ClientSystemInfoController { get; }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for the server's client library: fetches the configuration as one user sees it from
+// the in-process server, after checking the user's name and password hash.
+using Gardalor.ClientServer;
+using Gardalor.ClientServer.ClientLib;
+using Gardalor.Config;
+using Gardalor.ConfigProviding;
+using Localization;
+
+namespace Server
+{
+    public class SingleUserConfigProvider : ISingleUserConfigProvider
+    {
+        private readonly ServerConfiguration _configuration;
+        private readonly ServerUrls _serverUrls;
+        private readonly AuthInfo _authInfo;
+
+        public SingleUserConfigProvider(ServerConfiguration configuration, ServerUrls serverUrls, AuthInfo authInfo)
+        {
+            _configuration = configuration;
+            _serverUrls = serverUrls;
+            _authInfo = authInfo;
+        }
+
+        public CommonConfig GetSingleUserConfig(ClientsConfigPriority priority)
+        {
+            if (_configuration.FindServer(_serverUrls) == null)
+                throw new ConfigProviderServConnException($"No server answers at {_serverUrls}.");
+
+            User user = _configuration.FindUser(_authInfo);
+            if (user == null)
+                throw new ConfigProviderException(Strings.Common.MsgWrongAuthentificate);
+
+            return _configuration.GetUserConfig(user);
+        }
+    }
+}

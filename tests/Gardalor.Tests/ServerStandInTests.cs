@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Linq;
+using Gardalor.ClientServer;
+using Gardalor.ClientServer.ClientLib;
+using Gardalor.Config;
+using Gardalor.ConfigProviding;
+using Gardalor.GUI;
+using Gardalor.Network;
+using Gardalor.Util;
+using Server;
+using Xunit;
+
+namespace Gardalor.Tests
+{
+    [Collection(ServerStandInTests.Collection)]
+    public class ServerStandInTests
+    {
+        public const string Collection = "Server stand-in";
+
+        public static readonly string ConfigurationPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServerConfiguration.xml");
+
+        private static readonly Guid Entrance = new Guid("04456930-cb02-4b12-9e0f-7f15c7b89d8e");
+        private static readonly Guid Parking = new Guid("4a9f0377-5231-4493-b9d1-10dc77e4dcd1");
+        private static readonly Guid ServerRoom = new Guid("5db8890d-ad15-4578-a70d-07d12efb56eb");
+
+        private static Credentials Login(string user, string password, int port = 8080)
+        {
+            return new Credentials("127.0.0.1", port, NetworkProtocol.Unencrypted, user, MD5Helper.MD5HashWithCheckEmpty(password),
+                UserType.ServerUser, AuthenticationMode.LocalServer);
+        }
+
+        private static CommonConfig GetConfig(ServerStandIn server, Credentials credentials)
+        {
+            return server.ClientLibServicesFabric
+                .CreateSingleUserConfigProvider(new ServerUrls(credentials.GetServerUrls()), credentials.GetAuthInfo())
+                .GetSingleUserConfig(ClientsConfigPriority.NetworkHighLocalLow);
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefusedAndRightOneYieldsTheConfig()
+        {
+            var server = new ServerStandIn(ConfigurationPath, new UserAuthenticationService());
+
+            Assert.Throws<ConfigProviderException>(() => GetConfig(server, Login("admin", "operator")));
+            Assert.Throws<ConfigProviderException>(() => GetConfig(server, Login("nobody", "admin")));
+            Assert.Throws<ConfigProviderServConnException>(() => GetConfig(server, Login("admin", "admin", 9999)));
+
+            CommonConfig config = GetConfig(server, Login("admin", "admin"));
+            var serverInfo = (ServerInfoEx)CommandInteraction.GetServerInfo(new ServerInfoRequest(new ServerUrls(Login("admin", "admin").GetServerUrls())));
+
+            Assert.Equal(server.Configuration.CommonConfig.Id, config.Id);
+            Assert.Equal("admin", config.Users.Single().Name);
+            Assert.Equal(new[] { Entrance, Parking, ServerRoom }, config.ChannelsConfig.SecChannels.Select(c => c.Id));
+            Assert.True(config.HasServer(serverInfo.ServerId));
+            Assert.Equal("127.0.0.1", serverInfo.ClientIp);
+        }
+
+        [Fact]
+        public void OperatorRightsAreItsGroups()
+        {
+            var authentication = new UserAuthenticationService();
+            var server = new ServerStandIn(ConfigurationPath, authentication);
+            Credentials credentials = Login("operator", "operator");
+            Assert.False(server.ConfigController.ConfigExists);
+
+            server.ConfigController.SetCommonConfig(GetConfig(server, credentials));
+            server.UserAuthenticationController.SaveUserPreferencesSettings(credentials);
+            var files = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(Path.GetTempPath()));
+            var provider = new ClientConfigsProvider(server.ConfigController, new VideoRenderParams(), files, authentication);
+
+            Assert.Same(server.ConfigController.GetCommonConfig().Users[0], authentication.CurrentUser);
+            Assert.Equal(new[] { Entrance, ServerRoom }, provider.GetAllowedArchiveChannels());
+            Assert.Equal(new[] { Entrance, Parking }, provider.GetAllowedRealtimeChannels());
+            Assert.False(provider.ArchiveExportAvailable);
+            Assert.Throws<ServerNotAuthentificatedException>(() => server.UserAuthenticationController.SaveUserPreferencesSettings(Login("operator", "admin")));
+        }
+
+        [Fact]
+        public void PasswordChangesOnlyWithTheOldPassword()
+        {
+            var server = new ServerStandIn(ConfigurationPath, new UserAuthenticationService());
+            var urls = new ServerUrls(Login("operator", "operator").GetServerUrls());
+            var requester = Login("operator", "operator").GetAuthInfo();
+
+            Assert.Throws<ConfigProviderException>(() => new ConfigProvider(urls, requester).ChangeUserPassword(new AuthInfo { UserName = "operator", Password = "wrong" }, "new"));
+            new ConfigProvider(urls, requester).ChangeUserPassword(new AuthInfo { UserName = "operator", Password = "operator" }, "new");
+
+            Assert.Throws<ConfigProviderException>(() => GetConfig(server, Login("operator", "operator")));
+            Assert.Equal("operator", GetConfig(server, Login("operator", "new")).Users.Single().Name);
+        }
+
+        [Fact]
+        public void LicenceAllowsOneLanguageAndNoUpdate()
+        {
+            var server = new ServerStandIn(ConfigurationPath, new UserAuthenticationService());
+            var credentials = Login("admin", "admin");
+
+            Assert.Equal("en-US", GetConfig(server, credentials).GetAllowedLanguage().Name);
+            Assert.NotEqual(LicLanguageHelper.MultiLanguage, server.Configuration.CommonConfig.GetAllowedLanguage());
+            var status = (AutoUpdateStatusResponse)new AutoUpdateStatusRequest(new ServerUrls(credentials.GetServerUrls()), credentials, false).Execute();
+            Assert.Equal(AutoUpdateStatus.UpToDate, status.Status);
+            Assert.Throws<ServerNotAuthentificatedException>(() => new AutoUpdateStatusRequest(new ServerUrls(credentials.GetServerUrls()), Login("admin", "x"), false).Execute());
+        }
+    }
+}
