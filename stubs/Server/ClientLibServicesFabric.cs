@@ -5,7 +5,7 @@ using Gardalor.ClientServer.ClientLib;
 
 namespace Server
 {
-    public class ClientLibServicesFabric : IClientLibServicesFabric
+    internal class ClientLibServicesFabric : IClientLibServicesFabric
     {
         private readonly ServerConfiguration _configuration;
 

@@ -5,7 +5,7 @@ using Gardalor.Config;
 
 namespace Server
 {
-    public class ClientSystemInfoController : IClientSystemInfoController
+    internal class ClientSystemInfoController : IClientSystemInfoController
     {
         public void AddSystemInfo(string systemName, CommonConfig commonConfig)
         {

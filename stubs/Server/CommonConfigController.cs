@@ -5,7 +5,7 @@ using Gardalor.Config;
 
 namespace Server
 {
-    public class CommonConfigController : ICommonConfigController
+    internal class CommonConfigController : ICommonConfigController
     {
         private readonly object _locker = new object();
         private CommonConfig _commonConfig;

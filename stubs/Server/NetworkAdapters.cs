@@ -7,7 +7,7 @@ using Gardalor;
 
 namespace Server
 {
-    public static class NetworkAdapters
+    internal static class NetworkAdapters
     {
         public static List<NetworkAdapterInfo> GetAll()
         {

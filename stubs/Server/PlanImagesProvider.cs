@@ -7,7 +7,7 @@ using Gardalor.Config;
 
 namespace Server
 {
-    public class PlanImagesProvider : IPlanImagesProvider
+    internal class PlanImagesProvider : IPlanImagesProvider
     {
         public void LoadPlanImages(List<SecPlan> plans, Guid configId, string serverUrls, AuthInfo authInfo)
         {

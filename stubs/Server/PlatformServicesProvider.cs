@@ -4,7 +4,7 @@ using Gardalor;
 
 namespace Server
 {
-    public class PlatformServicesProvider : IPlatformServicesProvider, ISystemClockSyncService
+    internal class PlatformServicesProvider : IPlatformServicesProvider, ISystemClockSyncService
     {
         public ISystemClockSyncService GetSystemClockSyncService()
         {

@@ -11,7 +11,7 @@ using Localization;
 
 namespace Server
 {
-    public class ServerRequestHandler : IServerRequestHandler
+    internal class ServerRequestHandler : IServerRequestHandler
     {
         private readonly ServerConfiguration _configuration;
 

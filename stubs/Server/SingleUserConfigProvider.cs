@@ -8,7 +8,7 @@ using Localization;
 
 namespace Server
 {
-    public class SingleUserConfigProvider : ISingleUserConfigProvider
+    internal class SingleUserConfigProvider : ISingleUserConfigProvider
     {
         private readonly ServerConfiguration _configuration;
         private readonly ServerUrls _serverUrls;

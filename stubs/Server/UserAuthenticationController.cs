@@ -9,7 +9,7 @@ using Localization;
 
 namespace Server
 {
-    public class UserAuthenticationController : IUserAuthenticationController
+    internal class UserAuthenticationController : IUserAuthenticationController
     {
         private readonly ServerConfiguration _configuration;
         private readonly ICommonConfigReader _commonConfigReader;
