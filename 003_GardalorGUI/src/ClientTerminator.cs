@@ -1,6 +1,7 @@
 using System;
 using Gardalor.Config;
 using Gardalor.GUI.GardalorClient;
+using Gardalor.Network;
 using Gardalor.RealTimeFrameProviding;
 using GUISDK;
 using Localization;

@@ -32,7 +32,7 @@ namespace Gardalor.GUI
             }
             catch (Exception ex)
             {
-                XmlLog.GetInstance().LogException(ex, "Source Initialized fail.");
+                Logger.GetLogger().LogExceptionAsError(ex, "Source Initialized fail.");
             }
         }
     }

@@ -4,7 +4,6 @@
  */
 using System;
 using System.Windows.Data;
-using Gardalor.Clients;
 
 namespace Gardalor.GUI
 {

@@ -5,6 +5,7 @@ namespace Gardalor.Network
         Tcp,
         Unencrypted = Tcp,
         HTTP = Tcp,
+        Http = Tcp,
         Tls,
         Encrypted = Tls,
         SSH = Tls

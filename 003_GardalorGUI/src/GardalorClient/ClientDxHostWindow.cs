@@ -1,0 +1,6 @@
+namespace Gardalor.GUI.GardalorClient
+{
+    public class ClientDxHostWindow : DxHostWindow
+    {
+    }
+}
