@@ -106,7 +106,7 @@ namespace Gardalor.GUI
 
         public void ExitByUser(bool checkUserCanClose = true)
         {
-            EventServerDepot.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(new CloseClientEvent(), CurrentInstanceInfo.GetInitiator(), EventCategories.Base));
+            CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(new CloseClientEvent(), _userAuthenticationController.GetInitiator(), EventCategories.Base));
 
             if (checkUserCanClose) {
                 if(!CanUserShutdownApp())
@@ -150,7 +150,7 @@ namespace Gardalor.GUI
 
         private bool TryRelogin()
         {
-            var prevUserName = _userAuthenticationController.GetUserCredentials().UserName;
+            var prevUserName = _userAuthenticationController.GetUserCredentials().GetAuthInfo().UserName;
 
             var credentials = new ClientCredentials(Strings.Configurator.ConfigStorage.ClientName, prevUserName);
             if (!_authenticationService.Authenticate(_clientMainWindowContent, credentials))
@@ -158,9 +158,9 @@ namespace Gardalor.GUI
 
             var newCredentials = _authenticationService.Credentials;
             var userCred = _userAuthenticationController.GetUserCredentials();
-            userCred.UserCredentials.UserName = newCredentials.UserCredentials.UserName;
-            userCred.UserCredentials.Password = newCredentials.UserCredentials.Password;
-            userCred.UserCredentials.UserType = newCredentials.UserCredentials.UserType;
+            userCred.GetAuthInfo().UserName = newCredentials.GetAuthInfo().UserName;
+            userCred.GetAuthInfo().Password = newCredentials.GetAuthInfo().Password;
+            userCred.GetAuthInfo().UserType = newCredentials.GetAuthInfo().UserType;
             _userAuthenticationController.SaveCredentials(newCredentials);
 
             return true;
@@ -168,7 +168,7 @@ namespace Gardalor.GUI
 
         private bool CanUserShutdownApp()
         {
-            User user = CurrentUserProvider.CurrentUser;
+            User user = Gardalor.Support.AuthBase.CurrentUser;
 
             if (_clientConfigsProvider.CommonConfig == null || user == null)
             {
@@ -182,7 +182,7 @@ namespace Gardalor.GUI
             }
             if (!user.Group.CanShutdown)
             {
-                _userInteractiveService.ShowInfo(Strings.GUI.MainWindow.UserHaveNoRightsToCloseClient, CurrentUserProvider.CurrentUser.DisplayName);
+                _userInteractiveService.ShowInfo(Strings.GUI.MainWindow.UserHaveNoRightsToCloseClient, Gardalor.Support.AuthBase.CurrentUser.DisplayName);
                 return false;
             }
             return true;
@@ -203,7 +203,7 @@ namespace Gardalor.GUI
         {
             try
             {
-                var notifyEvtShowStatusWindow = new ShowStatusWindowNotify(Kernel32Dll.GetCurrentProcessId());
+                var notifyEvtShowStatusWindow = new ShowStatusWindowNotify(ClientStartup.ExeFile);
                 _interproccessEventsExchange.SendEvent(notifyEvtShowStatusWindow);
             }
             catch (Exception ex)

@@ -3,5 +3,7 @@ namespace Gardalor.Config
     public interface ICommonConfigController : ICommonConfigReader
     {
         void SetCommonConfig(CommonConfig commonConfig);
+
+        void ResetChangedConfigState();
     }
 }

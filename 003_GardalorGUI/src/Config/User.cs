@@ -19,6 +19,8 @@ namespace Gardalor.Config
 
         public bool IsUnionUser { get; set; }
 
+        public bool IsBlocked { get; set; }
+
         public string DisplayName { get; set; }
 
         public string PasswordHash { get; set; }

@@ -17,6 +17,8 @@ namespace Gardalor.Config
 
         public bool CanAcceptAlarmWithoutConfirmation { get; set; }
 
+        public bool CanShutdown { get; set; }
+
         public List<Guid> ForbiddenEventIds { get; set; } = new List<Guid>();
     }
 }

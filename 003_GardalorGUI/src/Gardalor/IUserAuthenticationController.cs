@@ -15,5 +15,9 @@ namespace Gardalor
         void RegisterViewerConnection(Guid userId, string clientIp, string hostName, string domainName, string clientType);
 
         EventInitiator GetInitiator();
+
+        global::UserCredentials GetUserCredentials();
+
+        void SaveCredentials(global::UserCredentials credentials);
     }
 }

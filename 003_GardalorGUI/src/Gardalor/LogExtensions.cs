@@ -13,5 +13,21 @@ namespace Gardalor
         {
             Logger.GetLogger().LogWarning($"{message} {exception}");
         }
+
+        public static void Trace(this string message)
+        {
+            Logger.GetLogger().LogInfo(message);
+        }
+
+        public static void TryTrace(this Exception exception, string message)
+        {
+            try
+            {
+                Logger.GetLogger().LogExceptionAsError(exception, message);
+            }
+            catch
+            {
+            }
+        }
     }
 }
