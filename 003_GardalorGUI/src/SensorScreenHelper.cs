@@ -12,7 +12,7 @@ namespace Gardalor.GUI
         {
             try
             {
-                IMcLogger logger = Provider.MCLogger("Application_DebugTableDevice");
+                IMcLogger logger = Logger.Get("Application_DebugTableDevice");
                 if (Environment.OSVersion.Version < new Version(6, 1))
                 {
                     //runing on Windows Vista or before

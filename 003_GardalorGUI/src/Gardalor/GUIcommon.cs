@@ -3,6 +3,8 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Gardalor.Config;
+using Gardalor.GUI;
+using Localization;
 
 namespace Gardalor
 {
@@ -58,5 +60,38 @@ namespace Gardalor
             window.Topmost = false;
             window.Focus();
         }
-    }
+
+        public static void ShowInfo(string message)
+        {
+            ShowInfo(message, Strings.GUI.GUIcommon.InformationTitle, McMessageBoxButton.OK, MessageBoxType.Info);
+        }
+
+        public static void ShowInfo(string message, string caption, McMessageBoxButton buttons, MessageBoxType type)
+        {
+            McMessageBox.Show(FindActiveWindow(), message, caption, buttons, type);
+        }
+
+        public static bool ConfirmDlg(string message)
+        {
+            return McMessageBox.Show(FindActiveWindow(), message, Strings.GUI.GUIcommon.InformationTitle, McMessageBoxButton.YesNo, MessageBoxType.Question) == MessageBoxResult.Yes;
+        }
+
+        public static Window FindActiveWindow()
+        {
+            var application = Application.Current;
+            if (application == null || !application.Dispatcher.CheckAccess())
+            {
+                return null;
+            }
+            foreach (Window window in application.Windows)
+            {
+                if (window.IsVisible && window.IsActive)
+                {
+                    return window;
+                }
+            }
+            var mainWindow = application.MainWindow;
+            return mainWindow != null && mainWindow.IsVisible ? mainWindow : null;
+        }
+}
 }

@@ -14,6 +14,11 @@ namespace Gardalor
             Logger.GetLogger().LogWarning($"{message} {exception}");
         }
 
+        public static void LogDebug(this IMcLogger logger, string message)
+        {
+            logger.LogInfo(message);
+        }
+
         public static void Trace(this string message)
         {
             Logger.GetLogger().LogInfo(message);
