@@ -93,5 +93,5 @@ namespace Gardalor
             var mainWindow = application.MainWindow;
             return mainWindow != null && mainWindow.IsVisible ? mainWindow : null;
         }
-}
+    }
 }
