@@ -76,7 +76,7 @@ namespace Gardalor.GUI
                 reloadCmds += " -nosplash";
             }
 
-            Process.Start(ClientStartup.ExeFile, reloadCmds);
+            Process.Start(Gardalor.Util.GardalorDirectorySystem.GetPathToClientExecutableFile(), reloadCmds);
 
             ClientShutdown.Exit(0);
         }

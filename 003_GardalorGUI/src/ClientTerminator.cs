@@ -203,7 +203,7 @@ namespace Gardalor.GUI
         {
             try
             {
-                var notifyEvtShowStatusWindow = new ShowStatusWindowNotify(ClientStartup.ExeFile);
+                var notifyEvtShowStatusWindow = new ShowStatusWindowNotify(Gardalor.Util.GardalorDirectorySystem.GetPathToClientExecutableFile());
                 _interproccessEventsExchange.SendEvent(notifyEvtShowStatusWindow);
             }
             catch (Exception ex)
