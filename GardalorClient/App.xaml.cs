@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows;
+using Gardalor;
+using Gardalor.ClientServer;
+using Gardalor.CloudIntegration.Common;
+using Gardalor.Config;
+using Gardalor.GUI;
+using Gardalor.GUI.Authentication;
+using Gardalor.GUI.Authentication.Cloud;
+using Gardalor.GUI.AutoUpdate;
+using Gardalor.GUI.GardalorClient;
+using Gardalor.GUI.Security;
+using Gardalor.GUI.Themes;
+using Gardalor.Network;
+using Gardalor.Support;
+using GUISDK;
+using GUISDK.GuiEngine;
+using Localization;
+using Server;
+
+namespace GardalorClient
+{
+    public partial class App
+    {
+        private const string ClientFolderName = "SurveillanceClient";
+        private const string ServerConfigurationFileName = "ServerConfiguration.xml";
+
+        private readonly Dictionary<Type, object> _services = new Dictionary<Type, object>();
+        private MultiMonitorsController _multiMonitorsController;
+        private GuardController _guardController;
+        private ClientConfigsProvider _clientConfigsProvider;
+
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            SensorScreenHelper.FixWpfTabletSupportProblems();
+
+            var commandLineArgs = CommandLineArgs.Parse(e.Args);
+            ClientContext.StartupInfo = new StartupInfo(commandLineArgs);
+            var appTerminator = new AppTerminator(this);
+            ClientShutdown.AppTerminator = appTerminator;
+            GuiSdkStyleDictionary.ApplyTemplates(this);
+
+            try
+            {
+                if (!Start(commandLineArgs, appTerminator))
+                    Shutdown(0);
+            }
+            catch (Exception ex)
+            {
+                Logger.LogError(ex, "Client start failed.");
+                MessageBox.Show(ex.Message, Strings.Configurator.ConfigStorage.ClientName, MessageBoxButton.OK, MessageBoxImage.Error);
+                Shutdown(1);
+            }
+        }
+
+        protected override void OnExit(ExitEventArgs e)
+        {
+            _guardController?.Dispose();
+            _multiMonitorsController?.Dispose();
+            _clientConfigsProvider?.Dispose();
+            base.OnExit(e);
+        }
+
+        private bool Start(CommandLineArgs commandLineArgs, IAppTerminator appTerminator)
+        {
+            var clientFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), ClientFolderName);
+
+            var userInteractiveService = Register<IUserInteractiveService>(new UserInteractiveService());
+            var userAuthenticationService = new UserAuthenticationService();
+            AuthBase.Initialize(userAuthenticationService);
+
+            var server = new ServerStandIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ServerConfigurationFileName), userAuthenticationService);
+            var serversStorage = Register(new ServersStorage());
+            ServiceLocator.GetInstance().RegisterService(new PasswordHelper(serversStorage));
+            InjectableFieldAttribute.ServiceResolver = Resolve;
+
+            var clientConfigFilesProvider = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(Path.Combine(clientFolder, "Configs")));
+            var autoUpdateRoutines = new AutoUpdateRoutines(userInteractiveService, new AutoUpdatePacketDownloader(), new ZipService());
+            var autoUpdateService = new AutoUpdateService(autoUpdateRoutines, new AutoUpdateServiceOld(autoUpdateRoutines));
+            var clientCloudAuthenticator = new ClientCloudAuthenticator(server.ConfigController, new CloudSingleUserCommonConfigProvider(null), userInteractiveService);
+            var authenticationService = AuthenticationServiceFactory.Create();
+
+            using (var clientLaunchAuthenticator = new ClientLaunchAuthenticator(
+                       commandLineArgs,
+                       server.ConfigController,
+                       server.PlatformServicesProvider,
+                       new ViewerTitleParameters(),
+                       authenticationService,
+                       new IssueRaiser(),
+                       clientConfigFilesProvider,
+                       userInteractiveService,
+                       autoUpdateService,
+                       new ServerSslCertificateAcceptWindowPresenter(new WindowPresenter(), userInteractiveService),
+                       clientCloudAuthenticator,
+                       server.ClientLibServicesFabric,
+                       server.PlanImagesProvider,
+                       serversStorage,
+                       server.ClientSystemInfoController,
+                       server.UserAuthenticationController))
+            {
+                if (!clientLaunchAuthenticator.Authenticate())
+                    return false;
+            }
+
+            _clientConfigsProvider = new ClientConfigsProvider(server.ConfigController, new VideoRenderParams(), clientConfigFilesProvider, userAuthenticationService);
+            _clientConfigsProvider.InitializeLocalConfig();
+
+            var ipcExchangePathProvider = new IpcExchangePathProvider(Path.Combine(clientFolder, "Exchange"));
+            _multiMonitorsController = new MultiMonitorsController(_clientConfigsProvider, commandLineArgs, ipcExchangePathProvider);
+            if (!_multiMonitorsController.InitializeOnMonitors())
+                return false;
+
+            _guardController = new GuardController(_clientConfigsProvider);
+            _clientConfigsProvider.InitializeSession(userInteractiveService);
+
+            var clientReloader = new ClientReloader(_clientConfigsProvider);
+            var clientTerminator = new ClientTerminator(
+                _multiMonitorsController,
+                server.ConfigController,
+                _clientConfigsProvider,
+                commandLineArgs,
+                authenticationService,
+                appTerminator,
+                ipcExchangePathProvider,
+                userInteractiveService,
+                clientReloader,
+                server.UserAuthenticationController);
+
+            var clientWindow = new ClientWindow();
+            var dxHostWindow = new ClientDxHostWindow();
+            clientTerminator.Initialize(clientWindow, dxHostWindow);
+
+            var clientWindowHost = new ClientWindowHost(clientWindow, clientTerminator, Strings.Configurator.ConfigStorage.ClientName);
+            clientWindowHost.SetWindowSizeVirtualDisplayPositionStyle(
+                MultiMonitorsController.CurrentClientCreatedOnMonitor,
+                MultiMonitorsController.IsMultiMonitoringMode,
+                true,
+                _clientConfigsProvider.ClientSessionController.ClientWindowOptionsProvider);
+            MainWindow = clientWindowHost;
+            clientWindow.ClientRun();
+            clientWindowHost.ActivateWindow();
+            return true;
+        }
+
+        private T Register<T>(T service) where T : class
+        {
+            _services[typeof(T)] = service;
+            return service;
+        }
+
+        private object Resolve(Type type)
+        {
+            return _services.TryGetValue(type, out var service) ? service : null;
+        }
+    }
+}
