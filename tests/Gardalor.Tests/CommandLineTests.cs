@@ -1,0 +1,194 @@
+using System.Collections.Generic;
+using System.Text;
+using Gardalor.GUI;
+using Gardalor.Network;
+using Xunit;
+
+namespace Gardalor.Tests
+{
+    public class CommandLineTests
+    {
+        [Fact]
+        public void TheStartCommandParses()
+        {
+            var args = CommandLineArgs.Parse(new[] { "-s", "127.0.0.1", "-port", "8080", "-u", "admin", "-ph", "21232f297a57a5a743894a0e4a801fc3", "-noautoupdate" });
+
+            Assert.Equal("127.0.0.1", args.ServerIp);
+            Assert.Equal(8080, args.ServerPort);
+            Assert.Equal(NetworkProtocol.Http, args.UserConnectionProtocol);
+            Assert.Equal("admin", args.UserName);
+            Assert.Equal("21232f297a57a5a743894a0e4a801fc3", args.PassHash);
+            Assert.True(args.NoAutoUpdate);
+            Assert.False(args.NoSplash);
+            Assert.Equal(-1, args.MonitorNumber);
+        }
+
+        [Fact]
+        public void WithoutArgumentsNothingIsSet()
+        {
+            var args = CommandLineArgs.Parse(new string[0]);
+
+            Assert.Equal(string.Empty, args.ServerIp);
+            Assert.Equal(0, args.ServerPort);
+            Assert.Equal(string.Empty, args.UserName);
+            Assert.Equal(string.Empty, args.PassHash);
+            Assert.False(args.NoAutoUpdate);
+        }
+
+        [Fact]
+        public void UnencryptedConnectionComesBackTheSame()
+        {
+            var args = new CommandLineArgs { ServerIp = "srv", ServerPort = 80, UserConnectionProtocol = NetworkProtocol.Http, UserName = "admin", PassHash = "hash" };
+
+            var again = Reload(args, false, 0);
+
+            AssertSameConnection(args, again);
+            Assert.Equal(80, again.ServerPort);
+            Assert.Equal("admin", again.UserName);
+            Assert.Equal("hash", again.PassHash);
+            Assert.Equal(UserType.Standard, again.UserType);
+            Assert.Equal(-1, again.MonitorNumber);
+            Assert.False(again.NoSplash);
+        }
+
+        [Fact]
+        public void EncryptedConnectionAndQuotedNameComeBackTheSame()
+        {
+            var args = new CommandLineArgs
+            {
+                ServerIp = "10.0.0.5", ServerSslPort = 443, UserConnectionProtocol = NetworkProtocol.Encrypted,
+                UserName = "night \"shift\" operator", PassHash = "4b583376b2767b923c3e1da60d10de59", UserType = UserType.External
+            };
+
+            var again = Reload(args, true, 2);
+
+            AssertSameConnection(args, again);
+            Assert.Equal(443, again.ServerSslPort);
+            Assert.Equal(args.UserName, again.UserName);
+            Assert.Equal(args.PassHash, again.PassHash);
+            Assert.Equal(UserType.External, again.UserType);
+            Assert.True(again.IsExternalUser);
+            Assert.Equal(2, again.MonitorNumber);
+            Assert.True(again.NoSplash);
+        }
+
+        [Fact]
+        public void ClearedCredentialsComeBackEmpty()
+        {
+            var args = new CommandLineArgs { ServerIp = "srv", ServerPort = 8080, UserName = "admin", PassHash = "hash" };
+            args.Clear();
+
+            var again = Reload(args, false, 0);
+
+            AssertSameConnection(args, again);
+            Assert.Equal(string.Empty, again.UserName);
+            Assert.Equal(string.Empty, again.PassHash);
+        }
+
+        [Fact]
+        public void SingleSignOnUserWithDisplayNameComesBackAsStandardUser()
+        {
+            var args = new CommandLineArgs { ServerIp = "srv", ServerPort = 8080, UserName = "sso-id", UserDisplayName = "Ann Lee", PassHash = "token", UserType = UserType.Sso };
+
+            var again = Reload(args, false, 0);
+
+            Assert.Equal("Ann Lee", again.UserName);
+            Assert.Equal(UserType.Standard, again.UserType);
+            Assert.Equal("token", again.PassHash);
+        }
+
+        private static void AssertSameConnection(CommandLineArgs expected, CommandLineArgs actual)
+        {
+            var expectedInfo = new StartupInfo(expected);
+            var actualInfo = new StartupInfo(actual);
+            Assert.Equal(expectedInfo.Host, actualInfo.Host);
+            Assert.Equal(expectedInfo.Port, actualInfo.Port);
+            Assert.Equal(expectedInfo.Protocol, actualInfo.Protocol);
+        }
+
+        // Builds the command line with the members and the format ClientReloader.TryReloadClient uses
+        // (that method also starts a process and exits), then splits it as the started process would.
+        private static CommandLineArgs Reload(CommandLineArgs commandLineArgs, bool multiMonitoringMode, int clientCreatedOnMonitor)
+        {
+            var startupInfo = new StartupInfo(commandLineArgs);
+            if (commandLineArgs.UserType == UserType.Sso)
+            {
+                if (!string.IsNullOrEmpty(commandLineArgs.UserDisplayName))
+                    commandLineArgs.UserType = UserType.Standard;
+            }
+
+            var ut = CommandLineArgs.GetUserTypeString(commandLineArgs);
+            var un = commandLineArgs.UserDisplayName ?? commandLineArgs.UserName;
+            var up = CommandLineArgs.GetUserPasswordString(commandLineArgs);
+            var portArgsName = startupInfo.Protocol == NetworkProtocol.Http ? "-port" : "-sslport";
+            var reloadCmds = string.Format("-s {0} {1} {2} -connectionprotocol {3} ", startupInfo.Host, portArgsName, startupInfo.Port, (int)startupInfo.Protocol);
+            reloadCmds += "-usertype " + ut;
+            reloadCmds += " -u \"" + un?.Replace("\"", "\\\"") + "\" ";
+            if (up != "")
+                reloadCmds += " -ph " + up;
+            if (multiMonitoringMode)
+            {
+                reloadCmds += string.Format(" -mon {0}", clientCreatedOnMonitor);
+                reloadCmds += " -nosplash";
+            }
+
+            return CommandLineArgs.Parse(SplitCommandLine(reloadCmds));
+        }
+
+        // The rules by which a Windows program splits its command line into arguments.
+        private static string[] SplitCommandLine(string commandLine)
+        {
+            var result = new List<string>();
+            var current = new StringBuilder();
+            var inQuotes = false;
+            var hasArgument = false;
+            for (var i = 0; i < commandLine.Length; i++)
+            {
+                var c = commandLine[i];
+                if (c == '\\')
+                {
+                    var slashes = 0;
+                    while (i < commandLine.Length && commandLine[i] == '\\')
+                    {
+                        slashes++;
+                        i++;
+                    }
+                    if (i < commandLine.Length && commandLine[i] == '"')
+                    {
+                        current.Append('\\', slashes / 2);
+                        if (slashes % 2 == 1)
+                            current.Append('"');
+                        else
+                            inQuotes = !inQuotes;
+                    }
+                    else
+                    {
+                        current.Append('\\', slashes);
+                        i--;
+                    }
+                    hasArgument = true;
+                }
+                else if (c == '"')
+                {
+                    inQuotes = !inQuotes;
+                    hasArgument = true;
+                }
+                else if (char.IsWhiteSpace(c) && !inQuotes)
+                {
+                    if (hasArgument)
+                        result.Add(current.ToString());
+                    current.Clear();
+                    hasArgument = false;
+                }
+                else
+                {
+                    current.Append(c);
+                    hasArgument = true;
+                }
+            }
+            if (hasArgument)
+                result.Add(current.ToString());
+            return result.ToArray();
+        }
+    }
+}
