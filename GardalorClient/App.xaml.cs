@@ -64,7 +64,7 @@ namespace GardalorClient
             base.OnExit(e);
         }
 
-        private bool Start(CommandLineArgs commandLineArgs, IAppTerminator appTerminator)
+        private bool Start(CommandLineArgs commandLineArgs, AppTerminator appTerminator)
         {
             var clientFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), ClientFolderName);
 
@@ -133,7 +133,7 @@ namespace GardalorClient
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
 
-            var clientWindowHost = new ClientWindowHost(clientWindow, clientTerminator, Strings.Configurator.ConfigStorage.ClientName);
+            var clientWindowHost = new ClientWindowHost(clientWindow, clientTerminator, appTerminator, Strings.Configurator.ConfigStorage.ClientName);
             clientWindowHost.SetWindowSizeVirtualDisplayPositionStyle(
                 MultiMonitorsController.CurrentClientCreatedOnMonitor,
                 MultiMonitorsController.IsMultiMonitoringMode,

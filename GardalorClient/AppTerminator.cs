@@ -15,6 +15,17 @@ namespace GardalorClient
             _application = application;
         }
 
+        public bool IsTerminating
+        {
+            get
+            {
+                lock (_locker)
+                {
+                    return _terminating;
+                }
+            }
+        }
+
         public bool TryTerminateApp(int exitCode, string reason)
         {
             lock (_locker)

@@ -10,13 +10,15 @@ namespace GardalorClient
     {
         private readonly IClientWindowContent _content;
         private readonly IClientTerminator _clientTerminator;
+        private readonly AppTerminator _appTerminator;
         private ClientWindowOptionsProvider _clientWindowOptionsProvider;
         private bool _windowedMode = true;
 
-        public ClientWindowHost(IClientWindowContent content, IClientTerminator clientTerminator, string title)
+        public ClientWindowHost(IClientWindowContent content, IClientTerminator clientTerminator, AppTerminator appTerminator, string title)
         {
             _content = content ?? throw new ArgumentNullException(nameof(content));
             _clientTerminator = clientTerminator ?? throw new ArgumentNullException(nameof(clientTerminator));
+            _appTerminator = appTerminator ?? throw new ArgumentNullException(nameof(appTerminator));
 
             Title = title;
             Content = content.Content;
@@ -102,8 +104,11 @@ namespace GardalorClient
 
         protected override void OnClosing(CancelEventArgs e)
         {
-            e.Cancel = true;
-            _clientTerminator.ExitByUser();
+            if (!_appTerminator.IsTerminating)
+            {
+                e.Cancel = true;
+                _clientTerminator.ExitByUser();
+            }
             base.OnClosing(e);
         }
 
