@@ -39,5 +39,12 @@ namespace Server
                 _commonConfig = commonConfig;
             }
         }
+
+        /// <summary>
+        /// The stand-in takes no configuration changes from the client, so there is no changed state to drop.
+        /// </summary>
+        public void ResetChangedConfigState()
+        {
+        }
     }
 }

@@ -67,7 +67,8 @@ namespace Server
                 CanExportVideoToAvi = (bool?)g.Attribute("canExportVideoToAvi") ?? false,
                 CanUseArchiveExport = (bool?)g.Attribute("canUseArchiveExport") ?? false,
                 CanConfigureWorkplace = (bool?)g.Attribute("canConfigureWorkplace") ?? false,
-                CanAcceptAlarmWithoutConfirmation = (bool?)g.Attribute("canAcceptAlarmWithoutConfirmation") ?? false
+                CanAcceptAlarmWithoutConfirmation = (bool?)g.Attribute("canAcceptAlarmWithoutConfirmation") ?? false,
+                CanShutdown = (bool?)g.Attribute("canShutdown") ?? false
             }).ToDictionary(g => g.Id);
 
             foreach (XElement u in root.Element("Users").Elements("User"))

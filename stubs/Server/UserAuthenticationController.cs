@@ -14,6 +14,7 @@ namespace Server
         private readonly ServerConfiguration _configuration;
         private readonly ICommonConfigReader _commonConfigReader;
         private readonly UserAuthenticationService _userAuthenticationService;
+        private UserCredentials _userCredentials;
 
         public UserAuthenticationController(ServerConfiguration configuration, ICommonConfigReader commonConfigReader,
             UserAuthenticationService userAuthenticationService)
@@ -44,6 +45,8 @@ namespace Server
             CommonConfig clientConfig = _commonConfigReader.ConfigExists ? _commonConfigReader.GetCommonConfig() : null;
             User clientUser = clientConfig?.Users.Find(u => u.Id == user.Id) ?? _configuration.GetUserConfig(user).Users[0];
 
+            _userCredentials = new UserCredentials(credentials.Host, credentials.Port, credentials.GetConnectionProtocol(),
+                authInfo.UserName, authInfo.Password, authInfo.UserType, credentials.GetAuthenticationMode());
             _userAuthenticationService.SetAuthenticated(new ConnectionData
             {
                 ServerIp = credentials.Host,
@@ -59,6 +62,16 @@ namespace Server
                 throw new ServerNotAuthentificatedException(Strings.Common.MsgWrongAuthentificate);
 
             Logger.Get("Server").LogInfo($"Viewer connection of {CurrentUser.Name} from {hostName} ({clientIp}) {domainName}: {clientType}.");
+        }
+
+        public UserCredentials GetUserCredentials()
+        {
+            return _userCredentials;
+        }
+
+        public void SaveCredentials(UserCredentials credentials)
+        {
+            SaveUserPreferencesSettings(credentials);
         }
 
         public EventInitiator GetInitiator()

@@ -13,5 +13,26 @@ namespace Gardalor
         {
             Logger.GetLogger().LogWarning($"{message} {exception}");
         }
+
+        public static void LogDebug(this IMcLogger logger, string message)
+        {
+            logger.LogInfo(message);
+        }
+
+        public static void Trace(this string message)
+        {
+            Logger.GetLogger().LogInfo(message);
+        }
+
+        public static void TryTrace(this Exception exception, string message)
+        {
+            try
+            {
+                Logger.GetLogger().LogExceptionAsError(exception, message);
+            }
+            catch
+            {
+            }
+        }
     }
 }
