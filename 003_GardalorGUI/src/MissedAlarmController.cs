@@ -1,9 +1,7 @@
 using System;
 using Gardalor.Config;
-using Gardalor.GUI.Icons;
 using Gardalor.RealTimeFrameProviding;
 using Gardalor.RealTimeFrameProviding.SaveableEvents.UserActions;
-using Dpk;
 
 namespace Gardalor.GUI
 {
@@ -27,9 +25,9 @@ namespace Gardalor.GUI
                 var rawEventGuid = rawEvent.GetType().GUID;
                 var iconId = (rawEvent as UserScenariosEvent)?.UserScenario.Name;
                 var lostAlarmEvent = new LostAlarmEvent(rawEventGuid, iconId);
-                var eventInit = CurrentUser.GetInitiator();
+                var eventInit = Support.InitiatorProvider.GetInitiator();
                 var alarmEvent = CoreEvent.CreateChannelEvent(channelId, lostAlarmEvent, eventInit);
-                EventBroker.GenerateCoreEventOnServer(alarmEvent);
+                CoreEventController.GenerateCoreEventOnServer(alarmEvent);
             }
         }
     }

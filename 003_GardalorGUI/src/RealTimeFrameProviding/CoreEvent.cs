@@ -14,7 +14,20 @@ namespace Gardalor.RealTimeFrameProviding
             Time = DateTime.UtcNow;
         }
 
+        private CoreEvent(Guid channelId, RawEvent rawEvent, EventInitiator initiator, EventCategories category)
+        {
+            ChannelId = channelId;
+            RawEvent = rawEvent;
+            Initiator = initiator;
+            Category = category;
+            Time = DateTime.UtcNow;
+        }
+
         public SystemEventBase SystemEvent { get; }
+
+        public Guid ChannelId { get; }
+
+        public RawEvent RawEvent { get; }
 
         public EventInitiator Initiator { get; }
 
@@ -28,6 +41,15 @@ namespace Gardalor.RealTimeFrameProviding
                 throw new ArgumentNullException(nameof(systemEvent));
 
             return new CoreEvent(systemEvent, initiator, category);
+        }
+
+        public static CoreEvent CreateChannelEvent(Guid channelId, RawEvent rawEvent, EventInitiator initiator,
+            EventCategories category = EventCategories.Unknown)
+        {
+            if (rawEvent == null)
+                throw new ArgumentNullException(nameof(rawEvent));
+
+            return new CoreEvent(channelId, rawEvent, initiator, category);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Gardalor.RealTimeFrameProviding
             var handler = CoreEventGenerated;
             if (handler == null)
             {
-                Logger.Get("CoreEvents").LogWarning($"No server receives the event {coreEvent.SystemEvent.GetType().Name}.");
+                Logger.Get("CoreEvents").LogWarning($"No server receives the event {((object)coreEvent.SystemEvent ?? coreEvent.RawEvent).GetType().Name}.");
                 return;
             }
 

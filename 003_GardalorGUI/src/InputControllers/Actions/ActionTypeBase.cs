@@ -1,0 +1,6 @@
+namespace Gardalor.InputControllers.Actions
+{
+    public abstract class ActionTypeBase
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Gardalor.InputControllers
+{
+    public interface IInputControllerService
+    {
+        Task<IEnumerable<IInputController>> FindDevicesAsync(bool runningOnMainMonitor);
+    }
+}
