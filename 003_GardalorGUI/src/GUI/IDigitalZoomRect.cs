@@ -1,0 +1,9 @@
+namespace Gardalor.GUI
+{
+    public interface IDigitalZoomRect
+    {
+        double WidthNorm { get; }
+
+        bool IsNormalRect();
+    }
+}

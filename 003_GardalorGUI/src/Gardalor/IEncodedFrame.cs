@@ -1,0 +1,11 @@
+using System;
+
+namespace Gardalor
+{
+    public interface IEncodedFrame
+    {
+        DateTime GetTimeStamp();
+
+        int GetUndecodedLength();
+    }
+}

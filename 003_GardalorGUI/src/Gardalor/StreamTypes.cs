@@ -1,0 +1,11 @@
+namespace Gardalor
+{
+    public enum StreamTypes
+    {
+        None,
+        RealtimeMain,
+        RealtimeAdditional,
+        ArchiveMain,
+        ArchiveAdditional
+    }
+}
