@@ -26,5 +26,13 @@ namespace Gardalor
     RightBottom = 64,
     LeftBottom = 128,
     Diagonal = LeftTop | RightTop | RightBottom | LeftBottom,
+
+    All = Any,
+    Up = Top,
+    Down = Bottom,
+    UpLeft = LeftTop,
+    UpRight = RightTop,
+    DownRight = RightBottom,
+    DownLeft = LeftBottom,
   }
 }

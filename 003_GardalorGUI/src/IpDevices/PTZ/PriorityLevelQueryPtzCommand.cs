@@ -1,0 +1,10 @@
+using System;
+using Gardalor.IpDevices.Commands;
+
+namespace Gardalor.IpDevices.PTZ
+{
+    [Serializable]
+    public class PriorityLevelQueryPtzCommand : PtzCommand
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using Gardalor.IpDevices.Commands;
+
+namespace Gardalor.IpDevices.PTZ
+{
+    [Serializable]
+    public class StartMovePtzCommand : PtzCommand
+    {
+        public StartMovePtzCommand(StreamTypes streamType, int panSpeed, int tiltSpeed)
+        {
+            StreamType = streamType;
+            PanSpeed = panSpeed;
+            TiltSpeed = tiltSpeed;
+        }
+
+        public StreamTypes StreamType { get; }
+
+        public int PanSpeed { get; }
+
+        public int TiltSpeed { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gardalor.IpDevices
+{
+    public enum PtzPriorityLevel
+    {
+        Normal
+    }
+}
