@@ -14,7 +14,7 @@ namespace Gardalor.GUI
         private const int SpeedStep = 20;
         private bool _supportsZoom ;
         private PtzCommandPreparer _ptzCommandPreparer;
-        private Gardalor.IpDevices.PTZ.PtzCapabilities _caps; 
+        private PtzCapabilities _caps; 
         private int _lastPan;
         private int _lastTilt;
         private bool _allowZoomByMouseWheel;
@@ -95,8 +95,8 @@ namespace Gardalor.GUI
         private bool IsJoystickRequired()
         {
             return _caps == null 
-                || _caps.SupportedStepMoveDirections != IpDevices.PTZ.PanTiltDirection.None
-                || _caps.SupportedContiniousMoveDirections != IpDevices.PTZ.PanTiltDirection.None;
+                || _caps.SupportedStepMoveDirections != PanTiltDirection.None
+                || _caps.SupportedContiniousMoveDirections != PanTiltDirection.None;
         }
 
         private bool IsZoomSliderRequired()
@@ -105,7 +105,7 @@ namespace Gardalor.GUI
         }
 
 
-        private void ProcessCapabilities(Gardalor.IpDevices.PTZ.PtzCapabilities caps)
+        private void ProcessCapabilities(PtzCapabilities caps)
         {
             _caps = caps;
             HomePosition.Visibility = caps.HomePositionSupports ? Visibility.Visible : Visibility.Collapsed;

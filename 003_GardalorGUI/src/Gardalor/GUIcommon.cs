@@ -10,6 +10,8 @@ namespace Gardalor
     {
         public static PreferableStreamTypes PreferableStreamType { get; set; }
 
+        public static Brush McOrangeBrush => GUISDK.Themes.StyleDictionary.OrangeBrush;
+
         public static bool IsVisualizeLowQuality { get; set; }
 
         public static bool IsPlaySoundWhenActive { get; set; }

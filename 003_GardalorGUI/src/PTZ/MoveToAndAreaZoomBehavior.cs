@@ -14,7 +14,6 @@ using System.Windows.Interactivity;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using Gardalor.IpDevices.PTZ;
-using Common;
 
 namespace Gardalor.GUI.PTZ
 {
