@@ -8,5 +8,10 @@ namespace Gardalor
         {
             Logger.GetLogger().LogException(exception, message ?? string.Empty);
         }
+
+        public static void ReportError(this Exception exception, string message)
+        {
+            Logger.GetLogger().LogException(exception, message ?? string.Empty);
+        }
     }
 }
