@@ -43,5 +43,12 @@ namespace Gardalor.RealTimeFrameProviding {
 			get { return bitrate; }
 			set { bitrate = value; }
 		}
+
+		public bool IsEqualSoundParameters(RawSoundFrame other) {
+			return other != null
+				&& samplesRate == other.samplesRate
+				&& bitsPerSample == other.bitsPerSample
+				&& channels == other.channels;
+		}
 	}
 }

@@ -9,6 +9,11 @@ namespace Gardalor
             Logger.GetLogger().LogException(exception, message ?? string.Empty);
         }
 
+        public static void TraceMcException(this Exception exception, string message = null)
+        {
+            Logger.GetLogger().LogException(exception, message ?? string.Empty);
+        }
+
         public static void ReportError(this Exception exception, string message)
         {
             Logger.GetLogger().LogException(exception, message ?? string.Empty);

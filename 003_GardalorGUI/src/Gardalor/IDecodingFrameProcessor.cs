@@ -1,0 +1,10 @@
+using System;
+using Gardalor.Frames.Sound;
+
+namespace Gardalor
+{
+    public interface IDecodingFrameProcessor : IDisposable
+    {
+        ImageDecodingResult DecodeSoundFrame(FrameRef frameRef);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gardalor
+{
+    public interface IFrameDecodingService
+    {
+        IDecodingFrameProcessor GetDecodingFrameProcessor(bool useGpu);
+    }
+}
