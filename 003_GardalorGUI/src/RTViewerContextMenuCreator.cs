@@ -9,7 +9,7 @@ using Gardalor.Scenario;
 
 namespace Gardalor.GUI
 {
-    using Localization.Strings;
+    using static Localization.Strings;
 
     static class RtViewerContextMenuCreator
     {

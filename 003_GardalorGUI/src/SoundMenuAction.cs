@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using GUISDK.Themes;
-using Localization.Strings;
+using static Localization.Strings;
 
 namespace Gardalor.GUI
 {
