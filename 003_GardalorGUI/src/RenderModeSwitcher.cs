@@ -26,12 +26,12 @@ namespace Gardalor.GUI
         {
             if (isRenderModeSoftware)
             {
-                LogManager.GetLogger().LogInfo($"Render mode is {nameof(RenderMode.SoftwareOnly)}");
+                Logger.GetLogger().LogInfo($"Render mode is {nameof(RenderMode.SoftwareOnly)}");
                 RenderOptions.ProcessRenderMode = RenderMode.SoftwareOnly;
                 return;
             }
 
-            LogManager.GetLogger().LogInfo($"Render mode is {nameof(RenderMode.Default)}");
+            Logger.GetLogger().LogInfo($"Render mode is {nameof(RenderMode.Default)}");
             RenderOptions.ProcessRenderMode = RenderMode.Default;
         }
     }

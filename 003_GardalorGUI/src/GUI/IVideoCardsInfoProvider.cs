@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Gardalor.GUI
+{
+    public interface IVideoCardsInfoProvider
+    {
+        List<string> GetVideoCardsNamesWithIncorrectVersionDriver();
+    }
+}
