@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Gardalor.ClientServer;
+using Gardalor.Gis.Primitives.Serializable;
 using Gardalor.Network;
 
 namespace Gardalor.Config
@@ -36,6 +37,8 @@ namespace Gardalor.Config
         public List<User> Users { get; set; } = new List<User>();
 
         public List<SecPlan> Plans { get; set; } = new List<SecPlan>();
+
+        public GisConfig GisConfig { get; set; } = new GisConfig();
 
         public CultureInfo AllowedLanguage { get; set; }
 

@@ -8,8 +8,6 @@ using Gardalor.GUI.Gis.StateManager;
 using Gardalor.GUI.Gis.UIServices.Factory;
 using Gardalor.GUI.Gis.UIServices.Finder;
 using Gardalor.GUI.GIS.Display;
-using Common;
-using FieldServices;
 using GUISDK.Controls;
 using System.Linq;
 using Gardalor;
@@ -47,7 +45,7 @@ namespace Gardalor.GUI.GIS.UIServices
             _objectsFactoryFlyweight = objectsFactoryFlyweight;
             _eventsManager = eventsManager;
             _displayController = new DisplayController();
-            _gisLogger = Log4NetHelper.GetManager("Gis");
+            _gisLogger = Logger.Get("Gis");
         }
 
         public void Dispose()

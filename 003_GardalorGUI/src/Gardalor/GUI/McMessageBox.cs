@@ -10,6 +10,11 @@ namespace Gardalor.GUI
 {
     public static class McMessageBox
     {
+        public static MessageBoxResult Show(DependencyObject owner, string text, string caption)
+        {
+            return Show(owner, text, caption, McMessageBoxButton.OK, MessageBoxType.Info);
+        }
+
         public static MessageBoxResult Show(DependencyObject owner, string text, string caption, McMessageBoxButton buttons, MessageBoxType type)
         {
             var result = MessageBoxResult.None;

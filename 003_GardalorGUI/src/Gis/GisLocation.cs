@@ -1,0 +1,7 @@
+namespace Gardalor.Gis
+{
+    public sealed class GisLocation
+    {
+        public WorldPoint WorldPoint { get; set; }
+    }
+}

@@ -1,0 +1,3 @@
+global using IBaseGisObject = Gardalor.GUI.Gis.UIObjects.BaseObjectModel;
+global using OverlayItemModel = Gardalor.GUI.Gis.UIObjects.BaseObjectModel;
+global using BaseObjectModel = Gardalor.GUI.Gis.UIObjects.BaseObjectModel;

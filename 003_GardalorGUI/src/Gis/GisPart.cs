@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Gardalor.GUI.Gis.UIObjects;
+
+namespace Gardalor.Gis
+{
+    public class GisPart : IPlanObjects
+    {
+        private readonly GisPlan _gisPlan;
+
+        public GisPart(GisPlan gisPlan)
+        {
+            _gisPlan = gisPlan ?? throw new ArgumentNullException(nameof(gisPlan));
+        }
+
+        public List<BaseObjectModel> ObjectsModels { get; } = new List<BaseObjectModel>();
+
+        public void ConvertToNewConfig()
+        {
+            foreach (var gisObject in _gisPlan.Objects)
+            {
+                if (ObjectsModels.Any(m => m.GisBaseObjectGuid == gisObject.Id))
+                    continue;
+
+                switch (gisObject)
+                {
+                    case CameraObject camera:
+                        ObjectsModels.Add(new CameraObjectModel(camera));
+                        break;
+                    case IoObject io:
+                        ObjectsModels.Add(new IoObjectModel(io));
+                        break;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Gardalor.Gis
+{
+    public interface ICamAndRecorderModel
+    {
+        Guid ChannelId { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Gardalor.Gis
+{
+    public interface IIoDeviceModel
+    {
+        Guid ChannelId { get; }
+
+        int IoNumber { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Gardalor.GUI.Gis.MainView
+{
+    public partial class GisView
+    {
+        public GisView()
+        {
+            InitializeComponent();
+        }
+    }
+}

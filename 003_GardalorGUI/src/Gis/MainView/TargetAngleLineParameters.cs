@@ -1,0 +1,6 @@
+namespace Gardalor.GUI.Gis.MainView
+{
+    public class TargetAngleLineParameters
+    {
+    }
+}

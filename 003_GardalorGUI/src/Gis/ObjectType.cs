@@ -1,0 +1,10 @@
+namespace Gardalor.Gis
+{
+    public enum ObjectType
+    {
+        Camera,
+        Sensor,
+        Relay,
+        GroupingObject
+    }
+}

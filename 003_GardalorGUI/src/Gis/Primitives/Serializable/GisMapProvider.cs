@@ -1,0 +1,9 @@
+namespace Gardalor.Gis.Primitives.Serializable
+{
+    public enum GisMapProvider
+    {
+        OpenStreetMap,
+        Google,
+        Yandex
+    }
+}

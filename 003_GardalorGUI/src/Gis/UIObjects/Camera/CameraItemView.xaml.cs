@@ -1,0 +1,10 @@
+namespace Gardalor.GUI.Gis.UIObjects.Camera
+{
+    public partial class CameraItemView
+    {
+        public CameraItemView()
+        {
+            InitializeComponent();
+        }
+    }
+}

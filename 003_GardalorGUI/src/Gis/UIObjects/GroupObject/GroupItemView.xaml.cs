@@ -1,0 +1,10 @@
+namespace Gardalor.GUI.Gis.UIObjects.GroupObject
+{
+    public partial class GroupItemView
+    {
+        public GroupItemView()
+        {
+            InitializeComponent();
+        }
+    }
+}

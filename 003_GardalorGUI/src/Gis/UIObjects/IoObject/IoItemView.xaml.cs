@@ -1,0 +1,10 @@
+namespace Gardalor.GUI.Gis.UIObjects.IoObject
+{
+    public partial class IoItemView
+    {
+        public IoItemView()
+        {
+            InitializeComponent();
+        }
+    }
+}

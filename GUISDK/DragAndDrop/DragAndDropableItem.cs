@@ -1,0 +1,9 @@
+using System;
+
+namespace GUISDK.DragAndDrop
+{
+    public class DragAndDropableItem
+    {
+        public Guid Id { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Gardalor.Gis
+{
+    public enum IoType
+    {
+        Sensor,
+        Relay
+    }
+}
