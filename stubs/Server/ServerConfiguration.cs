@@ -105,6 +105,8 @@ namespace Server
                 Id = (Guid)p.Attribute("id"),
                 Name = (string)p.Attribute("name")
             }) ?? Enumerable.Empty<SecPlan>());
+
+            CommonConfig.GisConfig = GisConfigReader.Read(root.Element("Gis"));
         }
 
         public User FindUser(string userName, string passwordHash)

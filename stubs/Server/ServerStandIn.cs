@@ -34,5 +34,7 @@ namespace Server
         public IUserAuthenticationController UserAuthenticationController { get; }
 
         public IClientSystemInfoController ClientSystemInfoController { get; }
+
+        public IDisabledFeaturesInfo DisabledFeaturesInfo { get; } = new LicensedFeaturesInfo();
     }
 }

@@ -1,5 +1,6 @@
 namespace Gardalor.Gis
 {
+    [System.Serializable]
     public struct WorldPoint
     {
         public WorldPoint(double latitude, double longtitude)
