@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Runtime.CompilerServices;
 
-using Gardalor.GUI.GUIDisplays;
 
 using System.IO;
 

@@ -14,6 +14,8 @@ namespace GUISDK.Themes
 
         private static readonly Brush DarkBrush = CreateFrozenBrush(Color.FromRgb(0x33, 0x33, 0x33));
 
+        public static readonly Brush OrangeBrush = CreateFrozenBrush(Color.FromRgb(0xFF, 0x8C, 0x00));
+
         public static readonly Style LightToolTipStyle = CreateLightToolTipStyle();
 
         public static readonly Style DarkMediumTextBlockStyle = CreateDarkMediumTextBlockStyle();

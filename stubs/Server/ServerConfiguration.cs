@@ -106,6 +106,7 @@ namespace Server
                 Name = (string)p.Attribute("name")
             }) ?? Enumerable.Empty<SecPlan>());
 
+            PlanContentReader.Read(root.Element("Plans"), CommonConfig.Plans, Path.GetDirectoryName(Path.GetFullPath(filePath)));
             CommonConfig.GisConfig = GisConfigReader.Read(root.Element("Gis"));
         }
 

@@ -182,5 +182,18 @@ namespace Gardalor.Tests
 
             Assert.True(server.DisabledFeaturesInfo.IsPaidGisFeature());
         }
+
+        [Fact]
+        public void ServedPlanHasItsCamerasAndImage()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+
+            SecPlan plan = GetConfig(server).Plans.Single();
+
+            Assert.Equal(new[] { Entrance, Parking, ServerRoom }, plan.Cameras.Select(c => c.channel_id));
+            Assert.Equal(180, plan.Cameras[1].angle);
+            Assert.All(plan.Cameras, c => Assert.InRange(c.x, 0, 1));
+            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, plan.Image.Take(4));
+        }
     }
 }

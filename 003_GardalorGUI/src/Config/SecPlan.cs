@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Gardalor.Config
 {
@@ -9,5 +10,9 @@ namespace Gardalor.Config
         public Guid Id { get; set; }
 
         public string Name { get; set; }
+
+        public List<PlansCamera> Cameras { get; set; } = new List<PlansCamera>();
+
+        public byte[] Image { get; set; }
     }
 }
