@@ -13,6 +13,8 @@ using Gardalor.GUI.GIS;
 using Gardalor.GUI.Gis.Display;
 using Gardalor.GUI.GIS.Display;
 using Gardalor.GUI.GIS.MapProvider;
+using Gardalor.GUI.GIS.OverlaysSelector.TreeView;
+using Gardalor.GUI.Gis.ContentPermissionsProvider;
 using Gardalor.GUI.GIS.UIServices;
 using Gardalor.GUI.Gis.UIObjects;
 using Gardalor.GUI.Gis.UIServices.Finder;
@@ -194,6 +196,43 @@ namespace Gardalor.Tests
             Assert.Equal(180, plan.Cameras[1].angle);
             Assert.All(plan.Cameras, c => Assert.InRange(c.x, 0, 1));
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, plan.Image.Take(4));
+        }
+
+        [Fact]
+        public void OverlaysTreeSelectsAddsAndRemovesOverlays()
+        {
+            var building = new GisOverlay { Name = "Building" };
+            var floor = new GisOverlay { Name = "Ground floor" };
+            building.Overlays.Add(floor);
+            var tree = new TreeSelectorViewModel(new[] { building }, new ConfigurationPermissions());
+            var selections = 0;
+            GisOverlay toAdd = null;
+            tree.SelectedOverlayIdChanged += (s, e) => selections++;
+            tree.NeedAddOverlay += (s, o) => toAdd = o;
+
+            tree.Find(floor.Id).IsSelected = true;
+            Assert.Equal(floor.Id, tree.SelectedOverlayId);
+            tree.Find(building.Id).IsSelected = true;
+            Assert.False(tree.Find(floor.Id).IsSelected);
+            Assert.Equal(2, selections);
+
+            tree.Find(floor.Id).AddOverlayCommand.Execute(null);
+            Assert.Same(floor, toAdd);
+
+            var yard = new GisOverlay { Name = "Yard" };
+            tree.AddOverlay(yard, building.Id);
+            Assert.Equal(new[] { "Ground floor", "Yard" }, tree.Find(building.Id).ChildrenOverlays.Select(o => o.Name));
+
+            tree.Remove(floor.Id);
+            Assert.Null(tree.Find(floor.Id));
+            Assert.True(tree.IsConfigurationActionsEnabled);
+        }
+
+        private sealed class ConfigurationPermissions : IContentPermissionsProvider
+        {
+            public bool IsConfigurationActionsEnabled => true;
+
+            public bool IsClientActionsEnabled => true;
         }
     }
 }
