@@ -15,6 +15,7 @@ using Gardalor.GUI.GIS.Display;
 using Gardalor.GUI.GIS.MapProvider;
 using Gardalor.GUI.GIS.OverlaysSelector.TreeView;
 using Gardalor.GUI.Gis.ContentPermissionsProvider;
+using Gardalor.GUI.Gis.SensorAndRelay;
 using Gardalor.GUI.GIS.UIServices;
 using Gardalor.GUI.Gis.UIObjects;
 using Gardalor.GUI.Gis.UIServices.Finder;
@@ -226,6 +227,38 @@ namespace Gardalor.Tests
             tree.Remove(floor.Id);
             Assert.Null(tree.Find(floor.Id));
             Assert.True(tree.IsConfigurationActionsEnabled);
+        }
+
+        [Fact]
+        public void SensorOrRelayDialogGivesTheEnteredIo()
+        {
+            var dialog = new SensorAndRelayViewModel("Gate", 3, IoType.Relay);
+            var results = new List<bool>();
+            dialog.DialogClosed += (s, r) => results.Add(r);
+
+            Assert.Equal(3, dialog.IoNumbers[dialog.SelectedIoNumberIndex]);
+            Assert.Equal(IoType.Relay, (IoType)dialog.SelectedTypeIndex);
+
+            dialog.IoName = " ";
+            dialog.OkCommand.Execute(null);
+            Assert.Empty(results);
+
+            dialog.IoName = "Back gate";
+            dialog.SelectedTypeIndex = (int)IoType.Sensor;
+            dialog.OkCommand.Execute(null);
+            dialog.CancelCommand.Execute(null);
+
+            Assert.Equal(new List<bool> { true, false }, results);
+            Assert.Equal(IoType.Sensor, (IoType)dialog.SelectedTypeIndex);
+        }
+
+        [Fact]
+        public void ClientMayUseTheMapButNotConfigureIt()
+        {
+            var permissions = new ClientContentPermissionsProvider();
+
+            Assert.False(permissions.IsConfigurationActionsEnabled);
+            Assert.True(permissions.IsClientActionsEnabled);
         }
 
         private sealed class ConfigurationPermissions : IContentPermissionsProvider

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Gardalor.GUI.Gis.UIObjects;
+using Gardalor.GUI.Gis.UIServices.Factory;
 
 namespace Gardalor.Gis
 {
@@ -26,10 +26,10 @@ namespace Gardalor.Gis
                 switch (gisObject)
                 {
                     case CameraObject camera:
-                        ObjectsModels.Add(new CameraObjectModel(camera));
+                        ObjectsModels.Add(ModelFactory.CreateCameraObjectModel(camera));
                         break;
                     case IoObject io:
-                        ObjectsModels.Add(new IoObjectModel(io));
+                        ObjectsModels.Add(ModelFactory.CreateIoObjectModel(io));
                         break;
                 }
             }

@@ -1,0 +1,10 @@
+namespace Gardalor.GUI.Gis.SensorAndRelay
+{
+    public partial class SensorAndRelayView
+    {
+        public SensorAndRelayView()
+        {
+            InitializeComponent();
+        }
+    }
+}
