@@ -105,6 +105,9 @@ namespace Server
                 Id = (Guid)p.Attribute("id"),
                 Name = (string)p.Attribute("name")
             }) ?? Enumerable.Empty<SecPlan>());
+
+            PlanContentReader.Read(root.Element("Plans"), CommonConfig.Plans, Path.GetDirectoryName(Path.GetFullPath(filePath)));
+            CommonConfig.GisConfig = GisConfigReader.Read(root.Element("Gis"));
         }
 
         public User FindUser(string userName, string passwordHash)
