@@ -19,6 +19,10 @@ namespace Gardalor.RealTimeFrameProviding {
         /// <summary>
         /// Отсутствует соединение с сервером, поток не доставляется.
         /// </summary>
-        NoConnection
+        NoConnection,
+
+        NotRunning,
+
+        WaitingToConnectToServer
     }
 }

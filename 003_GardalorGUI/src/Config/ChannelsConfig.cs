@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Gardalor.Config
 {
@@ -8,5 +9,10 @@ namespace Gardalor.Config
     public class ChannelsConfig
     {
         public List<SecChannel> SecChannels { get; set; } = new List<SecChannel>();
+
+        public SecChannel GetChannel(Guid channelId)
+        {
+            return SecChannels.FirstOrDefault(channel => channel.Id == channelId);
+        }
     }
 }

@@ -54,6 +54,12 @@ namespace Gardalor.Config
             return Servers.FirstOrDefault(server => server.Id == serverId);
         }
 
+        public SecServer GetServerByChannel(Guid channelId)
+        {
+            var channel = ChannelsConfig.GetChannel(channelId);
+            return channel == null ? null : GetServer(channel.ServerId);
+        }
+
         public User FindUserByAuthInfo(AuthInfo authInfo)
         {
             if (authInfo == null)

@@ -13,5 +13,7 @@ namespace Gardalor.Config
         public bool ArchiveEnabled { get; set; }
 
         public bool IsUseDeviceArchive { get; set; }
+
+        public Guid ServerId { get; set; }
     }
 }

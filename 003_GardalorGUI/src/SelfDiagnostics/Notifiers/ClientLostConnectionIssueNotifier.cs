@@ -10,7 +10,6 @@ namespace Gardalor.GUI.SelfDiagnostics.Notifiers
 
     using RealTimeFrameProviding;
 
-    using Issues;
 
     /// <summary>
     /// The client error issue notifier.

@@ -9,7 +9,6 @@ namespace Gardalor.GUI.SelfDiagnostics.Notifiers
 
     using RealTimeFrameProviding;
 
-    using Issues;
 
     /// <summary>
     /// The client proxy issue notifier.

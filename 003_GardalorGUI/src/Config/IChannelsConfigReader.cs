@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Gardalor.Config
+{
+    public interface IChannelsConfigReader
+    {
+        IEnumerable<ChannelFullConfig> GetAllConfigs();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gardalor.Config
+{
+    public class StreamSettings
+    {
+        public bool IsEnabled { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Gardalor.Config
+{
+    public enum StreamTypes
+    {
+        MainStream,
+        AlternativeStream
+    }
+}

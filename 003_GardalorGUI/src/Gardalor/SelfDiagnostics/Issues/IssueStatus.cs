@@ -1,0 +1,8 @@
+namespace Gardalor.SelfDiagnostics.Issues
+{
+    public enum IssueStatus
+    {
+        Regular,
+        Rare
+    }
+}

@@ -1,0 +1,6 @@
+namespace Gardalor.RealTimeFrameProviding
+{
+    public interface IRtChannelsController
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using Gardalor.Config;
+
+namespace Gardalor.RealTimeFrameProviding
+{
+    public class RealTimeCameraChannel
+    {
+        public RealTimeCameraChannel(ChannelDeviceDef chDef)
+        {
+            ChDef = chDef;
+        }
+
+        public ChannelDeviceDef ChDef { get; }
+
+        public RealTimeChannelState State { get; } = new RealTimeChannelState();
+    }
+}

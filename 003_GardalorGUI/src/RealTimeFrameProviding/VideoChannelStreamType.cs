@@ -1,0 +1,8 @@
+namespace Gardalor.RealTimeFrameProviding
+{
+    public enum VideoChannelStreamType
+    {
+        Main,
+        Alternative
+    }
+}
