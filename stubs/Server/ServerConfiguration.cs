@@ -91,7 +91,8 @@ namespace Server
                     Id = (Guid)c.Attribute("id"),
                     Name = (string)c.Attribute("name"),
                     ArchiveEnabled = (bool?)c.Attribute("archiveEnabled") ?? false,
-                    IsUseDeviceArchive = (bool?)c.Attribute("useDeviceArchive") ?? false
+                    IsUseDeviceArchive = (bool?)c.Attribute("useDeviceArchive") ?? false,
+                    ServerId = (Guid?)c.Attribute("server") ?? CommonConfig.Servers[0].Id
                 };
                 CommonConfig.ChannelsConfig.SecChannels.Add(channel);
                 var binding = new ChannelBinding();

@@ -4,6 +4,7 @@ using Gardalor;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
+using Gardalor.RealTimeFrameProviding;
 
 namespace Server
 {
@@ -19,6 +20,11 @@ namespace Server
             UserAuthenticationController = new UserAuthenticationController(Configuration, ConfigController, userAuthenticationService);
             ClientSystemInfoController = new ClientSystemInfoController();
             ServerRequest.Handler = new ServerRequestHandler(Configuration);
+            ChannelsConfigReader = new ChannelsConfigReader(Configuration);
+            var rtChannelsProvider = new RtChannelsProvider(ChannelsConfigReader);
+            RtChannelsProvider = rtChannelsProvider;
+            RtChannelsController = rtChannelsProvider;
+            RealTimeCameraChannelListener = new RealTimeCameraChannelListener(rtChannelsProvider);
         }
 
         public ServerConfiguration Configuration { get; }
@@ -34,5 +40,13 @@ namespace Server
         public IUserAuthenticationController UserAuthenticationController { get; }
 
         public IClientSystemInfoController ClientSystemInfoController { get; }
+
+        public IChannelsConfigReader ChannelsConfigReader { get; }
+
+        public IRtChannelsProvider RtChannelsProvider { get; }
+
+        public IRtChannelsController RtChannelsController { get; }
+
+        public RealTimeCameraChannelListener RealTimeCameraChannelListener { get; }
     }
 }

@@ -1,0 +1,35 @@
+// Stand-in for the client library's channel configuration reader: the full configs of the
+// channels in the served configuration, addressed at the server that serves each channel.
+using System.Collections.Generic;
+using System.Linq;
+using Gardalor.Config;
+
+namespace Server
+{
+    internal class ChannelsConfigReader : IChannelsConfigReader
+    {
+        private readonly List<ChannelFullConfig> _configs;
+
+        public ChannelsConfigReader(ServerConfiguration configuration)
+        {
+            CommonConfig config = configuration.CommonConfig;
+            _configs = config.ChannelsConfig.SecChannels.Select(channel =>
+            {
+                SecServer server = config.GetServer(channel.ServerId);
+                var chDef = new ChannelDeviceDef
+                {
+                    Id = channel.Id,
+                    Name = channel.Name,
+                    AddressPoint = new AddressPoint(server.ServerNetworkInfo.Ip, server.ServerNetworkInfo.Port)
+                };
+                chDef.StreamsSettings[StreamTypes.MainStream] = new StreamSettings { IsEnabled = true };
+                return new ChannelFullConfig(chDef);
+            }).ToList();
+        }
+
+        public IEnumerable<ChannelFullConfig> GetAllConfigs()
+        {
+            return _configs;
+        }
+    }
+}
