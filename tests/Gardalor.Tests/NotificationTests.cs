@@ -67,5 +67,29 @@ namespace Gardalor.Tests
             lock (hidden)
                 Assert.Equal(new[] { shown }, hidden);
         }
+
+        [Fact]
+        public void BellItemsCarryTheirCodeAndReportTheirActions()
+        {
+            var converter = new IssueCodeToNotificationDescriptionConverter();
+            var ssl = new UntrustedSslCertificateNotificationItemVm(converter.Convert(IssueCode.UntrustedSslCertificateDetected, null));
+            var call = new MissedDoorphoneCallNotificationItemVm(converter.Convert(IssueCode.MissedDoorphoneCall, null));
+            var issue = new IssueNotificationItemVm(IssueCode.AbnormalMemoryConsumption, converter.Convert(IssueCode.AbnormalMemoryConsumption, null));
+            var events = new List<string>();
+            ssl.UntrustedSslCertificateNotificationOpened += vm => events.Add("ssl");
+            call.MissedDoorphoneCallLogOpened += vm => events.Add("call");
+            issue.FullDescriptionOpened += vm => events.Add("full");
+            issue.NotificationClosed += vm => events.Add(vm == issue ? "closed" : "other");
+
+            ssl.OpenUntrustedSslCertificateNotificationCommand.Execute(null);
+            call.OpenMissedDoorphoneLogCommand.Execute(null);
+            issue.OpenFullDescriptionCommand.Execute(null);
+            issue.CloseNotificationCommand.Execute(null);
+
+            Assert.Equal(new[] { "ssl", "call", "full", "closed" }, events);
+            Assert.Equal(IssueCode.UntrustedSslCertificateDetected, ssl.Code);
+            Assert.Equal("Untrusted certificate", ssl.Description.ShortText);
+            Assert.NotEqual(ssl.Id, call.Id);
+        }
     }
 }

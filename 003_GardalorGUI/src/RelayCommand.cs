@@ -1,0 +1,11 @@
+using System;
+
+namespace Gardalor.GUI
+{
+    public class RelayCommand : GUISDK.Helpers.RelayCommand
+    {
+        public RelayCommand(Action<object> execute) : base(execute)
+        {
+        }
+    }
+}
