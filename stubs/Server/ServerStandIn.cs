@@ -48,5 +48,7 @@ namespace Server
         public IRtChannelsController RtChannelsController { get; }
 
         public RealTimeCameraChannelListener RealTimeCameraChannelListener { get; }
+
+        public MessengerHub MessengerHub { get; } = new MessengerHub();
     }
 }
