@@ -7,6 +7,7 @@ namespace Gardalor.GUI.ServerStatusInfo
         ActiveWithErrors,
         Stopped,
         Loading,
-        LicenseError
+        LicenseError,
+        Unknown
     }
 }

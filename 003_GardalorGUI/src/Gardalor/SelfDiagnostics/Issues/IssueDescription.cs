@@ -1,0 +1,6 @@
+namespace Gardalor.SelfDiagnostics.Issues
+{
+    public class IssueDescription
+    {
+    }
+}
