@@ -1,5 +1,6 @@
 // Stand-in for the client library's listener of channel events: passes the device events that
-// the stand-in's devices raise to the subscribers that registered their type.
+// the stand-in's devices raise to the subscribers that registered their type, and to the
+// channel's own subscribers (the doorphone log listens there).
 using System;
 using System.Collections.Generic;
 using Gardalor.Config;
@@ -26,7 +27,8 @@ namespace Server
         }
 
         /// <summary>
-        /// A device of the channel reports an event; its main stream takes the state the event tells.
+        /// A device of the channel reports an event (connection, authorization, doorphone call); its main
+        /// stream takes the state the event tells.
         /// </summary>
         public void RaiseDeviceEvent(Guid channelId, SystemEventBase deviceEvent)
         {
@@ -38,13 +40,16 @@ namespace Server
             if (state.HasValue)
                 channel.State.SetStreamState(StreamTypes.MainStream.ToVideoChannelStreamType(), state.Value);
 
+            var coreEventModel = new CoreEventModel(channelId, deviceEvent);
+            channel.OnEventReceived(coreEventModel);
+
             lock (_registeredTypes)
             {
                 if (!_registeredTypes.Contains(deviceEvent.GetType()))
                     return;
             }
 
-            ChannelEventHappend?.Invoke(this, new CoreEventModel(channelId, deviceEvent));
+            ChannelEventHappend?.Invoke(this, coreEventModel);
         }
 
         private static StreamState? GetStreamState(SystemEventBase deviceEvent)

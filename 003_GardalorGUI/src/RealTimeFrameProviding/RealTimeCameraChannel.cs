@@ -1,3 +1,4 @@
+using System;
 using Gardalor.Config;
 
 namespace Gardalor.RealTimeFrameProviding
@@ -12,5 +13,12 @@ namespace Gardalor.RealTimeFrameProviding
         public ChannelDeviceDef ChDef { get; }
 
         public RealTimeChannelState State { get; } = new RealTimeChannelState();
+
+        public event EventHandler<CoreEventModel> EventReceived;
+
+        public void OnEventReceived(CoreEventModel coreEventModel)
+        {
+            EventReceived?.Invoke(this, coreEventModel);
+        }
     }
 }

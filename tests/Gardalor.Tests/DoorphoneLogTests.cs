@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Gardalor.GUI.Doorphone.Models;
+using Gardalor.RealTimeFrameProviding;
+using Server;
+using Xunit;
+
+namespace Gardalor.Tests
+{
+    [Collection(ServerStandInTests.Collection)]
+    public class DoorphoneLogTests
+    {
+        private static readonly Guid Entrance = new Guid("04456930-cb02-4b12-9e0f-7f15c7b89d8e");
+        private static readonly Guid Parking = new Guid("4a9f0377-5231-4493-b9d1-10dc77e4dcd1");
+
+        [Fact]
+        public void TheLogHearsTheCallsOfItsDoorphoneChannelsOnly()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            var doorphones = server.Configuration.CommonConfig.ChannelsConfig.SecChannels.Where(c => c.Id == Entrance);
+            var log = new DoorphoneLogModel(server.RtChannelsProvider, doorphones);
+            var other = new DoorphoneLogModel(server.RtChannelsProvider, doorphones);
+            var heard = new List<CoreEventModel>();
+            log.EventReceived += (s, e) => heard.Add(e.Value);
+            var devices = server.RealTimeCameraChannelListener;
+
+            devices.RaiseDeviceEvent(Entrance, new DeviceDoorphoneCallEvent());
+            devices.RaiseDeviceEvent(Entrance, new DeviceNoDataConnectionEvent());
+            devices.RaiseDeviceEvent(Parking, new DeviceDoorphoneCallEvent());
+            devices.RaiseDeviceEvent(Entrance, new DoorphoneCallProcessedEvent { AcceptorId = other.Id, EventTime = DateTime.UtcNow });
+            devices.RaiseDeviceEvent(Entrance, new DeviceDoorphoneEndOfCallEvent());
+
+            Assert.Equal(new[] { typeof(DeviceDoorphoneCallEvent), typeof(DoorphoneCallProcessedEvent), typeof(DeviceDoorphoneEndOfCallEvent) },
+                heard.Select(e => e.GetTypeOfIEvent()));
+            Assert.All(heard, e => Assert.Equal(Entrance, e.ChannelId));
+            Assert.NotEqual(log.Id, ((DoorphoneCallProcessedEvent)heard[1].RawEvent).AcceptorId);
+
+            log.Dispose();
+            devices.RaiseDeviceEvent(Entrance, new DeviceDoorphoneCallEvent());
+            Assert.Equal(3, heard.Count);
+        }
+    }
+}
