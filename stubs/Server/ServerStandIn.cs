@@ -4,6 +4,7 @@ using Gardalor;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
+using Gardalor.RealTimeFrameProviding;
 
 namespace Server
 {
@@ -19,6 +20,11 @@ namespace Server
             UserAuthenticationController = new UserAuthenticationController(Configuration, ConfigController, userAuthenticationService);
             ClientSystemInfoController = new ClientSystemInfoController();
             ServerRequest.Handler = new ServerRequestHandler(Configuration);
+            ChannelsConfigReader = new ChannelsConfigReader(Configuration);
+            var rtChannelsProvider = new RtChannelsProvider(ChannelsConfigReader);
+            RtChannelsProvider = rtChannelsProvider;
+            RtChannelsController = rtChannelsProvider;
+            RealTimeCameraChannelListener = new RealTimeCameraChannelListener(rtChannelsProvider);
         }
 
         public ServerConfiguration Configuration { get; }
@@ -36,5 +42,15 @@ namespace Server
         public IClientSystemInfoController ClientSystemInfoController { get; }
 
         public IDisabledFeaturesInfo DisabledFeaturesInfo { get; } = new LicensedFeaturesInfo();
+
+        public IChannelsConfigReader ChannelsConfigReader { get; }
+
+        public IRtChannelsProvider RtChannelsProvider { get; }
+
+        public IRtChannelsController RtChannelsController { get; }
+
+        public RealTimeCameraChannelListener RealTimeCameraChannelListener { get; }
+
+        public MessengerHub MessengerHub { get; } = new MessengerHub();
     }
 }

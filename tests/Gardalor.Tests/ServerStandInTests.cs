@@ -11,6 +11,8 @@ using Gardalor.Util;
 using Server;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Gardalor.Tests
 {
     [Collection(ServerStandInTests.Collection)]

@@ -6,6 +6,8 @@ namespace Gardalor
         RealtimeMain,
         RealtimeAdditional,
         ArchiveMain,
-        ArchiveAdditional
+        ArchiveAdditional,
+        MainStream = RealtimeMain,
+        AlternativeStream = RealtimeAdditional
     }
 }
