@@ -16,6 +16,7 @@ using Gardalor.GUI.GIS.MapProvider;
 using Gardalor.GUI.GIS.OverlaysSelector.TreeView;
 using Gardalor.GUI.Gis.ContentPermissionsProvider;
 using Gardalor.GUI.Gis.SensorAndRelay;
+using Gardalor.GUI.Plans;
 using Gardalor.GUI.GIS.UIServices;
 using Gardalor.GUI.Gis.UIObjects;
 using Gardalor.GUI.Gis.UIServices.Finder;
@@ -259,6 +260,27 @@ namespace Gardalor.Tests
 
             Assert.False(permissions.IsConfigurationActionsEnabled);
             Assert.True(permissions.IsClientActionsEnabled);
+        }
+
+        [Fact]
+        public void PlansSelectorOpensThePlanOfACamera()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            var plans = GetConfig(server).Plans;
+            var yard = new SecPlan { Id = Guid.NewGuid(), Name = "Yard" };
+            yard.Cameras.Add(new PlansCamera { channel_id = Guid.NewGuid() });
+            plans.Add(yard);
+            var selector = new PlansSelectorVm(plans);
+            var changes = new List<Guid>();
+            selector.SelectedPlanChanged += (s, e) => changes.Add(e.SelectedPlanId);
+
+            Assert.Equal("Ground floor", selector.SelectedPlan.Name);
+
+            selector.SelectPlanWithCamera(yard.Cameras[0].channel_id);
+            selector.SelectPlanWithCamera(Guid.NewGuid());
+            selector.SelectPlanWithCamera(Parking);
+
+            Assert.Equal(new List<Guid> { yard.Id, plans[0].Id }, changes);
         }
 
         private sealed class ConfigurationPermissions : IContentPermissionsProvider
