@@ -84,7 +84,10 @@ namespace Gardalor.Tests
                 admin.Watcher.ConfirmMessage(Guid.NewGuid(), operatorClient.Info.ClientId);
                 Assert.Equal(2, admin.Confirmed.Count);
 
-                Thread.Sleep(1200);
+                var timedOutSignal = new ManualResetEventSlim();
+                admin.Watcher.MessageTimeoutEvent += (s, e) => timedOutSignal.Set();
+                Assert.True(timedOutSignal.Wait(TimeSpan.FromSeconds(10)) || admin.TimedOut.Count > 0);
+                Thread.Sleep(500);
                 MessageTimeoutEventArgs timedOut = Assert.Single(admin.TimedOut);
                 Assert.Same(toAll, timedOut.Message);
                 Assert.Equal(new[] { guard.Info.ClientId }, timedOut.UnconfirmedReceiverIds);
