@@ -4,8 +4,7 @@
  * then Start, then Stop, then Dispose. Capture runs on its own thread, which waits on two
  * notification events placed at the end of each half.
  */
-using Gardalor.Frames;
-using Gardalor.Frames.Sound;
+using Gardalor.RealTimeFrameProviding;
 using Gardalor.Util;
 using SlimDX;
 using SlimDX.DirectSound;
@@ -62,7 +61,7 @@ public class SoundCapturer : IDisposable
         this._captureBuffer.Read<byte>(array, 0, sizeInBytes, sizeInBytes * portionIndex);
         // The read array is reused on every pass, so each frame gets its own copy. The UTC
         // timestamp marks when the data was read, and listeners can use it to measure delay.
-        RawPCMFrame rawPCMFrame = new RawPCMFrame(array.CloneArray(), this._format.SamplesPerSecond, (int) this._format.BitsPerSample, (int) this._format.Channels, GBitOrder.binary);
+        RawPCMFrame rawPCMFrame = new RawPCMFrame(array.CloneArray(), this._format.SamplesPerSecond, (int) this._format.BitsPerSample, (int) this._format.Channels);
         ((RawFrame) rawPCMFrame).TimeStamp = DateTime.UtcNow;
         RawPCMFrame soundFragment = rawPCMFrame;
         // Handler errors are reported here so that one failing subscriber does not end the capture

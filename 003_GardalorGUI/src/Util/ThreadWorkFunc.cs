@@ -1,0 +1,4 @@
+namespace Gardalor.Util
+{
+    public delegate void ThreadWorkFunc(ThreadArgs threadArgs);
+}
