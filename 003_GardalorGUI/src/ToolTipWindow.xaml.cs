@@ -104,7 +104,7 @@ namespace Gardalor.GUI
             }
             catch(Exception ex)
             {
-                Log.LogError(ex, "fdvmfdlfdkmvfdf");
+                Logger.LogError(ex, "fdvmfdlfdkmvfdf");
             }
         }
     }
