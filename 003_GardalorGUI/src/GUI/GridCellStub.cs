@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace Gardalor.GUI
+{
+    public class GridCellStub : UserControl
+    {
+    }
+}
