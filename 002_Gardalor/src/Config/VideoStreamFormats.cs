@@ -2,5 +2,7 @@ namespace Gardalor.Config
 {
     public enum VideoStreamFormats
     {
+        Unknown,
+        H264
     }
 }

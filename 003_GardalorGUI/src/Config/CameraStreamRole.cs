@@ -1,0 +1,8 @@
+namespace Gardalor.Config
+{
+    public enum CameraStreamRole
+    {
+        VideoStream,
+        PositionTracking
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gardalor.Config
+{
+    public class CameraStreamSettings
+    {
+        public RotationModes RotationMode { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using Gardalor.Config;
+
+namespace Gardalor.GUI
+{
+    public class RequestedVideoParams
+    {
+        public RequestedVideoParams(CameraStreamResolutions<Int32Size> renderSizes, ZoomRect digitalZoomRect, bool isDisableH264GpuDecoding)
+        {
+            RenderSizes = renderSizes;
+            DigitalZoomRect = digitalZoomRect ?? ZoomRect.CreateEmpty();
+            IsDisableH264GpuDecoding = isDisableH264GpuDecoding;
+        }
+
+        public CameraStreamResolutions<Int32Size> RenderSizes { get; }
+
+        public ZoomRect DigitalZoomRect { get; }
+
+        public bool IsDisableH264GpuDecoding { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Gardalor
+{
+    public enum IppScaleQuality
+    {
+        NearestNeighbor,
+        Nn = NearestNeighbor,
+        Bilinear
+    }
+}
