@@ -137,7 +137,7 @@ namespace Gardalor.GUI
 			}
 			catch (Exception e)
 			{
-				ErrorLogger.LogException(e, "fdifdkdmfkfd");
+				Logger.LogError(e, "fdifdkdmfkfd");
 			}
 			
 			return string.Empty;
@@ -231,7 +231,7 @@ namespace Gardalor.GUI
 			}
 			catch (Exception e)
 			{
-				ErrorLogger.LogException(e, "fdkfdkmgjmfdfdkfd");
+				Logger.LogError(e, "fdkfdkmgjmfdfdkfd");
 			}
 		}
 

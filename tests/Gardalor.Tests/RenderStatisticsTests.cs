@@ -31,7 +31,7 @@ namespace Gardalor.Tests
         }
 
         [Fact]
-        public void TimestampsGiveRateAndIntervals()
+        public void TimestampsGiveAverageAndExtremeIntervals()
         {
             var statistics = new DateTimeFlowStatistics(5000, 5, 3000);
             for (int i = 0; i < 4; i++)
@@ -42,7 +42,7 @@ namespace Gardalor.Tests
 
             statistics.Add(Start.AddMilliseconds(200));
 
-            Assert.Equal(20, statistics.Avg, 6);
+            Assert.Equal(50, statistics.Avg, 6);
             Assert.Equal(80, statistics.Max, 6);
             Assert.Equal(40, statistics.Min, 6);
         }
@@ -58,7 +58,7 @@ namespace Gardalor.Tests
             Assert.Equal(0, statistics.Avg);
             statistics.Add(Start.AddMilliseconds(2100));
             Assert.Equal(2, statistics.Count);
-            Assert.Equal(10, statistics.Avg, 6);
+            Assert.Equal(100, statistics.Avg, 6);
             statistics.Clear();
             Assert.Equal(0, statistics.Max);
         }
@@ -109,7 +109,7 @@ namespace Gardalor.Tests
                 Assert.True(service.GetCurrentRenderingStatistics(ready).Count >= 5);
                 Assert.True(service.GetCurrentDelayStatistic(ready).Min >= 30);
                 Assert.Equal(0, service.GetCurrentExceed80MsStatistic(ready).Max);
-                Assert.Equal(50, service.RenderingInvokeStatistics.Avg, 6);
+                Assert.Equal(20, service.RenderingInvokeStatistics.Avg, 6);
 
                 var viewerStatistic = new SingleRenderStatisctic(ready, service);
                 Assert.Same(service.GetCurrentDelayStatistic(ready), viewerStatistic.GetCurrentDelayStatistic());

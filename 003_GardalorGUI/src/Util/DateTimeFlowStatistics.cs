@@ -38,8 +38,7 @@ namespace Gardalor.Util
                 {
                     if (_times.Count < _minCount)
                         return 0;
-                    double seconds = (_times.Last() - _times.Peek()).TotalSeconds;
-                    return seconds > 0 ? (_times.Count - 1) / seconds : 0;
+                    return (_times.Last() - _times.Peek()).TotalMilliseconds / (_times.Count - 1);
                 }
             }
         }

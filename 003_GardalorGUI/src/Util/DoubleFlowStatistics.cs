@@ -30,6 +30,8 @@ namespace Gardalor.Util
             }
         }
 
+        public int MaxElementsCount => _maxCount;
+
         public double Avg => Values().DefaultIfEmpty(0).Average();
 
         public double Max => Values().DefaultIfEmpty(0).Max();

@@ -1,0 +1,7 @@
+namespace Gardalor.Buffering
+{
+    public class DelayBuffer<T>
+    {
+        public static long ShrinkedCount;
+    }
+}
