@@ -1,0 +1,9 @@
+using System;
+
+namespace Gardalor.DirectView.Base
+{
+    public interface IDirectViewDeviceBuffer
+    {
+        IntPtr ComPointer { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Gardalor.GUI
+{
+    internal interface IZoomStrategyParams
+    {
+    }
+}

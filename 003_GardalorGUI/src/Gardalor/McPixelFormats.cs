@@ -1,0 +1,8 @@
+namespace Gardalor
+{
+    public enum McPixelFormats
+    {
+        Rgb24,
+        Yuv420P
+    }
+}
