@@ -14,6 +14,8 @@ namespace GUISDK.Themes
 
         private static readonly Brush DarkBrush = CreateFrozenBrush(Color.FromRgb(0x33, 0x33, 0x33));
 
+        public static readonly Brush GrayBrush = CreateFrozenBrush(Color.FromRgb(0x80, 0x80, 0x80));
+
         public static readonly Brush OrangeBrush = CreateFrozenBrush(Color.FromRgb(0xF7, 0x94, 0x1D));
 
         public static readonly Style LightToolTipStyle = CreateLightToolTipStyle();

@@ -19,6 +19,11 @@ namespace Gardalor
             Logger.GetLogger().LogException(exception, message ?? string.Empty);
         }
 
+        public static void LogError(this Exception exception, string message)
+        {
+            Logger.GetLogger().LogException(exception, message ?? string.Empty);
+        }
+
         public static void ReportError(this Exception exception, string message)
         {
             Logger.GetLogger().LogException(exception, message ?? string.Empty);
