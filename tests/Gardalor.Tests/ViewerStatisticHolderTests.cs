@@ -68,6 +68,47 @@ namespace Gardalor.Tests
             Assert.Equal(string.Empty, holder.GetStatisticString());
         }
 
+        private class Cell : IRenderableCell
+        {
+            public event Action StateChanged;
+
+            public Guid Id { get; } = Guid.NewGuid();
+
+            public bool IsReadyForRendering => false;
+
+            public void RenderBufferedVideoFrame(DateTime nowUtc, IRenderStatisticCollector renderStatisticCollector)
+            {
+                StateChanged?.Invoke();
+            }
+        }
+
+        [Fact]
+        public void DebugStatisticsShowReceiveDecodeDrawAndRenderLines()
+        {
+            var holder = new ViewerStatisticHolder();
+            var cell = new Cell();
+            using (var service = new GlobalRenderService(60000))
+            {
+                service.AddToRendering(cell);
+                service.SetIsCalculateDebugStatistic(true);
+                holder.Initialize(cell, service);
+                DateTime start = DateTime.UtcNow;
+                for (int i = 0; i < 6; i++)
+                {
+                    var frame = new Frame { Time = start.AddMilliseconds(i * 40) };
+                    holder.CalculateReceiveStatisticsAndChangeAvgDelay(frame);
+                    service.Collect(cell, frame.Time);
+                }
+
+                string text = holder.GetDebugStatisticString();
+
+                Assert.StartsWith("Rcv:040|040|040 Dec:", text);
+                Assert.Contains("Width: 0, Height: 0", text);
+                Assert.Contains("Render: ", text);
+                Assert.Contains("Stat:", text);
+            }
+        }
+
         [Fact]
         public void DebugStatisticsNeedARenderService()
         {
