@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Text;
 using System.Windows.Threading;
 
@@ -13,6 +14,11 @@ namespace Gardalor
         public static string Base64EncodeString(string text)
         {
             return Convert.ToBase64String(Encoding.UTF8.GetBytes(text));
+        }
+
+        public static void Profiler(string mark)
+        {
+            Trace.WriteLine(string.Format("{0:O} {1}", DateTime.Now, mark), "Profiler");
         }
     }
 }

@@ -6,5 +6,6 @@ namespace Gardalor.Config
     [GardalorSerializable]
     public class SecMap
     {
+        public Guid Id { get; set; }
     }
 }

@@ -24,6 +24,16 @@ namespace Gardalor
             return Get(channel);
         }
 
+        public static void Info(string message)
+        {
+            ClientLogger.LogInfo(message);
+        }
+
+        public static void ErrorException(string message, Exception exception)
+        {
+            ClientLogger.LogExceptionAsError(exception, message);
+        }
+
         public static void LogError(Exception exception, string message)
         {
             ClientLogger.LogExceptionAsError(exception, message);

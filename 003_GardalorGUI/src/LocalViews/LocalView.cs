@@ -22,5 +22,15 @@ namespace Gardalor.GUI.LocalViews
             _cells = cells;
             _viewType = viewType;
         }
+
+        public Guid Id => _id;
+
+        public string Name => _name;
+
+        public GridTypes GridType => _gridType;
+
+        public List<ViewCellConfig> Cells => _cells;
+
+        public ViewType ViewType => _viewType;
     }
 }

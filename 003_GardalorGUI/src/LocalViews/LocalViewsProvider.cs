@@ -1,16 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Gardalor.Config;
 using GUISDK;
 
 namespace Gardalor.GUI.LocalViews
 {
-    public class LocalViewsProvider
+    public class LocalViewsProvider : ILocalViewsProvider
     {
         private readonly string _viewsFilePath;
         private readonly object _locker = new object();
-        private readonly ViewsSession _viewsSession;
+        private ViewsSession _viewsSession;
+        private LocalViewsController _localViewsController;
 
         public LocalViewsProvider(ICommonConfigReader commonConfigReader, string viewsFilePath, Session session,
             IUserInteractiveService userInteractiveService, IMonitorConfigProvider monitorConfigProvider)
@@ -23,6 +25,22 @@ namespace Gardalor.GUI.LocalViews
 
         public bool ViewsExist => _viewsSession.LocalViews.Count > 0;
 
+        public LocalViewsController GetLocalViewsController()
+        {
+            lock (_locker)
+            {
+                return _localViewsController ?? (_localViewsController = CreateController(_viewsSession));
+            }
+        }
+
+        public LocalViewsController GetCopyLocalViewsController()
+        {
+            lock (_locker)
+            {
+                return CreateController(_localViewsController != null ? ToSession(_localViewsController) : _viewsSession);
+            }
+        }
+
         public void SaveViewsOnDisk()
         {
             if (string.IsNullOrEmpty(_viewsFilePath))
@@ -30,12 +48,37 @@ namespace Gardalor.GUI.LocalViews
 
             lock (_locker)
             {
+                if (_localViewsController != null)
+                    _viewsSession = ToSession(_localViewsController);
+
                 using (var stream = new MemoryStream())
                 {
                     BinarySerializer.Serialize(stream, _viewsSession);
                     FileUtils.WriteAllBinaryData(_viewsFilePath, stream.ToArray());
                 }
             }
+        }
+
+        private static LocalViewsController CreateController(ViewsSession session)
+        {
+            var viewVms = session.LocalViews.Select(view => (BaseViewVm)new LocalViewVm(view.Id, view.Name, view.GridType,
+                view.Cells.Select(cell => new ViewCellConfig(cell.CellPositionInGrid, cell.CellConfig)).ToList(), view.ViewType)
+            {
+                AlarmPlaces = session.AlarmPlacesForViews.TryGetValue(view.Id, out var places) ? new List<int>(places) : new List<int>()
+            });
+
+            return new LocalViewsController(viewVms, session.PinnedViewIds, session.CurrentViewId);
+        }
+
+        private ViewsSession ToSession(LocalViewsController controller)
+        {
+            var localViewVms = controller.LocalViewVms;
+            var localViews = localViewVms.Select(view => new LocalView(view.Id, view.Name, view.GridType, new List<ViewCellConfig>(view.ViewCellConfigs), view.ViewType)).ToList();
+            var pinnedViewIds = controller.ViewVms.Where(view => view.IsPinned).Select(view => view.Id).ToList();
+            var alarmPlaces = localViewVms.Where(view => view.AlarmPlaces.Count > 0).ToDictionary(view => view.Id, view => new List<int>(view.AlarmPlaces));
+            var currentViewId = controller.CurrentLocalViewVm?.Id ?? _viewsSession.CurrentViewId;
+
+            return new ViewsSession(currentViewId, pinnedViewIds, localViews, alarmPlaces);
         }
 
         private ViewsSession TryReadViewsFromFile(IUserInteractiveService userInteractiveService)

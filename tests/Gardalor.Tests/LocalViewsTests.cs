@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using Gardalor.Config;
+using Gardalor.GUI;
+using Gardalor.GUI.LocalViews;
+using Xunit;
+
+namespace Gardalor.Tests
+{
+    public class LocalViewsTests
+    {
+        private static LocalViewVm View(string name, GridTypes gridType = GridTypes.Grid4X2)
+        {
+            return new LocalViewVm(Guid.NewGuid(), name, gridType, ViewType.Client);
+        }
+
+        [Fact]
+        public void CreatedViewsGoUnderThePinnedOnes()
+        {
+            var pinned = View("pinned");
+            var other = View("other");
+            var controller = new LocalViewsController(new BaseViewVm[] { pinned, other }, new[] { pinned.Id }, other.Id);
+            var changes = 0;
+            controller.CurrentLocalViewChanged += () => changes++;
+
+            var created = View("created");
+            controller.AddCreatedViewUnderPinned(created);
+
+            Assert.Equal(new[] { "pinned", "created", "other" }, controller.LocalViewVms.Select(v => v.Name).ToArray());
+            Assert.Same(other, controller.CurrentLocalViewVm);
+            controller.CurrentLocalViewVm = created;
+            Assert.Equal(1, changes);
+        }
+
+        private static LocalViewsProvider NewProvider(string path)
+        {
+            var session = (Session)FormatterServices.GetUninitializedObject(typeof(Session));
+            return new LocalViewsProvider(null, path, session, null, new MonitorConfigProvider(new LocalConfig()));
+        }
+
+        [Fact]
+        public void ViewsAreSavedAndReadBack()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "views-" + Guid.NewGuid() + ".dat");
+            try
+            {
+                // The session's grid cells need WPF types, so the views file is there from the start.
+                using (var stream = new MemoryStream())
+                {
+                    BinarySerializer.Serialize(stream, new ViewsSession());
+                    File.WriteAllBytes(path, stream.ToArray());
+                }
+
+                var provider = NewProvider(path);
+                var controller = provider.GetLocalViewsController();
+                Assert.Same(controller, provider.GetLocalViewsController());
+
+                var first = View("first", GridTypes.Grid4X4);
+                var second = View("second");
+                first.AlarmPlaces.Add(3);
+                controller.AddCreatedViewUnderPinned(second);
+                controller.AddCreatedViewUnderPinned(first);
+                first.IsPinned = true;
+                controller.CurrentLocalViewVm = second;
+                provider.SaveViewsOnDisk();
+
+                var copy = provider.GetCopyLocalViewsController();
+                Assert.NotSame(controller, copy);
+                Assert.Equal(2, copy.LocalViewVms.Count);
+
+                var readBack = NewProvider(path).GetLocalViewsController();
+
+                Assert.Equal(new[] { "first", "second" }, readBack.LocalViewVms.Select(v => v.Name).ToArray());
+                Assert.Equal(GridTypes.Grid4X4, readBack.LocalViewVms[0].GridType);
+                Assert.True(readBack.LocalViewVms[0].IsPinned);
+                Assert.Equal(new[] { 3 }, readBack.LocalViewVms[0].AlarmPlaces);
+                Assert.Equal(second.Id, readBack.CurrentLocalViewVm.Id);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        private class Interactor : ILocalViewsInteractor
+        {
+#pragma warning disable 67
+            public event Action CurrentLocalViewChanged;
+            public event Action ExternalDataInitialized;
+#pragma warning restore 67
+            public readonly List<Guid> SetViews = new List<Guid>();
+
+            public LocalViewVm CurrentLocalViewVm => CurrentViewsController.CurrentLocalViewVm;
+            public Guid LastViewsSwitcherId { get; set; }
+            public LocalViewsController CurrentViewsController { get; set; }
+            public LocalViewsController MonitoringViewsController => CurrentViewsController;
+            public LocalViewsController RemoteViewsController => CurrentViewsController;
+            public LocalViewsController ArchiveViewsController => CurrentViewsController;
+
+            public void SetView(Guid viewId)
+            {
+                SetViews.Add(viewId);
+            }
+
+            public void SetLocalViewFromAutoSwitchableView(Guid localViewId)
+            {
+                SetViews.Add(localViewId);
+            }
+        }
+
+        private static AutoSwitcherViewsController SwitcherWithoutTimer(ILocalViewsInteractor interactor)
+        {
+            // The constructor makes a dispatcher timer of the running WPF application, which is not
+            // there under Mono: the switcher is made without it and given its interactor.
+            var switcher = (AutoSwitcherViewsController)FormatterServices.GetUninitializedObject(typeof(AutoSwitcherViewsController));
+            typeof(AutoSwitcherViewsController).GetField("_localViewsInteractor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(switcher, interactor);
+            return switcher;
+        }
+
+        [Fact]
+        public void AutoSwitcherMovesToTheNextViewAndWrapsAround()
+        {
+            var views = new[] { View("a"), View("b"), View("c") };
+            var interactor = new Interactor
+            {
+                CurrentViewsController = new LocalViewsController(views, new Guid[0], views[0].Id),
+                LastViewsSwitcherId = Guid.NewGuid()
+            };
+            var switcher = SwitcherWithoutTimer(interactor);
+
+            for (var i = 0; i < 4; i++)
+                switcher.SetNextLocalView();
+
+            Assert.Equal(new[] { views[0].Id, views[1].Id, views[2].Id, views[0].Id }, interactor.SetViews);
+            Assert.Equal(Guid.Empty, interactor.LastViewsSwitcherId);
+
+            switcher.SetLocalViewByOrder(2);
+            Assert.Same(views[2], interactor.CurrentViewsController.CurrentLocalViewVm);
+            switcher.SetLocalViewByOrder(3);
+            Assert.Same(views[2], interactor.CurrentViewsController.CurrentLocalViewVm);
+        }
+
+        [Fact]
+        public void AutoSwitchableViewHoldsTheViewsOfItsMapsThatExist()
+        {
+            var views = new[] { View("a"), View("b") };
+            var switcher = new SecMapsSwitcher
+            {
+                Id = Guid.NewGuid(),
+                Name = "tour",
+                Interval = 5,
+                Maps = new List<SecMap> { new SecMap { Id = views[1].Id }, new SecMap { Id = Guid.NewGuid() }, new SecMap { Id = views[0].Id } }
+            };
+
+            var vm = new AutoSwitchableViewVm(switcher, views);
+
+            Assert.Equal(switcher.Id, vm.Id);
+            Assert.Equal(5, vm.SwitchIntervalInSec);
+            Assert.Equal(new[] { views[1], views[0] }, vm.LocalViewVms);
+        }
+    }
+}
