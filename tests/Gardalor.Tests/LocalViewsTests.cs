@@ -162,5 +162,41 @@ namespace Gardalor.Tests
             Assert.Equal(5, vm.SwitchIntervalInSec);
             Assert.Equal(new[] { views[1], views[0] }, vm.LocalViewVms);
         }
-    }
+    
+        [Fact]
+        public void ViewsSelectorFollowsTheControllerAndReportsPicksAndSearchHits()
+        {
+            var views = new[] { View("Entrance"), View("Parking"), View("Hall") };
+            var controller = new LocalViewsController(views, new Guid[0], views[1].Id);
+            var search = new SearchVm();
+            var vm = new ViewsSelectorVm(search);
+            var picked = new List<BaseViewVm>();
+            vm.LocalViewChanged += picked.Add;
+
+            vm.Reinitialize(controller, Guid.Empty);
+
+            Assert.Same(controller.ViewVms, vm.Items);
+            Assert.Same(views[1], vm.SelectedView);
+            Assert.Empty(picked);
+
+            vm.SelectedView = views[2];
+            vm.SelectedView = views[2];
+            Assert.Equal(new BaseViewVm[] { views[2] }, picked);
+
+            search.Text = "ent";
+            // The search runs once typing has paused.
+            for (var i = 0; i < 50 && search.SearchListContent.Count == 0; i++)
+                System.Threading.Thread.Sleep(50);
+            Assert.Equal(new[] { "Entrance" }, search.SearchListContent.Cast<BaseViewVm>().Select(v => v.Name).ToArray());
+            Assert.True(search.IsSearchOpened);
+
+            search.SelectedItem = views[0];
+            Assert.Same(views[0], vm.SelectedView);
+            Assert.Equal(new BaseViewVm[] { views[2], views[0] }, picked);
+            Assert.Empty(search.SearchListContent);
+            Assert.Equal(string.Empty, search.Text);
+
+            vm.Dispose();
+        }
+}
 }
