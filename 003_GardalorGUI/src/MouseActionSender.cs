@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Threading;
+using Gardalor.ClientServer.Videowall;
 using Gardalor.GUI.Videowall;
 using Gardalor.Util;
 
@@ -68,7 +69,7 @@ namespace Gardalor.GUI
             }
             catch (Exception ex)
             {
-                Log.Error(ex, "Ошибка в процессе обработки команд мыши");
+                Logger.LogError(ex, "Ошибка в процессе обработки команд мыши");
             }
 
         }
