@@ -16,6 +16,8 @@ namespace GUISDK.Themes
 
         public static readonly Brush OrangeBrush = CreateFrozenBrush(Color.FromRgb(0xF7, 0x94, 0x1D));
 
+        public static readonly Brush DarkGrayBrush = CreateFrozenBrush(Color.FromRgb(0x55, 0x55, 0x55));
+
         public static readonly Style LightToolTipStyle = CreateLightToolTipStyle();
 
         public static readonly Style DarkMediumTextBlockStyle = CreateDarkMediumTextBlockStyle();
