@@ -7,10 +7,7 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
-using Gardalor.Clients;
 using Gardalor.Config;
-using Gardalor.Resources;
-using Gardalor.Server;
 
 namespace Gardalor.GUI
 {

@@ -76,9 +76,9 @@ namespace Gardalor.Config
         public static IReadOnlyList<GridTypes> SortedGridTypes { get; } =
             Enum.GetValues(typeof(GridTypes)).Cast<GridTypes>().Where(t => t != GridTypes.None).Distinct().ToList();
 
-        public static IReadOnlyList<GridTypes> GridTypesLocked { get; } = new List<GridTypes> { GridTypes.Grid1X1 };
+        public static List<GridTypes> GridTypesLocked { get; } = new List<GridTypes> { GridTypes.Grid1X1 };
 
-        public static IReadOnlyList<GridTypes> GridTypesAllowedByDefault { get; } = new List<GridTypes>
+        public static List<GridTypes> GridTypesAllowedByDefault { get; } = new List<GridTypes>
         {
             GridTypes.Grid1X1,
             GridTypes.Grid4X2,

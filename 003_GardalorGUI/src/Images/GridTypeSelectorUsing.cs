@@ -1,0 +1,7 @@
+namespace Gardalor.GUI.Images
+{
+    public enum GridTypeSelectorUsing
+    {
+        MainClientPanel
+    }
+}
