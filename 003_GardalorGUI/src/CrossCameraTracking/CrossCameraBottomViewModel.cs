@@ -301,7 +301,7 @@ namespace Gardalor.GUI.CrossCameraTracking
             var newViewModel = ids.Contains(id) ? patternsList[ids.IndexOf(id)] : new CrossCameraMotionObjectViewModel(patternModel, _toolTipCreator, _settings, false);
             CreatePatternImage(newViewModel);
             newViewModel.CheckedStateChanged += OnPatternChackedStateChanged;
-            int index = _crossCameraTrackingPositionFinderByDist.FindPosition(newViewModel.Model.BaseMotionObject.VisualizeAsFramePartLink(),
+            int index = _crossCameraTrackingPositionFinderByDist.FindPositionForPattern(newViewModel.Model.BaseMotionObject.VisualizeAsFramePartLink(),
                 _patternsListReal.Select(model => model.Model.BaseMotionObject.VisualizeAsFramePartLink()).ToList());
             _patternsListReal.Insert(index, newViewModel);
             newViewModel.PatternActivated += OnPatternActivated;
