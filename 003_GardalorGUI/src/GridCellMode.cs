@@ -8,6 +8,8 @@ namespace Gardalor.GUI
     {
         Realtime,
 
+        Live = Realtime,
+
         Archive,
 
         DeviceArchive

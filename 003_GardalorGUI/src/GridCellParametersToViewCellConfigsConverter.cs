@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace Gardalor.GUI
 {
-	using Gardalor.GUI.Extensions;
 	using Gardalor.GUI.LocalViews;
 
 	internal class GridCellParametersToViewCellConfigsConverter

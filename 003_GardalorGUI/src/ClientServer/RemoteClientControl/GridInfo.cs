@@ -1,0 +1,10 @@
+using System;
+
+namespace Gardalor.ClientServer.RemoteClientControl
+{
+    [Serializable]
+    [GardalorSerializable]
+    public class GridInfo
+    {
+    }
+}
