@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
-using Gardalor.Analysis.TrackerNS;
 
 namespace Gardalor.GUI
 {

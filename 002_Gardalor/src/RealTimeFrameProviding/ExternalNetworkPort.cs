@@ -10,6 +10,7 @@ namespace Gardalor.RealTimeFrameProviding
     public ProtocolType ProtocolType { get; private set; }
     public NetworkPortType PortType { get; private set; }
     public int DefaultValue { get; private set; }
+    public int PortKey { get; set; }
     /// <summary>
     /// Localization key of the port name
     /// </summary>

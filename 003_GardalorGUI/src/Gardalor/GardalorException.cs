@@ -17,5 +17,10 @@ namespace Gardalor
         {
             Logger.GetLogger().LogExceptionAsError(exception, string.Empty);
         }
+
+        public static void Catch(Exception exception, string message)
+        {
+            Logger.GetLogger().LogExceptionAsError(exception, message);
+        }
     }
 }

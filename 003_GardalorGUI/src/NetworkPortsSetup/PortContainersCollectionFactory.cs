@@ -5,7 +5,7 @@
  */
 using System.Collections.Generic;
 
-using Gardalor.IpDevices.NetworkPorts;
+using Gardalor.RealTimeFrameProviding;
 
 using Gardalor.GUI.NetworkPortsSetup.Model;
 using ExternalNetworkPortInfo = Gardalor.RealTimeFrameProviding.ExternalNetworkPortInfo;

@@ -55,22 +55,22 @@ namespace Gardalor.GUI.NetworkPortsSetup.Model
             {
                 if (portDescription.ProtocolType == ProtocolType.Tcp)
                 {
-                    if (portDescription.PortType == Gardalor.IpDevices.NetworkPorts.NetworkPortType.Local)
+                    if (portDescription.PortType == Gardalor.RealTimeFrameProviding.NetworkPortType.Local)
                     {
                         CheckTcpLocalPort(portDescription);
                     }
-                    else if (portDescription.PortType == Gardalor.IpDevices.NetworkPorts.NetworkPortType.Remote)
+                    else if (portDescription.PortType == Gardalor.RealTimeFrameProviding.NetworkPortType.Remote)
                     {
                         CheckTcpRemotePort(portDescription);
                     }
                 }
                 else if (portDescription.ProtocolType == ProtocolType.Udp)
                 {
-                    if (portDescription.PortType == Gardalor.IpDevices.NetworkPorts.NetworkPortType.Local)
+                    if (portDescription.PortType == Gardalor.RealTimeFrameProviding.NetworkPortType.Local)
                     {
                         CheckUdpLocalPort(portDescription);
                     }
-                    else if (portDescription.PortType == Gardalor.IpDevices.NetworkPorts.NetworkPortType.Remote)
+                    else if (portDescription.PortType == Gardalor.RealTimeFrameProviding.NetworkPortType.Remote)
                     {
                         CheckUdpRemotePort(portDescription);
                     }

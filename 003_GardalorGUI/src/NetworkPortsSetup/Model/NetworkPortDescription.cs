@@ -8,7 +8,6 @@
 using System;
 using System.Net.Sockets;
 
-using Gardalor.IpDevices.NetworkPorts;
 using Gardalor.RealTimeFrameProviding;
 using Localization;
 
