@@ -20,6 +20,32 @@ namespace GUISDK.Themes
 
         public static readonly Style DarkMediumTextBlockStyle = CreateDarkMediumTextBlockStyle();
 
+        public static readonly double ConfiguratorComponentsHeight = 26;
+
+        public static readonly double Configurator14FontSize = MediumFontSize;
+
+        public static readonly Brush WhiteBrush = CreateFrozenBrush(Colors.White);
+
+        public static readonly Brush MediumGrayBrush = CreateFrozenBrush(Color.FromRgb(0x80, 0x80, 0x80));
+
+        public static readonly Style BodyTextTextBlockStyle = CreateTextBlockStyle(RegularFontSize);
+
+        public static readonly Style SmallBodyTextTextBlockStyle = CreateTextBlockStyle(RegularFontSize - 1);
+
+        public static readonly Style TextBoxStyle = CreateStyle(typeof(TextBox));
+
+        public static readonly Style ComboBoxStyle = CreateStyle(typeof(ComboBox));
+
+        public static readonly Style BlueButtonImageStyle = CreateStyle(typeof(Button));
+
+        public static readonly Style BlueButtonTextStyle = CreateStyle(typeof(Button));
+
+        public static readonly Style WindowBottomButtonStyle = CreateStyle(typeof(Button));
+
+        public static readonly Style WindowBottomCancelButtonStyle = CreateStyle(typeof(Button));
+
+        public static readonly Style WindowStyle = CreateStyle(typeof(Window));
+
         private static Style CreateLightToolTipStyle()
         {
             var style = new Style(typeof(ToolTip));
@@ -35,6 +61,25 @@ namespace GUISDK.Themes
             style.Setters.Add(new Setter(TextBlock.FontSizeProperty, MediumFontSize));
             style.Setters.Add(new Setter(TextBlock.ForegroundProperty, DarkBrush));
             style.Setters.Add(new Setter(TextBlock.TextWrappingProperty, TextWrapping.Wrap));
+            style.Seal();
+            return style;
+        }
+
+        private static Style CreateTextBlockStyle(double fontSize)
+        {
+            var style = new Style(typeof(TextBlock));
+            style.Setters.Add(new Setter(TextBlock.FontFamilyProperty, RegularFontFamily));
+            style.Setters.Add(new Setter(TextBlock.FontSizeProperty, fontSize));
+            style.Setters.Add(new Setter(TextBlock.ForegroundProperty, DarkBrush));
+            style.Seal();
+            return style;
+        }
+
+        private static Style CreateStyle(System.Type targetType)
+        {
+            var style = new Style(targetType);
+            style.Setters.Add(new Setter(Control.FontFamilyProperty, RegularFontFamily));
+            style.Setters.Add(new Setter(Control.FontSizeProperty, RegularFontSize));
             style.Seal();
             return style;
         }

@@ -5,7 +5,6 @@ using Gardalor.Action_;
 using Gardalor.Trigger;
 using GUISDK.Controls;
 using GUISDK.Themes;
-using Localization.Strings;
 using Microsoft.Win32;
 
 namespace Gardalor.GUI.Action_
@@ -42,7 +41,7 @@ namespace Gardalor.GUI.Action_
             var pathLabel = new TextBlock
             {
                 Margin = new Thickness(0, 3, 0, 3),
-                Text = Common.Action.ExternalApplicationPath,
+                Text = Localization.Strings.Common.Action.ExternalApplicationPath,
                 Style = StyleDictionary.BodyTextTextBlockStyle
             };
             headerPanel.Children.Add(pathLabel);
@@ -50,7 +49,7 @@ namespace Gardalor.GUI.Action_
             var pathHelpButton = new HelpButton
             {
                 Margin = new Thickness(8, 0, 0, 0),
-                HelpText = Common.Action.ExternalAppPathHelpButtonText
+                HelpText = Localization.Strings.Common.Action.ExternalAppPathHelpButtonText
             };
             headerPanel.Children.Add(pathHelpButton);
 
@@ -73,7 +72,7 @@ namespace Gardalor.GUI.Action_
             var browseButton = new BigButtonWithImage
             {
                 Style = StyleDictionary.BlueButtonImageStyle,
-                ToolTip = Common.Action.SetExternalApplicationButtonHint,
+                ToolTip = Localization.Strings.Common.Action.SetExternalApplicationButtonHint,
                 PathImage = PathIconDictionary.GetTemplateByName("OpenFolder26Px"),
                 Margin = new Thickness(10, 7, 0, 4),
                 VerticalAlignment = VerticalAlignment.Center,
@@ -84,7 +83,7 @@ namespace Gardalor.GUI.Action_
                 var openFileDialog = new OpenFileDialog
                 {
                     DefaultExt = ".exe",
-                    Filter = Common.Action.ApplicationsDialogFilter + "|*.exe"
+                    Filter = Localization.Strings.Common.Action.ApplicationsDialogFilter + "|*.exe"
                 };
                 bool? result = openFileDialog.ShowDialog();
                 if (result.HasValue && result.Value)
@@ -98,7 +97,7 @@ namespace Gardalor.GUI.Action_
             var pathHelpLabel = new TextBlock
             {
                 Margin = new Thickness(0, 0, 0, 5),
-                Text = Common.Action.ExternalAppPathHelpText,
+                Text = Localization.Strings.Common.Action.ExternalAppPathHelpText,
                 Style = StyleDictionary.SmallBodyTextTextBlockStyle,
                 Foreground = StyleDictionary.MediumGrayBrush
             };
@@ -107,7 +106,7 @@ namespace Gardalor.GUI.Action_
             var argumentsLabel = new TextBlock
             {
                 Margin = pathBox.Margin,
-                Text = Common.Action.ExternalApplicationArguments,
+                Text = Localization.Strings.Common.Action.ExternalApplicationArguments,
                 Style = StyleDictionary.BodyTextTextBlockStyle
             };
             mainPanel.Children.Add(argumentsLabel);

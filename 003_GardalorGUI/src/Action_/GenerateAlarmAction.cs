@@ -1,0 +1,6 @@
+namespace Gardalor.Action_
+{
+    public class GenerateAlarmAction : IAction
+    {
+    }
+}
