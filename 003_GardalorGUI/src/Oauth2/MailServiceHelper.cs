@@ -114,11 +114,15 @@ namespace Gardalor.GUI.Oauth2
 		{
 			if (doc == null || doc.Url == null)
 				return string.Empty;
+			return ParseCodeFromAddress(doc.Url);
+		}
 
-			var query = doc.Url.Query;
+		internal static string ParseCodeFromAddress(Uri url)
+		{
+			var query = url.Query;
 
-			if (doc.Url.Host == "ieframe.dll") // unsupported IE hack #1
-				query = new Uri(doc.Url.ToString().Split('#').Last()).Query; // unsupported IE hack #2 (https://stackoverflow.com/questions/9292808/get-current-url-of-web-browser-control-not-the-url-its-navigate)
+			if (url.Host == "ieframe.dll") // unsupported IE hack #1
+				query = new Uri(url.ToString().Split('#').Last()).Query; // unsupported IE hack #2 (https://stackoverflow.com/questions/9292808/get-current-url-of-web-browser-control-not-the-url-its-navigate)
 
 			return (HttpUtility.ParseQueryString(query).Get("code") ?? string.Empty);
 		}

@@ -1,0 +1,9 @@
+namespace Gardalor.Email
+{
+    public enum MailService
+    {
+        Other,
+        Gmail,
+        Yandex
+    }
+}
