@@ -29,7 +29,7 @@ namespace Gardalor.GUI.NetworkPortsSetup
         {
             var availibilityChecker = new NetworkPortsCollectionAvailabilityChecker(portCheckerFactory);
 
-            var messageBoxServiceProvider = new MessageBoxServiceProvider(this);
+            var messageBoxServiceProvider = new MessageBoxServiceProvider();
 
             var setupViewModel = new NetworkPortsSetupViewModel(availibilityChecker, portsDescriptionsProvider,
                 messageBoxServiceProvider);
