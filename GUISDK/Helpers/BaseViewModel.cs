@@ -38,6 +38,11 @@ namespace GUISDK.Helpers
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
 
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
         private static string GetPropertyName<T>(Expression<Func<T>> property)
         {
             if (property == null)
