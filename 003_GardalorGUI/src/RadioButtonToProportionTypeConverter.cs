@@ -2,7 +2,6 @@
  * Links radio buttons to a Proportion setting. Each button passes its own Proportion as the
  * converter parameter and shows as checked when the bound value equals it.
  */
-using Gardalor.TrainPositionMap;
 using System;
 using System.Windows;
 using System.Windows.Controls;
