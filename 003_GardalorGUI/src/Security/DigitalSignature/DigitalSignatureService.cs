@@ -100,7 +100,7 @@ namespace Gardalor.GUI.Security.DigitalSignature
             {
                 // Exceptions from the lookup, the signing or the copy are caught here and not
                 // rethrown to the caller.
-                Common.Logger.ErrorFormat(exc, Localization.Strings.GUI.ArchiveExport.FileSigner.FileSigningError);
+                Logger.LogError(exc, Localization.Strings.GUI.ArchiveExport.FileSigner.FileSigningError);
                 _userInteractiveService.ShowError(Localization.Strings.GUI.ArchiveExport.FileSigner.FileSigningError);
             }
         }
