@@ -25,6 +25,7 @@ namespace Server
             RtChannelsProvider = rtChannelsProvider;
             RtChannelsController = rtChannelsProvider;
             RealTimeCameraChannelListener = new RealTimeCameraChannelListener(rtChannelsProvider);
+            ArchiveRecordsReader = new ArchiveRecordsReader(configurationFilePath, Configuration.CommonConfig.Servers[0].Id);
         }
 
         public ServerConfiguration Configuration { get; }
@@ -50,6 +51,8 @@ namespace Server
         public IRtChannelsController RtChannelsController { get; }
 
         public RealTimeCameraChannelListener RealTimeCameraChannelListener { get; }
+
+        public ArchiveRecordsReader ArchiveRecordsReader { get; }
 
         public MessengerHub MessengerHub { get; } = new MessengerHub();
     }

@@ -11,6 +11,10 @@ namespace Gardalor.Config
 
         public AddressPoint AddressPoint { get; set; }
 
+        public double ArchiveMinDeepnessInDays { get; set; }
+
+        public double ArchiveMaxDeepnessInDays { get; set; }
+
         public Dictionary<StreamTypes, StreamSettings> StreamsSettings { get; set; } = new Dictionary<StreamTypes, StreamSettings>();
     }
 }

@@ -29,6 +29,11 @@ namespace Gardalor
             ClientLogger.LogExceptionAsError(exception, message);
         }
 
+        public static void Error(Exception exception, string message)
+        {
+            LogError(exception, message);
+        }
+
         public static void LogHandledException(Exception exception, string message)
         {
             ClientLogger.LogException(exception, message);

@@ -3,7 +3,7 @@
  * text rendering shows that description.
  */
 using System;
-using GUISDK.Helpers;
+using Gardalor.Common;
 
 namespace Gardalor.GUI.Archive.Report.ArchiveInfo
 {

@@ -26,7 +26,7 @@ namespace Gardalor.GUI.Archive.Report.Export
             // Day titles come from fromDate.EachDay(toDate). Rows are not checked against these
             // titles, so each channel's ArchivedDays must list the same days in the same order for
             // cells to sit under the right date.
-            headersString = fromDate.EachDay(toDate)
+            headersString = DateExtensions.EachDay(fromDate, toDate)
                 .Aggregate(
                     headersString,
                     (current, dateTime) => current + dateTime.ToString("dd.MM.yyyy") + CommaSeparator);

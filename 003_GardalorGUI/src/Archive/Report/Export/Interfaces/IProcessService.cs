@@ -1,0 +1,7 @@
+namespace Gardalor.GUI.Archive.Report.Export.Interfaces
+{
+    internal interface IProcessService
+    {
+        void Start(string path);
+    }
+}
