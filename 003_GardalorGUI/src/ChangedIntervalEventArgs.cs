@@ -10,9 +10,9 @@ namespace Gardalor.GUI
     {
         public ChangedIntervalEventArgs(DateTime fromUtcTime, DateTime toUtcTime)
         {
-            NewTimeInterval = new Gardalor.Action.TimeInterval(fromUtcTime, toUtcTime);
+            NewTimeInterval = new Gardalor.Action_.TimeInterval(fromUtcTime, toUtcTime);
         }
 
-        public Gardalor.Action.TimeInterval NewTimeInterval { get; }
+        public Gardalor.Action_.TimeInterval NewTimeInterval { get; }
     }
 }

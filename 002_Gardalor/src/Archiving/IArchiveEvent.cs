@@ -1,3 +1,4 @@
+using System;
 using Gardalor.RealTimeFrameProviding;
 
 namespace Gardalor.Archiving
@@ -5,5 +6,9 @@ namespace Gardalor.Archiving
     public interface IArchiveEvent
     {
         RawEvent RawEvent { get; }
+
+        Guid ChannelId { get; }
+
+        bool IsAlarm { get; }
     }
 }

@@ -1,5 +1,3 @@
-using Gardalor.Client.Common.Extensions;
-using Gardalor.Client.DataTypes;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,0 +1,16 @@
+namespace Gardalor.NewArchive
+{
+    public enum FragmentTypes
+    {
+        Normal,
+        Thinning,
+        ExtraThinning,
+        MotionDetection,
+        Archive,
+        TimeFragment,
+        RegularRecords = Normal,
+        ReducedRecords = Thinning,
+        ExtraReducedRecords = ExtraThinning,
+        Motion = MotionDetection
+    }
+}
