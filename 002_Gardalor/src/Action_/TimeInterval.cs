@@ -8,9 +8,9 @@ namespace Gardalor.Action_
     [GardalorSerializable]
     public class TimeInterval
     {
-        public DateTime TimeFrom { get; }
+        public DateTime TimeFrom { get; set; }
 
-        public DateTime TimeTo { get; }
+        public DateTime TimeTo { get; set; }
 
         public TimeInterval(DateTime timeFrom, DateTime timeTo)
         {
@@ -23,10 +23,62 @@ namespace Gardalor.Action_
             return TimeFrom <= other.TimeTo && other.TimeFrom <= TimeTo;
         }
 
-        public TimeInterval Unite(List<TimeInterval> intervals)
+        public TimeInterval GetCopy()
         {
-            return new TimeInterval(intervals.Select(i => i.TimeFrom).Concat(new[] { TimeFrom }).Min(),
-                intervals.Select(i => i.TimeTo).Concat(new[] { TimeTo }).Max());
+            return new TimeInterval(TimeFrom, TimeTo);
+        }
+
+        /// <summary>
+        /// This interval widened by every given interval that touches it, directly or through
+        /// another touching one; intervals apart from it are left out.
+        /// </summary>
+        public TimeInterval Unite(IEnumerable<TimeInterval> intervals)
+        {
+            var united = GetCopy();
+            var rest = intervals.ToList();
+            bool widened;
+            do
+            {
+                widened = false;
+                foreach (var interval in rest.Where(united.IsIntersected).ToList())
+                {
+                    united = new TimeInterval(interval.TimeFrom < united.TimeFrom ? interval.TimeFrom : united.TimeFrom,
+                        interval.TimeTo > united.TimeTo ? interval.TimeTo : united.TimeTo);
+                    rest.Remove(interval);
+                    widened = true;
+                }
+            }
+            while (widened);
+
+            return united;
+        }
+
+        /// <summary>
+        /// The parts of this interval that none of the given intervals covers, in time order.
+        /// </summary>
+        public List<TimeInterval> Except(IEnumerable<TimeInterval> intervals)
+        {
+            var result = new List<TimeInterval>();
+            var from = TimeFrom;
+            foreach (var interval in intervals.Where(IsIntersected).OrderBy(i => i.TimeFrom))
+            {
+                if (interval.TimeFrom > from)
+                {
+                    result.Add(new TimeInterval(from, interval.TimeFrom.AddTicks(-1)));
+                }
+
+                if (interval.TimeTo >= from)
+                {
+                    from = interval.TimeTo == DateTime.MaxValue ? DateTime.MaxValue : interval.TimeTo.AddTicks(1);
+                }
+            }
+
+            if (from <= TimeTo && from != DateTime.MaxValue)
+            {
+                result.Add(new TimeInterval(from, TimeTo));
+            }
+
+            return result;
         }
     }
 }

@@ -34,6 +34,11 @@ namespace Gardalor
             LogError(exception, message);
         }
 
+        public static void Warn(string message)
+        {
+            ClientLogger.LogWarning(message);
+        }
+
         public static void LogHandledException(Exception exception, string message)
         {
             ClientLogger.LogException(exception, message);

@@ -22,5 +22,26 @@ namespace Gardalor.Util.TaskUtility
                 }
             }, TaskCreationOptions.LongRunning);
         }
+
+        public static Task LaunchTask(Func<Task> taskFactory, string errorMessage)
+        {
+            if (taskFactory == null)
+                throw new ArgumentNullException(nameof(taskFactory));
+
+            return Task.Run(async () =>
+            {
+                try
+                {
+                    await taskFactory();
+                }
+                catch (OperationCanceledException)
+                {
+                }
+                catch (Exception ex)
+                {
+                    Logger.LogError(ex, errorMessage);
+                }
+            });
+        }
     }
 }
