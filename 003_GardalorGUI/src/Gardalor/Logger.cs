@@ -39,6 +39,16 @@ namespace Gardalor
             ClientLogger.LogExceptionAsError(exception, message);
         }
 
+        public static void Error(Exception exception, string message)
+        {
+            LogError(exception, message);
+        }
+
+        public static void Warn(string message)
+        {
+            ClientLogger.LogWarning(message);
+        }
+
         public static void LogHandledException(Exception exception, string message)
         {
             ClientLogger.LogException(exception, message);
