@@ -5,5 +5,7 @@ namespace GUISDK.DragAndDrop
     public class DragAndDropableItem
     {
         public Guid Id { get; set; }
+
+        public object Content { get; set; }
     }
 }
