@@ -6,7 +6,8 @@ namespace Gardalor.GUI
 	{
 		Info,
 		Warning,
-		Question
+		Question,
+		Error
 	}
 
 	public enum MessageBoxButtonType
@@ -27,6 +28,7 @@ namespace Gardalor.GUI
 	public enum McMessageBoxButton
 	{
 		OK,
+		Ok = OK,
 		OkCancel,
 		YesNo
 	}

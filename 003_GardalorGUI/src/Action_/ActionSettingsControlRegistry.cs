@@ -54,7 +54,12 @@ namespace Gardalor.GUI.Action_
 
         private static int Fullness(Type controlType)
         {
-            return controlType.GetMembers(DeclaredMembers).Length;
+            var size = controlType.GetMethods(DeclaredMembers).Cast<MethodBase>()
+                .Concat(controlType.GetConstructors(DeclaredMembers))
+                .Select(m => m.GetMethodBody())
+                .Where(body => body != null)
+                .Sum(body => body.GetILAsByteArray().Length);
+            return size + controlType.GetNestedTypes(DeclaredMembers).Sum(nested => Fullness(nested));
         }
     }
 }

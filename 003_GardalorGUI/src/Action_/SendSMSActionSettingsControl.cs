@@ -18,7 +18,7 @@ namespace Gardalor.GUI.Action_
     using Gardalor.Action_;
     using GUISDK.Controls;
     using GUISDK.Themes;
-    using Localization.Strings;
+    using Localization;
 
     [RegisterSettingsControl(typeof(Gardalor.Action_.SendSMSAction))]
     class SendSMSActionSettingsControl: UserControl

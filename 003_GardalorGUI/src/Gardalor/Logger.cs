@@ -29,6 +29,11 @@ namespace Gardalor
             ClientLogger.LogExceptionAsError(exception, message);
         }
 
+        public static void LogInfo(Exception exception, string message)
+        {
+            ClientLogger.LogInfo(string.IsNullOrEmpty(message) ? exception.ToString() : message + ": " + exception);
+        }
+
         public static void LogHandledException(Exception exception, string message)
         {
             ClientLogger.LogException(exception, message);

@@ -84,7 +84,7 @@ namespace Gardalor.GUI
             {
                 Text = text ?? string.Empty,
                 TextWrapping = TextWrapping.Wrap,
-                Foreground = type == MessageBoxType.Warning ? Brushes.DarkRed : SystemColors.ControlTextBrush
+                Foreground = type == MessageBoxType.Warning || type == MessageBoxType.Error ? Brushes.DarkRed : SystemColors.ControlTextBrush
             });
             content.Children.Add(buttonsPanel);
             window.Content = content;
