@@ -4,7 +4,6 @@
  */
 using System.Windows;
 using System.Windows.Controls;
-using GUISDK.DialogService;
 using Gardalor.GUI.Security.DigitalSignature;
 
 namespace Gardalor.GUI.Security.DigitalSignature
