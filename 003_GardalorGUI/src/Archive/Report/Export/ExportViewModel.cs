@@ -18,7 +18,7 @@ using System.Windows.Input;
 using Gardalor.Archiving;
 using Gardalor.GUI.Archive.Report.ArchiveInfo;
 using Gardalor.GUI.Archive.Report.Export.Interfaces;
-using Localization.Strings.AutoVPRSPlugin;
+using static Localization.Strings.AutoVPRSPlugin;
 using EventsWindowExport = Localization.Strings.GUI.EventsWindow.Export;
 using ReportStrings = Localization.Strings.GUI.Archive.Report;
 
