@@ -1,0 +1,11 @@
+using System;
+
+namespace GUISDK
+{
+    public interface ICloseableContent
+    {
+        event Action Closed;
+
+        bool TryClose();
+    }
+}
