@@ -5,7 +5,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using GUISDK.DialogService;
 using Gardalor.GUI.Security.DigitalSignature;
 using GUISDK;
 
