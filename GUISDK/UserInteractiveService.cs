@@ -60,7 +60,7 @@ namespace GUISDK
             if (!application.Dispatcher.CheckAccess())
                 return (bool)application.Dispatcher.Invoke(new Func<bool>(() => GetUserConfirmation(message)));
 
-            var owner = ActiveWindow.Find();
+            var owner = AncestorHelper.FindActiveWindow();
             var result = owner != null
                 ? MessageBox.Show(owner, message, owner.Title, MessageBoxButton.YesNo, MessageBoxImage.Question)
                 : MessageBox.Show(message, string.Empty, MessageBoxButton.YesNo, MessageBoxImage.Question);
@@ -103,7 +103,7 @@ namespace GUISDK
                 return;
             }
 
-            var owner = ActiveWindow.Find();
+            var owner = AncestorHelper.FindActiveWindow();
             if (owner != null)
             {
                 MessageBox.Show(owner, message, owner.Title, MessageBoxButton.OK, image);

@@ -49,7 +49,7 @@ namespace GUISDK.Controls
             _timer.Tick += OnTick;
             UpdateDefaultButtonText();
 
-            var owner = Helpers.ActiveWindow.Find();
+            var owner = Helpers.AncestorHelper.FindActiveWindow();
             if (owner != null)
             {
                 Owner = owner;

@@ -12,7 +12,7 @@ namespace GUISDK.GuiEngine
                 throw new ArgumentNullException(nameof(viewModel));
 
             var view = CreateView(viewModel);
-            var owner = ActiveWindow.Find();
+            var owner = AncestorHelper.FindActiveWindow();
             var window = new Window
             {
                 Title = viewModel.Header,

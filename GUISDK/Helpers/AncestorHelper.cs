@@ -1,13 +1,30 @@
 using System;
+using System.Windows;
 using System.Windows.Interop;
 
 namespace GUISDK.Helpers
 {
     public static class AncestorHelper
     {
+        public static Window FindActiveWindow()
+        {
+            var application = Application.Current;
+            if (application == null || !application.Dispatcher.CheckAccess())
+                return null;
+
+            foreach (Window window in application.Windows)
+            {
+                if (window.IsVisible && window.IsActive)
+                    return window;
+            }
+
+            var mainWindow = application.MainWindow;
+            return mainWindow != null && mainWindow.IsVisible ? mainWindow : null;
+        }
+
         public static IntPtr FindActiveWindowHandle()
         {
-            var window = ActiveWindow.Find();
+            var window = FindActiveWindow();
             return window == null ? IntPtr.Zero : new WindowInteropHelper(window).Handle;
         }
     }

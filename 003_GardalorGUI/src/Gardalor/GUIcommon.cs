@@ -80,20 +80,7 @@ namespace Gardalor
 
         public static Window FindActiveWindow()
         {
-            var application = Application.Current;
-            if (application == null || !application.Dispatcher.CheckAccess())
-            {
-                return null;
-            }
-            foreach (Window window in application.Windows)
-            {
-                if (window.IsVisible && window.IsActive)
-                {
-                    return window;
-                }
-            }
-            var mainWindow = application.MainWindow;
-            return mainWindow != null && mainWindow.IsVisible ? mainWindow : null;
+            return GUISDK.Helpers.AncestorHelper.FindActiveWindow();
         }
     }
 }

@@ -45,7 +45,7 @@ namespace GUISDK.Controls.WaitDialog
             panel.Children.Add(textBlock);
             Content = panel;
 
-            Owner = ActiveWindow.Find();
+            Owner = AncestorHelper.FindActiveWindow();
             WindowStartupLocation = Owner != null ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen;
 
             Loaded += OnLoaded;
