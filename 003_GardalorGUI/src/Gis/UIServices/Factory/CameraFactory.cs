@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -9,69 +8,36 @@ using Gardalor.GUI.Gis.UIObjects.Camera;
 
 namespace Gardalor.GUI.Gis.UIServices.Factory
 {
-    public sealed class CameraFactory : ObjectsFactory
+    public sealed class CameraFactory : MarkerFactory<CameraItemView>
     {
-        private readonly IGMapAdapter _gMapAdapter;
-        private readonly IContentPermissionsProvider _contentPermissionsProvider;
-        private readonly UiEventsProxy _uiEventsProxy;
-        private readonly ViewCache<CameraItemView> _viewCache = new ViewCache<CameraItemView>();
-
         public CameraFactory(IGMapAdapter gMapAdapter, IContentPermissionsProvider contentPermissionsProvider, UiEventsProxy uiEventsProxy)
+            : base(gMapAdapter, contentPermissionsProvider, uiEventsProxy)
         {
-            _gMapAdapter = gMapAdapter ?? throw new ArgumentNullException(nameof(gMapAdapter));
-            _contentPermissionsProvider = contentPermissionsProvider ?? throw new ArgumentNullException(nameof(contentPermissionsProvider));
-            _uiEventsProxy = uiEventsProxy ?? throw new ArgumentNullException(nameof(uiEventsProxy));
         }
 
-        public override GmapUiItem Create(BaseObjectModel objectModel)
-        {
-            var view = _viewCache.GetView(objectModel.GetOverlayItemGuid());
-            if (view.Tag == null)
-            {
-                view.Tag = this;
-                view.MouseLeftButtonDown += OnMouseLeftButtonDown;
-                view.ContextMenu = CreateContextMenu(view);
-            }
-
-            view.DataContext = objectModel;
-            return new GmapUiItem(view, objectModel, new Point(-12, -12));
-        }
-
-        public override void Release(BaseObjectModel objectModel)
-        {
-            _viewCache.ReleaseView(objectModel.GetOverlayItemGuid());
-        }
-
-        private ContextMenu CreateContextMenu(FrameworkElement view)
+        protected override ContextMenu CreateContextMenu(FrameworkElement view)
         {
             var menu = new ContextMenu();
-            AddItem(menu, "Live video", () => _uiEventsProxy.OnShowVideo(view.DataContext as CameraObjectModel));
-            AddItem(menu, "Open the map's cameras in a grid", () => _uiEventsProxy.OnOpenSelectedCamerasInGrid(true));
-            if (_contentPermissionsProvider.IsConfigurationActionsEnabled)
+            AddItem(menu, "Live video", () => UiEventsProxy.OnShowVideo(view.DataContext as CameraObjectModel));
+            AddItem(menu, "Open the map's cameras in a grid", () => UiEventsProxy.OnOpenSelectedCamerasInGrid(true));
+            if (ContentPermissionsProvider.IsConfigurationActionsEnabled)
             {
-                AddItem(menu, "Add a sensor or relay", () => _uiEventsProxy.OnNeedCreateIo(view.DataContext as CameraObjectModel));
-                AddItem(menu, "Delete", () => _uiEventsProxy.OnNeedDeleteObject(view.DataContext as BaseObjectModel));
+                AddItem(menu, "Add a sensor or relay", () => UiEventsProxy.OnNeedCreateIo(view.DataContext as CameraObjectModel));
+                AddItem(menu, "Delete", () => UiEventsProxy.OnNeedDeleteObject(view.DataContext as BaseObjectModel));
             }
             return menu;
         }
 
-        private static void AddItem(ContextMenu menu, string header, Action action)
+        protected override void OnMouseLeftButtonDown(object model, MouseButtonEventArgs e)
         {
-            var item = new MenuItem { Header = header };
-            item.Click += (s, e) => action();
-            menu.Items.Add(item);
-        }
-
-        private void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
-        {
-            if (!(((FrameworkElement)sender).DataContext is CameraObjectModel model))
+            if (!(model is CameraObjectModel camera))
                 return;
 
-            model.SetIsButtonClickedFlag(true);
-            _uiEventsProxy.OnSelectionChanged(model);
+            camera.SetIsButtonClickedFlag(true);
+            UiEventsProxy.OnSelectionChanged(camera);
             if (e.ClickCount == 2)
             {
-                _uiEventsProxy.OnShowVideo(model);
+                UiEventsProxy.OnShowVideo(camera);
             }
             e.Handled = true;
         }

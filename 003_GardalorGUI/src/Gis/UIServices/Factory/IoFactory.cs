@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -9,65 +8,32 @@ using Gardalor.GUI.Gis.UIObjects.IoObject;
 
 namespace Gardalor.GUI.Gis.UIServices.Factory
 {
-    public sealed class IoFactory : ObjectsFactory
+    public sealed class IoFactory : MarkerFactory<IoItemView>
     {
-        private readonly IGMapAdapter _gMapAdapter;
-        private readonly IContentPermissionsProvider _contentPermissionsProvider;
-        private readonly UiEventsProxy _uiEventsProxy;
-        private readonly ViewCache<IoItemView> _viewCache = new ViewCache<IoItemView>();
-
         public IoFactory(IGMapAdapter gMapAdapter, IContentPermissionsProvider contentPermissionsProvider, UiEventsProxy uiEventsProxy)
+            : base(gMapAdapter, contentPermissionsProvider, uiEventsProxy)
         {
-            _gMapAdapter = gMapAdapter ?? throw new ArgumentNullException(nameof(gMapAdapter));
-            _contentPermissionsProvider = contentPermissionsProvider ?? throw new ArgumentNullException(nameof(contentPermissionsProvider));
-            _uiEventsProxy = uiEventsProxy ?? throw new ArgumentNullException(nameof(uiEventsProxy));
         }
 
-        public override GmapUiItem Create(BaseObjectModel objectModel)
-        {
-            var view = _viewCache.GetView(objectModel.GetOverlayItemGuid());
-            if (view.Tag == null)
-            {
-                view.Tag = this;
-                view.MouseLeftButtonDown += OnMouseLeftButtonDown;
-                view.ContextMenu = CreateContextMenu(view);
-            }
-
-            view.DataContext = objectModel;
-            return new GmapUiItem(view, objectModel, new Point(-12, -12));
-        }
-
-        public override void Release(BaseObjectModel objectModel)
-        {
-            _viewCache.ReleaseView(objectModel.GetOverlayItemGuid());
-        }
-
-        private ContextMenu CreateContextMenu(FrameworkElement view)
+        protected override ContextMenu CreateContextMenu(FrameworkElement view)
         {
             var menu = new ContextMenu();
-            AddItem(menu, "Switch", () => _uiEventsProxy.OnNeedChangeState(view.DataContext as IoObjectModel));
-            if (_contentPermissionsProvider.IsConfigurationActionsEnabled)
+            AddItem(menu, "Switch", () => UiEventsProxy.OnNeedChangeState(view.DataContext as IoObjectModel));
+            if (ContentPermissionsProvider.IsConfigurationActionsEnabled)
             {
-                AddItem(menu, "Edit", () => _uiEventsProxy.OnNeedEditIo(view.DataContext as IoObjectModel));
-                AddItem(menu, "Delete", () => _uiEventsProxy.OnNeedDeleteObject(view.DataContext as BaseObjectModel));
+                AddItem(menu, "Edit", () => UiEventsProxy.OnNeedEditIo(view.DataContext as IoObjectModel));
+                AddItem(menu, "Delete", () => UiEventsProxy.OnNeedDeleteObject(view.DataContext as BaseObjectModel));
             }
             return menu;
         }
 
-        private static void AddItem(ContextMenu menu, string header, Action action)
+        protected override void OnMouseLeftButtonDown(object model, MouseButtonEventArgs e)
         {
-            var item = new MenuItem { Header = header };
-            item.Click += (s, e) => action();
-            menu.Items.Add(item);
-        }
-
-        private void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
-        {
-            if (!(((FrameworkElement)sender).DataContext is IoObjectModel model))
+            if (!(model is IoObjectModel io))
                 return;
 
-            model.SetIsButtonClickedFlag(true);
-            _uiEventsProxy.OnSelectionChanged(model);
+            io.SetIsButtonClickedFlag(true);
+            UiEventsProxy.OnSelectionChanged(io);
             e.Handled = true;
         }
     }
