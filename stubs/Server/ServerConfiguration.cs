@@ -44,6 +44,7 @@ namespace Server
                 {
                     Id = (Guid)s.Attribute("id"),
                     Name = (string)s.Attribute("name"),
+                    TimeZoneId = (string)s.Attribute("timeZone"),
                     ServerNetworkInfo = new ServerNetworkInfo
                     {
                         Ip = (string)s.Attribute("ip"),

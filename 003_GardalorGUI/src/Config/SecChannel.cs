@@ -1,10 +1,11 @@
 using System;
+using System.Collections.Generic;
 
 namespace Gardalor.Config
 {
     [Serializable]
     [GardalorSerializable]
-    public class SecChannel
+    public class SecChannel : IChannelDescription
     {
         public Guid Id { get; set; }
 
@@ -15,5 +16,22 @@ namespace Gardalor.Config
         public bool IsUseDeviceArchive { get; set; }
 
         public Guid ServerId { get; set; }
+
+        public bool DeviceArchiveSynchronization { get; set; }
+
+        public bool IsIndexatorEnabled { get; set; }
+
+        public List<Guid> AttachedAnalysts { get; set; } = new List<Guid>();
+
+        public bool UseAlternativeStreams { get; set; }
+
+        public Dictionary<StreamTypes, StreamSettings> StreamsSettings { get; set; } = new Dictionary<StreamTypes, StreamSettings>();
+
+        public RotationModes ArchiveRotationMode { get; set; }
+
+        public RotationModes GetArchiveRotationMode()
+        {
+            return ArchiveRotationMode;
+        }
     }
 }

@@ -14,6 +14,8 @@ namespace Gardalor.Config
 
         public ServerNetworkInfo ServerNetworkInfo { get; set; } = new ServerNetworkInfo();
 
+        public string TimeZoneId { get; set; }
+
         public ServerUrls GetServerUrls(NetworkProtocol connectionProtocol)
         {
             var port = connectionProtocol == NetworkProtocol.Encrypted ? ServerNetworkInfo.SslPort : ServerNetworkInfo.Port;

@@ -1,0 +1,5 @@
+using Gardalor;
+
+public class ArchiveFramesReceiverFabric : IArchiveFramesReceiverFabric
+{
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Gardalor.Config.ConfigProviding
+{
+    public interface IServerForChannelResolver
+    {
+        SecServer FindServerByChannel(Guid channelId);
+    }
+}

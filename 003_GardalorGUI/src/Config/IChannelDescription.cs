@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+
+namespace Gardalor.Config
+{
+    public interface IChannelDescription
+    {
+        Guid Id { get; }
+
+        string Name { get; }
+
+        bool ArchiveEnabled { get; }
+
+        bool IsUseDeviceArchive { get; }
+
+        bool DeviceArchiveSynchronization { get; }
+
+        bool IsIndexatorEnabled { get; }
+
+        List<Guid> AttachedAnalysts { get; }
+
+        bool UseAlternativeStreams { get; }
+
+        Dictionary<StreamTypes, StreamSettings> StreamsSettings { get; }
+
+        RotationModes GetArchiveRotationMode();
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace Gardalor
+{
+    public interface IPluginClientToolSet
+    {
+        Dictionary<Guid, object> SendChannelsCommand(Guid pluginId, List<Guid> channelsIds, object cmdObj);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Gardalor
+{
+    public interface ITimeZoneSettingsProvider
+    {
+        TimeZoneInfo GetCameraTimeZoneOrLocal(Guid channelId);
+    }
+}

@@ -1,0 +1,6 @@
+namespace GUISDK
+{
+    public class TreeViewModelContent
+    {
+    }
+}
