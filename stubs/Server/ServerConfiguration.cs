@@ -85,6 +85,8 @@ namespace Server
                 });
             }
 
+            CommonConfig.ChannelsConfig.RootSecObject.Id = CommonConfig.Id;
+            CommonConfig.ChannelsConfig.RootSecObject.Name = CommonConfig.Name;
             foreach (XElement c in root.Element("Channels").Elements("Channel"))
             {
                 var channel = new SecChannel
@@ -96,6 +98,7 @@ namespace Server
                     ServerId = (Guid?)c.Attribute("server") ?? CommonConfig.Servers[0].Id
                 };
                 CommonConfig.ChannelsConfig.SecChannels.Add(channel);
+                CommonConfig.ChannelsConfig.RootSecObject.channels.Add(channel);
                 var binding = new ChannelBinding();
                 binding.RealTimeForbiddenGroupIds.AddRange(c.Elements("RealTimeForbidden").Select(f => (Guid)f.Attribute("group")));
                 binding.ArchiveForbiddenGroupIds.AddRange(c.Elements("ArchiveForbidden").Select(f => (Guid)f.Attribute("group")));

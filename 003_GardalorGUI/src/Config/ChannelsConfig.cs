@@ -10,6 +10,8 @@ namespace Gardalor.Config
     {
         public List<SecChannel> SecChannels { get; set; } = new List<SecChannel>();
 
+        public SecObject RootSecObject { get; set; } = new SecObject();
+
         public SecChannel GetChannel(Guid channelId)
         {
             return SecChannels.FirstOrDefault(channel => channel.Id == channelId);

@@ -5,7 +5,7 @@ namespace Gardalor.Config
 {
     [Serializable]
     [GardalorSerializable]
-    public class SecChannel : IChannelDescription
+    public class SecChannel : IChannelDescription, ISecObjectDescription
     {
         public Guid Id { get; set; }
 
@@ -28,6 +28,16 @@ namespace Gardalor.Config
         public Dictionary<StreamTypes, StreamSettings> StreamsSettings { get; set; } = new Dictionary<StreamTypes, StreamSettings>();
 
         public RotationModes ArchiveRotationMode { get; set; }
+
+        IEnumerable<ISecObjectDescription> ISecObjectDescription.ChildObjects
+        {
+            get { return new ISecObjectDescription[0]; }
+        }
+
+        IEnumerable<ISecObjectDescription> ISecObjectDescription.Channels
+        {
+            get { return new ISecObjectDescription[0]; }
+        }
 
         public RotationModes GetArchiveRotationMode()
         {

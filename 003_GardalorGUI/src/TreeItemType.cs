@@ -1,0 +1,8 @@
+namespace Gardalor.GUI
+{
+    public enum TreeItemType
+    {
+        SecObject,
+        Device
+    }
+}
