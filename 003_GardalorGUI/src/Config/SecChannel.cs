@@ -1,10 +1,11 @@
 using System;
+using System.Collections.Generic;
 
 namespace Gardalor.Config
 {
     [Serializable]
     [GardalorSerializable]
-    public class SecChannel
+    public class SecChannel : IChannelDescription, ISecObjectDescription
     {
         public Guid Id { get; set; }
 
@@ -15,5 +16,32 @@ namespace Gardalor.Config
         public bool IsUseDeviceArchive { get; set; }
 
         public Guid ServerId { get; set; }
+
+        public bool DeviceArchiveSynchronization { get; set; }
+
+        public bool IsIndexatorEnabled { get; set; }
+
+        public List<Guid> AttachedAnalysts { get; set; } = new List<Guid>();
+
+        public bool UseAlternativeStreams { get; set; }
+
+        public Dictionary<StreamTypes, StreamSettings> StreamsSettings { get; set; } = new Dictionary<StreamTypes, StreamSettings>();
+
+        public RotationModes ArchiveRotationMode { get; set; }
+
+        IEnumerable<ISecObjectDescription> ISecObjectDescription.ChildObjects
+        {
+            get { return new ISecObjectDescription[0]; }
+        }
+
+        IEnumerable<ISecObjectDescription> ISecObjectDescription.Channels
+        {
+            get { return new ISecObjectDescription[0]; }
+        }
+
+        public RotationModes GetArchiveRotationMode()
+        {
+            return ArchiveRotationMode;
+        }
     }
 }
