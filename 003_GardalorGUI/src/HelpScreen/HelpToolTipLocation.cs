@@ -1,0 +1,8 @@
+namespace Gardalor.GUI.HelpScreen
+{
+    public enum HelpToolTipLocation
+    {
+        Top,
+        Bottom
+    }
+}

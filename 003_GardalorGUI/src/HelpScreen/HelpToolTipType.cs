@@ -1,0 +1,8 @@
+namespace Gardalor.GUI.HelpScreen
+{
+    public enum HelpToolTipType
+    {
+        Simple,
+        Closeable
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gardalor.GUI
+{
+    public interface IPluginReportSettings
+    {
+        IPluginToolSet GetPluginToolSet();
+    }
+}

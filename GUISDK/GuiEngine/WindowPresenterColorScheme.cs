@@ -1,0 +1,8 @@
+namespace GUISDK.GuiEngine
+{
+    public enum WindowPresenterColorScheme
+    {
+        Light,
+        LightBlueDarkBlue
+    }
+}
