@@ -1,13 +1,42 @@
 using System;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 
 namespace Gardalor.GUI
 {
-    public class VideoViewer : UserControl
+    public class VideoViewer : UserControl, IDisposable
     {
+        private readonly Grid _root = new Grid();
+
+        private readonly Image _frameImage = new Image { Stretch = Stretch.Uniform };
+
+        private readonly TextBlock _statusText = new TextBlock
+        {
+            HorizontalAlignment = HorizontalAlignment.Center,
+            VerticalAlignment = VerticalAlignment.Center,
+            Foreground = Brushes.White,
+            TextWrapping = TextWrapping.Wrap
+        };
+
+        private readonly Border _selectionBorder = new Border { BorderThickness = new Thickness(2) };
+
+        private readonly ContentControl _additionalLayer = new ContentControl();
+
         private bool _isSelected;
 
         public event Action<bool> SelectionChanged;
+
+        public VideoViewer()
+        {
+            Background = Brushes.Black;
+            _root.Children.Add(_frameImage);
+            _root.Children.Add(_additionalLayer);
+            _root.Children.Add(_statusText);
+            _root.Children.Add(_selectionBorder);
+            Content = _root;
+            ShowNoVideo();
+        }
 
         public bool IsSelected
         {
@@ -19,8 +48,102 @@ namespace Gardalor.GUI
                     return;
                 }
                 _isSelected = value;
+                _selectionBorder.BorderBrush = value ? Brushes.Orange : null;
                 SelectionChanged?.Invoke(value);
             }
+        }
+
+        public Guid ChannelId { get; protected set; }
+
+        public GridCellConfig Config { get; private set; }
+
+        public GridCellMode GridCellMode => Config?.Mode ?? GridCellMode.Realtime;
+
+        public VideoViewerSettings Settings { get; private set; } = new VideoViewerSettings();
+
+        /// <summary>
+        /// Время последнего пришедшего кадра видео (UTC).
+        /// </summary>
+        public DateTime LastVideoComingFrameTime { get; private set; }
+
+        public bool HasFrame => _frameImage.Source != null;
+
+        public virtual void ApplySettings(VideoViewerSettings settings)
+        {
+            Settings = settings ?? new VideoViewerSettings();
+            if (!Settings.UseContextMenu || Settings.MenuActions.Count == 0)
+            {
+                ContextMenu = null;
+                return;
+            }
+
+            var contextMenu = new ContextMenu();
+            foreach (MenuAction menuAction in Settings.MenuActions)
+            {
+                contextMenu.Items.Add(new MenuItem
+                {
+                    Header = menuAction.Header,
+                    Command = menuAction.Command,
+                    CommandParameter = menuAction.CommandParameter,
+                    IsCheckable = menuAction.IsCheckable
+                });
+            }
+            ContextMenu = contextMenu;
+        }
+
+        public virtual void ApplyState(VideoViewerState state)
+        {
+            Config = state.Config;
+            if (Config != null && Config.ChannelGuid != Guid.Empty)
+            {
+                ChannelId = Config.ChannelGuid;
+            }
+        }
+
+        public void ShowSelectedElements(bool show)
+        {
+            _selectionBorder.Visibility = show ? Visibility.Visible : Visibility.Hidden;
+        }
+
+        public void SetAdditionalLayer(FrameworkElement additionalLayerContent)
+        {
+            _additionalLayer.Content = additionalLayerContent;
+        }
+
+        public void ClearRects()
+        {
+            _additionalLayer.Content = null;
+        }
+
+        /// <summary>
+        /// Показывает декодированный кадр и убирает текст состояния.
+        /// </summary>
+        protected void ShowFrame(ImageSource frame, DateTime frameTimeUtc)
+        {
+            _frameImage.Source = frame;
+            LastVideoComingFrameTime = frameTimeUtc;
+            _statusText.Visibility = Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// Состояние "нет видео": кадра нет, показывается текст.
+        /// </summary>
+        protected void ShowNoVideo()
+        {
+            _frameImage.Source = null;
+            SetStatusText(Localization.Strings.GUI.VideoFrameViewer.NoConnection);
+        }
+
+        protected void SetStatusText(string text)
+        {
+            _statusText.Text = text;
+            _statusText.Visibility = Visibility.Visible;
+        }
+
+        public virtual void Dispose()
+        {
+            SelectionChanged = null;
+            _frameImage.Source = null;
         }
     }
 }

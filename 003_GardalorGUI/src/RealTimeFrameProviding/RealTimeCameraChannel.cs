@@ -14,6 +14,11 @@ namespace Gardalor.RealTimeFrameProviding
 
         public RealTimeChannelState State { get; } = new RealTimeChannelState();
 
+        /// <summary>
+        /// Источник кадров живого видео канала; null, если сервер видео канала не отдает.
+        /// </summary>
+        public IRawFramesProvider RawFramesProvider { get; set; }
+
         public event EventHandler<CoreEventModel> EventReceived;
 
         public void OnEventReceived(CoreEventModel coreEventModel)

@@ -1,0 +1,6 @@
+using System;
+
+namespace Gardalor.GUI
+{
+    public delegate void InteractiveSearchPatternSelectedEventHandler(int placeIndex, Guid channelId);
+}

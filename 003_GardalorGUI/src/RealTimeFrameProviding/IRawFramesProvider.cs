@@ -1,0 +1,11 @@
+namespace Gardalor.RealTimeFrameProviding
+{
+    public interface IRawFramesProvider
+    {
+        event NewRawFrameEventHandler NewRawFrame;
+
+        void Start();
+
+        void Stop();
+    }
+}

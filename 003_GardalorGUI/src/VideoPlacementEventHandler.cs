@@ -1,0 +1,4 @@
+namespace Gardalor.GUI
+{
+    public delegate void VideoPlacementEventHandler(ViewerPlacementEventArgs e);
+}
