@@ -1,5 +1,6 @@
 // Stand-in for the client library's real-time channels: one channel object per configured
-// channel, whose stream states the device events of the stand-in set.
+// channel, whose stream states the device events of the stand-in set; live frames only for the
+// channels whose configuration names a file of frames.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,9 +13,16 @@ namespace Server
     {
         private readonly Dictionary<Guid, RealTimeCameraChannel> _channels;
 
-        public RtChannelsProvider(IChannelsConfigReader channelsConfigReader)
+        public RtChannelsProvider(IChannelsConfigReader channelsConfigReader, ServerConfiguration configuration)
         {
             _channels = channelsConfigReader.GetAllConfigs().ToDictionary(config => config.ChDef.Id, config => new RealTimeCameraChannel(config.ChDef));
+            foreach (KeyValuePair<Guid, string> framesFile in configuration.FramesFiles)
+            {
+                if (_channels.TryGetValue(framesFile.Key, out RealTimeCameraChannel channel))
+                {
+                    channel.RawFramesProvider = new FileFramesProvider(framesFile.Value, configuration.FramesPerSecond[framesFile.Key]);
+                }
+            }
         }
 
         public bool IsRealTimeCameraChannelExist(Guid channelId)

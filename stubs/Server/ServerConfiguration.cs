@@ -23,6 +23,16 @@ namespace Server
 
         public List<User> Users { get; } = new List<User>();
 
+        /// <summary>
+        /// Files of live frames by channel (full paths), for the channels whose configuration names one.
+        /// </summary>
+        public Dictionary<Guid, string> FramesFiles { get; } = new Dictionary<Guid, string>();
+
+        /// <summary>
+        /// Frames per second of each channel that has a file of frames.
+        /// </summary>
+        public Dictionary<Guid, int> FramesPerSecond { get; } = new Dictionary<Guid, int>();
+
         public ServerConfiguration(string filePath)
         {
             XElement root = XDocument.Load(filePath).Root;
@@ -95,6 +105,12 @@ namespace Server
                     ServerId = (Guid?)c.Attribute("server") ?? CommonConfig.Servers[0].Id
                 };
                 CommonConfig.ChannelsConfig.SecChannels.Add(channel);
+                string framesFile = (string)c.Attribute("frames");
+                if (!string.IsNullOrEmpty(framesFile))
+                {
+                    FramesFiles[channel.Id] = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(filePath)), framesFile);
+                    FramesPerSecond[channel.Id] = (int?)c.Attribute("fps") ?? 5;
+                }
                 var binding = new ChannelBinding();
                 binding.RealTimeForbiddenGroupIds.AddRange(c.Elements("RealTimeForbidden").Select(f => (Guid)f.Attribute("group")));
                 binding.ArchiveForbiddenGroupIds.AddRange(c.Elements("ArchiveForbidden").Select(f => (Guid)f.Attribute("group")));

@@ -21,7 +21,7 @@ namespace Server
             ClientSystemInfoController = new ClientSystemInfoController();
             ServerRequest.Handler = new ServerRequestHandler(Configuration);
             ChannelsConfigReader = new ChannelsConfigReader(Configuration);
-            var rtChannelsProvider = new RtChannelsProvider(ChannelsConfigReader);
+            var rtChannelsProvider = new RtChannelsProvider(ChannelsConfigReader, Configuration);
             RtChannelsProvider = rtChannelsProvider;
             RtChannelsController = rtChannelsProvider;
             RealTimeCameraChannelListener = new RealTimeCameraChannelListener(rtChannelsProvider);
