@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Gardalor.Config;
@@ -13,6 +14,10 @@ namespace Gardalor
         public static PreferableStreamTypes PreferableStreamType { get; set; }
 
         public static Brush McOrangeBrush => GUISDK.Themes.StyleDictionary.OrangeBrush;
+
+        public static readonly Brush McOrangeLightBrush = CreateFrozenBrush(Color.FromRgb(0xFB, 0xC9, 0x8E));
+
+        public static Brush McGray => GUISDK.Themes.StyleDictionary.GrayBrush;
 
         public static bool IsVisualizeLowQuality { get; set; }
 
@@ -48,6 +53,59 @@ namespace Gardalor
             dispatcher.BeginInvoke(action, DispatcherPriority.Normal);
         }
 
+        public static void InvokeIfRequired(Action action)
+        {
+            var dispatcher = Application.Current?.Dispatcher;
+            if (dispatcher == null || dispatcher.CheckAccess())
+            {
+                action();
+                return;
+            }
+            dispatcher.Invoke(action);
+        }
+
+        public static void ApplyActionToAllTreeHierarchy(TreeViewItem item, Action<TreeViewItem> action)
+        {
+            if (item == null)
+            {
+                return;
+            }
+            action(item);
+            foreach (var child in item.Items)
+            {
+                ApplyActionToAllTreeHierarchy(child as TreeViewItem, action);
+            }
+        }
+
+        public static T GetItemAtLocation<T>(Point location, UIElement reference) where T : DependencyObject
+        {
+            var hit = reference.InputHitTest(location) as DependencyObject;
+            return FindAncestor<T>(hit);
+        }
+
+        public static object FindChild(DependencyObject parent, string childName, Type childType)
+        {
+            if (parent == null)
+            {
+                return null;
+            }
+            for (var i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
+            {
+                var child = VisualTreeHelper.GetChild(parent, i);
+                if (childType.IsInstanceOfType(child)
+                    && (string.IsNullOrEmpty(childName) || (child as FrameworkElement)?.Name == childName))
+                {
+                    return child;
+                }
+                var found = FindChild(child, childName, childType);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
         public static void BringWindowToForeground(Window window)
         {
             if (window == null)
@@ -81,6 +139,13 @@ namespace Gardalor
         public static Window FindActiveWindow()
         {
             return GUISDK.Helpers.AncestorHelper.FindActiveWindow();
+        }
+
+        private static Brush CreateFrozenBrush(Color color)
+        {
+            var brush = new SolidColorBrush(color);
+            brush.Freeze();
+            return brush;
         }
     }
 }
