@@ -1,5 +1,5 @@
 using Gardalor.Config;
-using Common;
+using Gardalor.Support;
 
 namespace Gardalor.GUI
 {
@@ -27,7 +27,7 @@ namespace Gardalor.GUI
 
         private bool GetCanAccessEditingAnalystPluginsInClient()
         {
-            User currentUser = Global.CurrentUser;
+            User currentUser = AuthBase.CurrentUser;
 
             if (currentUser == null)
             {
@@ -41,12 +41,12 @@ namespace Gardalor.GUI
                 return false;
             }
 
-            return group.CanAccessEditingAnalystPluginsInClient;
+            return group.CanAccessEditingAnalystPluginsInClient == true;
         }
 
         private bool GetCanUseDatabase()
         {
-            User currentUser = Global.CurrentUser;
+            User currentUser = AuthBase.CurrentUser;
 
             if (currentUser == null)
             {
@@ -65,23 +65,23 @@ namespace Gardalor.GUI
 
         private bool GetCanAccessReports()
         {
-            if (Global.CurrentUser?.Group == null)
+            if (AuthBase.CurrentUser?.Group == null)
             {
                 return false;
             }
 
-            return Global.CurrentUser.Group.CanAccessReports;
+            return AuthBase.CurrentUser.Group.CanAccessReports;
         }
 
 
         private bool GetCanEditParkingZoneCount()
         {
-            if (Global.CurrentUser?.Group == null)
+            if (AuthBase.CurrentUser?.Group == null)
             {
                 return false;
             }
 
-            return Global.CurrentUser.Group.CanEditParkingZoneCount;
+            return AuthBase.CurrentUser.Group.CanEditParkingZoneCount;
         }
     }
 }

@@ -69,7 +69,11 @@ namespace Server
                 CanUseArchiveExport = (bool?)g.Attribute("canUseArchiveExport") ?? false,
                 CanConfigureWorkplace = (bool?)g.Attribute("canConfigureWorkplace") ?? false,
                 CanAcceptAlarmWithoutConfirmation = (bool?)g.Attribute("canAcceptAlarmWithoutConfirmation") ?? false,
-                CanShutdown = (bool?)g.Attribute("canShutdown") ?? false
+                CanShutdown = (bool?)g.Attribute("canShutdown") ?? false,
+                CanAccessEditingAnalystPluginsInClient = (bool?)g.Attribute("canAccessEditingAnalystPluginsInClient"),
+                CanUseDatabase = (bool?)g.Attribute("canUseDatabase") ?? false,
+                CanAccessReports = (bool?)g.Attribute("canAccessReports") ?? false,
+                CanEditParkingZoneCount = (bool?)g.Attribute("canEditParkingZoneCount") ?? false
             }).ToDictionary(g => g.Id);
 
             foreach (XElement u in root.Element("Users").Elements("User"))

@@ -59,6 +59,28 @@ namespace Gardalor.Tests
         }
 
         [Fact]
+        public void PluginRightsAreTheLoggedUsersGroupRights()
+        {
+            var authentication = new UserAuthenticationService();
+            Support.AuthBase.Initialize(authentication);
+            var server = new ServerStandIn(ConfigurationPath, authentication);
+            var rights = new Gardalor.GUI.PluginClientRights();
+            Assert.False(rights.CanUseReports);
+
+            foreach (var (user, allowed) in new[] { ("admin", true), ("operator", false) })
+            {
+                Credentials credentials = Login(user, user);
+                server.ConfigController.SetCommonConfig(GetConfig(server, credentials));
+                server.UserAuthenticationController.SaveUserPreferencesSettings(credentials);
+
+                Assert.Equal(allowed, rights.CanAccessEditingAnalystPluginsInClient);
+                Assert.Equal(allowed, rights.CanUseDatabase);
+                Assert.Equal(allowed, rights.CanUseReports);
+                Assert.Equal(allowed, rights.CanEditParkingZoneCount);
+            }
+        }
+
+        [Fact]
         public void OperatorRightsAreItsGroups()
         {
             var authentication = new UserAuthenticationService();

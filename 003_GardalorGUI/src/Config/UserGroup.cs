@@ -19,6 +19,14 @@ namespace Gardalor.Config
 
         public bool CanShutdown { get; set; }
 
+        public bool? CanAccessEditingAnalystPluginsInClient { get; set; }
+
+        public bool CanUseDatabase { get; set; }
+
+        public bool CanAccessReports { get; set; }
+
+        public bool CanEditParkingZoneCount { get; set; }
+
         public List<Guid> ForbiddenEventIds { get; set; } = new List<Guid>();
     }
 }
