@@ -15,7 +15,7 @@ namespace Gardalor
 
         public static Brush McOrangeBrush => GUISDK.Themes.StyleDictionary.OrangeBrush;
 
-        public static readonly Brush McOrangeLightBrush = CreateFrozenBrush(Color.FromRgb(0xFB, 0xC9, 0x8E));
+        public static Brush McOrangeLightBrush => CreateFrozenBrush(Color.FromRgb(0xFB, 0xC9, 0x8E));
 
         public static Brush McGray => GUISDK.Themes.StyleDictionary.GrayBrush;
 
