@@ -4,6 +4,7 @@ using Gardalor;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
+using Gardalor.Config.ConfigProviding;
 using Gardalor.RealTimeFrameProviding;
 
 namespace Server
@@ -21,6 +22,7 @@ namespace Server
             ClientSystemInfoController = new ClientSystemInfoController();
             ServerRequest.Handler = new ServerRequestHandler(Configuration);
             ChannelsConfigReader = new ChannelsConfigReader(Configuration);
+            ServerForChannelResolver = new ServerForChannelResolver(Configuration);
             var rtChannelsProvider = new RtChannelsProvider(ChannelsConfigReader);
             RtChannelsProvider = rtChannelsProvider;
             RtChannelsController = rtChannelsProvider;
@@ -45,6 +47,8 @@ namespace Server
         public IDisabledFeaturesInfo DisabledFeaturesInfo { get; } = new LicensedFeaturesInfo();
 
         public IChannelsConfigReader ChannelsConfigReader { get; }
+
+        public IServerForChannelResolver ServerForChannelResolver { get; }
 
         public IRtChannelsProvider RtChannelsProvider { get; }
 
