@@ -54,6 +54,7 @@ namespace Server
                 {
                     Id = (Guid)s.Attribute("id"),
                     Name = (string)s.Attribute("name"),
+                    TimeZoneId = (string)s.Attribute("timeZone"),
                     ServerNetworkInfo = new ServerNetworkInfo
                     {
                         Ip = (string)s.Attribute("ip"),
@@ -94,6 +95,8 @@ namespace Server
                 });
             }
 
+            CommonConfig.ChannelsConfig.RootSecObject.Id = CommonConfig.Id;
+            CommonConfig.ChannelsConfig.RootSecObject.Name = CommonConfig.Name;
             foreach (XElement c in root.Element("Channels").Elements("Channel"))
             {
                 var channel = new SecChannel
@@ -111,6 +114,7 @@ namespace Server
                     FramesFiles[channel.Id] = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(filePath)), framesFile);
                     FramesPerSecond[channel.Id] = (int?)c.Attribute("fps") ?? 5;
                 }
+                CommonConfig.ChannelsConfig.RootSecObject.channels.Add(channel);
                 var binding = new ChannelBinding();
                 binding.RealTimeForbiddenGroupIds.AddRange(c.Elements("RealTimeForbidden").Select(f => (Guid)f.Attribute("group")));
                 binding.ArchiveForbiddenGroupIds.AddRange(c.Elements("ArchiveForbidden").Select(f => (Guid)f.Attribute("group")));
