@@ -9,7 +9,7 @@ using System.Windows.Shapes;
 
 namespace Gardalor.GUI
 {
-    public partial class ChannelsGridLayout : Grid
+    public partial class ChannelsGridLayout : Grid, IViewersGrid
     {
         Config.GridTypes _type;
 
@@ -416,6 +416,26 @@ namespace Gardalor.GUI
         internal int IndexOfPlace(ContentControl target)
         {
             return _places.IndexOf(target);
+        }
+
+        public VideoViewer FindVideoViewer(int index)
+        {
+            return index >= 0 && index < _places.Count ? _places[index].Content as VideoViewer : null;
+        }
+
+        public List<VideoViewer> GetViewers()
+        {
+            return _places.Select(place => place.Content).OfType<VideoViewer>().ToList();
+        }
+
+        public int FindVideoViewerIndex(VideoViewer viewer)
+        {
+            return _places.FindIndex(place => ReferenceEquals(place.Content, viewer));
+        }
+
+        public int FindGridCellStubIndex(GridCellStub gridCellStub)
+        {
+            return _places.FindIndex(place => ReferenceEquals(place.Content, gridCellStub));
         }
 
         void InitializeMainGrid(int rowCount, int colCount, int channelCount)

@@ -100,6 +100,15 @@ namespace Gardalor.GUI
             }
         }
 
+        /// <summary>
+        /// Тревога канала — красная рамка, канал под охраной — желтая.
+        /// </summary>
+        public void ShowAlarmState(bool isAlarm, bool isGuard)
+        {
+            BorderThickness = new Thickness(isAlarm || isGuard ? 2 : 0);
+            BorderBrush = isAlarm ? Brushes.Red : isGuard ? Brushes.Yellow : null;
+        }
+
         public void ShowSelectedElements(bool show)
         {
             _selectionBorder.Visibility = show ? Visibility.Visible : Visibility.Hidden;

@@ -1,0 +1,9 @@
+namespace Gardalor.GUI.ArchiveMarks
+{
+    /// <summary>
+    /// Параметры, с которыми сетка просит пункты контекстного меню вьюера.
+    /// </summary>
+    public class GridMenuActionsInitParams
+    {
+    }
+}

@@ -1,0 +1,202 @@
+using System;
+using Gardalor.Archiving;
+using Gardalor.Config;
+using Gardalor.GUI.Security.DigitalSignature;
+using Gardalor.RealTimeFrameProviding;
+
+namespace Gardalor.GUI.Grids
+{
+    /// <summary>
+    /// Создает сетку текущего режима и держит ее; события сетки передает дальше.
+    /// </summary>
+    internal class GridsProvider : IDisposable
+    {
+        private readonly IGridConfigsProvider _gridConfigsProvider;
+        private readonly IArchiveExportService _archiveExportService;
+        private readonly IArchiveFramesReceiverFabric _archiveFramesReceiverFabric;
+        private readonly IChannelsConfigReader _channelsConfigReader;
+        private readonly IMultiServerConfigReader _multiServerConfigReader;
+        private readonly ICommonConfigReader _commonConfigReader;
+        private readonly ClientConfigsProvider _clientConfigsProvider;
+        private readonly IArchiveEventsReader _archiveEventsReader;
+        private readonly IDigitalSignatureService _digitalSignatureService;
+        private readonly ITimeZoneSettingsProvider _timeZoneSettingsProvider;
+        private readonly IArchiveEpisodesGuiService _archiveEpisodesGuiService;
+        private readonly IArchiveIntervalsProvider _archiveIntervalsProvider;
+        private readonly IUserAuthenticationService _userAuthenticationService;
+        private readonly IRtChannelsProvider _rtChannelsProvider;
+        private readonly AlarmGridParameters _alarmGridParameters;
+
+        private IChannelsGrid _grid;
+        private GridTypes _gridType = GridTypes.Grid1X1;
+
+        public event Action<int> GridViewerSelected;
+        public event Action GridViewerUnselected;
+        public event VideoPlacementEventHandler ViewerAttached;
+        public event VideoPlacementEventHandler ViewerDetached;
+        public event EventHandler<PopupViewerShownEventArgs> PopupViewerShown;
+
+        public GridsProvider(
+            IGridConfigsProvider gridConfigsProvider,
+            IArchiveExportService archiveExportService,
+            IArchiveFramesReceiverFabric archiveFramesReceiverFabric,
+            IChannelsConfigReader channelsConfigReader,
+            IMultiServerConfigReader multiServerConfigReader,
+            ICommonConfigReader commonConfigReader,
+            ClientConfigsProvider clientConfigsProvider,
+            IArchiveEventsReader archiveEventsReader,
+            IDigitalSignatureService digitalSignatureService,
+            ITimeZoneSettingsProvider timeZoneSettingsProvider,
+            IArchiveEpisodesGuiService archiveEpisodesGuiService,
+            IArchiveIntervalsProvider archiveIntervalsProvider,
+            IUserAuthenticationService userAuthenticationService,
+            IRtChannelsProvider rtChannelsProvider,
+            AlarmGridParameters alarmGridParameters)
+        {
+            _gridConfigsProvider = gridConfigsProvider;
+            _archiveExportService = archiveExportService;
+            _archiveFramesReceiverFabric = archiveFramesReceiverFabric;
+            _channelsConfigReader = channelsConfigReader;
+            _multiServerConfigReader = multiServerConfigReader;
+            _commonConfigReader = commonConfigReader;
+            _clientConfigsProvider = clientConfigsProvider;
+            _archiveEventsReader = archiveEventsReader;
+            _digitalSignatureService = digitalSignatureService;
+            _timeZoneSettingsProvider = timeZoneSettingsProvider;
+            _archiveEpisodesGuiService = archiveEpisodesGuiService;
+            _archiveIntervalsProvider = archiveIntervalsProvider;
+            _userAuthenticationService = userAuthenticationService;
+            _rtChannelsProvider = rtChannelsProvider;
+            _alarmGridParameters = alarmGridParameters;
+        }
+
+        public GridModes CurrentGridMode { get; set; } = GridModes.Surveillance;
+
+        public IFullScreenController FullScreenController { get; set; }
+
+        public bool IsChannelsGridInitialized => _grid != null;
+
+        public GridTypes GridType
+        {
+            get { return _grid?.GridType ?? _gridType; }
+            set
+            {
+                _gridType = value;
+                if (_grid != null)
+                {
+                    _grid.GridType = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Создает сетку для текущего режима вместо сетки прежнего режима.
+        /// </summary>
+        public IChannelsGrid CreateGrid(GridModes oldGridMode)
+        {
+            IChannelsGrid oldGrid = _grid;
+            _grid = null;
+            if (oldGrid != null)
+            {
+                Unsubscribe(oldGrid as ISurveillanceGrid);
+                oldGrid.Dispose();
+            }
+
+            SurveillanceGrid grid;
+            switch (CurrentGridMode)
+            {
+                case GridModes.Surveillance:
+                case GridModes.ViewSwitcher:
+                    grid = new RealtimeGrid(_gridConfigsProvider, _archiveExportService, _archiveFramesReceiverFabric, _channelsConfigReader,
+                        _multiServerConfigReader, _commonConfigReader, _clientConfigsProvider, _archiveEventsReader, _digitalSignatureService,
+                        _timeZoneSettingsProvider, _archiveEpisodesGuiService, _archiveIntervalsProvider, _userAuthenticationService)
+                    {
+                        RtChannelsProvider = _rtChannelsProvider
+                    };
+                    break;
+                case GridModes.Alarm:
+                    grid = new AlarmGrid(_gridConfigsProvider, _archiveExportService, _archiveEpisodesGuiService, _alarmGridParameters)
+                    {
+                        RtChannelsProvider = _rtChannelsProvider
+                    };
+                    break;
+                default:
+                    throw new NotSupportedException($"No grid is built for the {CurrentGridMode} mode (left: {oldGridMode}).");
+            }
+
+            grid.FullScreenController = FullScreenController;
+            if (CurrentGridMode != GridModes.Alarm)
+            {
+                grid.GridType = _gridType;
+            }
+            Subscribe(grid);
+            _grid = grid;
+            return grid;
+        }
+
+        public IChannelsGrid GetSurveillanceGrid()
+        {
+            return _grid as ISurveillanceGrid;
+        }
+
+        public ISurveillanceGridEx TryGetSurveillanceGrid()
+        {
+            return _grid as ISurveillanceGridEx;
+        }
+
+        public IMonitoringGrid TryGetMonitoringGrid()
+        {
+            return _grid as IMonitoringGrid;
+        }
+
+        public IAlarmGrid TryGetAlarmGrid()
+        {
+            return _grid as IAlarmGrid;
+        }
+
+        private void Subscribe(ISurveillanceGrid grid)
+        {
+            grid.ViewerSelected += OnViewerSelected;
+            grid.ViewerUnselected += OnViewerUnselected;
+            grid.ViewerAttached += OnViewerAttached;
+            grid.ViewerDetached += OnViewerDetached;
+            grid.PopupViewerShown += OnPopupViewerShown;
+        }
+
+        private void Unsubscribe(ISurveillanceGrid grid)
+        {
+            if (grid == null)
+            {
+                return;
+            }
+
+            grid.ViewerSelected -= OnViewerSelected;
+            grid.ViewerUnselected -= OnViewerUnselected;
+            grid.ViewerAttached -= OnViewerAttached;
+            grid.ViewerDetached -= OnViewerDetached;
+            grid.PopupViewerShown -= OnPopupViewerShown;
+        }
+
+        private void OnViewerSelected(int placeIndex) => GridViewerSelected?.Invoke(placeIndex);
+
+        private void OnViewerUnselected(int placeIndex) => GridViewerUnselected?.Invoke();
+
+        private void OnViewerAttached(ViewerPlacementEventArgs e) => ViewerAttached?.Invoke(e);
+
+        private void OnViewerDetached(ViewerPlacementEventArgs e) => ViewerDetached?.Invoke(e);
+
+        private void OnPopupViewerShown(object sender, PopupViewerShownEventArgs e) => PopupViewerShown?.Invoke(sender, e);
+
+        public void Dispose()
+        {
+            if (_grid == null)
+            {
+                return;
+            }
+
+            Unsubscribe(_grid as ISurveillanceGrid);
+            _grid.Dispose();
+            _grid = null;
+        }
+    }
+}

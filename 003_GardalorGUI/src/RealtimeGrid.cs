@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Gardalor.Archiving;
+using Gardalor.Config;
+using Gardalor.GUI.Security.DigitalSignature;
+using Gardalor.RealTimeFrameProviding;
+
+namespace Gardalor.GUI
+{
+    /// <summary>
+    /// Сетка наблюдения: живое видео каналов (и архив в ячейках архивного режима), охрана и тревоги в ячейках.
+    /// </summary>
+    public class RealtimeGrid : SurveillanceGrid, IMonitoringGrid
+    {
+        private readonly HashSet<Guid> _guardChannels = new HashSet<Guid>();
+        private readonly Dictionary<Guid, AlarmInfo> _alarms = new Dictionary<Guid, AlarmInfo>();
+
+        public RealtimeGrid(
+            IGridConfigsProvider gridConfigsProvider,
+            IArchiveExportService archiveExportService,
+            IArchiveFramesReceiverFabric archiveFramesReceiverFabric,
+            IChannelsConfigReader channelsConfigReader,
+            IMultiServerConfigReader multiServerConfigReader,
+            ICommonConfigReader commonConfigReader,
+            ClientConfigsProvider clientConfigsProvider,
+            IArchiveEventsReader archiveEventsReader,
+            IDigitalSignatureService digitalSignatureService,
+            ITimeZoneSettingsProvider timeZoneSettingsProvider,
+            IArchiveEpisodesGuiService archiveEpisodesGuiService,
+            IArchiveIntervalsProvider archiveIntervalsProvider,
+            IUserAuthenticationService userAuthenticationService)
+            : base(gridConfigsProvider, archiveExportService, archiveEpisodesGuiService)
+        {
+        }
+
+        /// <summary>
+        /// Каналы живого видео.
+        /// </summary>
+        public IRtChannelsProvider RtChannelsProvider { get; set; }
+
+        protected override VideoViewer CreateViewer(GridCellConfig gridCellConfig, IChannelDescription channelDescription)
+        {
+            VideoViewer viewer;
+            if (gridCellConfig.Mode == GridCellMode.Realtime)
+            {
+                var rtViewer = new RtViewer();
+                if (!GridConfigsProvider.IsRealtimeForbidden(channelDescription.Id))
+                {
+                    rtViewer.StartChannel(RtChannelsProvider?.GetRealTimeCameraChannel(channelDescription.Id));
+                }
+                viewer = rtViewer;
+            }
+            else
+            {
+                var archiveViewer = new ArchiveViewer();
+                if (!GridConfigsProvider.IsArchiveForbidden(channelDescription.Id))
+                {
+                    archiveViewer.GoToChannel(channelDescription.Id, gridCellConfig.ArchivePlayParams.PlayTime ?? DateTime.UtcNow);
+                }
+                viewer = archiveViewer;
+            }
+
+            viewer.ApplyState(new VideoViewerState { Config = gridCellConfig });
+            viewer.ToolTip = channelDescription.Name;
+            viewer.ApplySettings(CreateViewerSettings(viewer, gridCellConfig, channelDescription));
+            ShowViewerAlarmState(viewer);
+            return viewer;
+        }
+
+        public bool ProcessAlarmInfoForGuardian(AlarmInfo alarmInfo, ref bool shouldAddToLostAlarmLog)
+        {
+            List<VideoViewer> viewers = ViewersGrid.GetViewers().Where(v => v.ChannelId == alarmInfo.ChannelId).ToList();
+            if (viewers.Count == 0)
+            {
+                shouldAddToLostAlarmLog = true;
+                return false;
+            }
+
+            _alarms[alarmInfo.ChannelId] = alarmInfo;
+            viewers.ForEach(ShowViewerAlarmState);
+            return true;
+        }
+
+        public bool ProcessAlarmInfoForInterceptor(AlarmInfo alarmInfo)
+        {
+            bool shouldAddToLostAlarmLog = false;
+            return ProcessAlarmInfoForGuardian(alarmInfo, ref shouldAddToLostAlarmLog);
+        }
+
+        public void ShowGuardIndicator(Guid channelId, bool isGuard)
+        {
+            if (isGuard)
+            {
+                _guardChannels.Add(channelId);
+            }
+            else
+            {
+                _guardChannels.Remove(channelId);
+            }
+
+            ViewersGrid.GetViewers().Where(v => v.ChannelId == channelId).ToList().ForEach(ShowViewerAlarmState);
+        }
+
+        public void AcceptAlarmInfoForGuardian(AlarmInfo alarmInfo)
+        {
+            if (!_alarms.Remove(alarmInfo.ChannelId))
+            {
+                return;
+            }
+
+            ViewersGrid.GetViewers().Where(v => v.ChannelId == alarmInfo.ChannelId).ToList().ForEach(ShowViewerAlarmState);
+        }
+
+        public bool IsViewerInAlarmMode(Guid channelId)
+        {
+            return _alarms.ContainsKey(channelId);
+        }
+
+        private void ShowViewerAlarmState(VideoViewer viewer)
+        {
+            viewer.ShowAlarmState(_alarms.ContainsKey(viewer.ChannelId), _guardChannels.Contains(viewer.ChannelId));
+        }
+    }
+}
