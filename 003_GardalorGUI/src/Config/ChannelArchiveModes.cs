@@ -1,0 +1,6 @@
+namespace Gardalor.Config
+{
+    public enum ChannelArchiveModes
+    {
+    }
+}
