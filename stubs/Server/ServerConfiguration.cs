@@ -108,13 +108,13 @@ namespace Server
                     ServerId = (Guid?)c.Attribute("server") ?? CommonConfig.Servers[0].Id
                 };
                 CommonConfig.ChannelsConfig.SecChannels.Add(channel);
+                CommonConfig.ChannelsConfig.RootSecObject.channels.Add(channel);
                 string framesFile = (string)c.Attribute("frames");
                 if (!string.IsNullOrEmpty(framesFile))
                 {
                     FramesFiles[channel.Id] = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(filePath)), framesFile);
                     FramesPerSecond[channel.Id] = (int?)c.Attribute("fps") ?? 5;
                 }
-                CommonConfig.ChannelsConfig.RootSecObject.channels.Add(channel);
                 var binding = new ChannelBinding();
                 binding.RealTimeForbiddenGroupIds.AddRange(c.Elements("RealTimeForbidden").Select(f => (Guid)f.Attribute("group")));
                 binding.ArchiveForbiddenGroupIds.AddRange(c.Elements("ArchiveForbidden").Select(f => (Guid)f.Attribute("group")));
