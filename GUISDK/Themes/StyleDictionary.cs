@@ -32,6 +32,14 @@ namespace GUISDK.Themes
 
         public static readonly Brush MediumGrayBrush = CreateFrozenBrush(Color.FromRgb(0x80, 0x80, 0x80));
 
+        public static readonly Brush BlueBrush = CreateFrozenBrush(Color.FromRgb(0x1E, 0x6F, 0xC8));
+
+        public static readonly Brush BlueBrushForMouseOver = CreateFrozenBrush(Color.FromRgb(0x3A, 0x8B, 0xE4));
+
+        public static readonly Brush GrayBrushForListBoxHeader = CreateFrozenBrush(Color.FromRgb(0xA0, 0xA0, 0xA0));
+
+        public static readonly Brush DisabledGrayBrush = CreateFrozenBrush(Color.FromRgb(0xC8, 0xC8, 0xC8));
+
         public static readonly Style BodyTextTextBlockStyle = CreateTextBlockStyle(RegularFontSize);
 
         public static readonly Style SmallBodyTextTextBlockStyle = CreateTextBlockStyle(RegularFontSize - 1);
