@@ -7,7 +7,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Gardalor.Core;
 
 namespace Gardalor.GUI
 {
