@@ -922,6 +922,8 @@ namespace Localization
 
                 public static string ClientViewsEditor => LocalizationManager.Instance.Translate("GUI.ToolPanel.ClientViewsEditor");
 
+                public static string CloudPersonalArea => LocalizationManager.Instance.Translate("GUI.ToolPanel.CloudPersonalArea");
+
                 public static string Configurator => LocalizationManager.Instance.Translate("GUI.ToolPanel.Configurator");
 
                 public static string Exit => LocalizationManager.Instance.Translate("GUI.ToolPanel.Exit");
