@@ -129,7 +129,15 @@ namespace GardalorClient
                 clientReloader,
                 server.UserAuthenticationController);
 
-            var clientWindow = new ClientWindow();
+            var clientWindow = new ClientWindow(
+                _clientConfigsProvider,
+                _guardController,
+                clientTerminator,
+                _multiMonitorsController,
+                userAuthenticationService,
+                userInteractiveService,
+                null,
+                server.ArchiveRecordsReader);
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
 

@@ -79,7 +79,9 @@ namespace Server
                 CanUseArchiveExport = (bool?)g.Attribute("canUseArchiveExport") ?? false,
                 CanConfigureWorkplace = (bool?)g.Attribute("canConfigureWorkplace") ?? false,
                 CanAcceptAlarmWithoutConfirmation = (bool?)g.Attribute("canAcceptAlarmWithoutConfirmation") ?? false,
-                CanShutdown = (bool?)g.Attribute("canShutdown") ?? false
+                CanShutdown = (bool?)g.Attribute("canShutdown") ?? false,
+                CanAccessArchiveMarks = (bool?)g.Attribute("canAccessArchiveMarks") ?? false,
+                CanAccessArchiveEpisodes = (bool?)g.Attribute("canAccessArchiveEpisodes") ?? false
             }).ToDictionary(g => g.Id);
 
             foreach (XElement u in root.Element("Users").Elements("User"))

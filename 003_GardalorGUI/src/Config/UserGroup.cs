@@ -19,6 +19,10 @@ namespace Gardalor.Config
 
         public bool CanShutdown { get; set; }
 
+        public bool CanAccessArchiveMarks { get; set; }
+
+        public bool CanAccessArchiveEpisodes { get; set; }
+
         public List<Guid> ForbiddenEventIds { get; set; } = new List<Guid>();
     }
 }
