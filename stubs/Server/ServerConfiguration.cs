@@ -83,7 +83,9 @@ namespace Server
                 CanAccessEditingAnalystPluginsInClient = (bool?)g.Attribute("canAccessEditingAnalystPluginsInClient"),
                 CanUseDatabase = (bool?)g.Attribute("canUseDatabase") ?? false,
                 CanAccessReports = (bool?)g.Attribute("canAccessReports") ?? false,
-                CanEditParkingZoneCount = (bool?)g.Attribute("canEditParkingZoneCount") ?? false
+                CanEditParkingZoneCount = (bool?)g.Attribute("canEditParkingZoneCount") ?? false,
+                CanAccessArchiveMarks = (bool?)g.Attribute("canAccessArchiveMarks") ?? false,
+                CanAccessArchiveEpisodes = (bool?)g.Attribute("canAccessArchiveEpisodes") ?? false
             }).ToDictionary(g => g.Id);
 
             foreach (XElement u in root.Element("Users").Elements("User"))

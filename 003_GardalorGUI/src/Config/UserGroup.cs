@@ -27,6 +27,10 @@ namespace Gardalor.Config
 
         public bool CanEditParkingZoneCount { get; set; }
 
+        public bool CanAccessArchiveMarks { get; set; }
+
+        public bool CanAccessArchiveEpisodes { get; set; }
+
         public List<Guid> ForbiddenEventIds { get; set; } = new List<Guid>();
     }
 }
