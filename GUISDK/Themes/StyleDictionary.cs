@@ -32,6 +32,10 @@ namespace GUISDK.Themes
 
         public static readonly Brush MediumGrayBrush = CreateFrozenBrush(Color.FromRgb(0x80, 0x80, 0x80));
 
+        public static readonly Brush HatchedDarkWhiteBrush = CreateHatchedBrush(Colors.White, Color.FromRgb(0x55, 0x55, 0x55));
+
+        public static readonly Brush HatchedDarkOrangeBrush = CreateHatchedBrush(Color.FromRgb(0xF7, 0x94, 0x1D), Color.FromRgb(0x55, 0x55, 0x55));
+
         public static readonly Style BodyTextTextBlockStyle = CreateTextBlockStyle(RegularFontSize);
 
         public static readonly Style SmallBodyTextTextBlockStyle = CreateTextBlockStyle(RegularFontSize - 1);
@@ -86,6 +90,21 @@ namespace GUISDK.Themes
             style.Setters.Add(new Setter(Control.FontSizeProperty, RegularFontSize));
             style.Seal();
             return style;
+        }
+
+        private static Brush CreateHatchedBrush(Color background, Color line)
+        {
+            var drawing = new DrawingGroup();
+            drawing.Children.Add(new GeometryDrawing(CreateFrozenBrush(background), null, new RectangleGeometry(new Rect(0, 0, 8, 8))));
+            drawing.Children.Add(new GeometryDrawing(null, new Pen(CreateFrozenBrush(line), 1), new LineGeometry(new Point(0, 8), new Point(8, 0))));
+            var brush = new DrawingBrush(drawing)
+            {
+                TileMode = TileMode.Tile,
+                Viewport = new Rect(0, 0, 8, 8),
+                ViewportUnits = BrushMappingMode.Absolute
+            };
+            brush.Freeze();
+            return brush;
         }
 
         private static Brush CreateFrozenBrush(Color color)

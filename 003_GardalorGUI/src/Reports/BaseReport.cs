@@ -113,7 +113,7 @@ namespace Gardalor.GUI.Reports
             catch (Exception exception)
             {
                 var message = Strings.GUI.Report.MessageReportBuildFail;
-                Trace.Error(exception, message);
+                Logger.Error(exception, message);
                 RaiseExeptionOccuredSync(message);
             }
         }
@@ -181,7 +181,7 @@ namespace Gardalor.GUI.Reports
             }
             catch (Exception exception)
             {
-                Trace.Error(exception, "BuildReportAction");
+                Logger.Error(exception, "BuildReportAction");
                 var message = LocalizationManager.Instance.Translate("GUI.Report.MessageReportBuildFail");
                 RaiseExeptionOccuredSync(message);
             }

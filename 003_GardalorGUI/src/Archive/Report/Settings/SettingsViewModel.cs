@@ -4,7 +4,6 @@
  */
 using System;
 using System.Windows.Input;
-using GUIcommon;
 
 namespace Gardalor.GUI.Archive.Report.Settings
 {

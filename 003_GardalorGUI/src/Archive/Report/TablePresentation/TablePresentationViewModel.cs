@@ -17,6 +17,7 @@ using Gardalor.Config;
 using Gardalor.GUI.Archive.Report.ArchiveInfo;
 using Gardalor.GUI.Archive.Report.TablePresentation.DataGrid;
 using Gardalor.GUI.Archive.Report.TablePresentation.Extensions;
+using Gardalor.GUI.Reports;
 using GUISDK;
 using GUISDK.Reports;
 using Localization;
