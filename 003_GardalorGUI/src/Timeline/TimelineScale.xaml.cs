@@ -2,7 +2,6 @@ namespace Gardalor.GUI.Timeline
 {
     using System.Windows;
     using System.Windows.Controls;
-    using CommonTools.Interfaces;
     using GUISDK.Helpers;
 
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Gardalor.ClientServer.Common;
 
 namespace Gardalor.GUI.Timeline
 {
