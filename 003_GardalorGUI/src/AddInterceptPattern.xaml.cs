@@ -14,7 +14,7 @@ using Common;
 using GUISDK;
 using GUISDK.Controls;
 using GUISDK.Plugins;
-using Localization.Strings.GUI;
+using static Localization.Strings.GUI;
 using Path = System.IO.Path;
 
 namespace Gardalor.GUI

@@ -7,7 +7,7 @@
 using System;
 using Gardalor.Action_;
 using GUISDK.Helpers;
-using Localization.Strings.GUI.Archive;
+using static Localization.Strings.GUI.Archive;
 
 namespace Gardalor.GUI
 {

@@ -6,7 +6,7 @@ using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using Localization.Strings.GUI.Archive;
+using static Localization.Strings.GUI.Archive;
 
 namespace Gardalor.GUI
 {

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using Localization.Strings.GUI.Archive;
+using static Localization.Strings.GUI.Archive;
 using GUISDK.Helpers;
 
 namespace Gardalor.GUI

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using Localization.Strings.GUI.Archive;
+using static Localization.Strings.GUI.Archive;
 
 namespace Gardalor.GUI
 {

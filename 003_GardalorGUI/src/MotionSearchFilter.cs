@@ -38,7 +38,7 @@ namespace Gardalor.GUI
 
 		public override string Name => Strings.GUI.AlarmInfo.Motion;
 
-		public override PathGeometry PathData => PathIconDictionary.GetTemplateByName("Motion32Px");
+		public override PathGeometry PathData => PathIconDictionary.GetGeometryByName("Motion32Px");
 
 		public override string NonReadyMessage => Strings.GUI.ArchiveSearch.Filters.MessageColorSearch;
 

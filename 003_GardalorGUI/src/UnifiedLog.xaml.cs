@@ -20,7 +20,7 @@ namespace Gardalor.GUI
     using GUISDK;
     using GUISDK.Controls;
     using GUISDK.Helpers;
-    using Localization.Strings.GUI;
+    using static Localization.Strings.GUI;
 
     /// <summary>
     ///   Interaction logic for UnifiedLog.xaml.

@@ -76,7 +76,7 @@ namespace Gardalor.GUI
 
         public override string Name => Strings.GUI.ArchiveSearch.VehicleClassName;
 
-        public override PathGeometry PathData => PathIconDictionary.GetTemplateByName("Cars32Px");
+        public override PathGeometry PathData => PathIconDictionary.GetGeometryByName("Cars32Px");
 
         public override string NonReadyMessage => Strings.GUI.ArchiveSearch.Filters.MessageColorSearch;
 

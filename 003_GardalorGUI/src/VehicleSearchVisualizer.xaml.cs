@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using Gardalor.Analysis;
 using Gardalor.GUI.Common;
 using Gardalor.Search;
-using GE = GUISDK.Environment;
 using Rectangle = System.Windows.Shapes.Rectangle;
 
 namespace Gardalor.GUI

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using GUISDK.Helpers;
 
 namespace GUISDK.GuiEngine
@@ -7,11 +8,21 @@ namespace GUISDK.GuiEngine
         protected ViewModelWithOkCancelOptions(string header, string okButtonText)
         {
             Header = header;
-            DialogPresenter = new DialogPresenter(okButtonText);
+            DialogPresenter = new DialogPresenter(okButtonText, TryProcessOkAsync, TryProcessCancel);
         }
 
         public string Header { get; }
 
         public DialogPresenter DialogPresenter { get; }
+
+        protected virtual Task<bool> TryProcessOkAsync()
+        {
+            return Task.FromResult(true);
+        }
+
+        protected virtual bool TryProcessCancel()
+        {
+            return true;
+        }
     }
 }

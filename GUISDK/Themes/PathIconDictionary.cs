@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Media;
 
 namespace GUISDK.Themes
 {
@@ -7,6 +8,11 @@ namespace GUISDK.Themes
         public static DataTemplate GetTemplateByName(string name)
         {
             return Application.Current?.TryFindResource(name) as DataTemplate;
+        }
+
+        public static PathGeometry GetGeometryByName(string name)
+        {
+            return Application.Current?.TryFindResource(name) as PathGeometry;
         }
     }
 }

@@ -1,6 +1,9 @@
+using CommonTools.Indexing;
+
 namespace Gardalor.Search
 {
     public interface ISearchLogic
     {
+        SearchFilterSdkBase GetSearchFilter(SearchFilterType filterType);
     }
 }

@@ -17,7 +17,7 @@ namespace Gardalor.GUI.ArchiveSearch
    {
 		#region .ctor
 
-		public FramePartWithReqIdVm(FramePartWithReqId framePart, SecChannel channel, IndexVisualiser indexVisualiser)
+		public FramePartWithReqIdVm(FramePartWithReqId framePart, SecChannel channel, IIndexVisualiser indexVisualiser)
 		{
 			FramePart = framePart;
 			ChannelName = channel?.Name ?? string.Empty;

@@ -3,12 +3,9 @@
  */
 using System.Net.Sockets;
 using System.Xml.Serialization;
-using Gardalor.Analysis.TrackerNS;
 using Gardalor.Network;
 using GUISDK;
 using GUISDK.Controls;
-using GUISDK.Database;
-using GUISDK.Tracking;
 using System.Windows;
 using Localization;
 

@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace Gardalor.Search
+{
+    public class SearchFilterBaseUc : UserControl
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Gardalor.Analysis
+{
+    public enum VehicleCategories
+    {
+        Car,
+        Truck,
+        Bus,
+        Bike
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Gardalor.Archiving
+{
+    public class DataWithReqId
+    {
+        public Guid reqId;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Gardalor.Archiving
+{
+    public enum FramePartLinkType
+    {
+        Object,
+        Skip
+    }
+}

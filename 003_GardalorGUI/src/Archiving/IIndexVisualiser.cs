@@ -1,0 +1,8 @@
+using Gardalor.Analysis;
+namespace Gardalor.Archiving
+{
+    public interface IIndexVisualiser
+    {
+        IndexObjectColors GetObjectColors(MotionObjectIndex index, double colorDistance);
+    }
+}

@@ -1,0 +1,6 @@
+using System;
+
+namespace Gardalor.Archiving
+{
+    public delegate DateTime RemoveMaxTimeFramePartHandler();
+}

@@ -1,0 +1,4 @@
+namespace Gardalor.Archiving
+{
+    public delegate void StopSearchHandler(bool nextPageAvailable, int pageNumber);
+}

@@ -1,0 +1,4 @@
+namespace Gardalor.Archiving
+{
+    public delegate bool VisualizeFramePartHandler(FramePartWithReqId framePart);
+}

@@ -1,0 +1,8 @@
+namespace Gardalor.GUI
+{
+    public enum SearchType
+    {
+        Pallete,
+        Photo
+    }
+}
