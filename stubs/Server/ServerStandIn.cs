@@ -26,6 +26,7 @@ namespace Server
             RtChannelsController = rtChannelsProvider;
             RealTimeCameraChannelListener = new RealTimeCameraChannelListener(rtChannelsProvider);
             ArchiveRecordsReader = new ArchiveRecordsReader(configurationFilePath, Configuration.CommonConfig.Servers[0].Id);
+            ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath);
         }
 
         public ServerConfiguration Configuration { get; }
@@ -53,6 +54,8 @@ namespace Server
         public RealTimeCameraChannelListener RealTimeCameraChannelListener { get; }
 
         public ArchiveRecordsReader ArchiveRecordsReader { get; }
+
+        public ArchiveEventsReader ArchiveEventsReader { get; }
 
         public MessengerHub MessengerHub { get; } = new MessengerHub();
     }

@@ -680,7 +680,7 @@ namespace Gardalor.Archiving
                 SelectedItems<EventCategories> selectedCategories, SelectedItemsStrict<Guid> selectedEventTypes,
                 DateTime? startTime, DateTime? finishTime,
                  SelectedItems<EventInitiatorTypes> selectedInitiatorTypes, SelectedItems<Guid> selectedInitiators,
-                bool isSearchFromBegin, int offset, int limit, string comment, 
+                bool isSearchFromBegin, int offset, int limit, string comment = null, 
                 ComparisonType typeAndCategoryComparisonType = ComparisonType.And, EventInitiatorFilter eventInitiatorFilter = null)
         {
             ArgumentNullException.ThrowIfNull(selectedChannels);

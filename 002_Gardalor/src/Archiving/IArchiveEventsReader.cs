@@ -1,6 +1,9 @@
+using System.Threading.Tasks;
+
 namespace Gardalor.Archiving
 {
     public interface IArchiveEventsReader
     {
+        Task<FindUnifiedLogEventsResult> FindUnifiedLogEventsAsync(UnifiedLogEventsSearchParams searchParams);
     }
 }

@@ -1,0 +1,36 @@
+using System;
+using GUISDK;
+
+namespace Gardalor.GUI
+{
+    internal class UnifiedLogListViewItem : IScrollableListViewItem
+    {
+        public UnifiedLogListViewItem(Guid channelId, string channelName, DateTime dateTime, Guid eventTypeId, string eventName, bool isAlarm)
+        {
+            ChannelId = channelId;
+            ChannelName = channelName;
+            DateTime = dateTime;
+            EventTypeId = eventTypeId;
+            EventName = eventName;
+            IsAlarm = isAlarm;
+        }
+
+        public Guid ChannelId { get; }
+
+        public string ChannelName { get; }
+
+        public DateTime DateTime { get; }
+
+        public Guid EventTypeId { get; }
+
+        public string EventName { get; }
+
+        public bool IsAlarm { get; }
+
+        public int CompareTo(object obj)
+        {
+            var other = obj as IScrollableListViewItem;
+            return other == null ? -1 : other.DateTime.CompareTo(DateTime);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace GUISDK
+{
+    public interface IScrollableListViewItem : IComparable
+    {
+        DateTime DateTime { get; }
+    }
+}

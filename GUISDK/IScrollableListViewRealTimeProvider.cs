@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace GUISDK
+{
+    public interface IScrollableListViewRealTimeProvider
+    {
+        event Action<List<IScrollableListViewItem>> NewItemCame;
+    }
+}

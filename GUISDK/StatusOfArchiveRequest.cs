@@ -1,0 +1,8 @@
+namespace GUISDK
+{
+    public enum StatusOfArchiveRequest
+    {
+        ItemsRetrievedSuccessfully,
+        NotEnoughItems
+    }
+}

@@ -1,0 +1,88 @@
+// Stand-in for the client library's archive events reader: the events that the served
+// configuration lists (<Events><Event channel time category alarm /></Events>, times in UTC),
+// selected by each unified-log query's channels, categories, event types and interval, ordered,
+// then cut by its offset and limit.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Gardalor;
+using Gardalor.Archiving;
+using Gardalor.RealTimeFrameProviding;
+
+namespace Server
+{
+    public class ArchiveEventsReader : IArchiveEventsReader
+    {
+        private readonly List<ArchiveEventWithInitiator> _events;
+
+        public ArchiveEventsReader(string configurationFilePath)
+        {
+            XElement events = XDocument.Load(configurationFilePath).Root.Element("Events");
+            _events = events == null
+                ? new List<ArchiveEventWithInitiator>()
+                : events.Elements("Event").Select(e => new ArchiveEventWithInitiator(
+                    (Guid)e.Attribute("channel"),
+                    new RawEvent
+                    {
+                        EventTime = DateTime.Parse((string)e.Attribute("time"), CultureInfo.InvariantCulture,
+                            DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal)
+                    },
+                    (EventCategories)Enum.Parse(typeof(EventCategories), (string)e.Attribute("category") ?? "Common"),
+                    (bool?)e.Attribute("alarm") ?? false)).ToList();
+        }
+
+        public Task<FindUnifiedLogEventsResult> FindUnifiedLogEventsAsync(UnifiedLogEventsSearchParams searchParams)
+        {
+            var selected = _events
+                .Where(e => IsSelected(searchParams.SelectedChannels, e.ChannelId))
+                .Where(e => searchParams.StartTime == null || e.RawEvent.EventTime >= searchParams.StartTime)
+                .Where(e => searchParams.FinishTime == null || e.RawEvent.EventTime <= searchParams.FinishTime)
+                .Where(e => IsOfSelectedTypeAndCategory(searchParams, e));
+
+            selected = searchParams.IsSearchFromBegin
+                ? selected.OrderBy(e => e.RawEvent.EventTime)
+                : selected.OrderByDescending(e => e.RawEvent.EventTime);
+
+            var found = selected.Skip(searchParams.Offset).Take(searchParams.Limit)
+                .Cast<IArchiveEventWithInitiator>().ToArray();
+            DateTime? minArchiveTime = _events.Count == 0 ? (DateTime?)null : _events.Min(e => e.RawEvent.EventTime);
+            return Task.FromResult(new FindUnifiedLogEventsResult(minArchiveTime, found));
+        }
+
+        private static bool IsOfSelectedTypeAndCategory(UnifiedLogEventsSearchParams searchParams, ArchiveEventWithInitiator archiveEvent)
+        {
+            var categorySelected = IsSelected(searchParams.SelectedCategories, archiveEvent.Category);
+            var typeSelected = IsSelected(searchParams.SelectedEventTypes, archiveEvent.RawEvent.GetType().GUID);
+            return searchParams.TypeAndCategoryComparisonType == ComparisonType.Or
+                ? categorySelected || typeSelected
+                : categorySelected && typeSelected;
+        }
+
+        private static bool IsSelected<T>(SelectedItems<T> selectedItems, T item)
+        {
+            return selectedItems.All || selectedItems.Items.Contains(item);
+        }
+
+        private class ArchiveEventWithInitiator : IArchiveEventWithInitiator
+        {
+            public ArchiveEventWithInitiator(Guid channelId, RawEvent rawEvent, EventCategories category, bool isAlarm)
+            {
+                ChannelId = channelId;
+                RawEvent = rawEvent;
+                Category = category;
+                IsAlarm = isAlarm;
+            }
+
+            public RawEvent RawEvent { get; }
+
+            public Guid ChannelId { get; }
+
+            public bool IsAlarm { get; }
+
+            public EventCategories Category { get; }
+        }
+    }
+}
