@@ -1,6 +1,5 @@
 using Gardalor.Archiving;
 using Gardalor.Archiving.InteractiveSearch;
-using Gardalor.Base;
 using Gardalor.Config;
 using Gardalor.Search;
 using Localization;
@@ -8,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Gardalor.Infrastructure;
 
 namespace Gardalor.GUI {
 	public class InteractiveSearch : IDisposable {
@@ -36,7 +34,7 @@ namespace Gardalor.GUI {
 		private InteractiveSearchParams _currentSearchParams;
 		private int _pageNumber;
 
-		private readonly TimeSolver _timeSolver;
+		private readonly ITimeSolver _timeSolver;
 		private readonly ICommonConfigReader _commonConfigReader;
 		private readonly IMultiServerConfigReader _multiServerConfigReader;
 
@@ -51,7 +49,7 @@ namespace Gardalor.GUI {
 		private readonly RemoveMaxTimeFramePartHandler _removeFramePartWithMaxTime;
 
 		public InteractiveSearch(IFrameDecodingService frameDecodingService, VisualizeFramePartHandler visualizeFramePart, StopInteractiveSearchHandler interactiveSearchFinished,
-			RemoveMaxTimeFramePartHandler removeFramePartWithMaxTime,TimeSolver timeSolver, ICommonConfigReader commonConfigReader, IMultiServerConfigReader multiServerConfigReader) {
+			RemoveMaxTimeFramePartHandler removeFramePartWithMaxTime,ITimeSolver timeSolver, ICommonConfigReader commonConfigReader, IMultiServerConfigReader multiServerConfigReader) {
 			if (commonConfigReader == null) {
 				throw new ArgumentNullException(nameof(commonConfigReader));
 			}
@@ -68,7 +66,7 @@ namespace Gardalor.GUI {
 			_commonConfigReader = commonConfigReader;
 			_multiServerConfigReader = multiServerConfigReader;
 
-			List<Plan> plans = null;
+			List<SecPlan> plans = null;
 			if (commonConfigReader.ConfigExists) {
 				plans = commonConfigReader.GetCommonConfig().Plans;
 			}

@@ -115,7 +115,7 @@ namespace Server
                     FramesFiles[channel.Id] = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(filePath)), framesFile);
                     FramesPerSecond[channel.Id] = (int?)c.Attribute("fps") ?? 5;
                 }
-                var binding = new ChannelBinding();
+                var binding = new ChannelBinding { ServerId = channel.ServerId };
                 binding.RealTimeForbiddenGroupIds.AddRange(c.Elements("RealTimeForbidden").Select(f => (Guid)f.Attribute("group")));
                 binding.ArchiveForbiddenGroupIds.AddRange(c.Elements("ArchiveForbidden").Select(f => (Guid)f.Attribute("group")));
                 CommonConfig.ChannelsBindings[channel.Id] = binding;

@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using System.Text;
+using Gardalor.Archiving.InteractiveSearch;
 using Gardalor.ClientServer;
 using Gardalor.Config;
 using Gardalor.ConfigProviding;
@@ -14,10 +15,12 @@ namespace Server
     internal class ServerRequestHandler : IServerRequestHandler
     {
         private readonly ServerConfiguration _configuration;
+        private readonly InteractiveSearchIndex _interactiveSearchIndex;
 
-        public ServerRequestHandler(ServerConfiguration configuration)
+        public ServerRequestHandler(ServerConfiguration configuration, InteractiveSearchIndex interactiveSearchIndex)
         {
             _configuration = configuration;
+            _interactiveSearchIndex = interactiveSearchIndex;
         }
 
         public object Execute(ServerRequest request)
@@ -39,6 +42,8 @@ namespace Server
                     throw new ServerRequestErrorException($"The server {server.Name} names no update server.");
                 case ChangeUserPasswordRequest passwordRequest:
                     return ChangeUserPassword(passwordRequest);
+                case InteractiveSearchRequest searchRequest:
+                    return _interactiveSearchIndex.Find(searchRequest);
                 default:
                     throw new ServerRequestErrorException($"The server does not serve {request.GetType().Name}.");
             }

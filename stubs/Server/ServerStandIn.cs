@@ -19,7 +19,7 @@ namespace Server
             PlatformServicesProvider = new PlatformServicesProvider();
             UserAuthenticationController = new UserAuthenticationController(Configuration, ConfigController, userAuthenticationService);
             ClientSystemInfoController = new ClientSystemInfoController();
-            ServerRequest.Handler = new ServerRequestHandler(Configuration);
+            ServerRequest.Handler = new ServerRequestHandler(Configuration, new InteractiveSearchIndex(configurationFilePath));
             ChannelsConfigReader = new ChannelsConfigReader(Configuration);
             var rtChannelsProvider = new RtChannelsProvider(ChannelsConfigReader, Configuration);
             RtChannelsProvider = rtChannelsProvider;

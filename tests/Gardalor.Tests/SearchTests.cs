@@ -1,7 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Gardalor.Analysis;
 using Gardalor.Archiving;
+using Gardalor.Archiving.InteractiveSearch;
+using Gardalor.Config;
 using Gardalor.GUI;
+using Server;
 using Xunit;
 
 namespace Gardalor.Tests
@@ -21,6 +27,37 @@ namespace Gardalor.Tests
             Assert.Equal(1, pages.PagesCount);
             Assert.Null(pages.GetLastObjects(0));
             Assert.Equal(channel, pages.GetLastObjects(1)[channel].srcid);
+        }
+
+        [Fact]
+        public void InteractiveSearchShowsTheServersObjectsOfTheRequestedClassInTimeOrder()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            server.ConfigController.SetCommonConfig(server.Configuration.CommonConfig);
+            var entrance = Guid.Parse("04456930-cb02-4b12-9e0f-7f15c7b89d8e");
+            var parking = Guid.Parse("4a9f0377-5231-4493-b9d1-10dc77e4dcd1");
+            var shown = new List<FramePartLink>();
+            var finished = new ManualResetEventSlim();
+            bool lackOfFrames = false;
+            var search = new InteractiveSearch(null,
+                frame => { lock (shown) shown.Add(frame.Link); return true; },
+                (byUser, noMore, lastMap, page) => { lackOfFrames = noMore; finished.Set(); },
+                () => DateTime.MaxValue, new TimeSolver(), server.ConfigController, new MultiServerConfigReader(server.ConfigController));
+            var searchParams = new InteractiveSearchParams
+            {
+                fromTime = new DateTime(2026, 12, 1, 0, 0, 0, DateTimeKind.Utc),
+                toTime = new DateTime(2026, 12, 31, 0, 0, 0, DateTimeKind.Utc),
+                objectsNum = 10,
+                IndexatorParams = new IndexatorSearchParams()
+            };
+            searchParams.IndexatorParams.TypeOfObjects.Add(PossibleClasses.Human);
+
+            search.BeginDownload(new List<Guid> { entrance, parking }, searchParams);
+
+            Assert.True(finished.Wait(10000));
+            Assert.True(lackOfFrames);
+            Assert.Equal(new[] { parking, entrance, entrance }, shown.Select(l => l.srcid));
+            Assert.Equal(shown.Select(l => l.timestmp).OrderBy(t => t), shown.Select(l => l.timestmp));
         }
     }
 }

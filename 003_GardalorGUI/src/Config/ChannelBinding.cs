@@ -7,6 +7,8 @@ namespace Gardalor.Config
     [GardalorSerializable]
     public class ChannelBinding
     {
+        public Guid ServerId { get; set; }
+
         public List<Guid> RealTimeForbiddenGroupIds { get; set; } = new List<Guid>();
 
         public List<Guid> ArchiveForbiddenGroupIds { get; set; } = new List<Guid>();

@@ -2,5 +2,6 @@ namespace Gardalor.Config
 {
     public interface IMultiServerConfigReader
     {
+        SecServer GetServer(System.Guid serverId);
     }
 }

@@ -10,5 +10,10 @@ namespace Gardalor.Config
         {
             _commonConfigReader = commonConfigReader ?? throw new ArgumentNullException(nameof(commonConfigReader));
         }
+
+        public SecServer GetServer(Guid serverId)
+        {
+            return _commonConfigReader.ConfigExists ? _commonConfigReader.GetCommonConfig().GetServer(serverId) : null;
+        }
     }
 }
