@@ -20,7 +20,7 @@ namespace Server
             PlatformServicesProvider = new PlatformServicesProvider();
             UserAuthenticationController = new UserAuthenticationController(Configuration, ConfigController, userAuthenticationService);
             ClientSystemInfoController = new ClientSystemInfoController();
-            ServerRequest.Handler = new ServerRequestHandler(Configuration);
+            ServerRequest.Handler = new ServerRequestHandler(Configuration, new InteractiveSearchIndex(configurationFilePath));
             ChannelsConfigReader = new ChannelsConfigReader(Configuration);
             ServerForChannelResolver = new ServerForChannelResolver(Configuration);
             var rtChannelsProvider = new RtChannelsProvider(ChannelsConfigReader, Configuration);
@@ -28,6 +28,7 @@ namespace Server
             RtChannelsController = rtChannelsProvider;
             RealTimeCameraChannelListener = new RealTimeCameraChannelListener(rtChannelsProvider);
             ArchiveRecordsReader = new ArchiveRecordsReader(configurationFilePath, Configuration.CommonConfig.Servers[0].Id);
+            ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath);
         }
 
         public ServerConfiguration Configuration { get; }
@@ -57,6 +58,8 @@ namespace Server
         public RealTimeCameraChannelListener RealTimeCameraChannelListener { get; }
 
         public ArchiveRecordsReader ArchiveRecordsReader { get; }
+
+        public ArchiveEventsReader ArchiveEventsReader { get; }
 
         public MessengerHub MessengerHub { get; } = new MessengerHub();
     }
