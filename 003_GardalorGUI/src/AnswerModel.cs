@@ -89,7 +89,7 @@ namespace Gardalor.GUI
             }
             catch (Exception ex)
             {
-                Log.ForceError(ex, "demoquestionary fkfgmdgkdfmfg");
+                Logger.Error(ex, "demoquestionary fkfgmdgkdfmfg");
                 return false;
             }
         }

@@ -82,7 +82,7 @@ namespace Gardalor.GUI
 
         private void LoadSlidesFromDisk()
         {
-            var localizedPath = Path.Combine(Settings.CurrentConfigFolder, "Languages\\",
+            var localizedPath = Path.Combine(PathTools.GetAppDataPath(), "Languages\\",
                 LocalizationManager.Instance.CurrentLanguage.Name);
 
             var textPath = Path.Combine(localizedPath, "Slides.txt");
@@ -130,7 +130,7 @@ namespace Gardalor.GUI
             }
             catch (Exception e)
             {
-                Log.Error(e, "spldplaspdlap");
+                Logger.Error(e, "spldplaspdlap");
             }
             return string.Empty;
         }
@@ -150,12 +150,12 @@ namespace Gardalor.GUI
 
             if (!IsSlidesNeverShow)
             {
-                File.Delete(Path.Combine(Settings.CurrentConfigFolder, "slides.forbidden"));
+                File.Delete(Path.Combine(PathTools.GetAppDataPath(), "slides.forbidden"));
                 return;
             }
-            if (!File.Exists(Path.Combine(Settings.CurrentConfigFolder, "slides.forbidden")))
+            if (!File.Exists(Path.Combine(PathTools.GetAppDataPath(), "slides.forbidden")))
             {       
-                File.Create(Path.Combine(Settings.CurrentConfigFolder, "slides.forbidden")).Dispose();
+                File.Create(Path.Combine(PathTools.GetAppDataPath(), "slides.forbidden")).Dispose();
             }
             
         }

@@ -1,0 +1,27 @@
+// Stand-in for the telemetry sent to the maker: nothing is sent; each event is written to the
+// client's log (the trace listeners the client's logger writes to).
+using System;
+using System.Diagnostics;
+
+namespace Gardalor
+{
+    public static class Telemetry
+    {
+        public static void Event(string eventName)
+        {
+            Trace.WriteLine($"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} Info [Telemetry] {eventName}");
+        }
+
+        public static class Events
+        {
+            public static class Slides
+            {
+                public const string NextButton = "Slides.NextButton";
+                public const string PreviuosButton = "Slides.PreviousButton";
+                public const string LastSlide = "Slides.LastSlide";
+                public const string CloseSlidewindow = "Slides.CloseSlideWindow";
+                public const string SlideDisableYes = "Slides.SlideDisableYes";
+            }
+        }
+    }
+}
