@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace Gardalor.GUI.PlansViewer.Providers
+{
+    public class FieldOfViewImage : Image
+    {
+    }
+}
