@@ -23,6 +23,16 @@ namespace Server
 
         public List<User> Users { get; } = new List<User>();
 
+        /// <summary>
+        /// Files of live frames by channel (full paths), for the channels whose configuration names one.
+        /// </summary>
+        public Dictionary<Guid, string> FramesFiles { get; } = new Dictionary<Guid, string>();
+
+        /// <summary>
+        /// Frames per second of each channel that has a file of frames.
+        /// </summary>
+        public Dictionary<Guid, int> FramesPerSecond { get; } = new Dictionary<Guid, int>();
+
         public ServerConfiguration(string filePath)
         {
             XElement root = XDocument.Load(filePath).Root;
@@ -44,6 +54,7 @@ namespace Server
                 {
                     Id = (Guid)s.Attribute("id"),
                     Name = (string)s.Attribute("name"),
+                    TimeZoneId = (string)s.Attribute("timeZone"),
                     ServerNetworkInfo = new ServerNetworkInfo
                     {
                         Ip = (string)s.Attribute("ip"),
@@ -84,6 +95,8 @@ namespace Server
                 });
             }
 
+            CommonConfig.ChannelsConfig.RootSecObject.Id = CommonConfig.Id;
+            CommonConfig.ChannelsConfig.RootSecObject.Name = CommonConfig.Name;
             foreach (XElement c in root.Element("Channels").Elements("Channel"))
             {
                 var channel = new SecChannel
@@ -95,6 +108,13 @@ namespace Server
                     ServerId = (Guid?)c.Attribute("server") ?? CommonConfig.Servers[0].Id
                 };
                 CommonConfig.ChannelsConfig.SecChannels.Add(channel);
+                CommonConfig.ChannelsConfig.RootSecObject.channels.Add(channel);
+                string framesFile = (string)c.Attribute("frames");
+                if (!string.IsNullOrEmpty(framesFile))
+                {
+                    FramesFiles[channel.Id] = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(filePath)), framesFile);
+                    FramesPerSecond[channel.Id] = (int?)c.Attribute("fps") ?? 5;
+                }
                 var binding = new ChannelBinding();
                 binding.RealTimeForbiddenGroupIds.AddRange(c.Elements("RealTimeForbidden").Select(f => (Guid)f.Attribute("group")));
                 binding.ArchiveForbiddenGroupIds.AddRange(c.Elements("ArchiveForbidden").Select(f => (Guid)f.Attribute("group")));
