@@ -9,6 +9,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using BoolToVisibilityConverter = System.Windows.Controls.BooleanToVisibilityConverter;
 
 namespace Gardalor.GUI
 {

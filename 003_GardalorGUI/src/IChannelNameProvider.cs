@@ -3,7 +3,7 @@ using Gardalor.Config;
 
 namespace Gardalor.GUI
 {
-    interface IChannelNameProvider
+    public interface IChannelNameProvider
     {
         string GetChannelNameById(Guid channelId);
     }

@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Interop;
 using System.Windows.Media;
+using Gardalor.ClientServer;
 using Gardalor.Config;
 using Gardalor.GUI.Videowall;
 using Gardalor.Util;

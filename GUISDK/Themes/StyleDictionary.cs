@@ -24,6 +24,8 @@ namespace GUISDK.Themes
 
         public static readonly Style DarkMediumTextBlockStyle = CreateDarkMediumTextBlockStyle();
 
+        public static readonly Style DarkSmallTextBlockStyle = CreateDarkSmallTextBlockStyle();
+
         public static readonly double ConfiguratorComponentsHeight = 26;
 
         public static readonly double Configurator14FontSize = MediumFontSize;
@@ -55,6 +57,16 @@ namespace GUISDK.Themes
             var style = new Style(typeof(ToolTip));
             style.Setters.Add(new Setter(Control.BackgroundProperty, Brushes.White));
             style.Setters.Add(new Setter(Control.ForegroundProperty, Brushes.Black));
+            return style;
+        }
+
+        private static Style CreateDarkSmallTextBlockStyle()
+        {
+            var style = new Style(typeof(TextBlock));
+            style.Setters.Add(new Setter(TextBlock.FontFamilyProperty, RegularFontFamily));
+            style.Setters.Add(new Setter(TextBlock.FontSizeProperty, RegularFontSize - 1));
+            style.Setters.Add(new Setter(TextBlock.ForegroundProperty, DarkBrush));
+            style.Seal();
             return style;
         }
 

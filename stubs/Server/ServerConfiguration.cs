@@ -99,6 +99,7 @@ namespace Server
                     Name = (string)c.Attribute("name"),
                     ArchiveEnabled = (bool?)c.Attribute("archiveEnabled") ?? false,
                     IsUseDeviceArchive = (bool?)c.Attribute("useDeviceArchive") ?? false,
+                    Ip = (string)c.Attribute("ip"),
                     ServerId = (Guid?)c.Attribute("server") ?? CommonConfig.Servers[0].Id
                 };
                 CommonConfig.ChannelsConfig.SecChannels.Add(channel);

@@ -17,6 +17,18 @@ namespace Gardalor.Config
 
         public Guid ServerId { get; set; }
 
+        public string Ip { get; set; }
+
+        public bool IsSoundOn { get; set; }
+
+        public bool IsTransmitSoundOn { get; set; }
+
+        public bool IsPTZ { get; set; }
+
+        public bool IsFaceDetectorEnabled { get; set; }
+
+        public bool IsInteractiveSearchEnabled { get; set; }
+
         public bool DeviceArchiveSynchronization { get; set; }
 
         public bool IsIndexatorEnabled { get; set; }

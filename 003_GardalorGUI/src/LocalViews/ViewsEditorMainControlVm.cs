@@ -4,7 +4,7 @@ using System.Linq;
 using Gardalor.Config;
 using GUISDK;
 using GUISDK.Helpers;
-using Localization.Strings.GUI;
+using static Localization.Strings.GUI;
 
 namespace Gardalor.GUI.LocalViews
 {
