@@ -8,7 +8,6 @@ namespace Gardalor.GUI
     using Gardalor.GUI.Common;
     using Gardalor.RealTimeFrameProviding;
 
-    using ProcessingCommon.ChannelsConfigWhithChildConfigs;
     using GUISDK;
     using Security.DigitalSignature;
     using Localization;
@@ -44,7 +43,7 @@ namespace Gardalor.GUI
 
         protected override IUndockableContent TryGetContentInternal() {
             base.TryGetContentInternal();
-            SdkGui.InitializeDefaultDarkScrollViewer();
+            SdkGui.InitializeDarkScrollViewer();
 
             if (this.ContentInstance != null) {
                 return this.ContentInstance;
@@ -59,7 +58,7 @@ namespace Gardalor.GUI
                 cameraMenuPosition = this.TranslatePoint(new Point(0, 0), toolPanel);
             }
             catch (Exception ex) {
-                TempLogger.LogException(ex, "Failed to determine the position of the camera selection buttons relative to ToolPanel");
+                Logger.LogError(ex, "Failed to determine the position of the camera selection buttons relative to ToolPanel");
             }
 
             return new UndockableContent(Strings.GUI.MainWindow.ChannelSelectionDialogTitle, false, true, channelsInGridSelector) {

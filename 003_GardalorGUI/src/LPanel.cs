@@ -17,8 +17,6 @@ using GUISDK.Helpers;
 
 namespace Gardalor.GUI
 {
-    using Gardalor.Core;
-
     internal class LPanel : IDisposable, INotifyPropertyChanged, IControlVisualSelector
     {
         public event PropertyChangedEventHandler PropertyChanged;
@@ -99,7 +97,7 @@ namespace Gardalor.GUI
                 }
                 else
                 {
-                    _centralContentContainer.CentralContent = _nullableCentralContent;
+                    _centralContentContainer.CentralContent = _nullableCentralContent as IFrameworkInputElement;
                     RaiseCentralContentAttached();
                 }
             }
@@ -174,7 +172,7 @@ namespace Gardalor.GUI
             }
             catch (Exception exception)
             {
-                L.Exception(exception, "Dispose LPanel");
+                Logger.LogError(exception, "Dispose LPanel");
             }
         }
 
@@ -200,7 +198,7 @@ namespace Gardalor.GUI
 
             if (IsContentAttached && _nullableCentralContent != null)
             {
-                _nullableCentralContent.Dispose();
+                (_nullableCentralContent as IDisposable)?.Dispose();
                 _nullableCentralContent = null;
             }
 
@@ -240,7 +238,7 @@ namespace Gardalor.GUI
         public void DetachContent()
         {
             if (!IsContentAttached)
-                L.Error("The content of the L-panel was not inserted before the discharge.");
+                Logger.GetLogger().LogError("The content of the L-panel was not inserted before the discharge.");
 
             if (!CentralPlaceTryClose())
                 return;
@@ -300,9 +298,9 @@ namespace Gardalor.GUI
                 return;
 
             if (_nullableCentralContent != null)
-                L.Error("The central content of the L-panel was re-inserted.");
+                Logger.GetLogger().LogError("The central content of the L-panel was re-inserted.");
 
-            NullableCentralContent = nc;
+            NullableCentralContent = nc as IFrameworkInputElement;
             nc.Closed += HideCentralControl;
         }
 

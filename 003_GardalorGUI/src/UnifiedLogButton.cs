@@ -4,7 +4,6 @@ using Gardalor.Config;
 using Gardalor.GUI.Security.DigitalSignature;
 using Gardalor.RealTimeFrameProviding;
 using Localization;
-using ProcessingCommon.ChannelsConfigWhithChildConfigs;
 
 namespace Gardalor.GUI
 {

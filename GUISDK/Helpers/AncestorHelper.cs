@@ -1,11 +1,20 @@
 using System;
 using System.Windows;
 using System.Windows.Interop;
+using System.Windows.Media;
 
 namespace GUISDK.Helpers
 {
     public static class AncestorHelper
     {
+        public static T FindVisualParent<T>(DependencyObject child) where T : DependencyObject
+        {
+            var parent = child == null ? null : VisualTreeHelper.GetParent(child);
+            while (parent != null && !(parent is T))
+                parent = VisualTreeHelper.GetParent(parent);
+            return (T)parent;
+        }
+
         public static Window FindActiveWindow()
         {
             var application = Application.Current;
