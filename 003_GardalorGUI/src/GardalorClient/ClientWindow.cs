@@ -35,6 +35,8 @@ namespace Gardalor.GUI.GardalorClient
         private readonly ToolPanelButtonFactory _toolPanelButtonFactory;
         private IClientWindowHost _clientWindowHost;
         private ToolPanel _toolPanel;
+        private LPanel _lPanel;
+        private FullScreenController _fullScreenController;
 
         public ClientWindow(
             ClientConfigsProvider clientConfigsProvider,
@@ -222,10 +224,30 @@ namespace Gardalor.GUI.GardalorClient
         public void ClientRun()
         {
             _toolPanel = new ToolPanel();
+            var fullScreenContainer = new ContentControl();
+            _fullScreenController = new FullScreenController(fullScreenContainer, true);
+            _lPanel = new LPanel(_fullScreenController);
+
+            var centralArea = new Grid();
+            centralArea.Children.Add(new Grid());
+            if (_lPanel.NullableCentralContent is UIElement centralContainer)
+                centralArea.Children.Add(centralContainer);
+            centralArea.Children.Add(fullScreenContainer);
+
             var layout = new DockPanel();
             DockPanel.SetDock(_toolPanel, Dock.Left);
             layout.Children.Add(_toolPanel);
-            layout.Children.Add(new Grid());
+            if (_lPanel.LeftPanel is UIElement leftPanel)
+            {
+                DockPanel.SetDock(leftPanel, Dock.Left);
+                layout.Children.Add(leftPanel);
+            }
+            if (_lPanel.BottomPanel is UIElement bottomPanel)
+            {
+                DockPanel.SetDock(bottomPanel, Dock.Bottom);
+                layout.Children.Add(bottomPanel);
+            }
+            layout.Children.Add(centralArea);
             Content.Content = layout;
 
             _toolPanel.SmallLogo.LogoExternalData = this;
@@ -284,6 +306,8 @@ namespace Gardalor.GUI.GardalorClient
                 foreach (var button in _toolPanel.SidePanel.Buttons)
                     button.Dispose();
             }
+            _lPanel?.Dispose();
+            _fullScreenController?.Dispose();
             Content.Content = null;
         }
     }
