@@ -136,7 +136,7 @@ namespace GardalorClient
                 _multiMonitorsController,
                 userAuthenticationService,
                 userInteractiveService,
-                null,
+                new FrameDecodingService(),
                 server.ArchiveRecordsReader);
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);

@@ -54,7 +54,7 @@ namespace Gardalor.GUI.GardalorClient
             _multiMonitorsController = multiMonitorsController ?? throw new ArgumentNullException(nameof(multiMonitorsController));
             _userAuthenticationService = userAuthenticationService ?? throw new ArgumentNullException(nameof(userAuthenticationService));
             _userInteractiveService = userInteractiveService ?? throw new ArgumentNullException(nameof(userInteractiveService));
-            _frameDecodingService = frameDecodingService;
+            _frameDecodingService = frameDecodingService ?? throw new ArgumentNullException(nameof(frameDecodingService));
             _archiveRecordsReader = archiveRecordsReader ?? throw new ArgumentNullException(nameof(archiveRecordsReader));
             _archiveIntervalsProvider = new ArchiveIntervalsProvider(archiveRecordsReader);
             DecodedVideoProvider = new DecodedVideoProvider();
