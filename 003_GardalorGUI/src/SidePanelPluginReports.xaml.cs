@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Gardalor.GUI.Reports;
 using GUISDK;
 using Gardalor.GUI.ToolPanelReports;
-using Gardalor.RTSPClient;
 using GUISDK.Controls;
 
 namespace Gardalor.GUI
