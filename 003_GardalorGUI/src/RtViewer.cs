@@ -17,6 +17,30 @@ namespace Gardalor.GUI
 
         public bool IsVideoPlaying => _rawFramesProvider != null;
 
+        public IRtViewerInitParams InitParams { get; private set; }
+
+        /// <summary>
+        /// Каналы живого видео, в которых вьюер ищет канал, не данный в параметрах инициализации.
+        /// </summary>
+        public IRtChannelsProvider RtChannelsProvider { get; set; }
+
+        public void Initialize(IRtViewerInitParams initParams)
+        {
+            InitParams = initParams;
+        }
+
+        public void GoToChannel(Guid channelId)
+        {
+            RealTimeCameraChannel channel = InitParams?.RealTimeCameraChannel;
+            if (channel == null || channel.ChDef.Id != channelId)
+            {
+                channel = RtChannelsProvider?.GetRealTimeCameraChannel(channelId);
+            }
+
+            ChannelId = channelId;
+            StartChannel(channel);
+        }
+
         public void StartChannel(RealTimeCameraChannel realTimeCameraChannel)
         {
             StopChannel();
