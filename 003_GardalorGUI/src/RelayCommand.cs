@@ -7,5 +7,9 @@ namespace Gardalor.GUI
         public RelayCommand(Action<object> execute) : base(execute)
         {
         }
+
+        public RelayCommand(Action<object> execute, Func<object, bool> canExecute) : base(execute, canExecute)
+        {
+        }
     }
 }

@@ -69,7 +69,8 @@ namespace Server
                 CanUseArchiveExport = (bool?)g.Attribute("canUseArchiveExport") ?? false,
                 CanConfigureWorkplace = (bool?)g.Attribute("canConfigureWorkplace") ?? false,
                 CanAcceptAlarmWithoutConfirmation = (bool?)g.Attribute("canAcceptAlarmWithoutConfirmation") ?? false,
-                CanShutdown = (bool?)g.Attribute("canShutdown") ?? false
+                CanShutdown = (bool?)g.Attribute("canShutdown") ?? false,
+                CanAccessExpertMode = (bool?)g.Attribute("canAccessExpertMode") ?? false
             }).ToDictionary(g => g.Id);
 
             foreach (XElement u in root.Element("Users").Elements("User"))

@@ -14,10 +14,8 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Gardalor.Api.Security;
 using Gardalor.Archiving;
 using Gardalor.RealTimeFrameProviding;
-using Gardalor.RealTimeFrameProviding.FrameSource;
 using CommonTools;
 
 namespace Gardalor.GUI.ArchiveMarks
@@ -190,7 +188,7 @@ namespace Gardalor.GUI.ArchiveMarks
 			// depends on the current user's group having expert mode.
 			if (SelectedArchiveMark == null || SelectedArchiveMark.ChannelId == CoreEvent.SystemEventId )
 				return false;
-			return GlobalObjects.CurrentUser.Group.CanAccessExpertMode;
+			return Support.AuthBase.CurrentUser.Group.CanAccessExpertMode;
 		}
 
 		private void OnGoToArchiveCommand(object obj)

@@ -19,6 +19,8 @@ namespace Gardalor.Config
 
         public bool CanShutdown { get; set; }
 
+        public bool CanAccessExpertMode { get; set; }
+
         public List<Guid> ForbiddenEventIds { get; set; } = new List<Guid>();
     }
 }

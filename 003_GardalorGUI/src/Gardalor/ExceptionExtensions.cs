@@ -24,6 +24,11 @@ namespace Gardalor
             Logger.GetLogger().LogException(exception, message ?? string.Empty);
         }
 
+        public static void LogAll(this Exception exception, string message)
+        {
+            Logger.GetLogger().LogException(exception, message ?? string.Empty);
+        }
+
         public static void ReportError(this Exception exception, string message)
         {
             Logger.GetLogger().LogException(exception, message ?? string.Empty);

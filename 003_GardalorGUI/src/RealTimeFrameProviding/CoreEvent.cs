@@ -6,6 +6,11 @@ namespace Gardalor.RealTimeFrameProviding
     [GardalorSerializable]
     public class CoreEvent
     {
+        /// <summary>
+        /// Channel id of a system event, which belongs to no channel.
+        /// </summary>
+        public static readonly Guid SystemEventId = Guid.Empty;
+
         private CoreEvent(SystemEventBase systemEvent, EventInitiator initiator, EventCategories category)
         {
             SystemEvent = systemEvent;

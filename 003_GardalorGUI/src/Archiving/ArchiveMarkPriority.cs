@@ -1,0 +1,9 @@
+namespace Gardalor.Archiving
+{
+    public enum ArchiveMarkPriority
+    {
+        Low,
+        Normal,
+        High
+    }
+}
