@@ -32,6 +32,14 @@ namespace GUISDK.Themes
 
         public static readonly Brush MediumGrayBrush = CreateFrozenBrush(Color.FromRgb(0x80, 0x80, 0x80));
 
+        public static readonly Brush BlueBrush = CreateFrozenBrush(Color.FromRgb(0x1E, 0x6F, 0xC8));
+
+        public static readonly Brush BlueBrushForMouseOver = CreateFrozenBrush(Color.FromRgb(0x3A, 0x8B, 0xE4));
+
+        public static readonly Brush GrayBrushForListBoxHeader = CreateFrozenBrush(Color.FromRgb(0xA0, 0xA0, 0xA0));
+
+        public static readonly Brush DisabledGrayBrush = CreateFrozenBrush(Color.FromRgb(0xC8, 0xC8, 0xC8));
+
         public static readonly Brush HatchedDarkWhiteBrush = CreateHatchedBrush(Colors.White, Color.FromRgb(0x55, 0x55, 0x55));
 
         public static readonly Brush HatchedDarkOrangeBrush = CreateHatchedBrush(Color.FromRgb(0xF7, 0x94, 0x1D), Color.FromRgb(0x55, 0x55, 0x55));

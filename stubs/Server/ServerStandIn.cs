@@ -4,6 +4,7 @@ using Gardalor;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
+using Gardalor.Config.ConfigProviding;
 using Gardalor.RealTimeFrameProviding;
 
 namespace Server
@@ -19,13 +20,15 @@ namespace Server
             PlatformServicesProvider = new PlatformServicesProvider();
             UserAuthenticationController = new UserAuthenticationController(Configuration, ConfigController, userAuthenticationService);
             ClientSystemInfoController = new ClientSystemInfoController();
-            ServerRequest.Handler = new ServerRequestHandler(Configuration);
+            ServerRequest.Handler = new ServerRequestHandler(Configuration, new InteractiveSearchIndex(configurationFilePath));
             ChannelsConfigReader = new ChannelsConfigReader(Configuration);
-            var rtChannelsProvider = new RtChannelsProvider(ChannelsConfigReader);
+            ServerForChannelResolver = new ServerForChannelResolver(Configuration);
+            var rtChannelsProvider = new RtChannelsProvider(ChannelsConfigReader, Configuration);
             RtChannelsProvider = rtChannelsProvider;
             RtChannelsController = rtChannelsProvider;
             RealTimeCameraChannelListener = new RealTimeCameraChannelListener(rtChannelsProvider);
             ArchiveRecordsReader = new ArchiveRecordsReader(configurationFilePath, Configuration.CommonConfig.Servers[0].Id);
+            ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath);
         }
 
         public ServerConfiguration Configuration { get; }
@@ -46,6 +49,8 @@ namespace Server
 
         public IChannelsConfigReader ChannelsConfigReader { get; }
 
+        public IServerForChannelResolver ServerForChannelResolver { get; }
+
         public IRtChannelsProvider RtChannelsProvider { get; }
 
         public IRtChannelsController RtChannelsController { get; }
@@ -53,6 +58,8 @@ namespace Server
         public RealTimeCameraChannelListener RealTimeCameraChannelListener { get; }
 
         public ArchiveRecordsReader ArchiveRecordsReader { get; }
+
+        public ArchiveEventsReader ArchiveEventsReader { get; }
 
         public MessengerHub MessengerHub { get; } = new MessengerHub();
     }
