@@ -1,5 +1,6 @@
 // Stand-in for the client library's channel configuration reader: the full configs of the
-// channels in the served configuration, addressed at the server that serves each channel.
+// channels in the served configuration, addressed at the server that serves each channel, with
+// their group bindings, and the configuration's root security object.
 using System.Collections.Generic;
 using System.Linq;
 using Gardalor;
@@ -24,9 +25,16 @@ namespace Server
                     AddressPoint = new AddressPoint(server.ServerNetworkInfo.Ip, server.ServerNetworkInfo.Port)
                 };
                 chDef.StreamsSettings[StreamTypes.MainStream] = new StreamSettings { IsEnabled = true };
-                return new ChannelFullConfig(chDef);
+                ChannelBinding binding;
+                return new ChannelFullConfig(chDef)
+                {
+                    Bindings = config.ChannelsBindings.TryGetValue(channel.Id, out binding) ? binding : new ChannelBinding()
+                };
             }).ToList();
+            RootSecObject = config.ChannelsConfig.RootSecObject;
         }
+
+        public ISecObjectDescription RootSecObject { get; }
 
         public IEnumerable<ChannelFullConfig> GetAllConfigs()
         {

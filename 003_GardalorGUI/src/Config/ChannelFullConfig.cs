@@ -8,5 +8,7 @@ namespace Gardalor.Config
         }
 
         public ChannelDeviceDef ChDef { get; }
+
+        public ChannelBinding Bindings { get; set; } = new ChannelBinding();
     }
 }

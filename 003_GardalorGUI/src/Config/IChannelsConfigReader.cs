@@ -4,6 +4,8 @@ namespace Gardalor.Config
 {
     public interface IChannelsConfigReader
     {
+        ISecObjectDescription RootSecObject { get; }
+
         IEnumerable<ChannelFullConfig> GetAllConfigs();
     }
 }

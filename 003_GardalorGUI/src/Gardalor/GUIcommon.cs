@@ -131,6 +131,11 @@ namespace Gardalor
             McMessageBox.Show(FindActiveWindow(), message, caption, buttons, type);
         }
 
+        public static void ShowInfo(Visual owner, string message)
+        {
+            McMessageBox.Show(owner ?? FindActiveWindow(), message, Strings.GUI.GUIcommon.InformationTitle, McMessageBoxButton.OK, MessageBoxType.Info);
+        }
+
         public static bool ConfirmDlg(string message)
         {
             return McMessageBox.Show(FindActiveWindow(), message, Strings.GUI.GUIcommon.InformationTitle, McMessageBoxButton.YesNo, MessageBoxType.Question) == MessageBoxResult.Yes;

@@ -14,7 +14,6 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using Gardalor.Api.Security.Commands;
 using Gardalor.Archiving;
 using Gardalor.Config;
 using Gardalor.GUI.Archive.Report.ArchiveInfo;
@@ -35,7 +34,7 @@ namespace Gardalor.GUI.Archive.Report
     /// </summary>
     [Guid(ArchiveReportFakePluginId)]
     [ReportLocalizedName("GUI.Archive.Report.Title")]
-    public sealed class ArchiveReport : BaseReport<List<Guid>>
+    public sealed class ArchiveReport : BaseReport<List<Guid>>, IPluginReport
     {
         /// <summary>
         /// Статический идентификатор плагина отчета по интервалам работы архива.
@@ -229,7 +228,7 @@ namespace Gardalor.GUI.Archive.Report
             // Keeps channels whose real-time viewing is forbidden for the current user's group or
             // whose archive viewing is not forbidden, and passes their ids to the tree builder.
             var underRootModuleChannelGuids = channelsConfigs
-                .Where(config => config.Bindings.IsRealTimeForbidden(GlobalObjects.CurrentUser.Group) || !config.Bindings.IsArchiveForbidden(GlobalObjects.CurrentUser.Group))
+                .Where(config => config.Bindings.IsRealTimeForbidden(Support.AuthBase.CurrentUser.Group) || !config.Bindings.IsArchiveForbidden(Support.AuthBase.CurrentUser.Group))
                 .Select(config => config.ChDef.Id)
                 .ToList();
 
