@@ -43,7 +43,7 @@ namespace Gardalor.GUI
 			}
 			catch (Exception exc)
 			{
-				LogHelper.ErrorException(exc, "");
+				Logger.Error(exc, "");
 			}
 		}
 	}

@@ -7,7 +7,7 @@ using System;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Media.Imaging;
-using Gardalor.Localization;
+using Localization;
 
 namespace Gardalor.GUI
 {
