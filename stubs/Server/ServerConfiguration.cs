@@ -80,6 +80,7 @@ namespace Server
                 CanConfigureWorkplace = (bool?)g.Attribute("canConfigureWorkplace") ?? false,
                 CanAcceptAlarmWithoutConfirmation = (bool?)g.Attribute("canAcceptAlarmWithoutConfirmation") ?? false,
                 CanShutdown = (bool?)g.Attribute("canShutdown") ?? false,
+                CanAccessExpertMode = (bool?)g.Attribute("canAccessExpertMode") ?? false,
                 CanAccessEditingAnalystPluginsInClient = (bool?)g.Attribute("canAccessEditingAnalystPluginsInClient"),
                 CanUseDatabase = (bool?)g.Attribute("canUseDatabase") ?? false,
                 CanAccessReports = (bool?)g.Attribute("canAccessReports") ?? false,
