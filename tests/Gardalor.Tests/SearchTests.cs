@@ -39,10 +39,16 @@ namespace Gardalor.Tests
             var shown = new List<FramePartLink>();
             var finished = new ManualResetEventSlim();
             bool lackOfFrames = false;
+            // The screen creates the search on the UI thread, whose context runs the queue's
+            // notifications one at a time.
+            var uiThread = new SerialSynchronizationContext();
+            var previousContext = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(uiThread);
             var search = new InteractiveSearch(null,
                 frame => { lock (shown) shown.Add(frame.Link); return true; },
                 (byUser, noMore, lastMap, page) => { lackOfFrames = noMore; finished.Set(); },
                 () => DateTime.MaxValue, new TimeSolver(), server.ConfigController, new MultiServerConfigReader(server.ConfigController));
+            SynchronizationContext.SetSynchronizationContext(previousContext);
             var searchParams = new InteractiveSearchParams
             {
                 fromTime = new DateTime(2026, 12, 1, 0, 0, 0, DateTimeKind.Utc),
@@ -55,9 +61,30 @@ namespace Gardalor.Tests
             search.BeginDownload(new List<Guid> { entrance, parking }, searchParams);
 
             Assert.True(finished.Wait(10000));
+            uiThread.Dispose();
             Assert.True(lackOfFrames);
             Assert.Equal(new[] { parking, entrance, entrance }, shown.Select(l => l.srcid));
             Assert.Equal(shown.Select(l => l.timestmp).OrderBy(t => t), shown.Select(l => l.timestmp));
+        }
+
+        private sealed class SerialSynchronizationContext : SynchronizationContext, IDisposable
+        {
+            private readonly System.Collections.Concurrent.BlockingCollection<Action> _work = new System.Collections.Concurrent.BlockingCollection<Action>();
+
+            public SerialSynchronizationContext()
+            {
+                new Thread(() => { foreach (var action in _work.GetConsumingEnumerable()) action(); }) { IsBackground = true }.Start();
+            }
+
+            public override void Post(SendOrPostCallback callback, object state)
+            {
+                _work.Add(() => callback(state));
+            }
+
+            public void Dispose()
+            {
+                _work.CompleteAdding();
+            }
         }
     }
 }
