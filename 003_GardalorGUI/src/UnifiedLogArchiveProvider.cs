@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Gardalor.Archiving;
 using Gardalor.RealTimeFrameProviding;
-using GUIcommon;
 using GUISDK;
 
 namespace Gardalor.GUI
@@ -115,7 +114,7 @@ namespace Gardalor.GUI
         /// </summary>
         private async void SendResults(int count, DateTime? fromTime, DateTime? toTime, bool sortByDesc)
         {
-            UnifiedLogger.LogDebug("Start search from archive");
+            Logger.Get("UnifiedLog").LogInfo("Start search from archive");
             var resultFromArchive = await _archiveEventsReader.FindUnifiedLogEventsAsync(
                 new UnifiedLogEventsSearchParams(
                     _options.SelectedChannels,
@@ -148,7 +147,7 @@ namespace Gardalor.GUI
                 }
                 catch (Exception ex)
                 {
-                    ex.LogErrorEx($@"Bought data from the archive entered the event log: {archiveEvent.RawEvent.GetType().Name}");
+                    ex.LogError($@"Bought data from the archive entered the event log: {archiveEvent.RawEvent.GetType().Name}");
                 }
             }
             
@@ -162,7 +161,7 @@ namespace Gardalor.GUI
                 items.Reverse();
             }
 
-            UnifiedLogger.LogDebug("Finished search from archive");
+            Logger.Get("UnifiedLog").LogInfo("Finished search from archive");
 
             NewItemsFromArchive?.Invoke(items);
 

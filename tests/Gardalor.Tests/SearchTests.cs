@@ -7,6 +7,8 @@ using Gardalor.Archiving;
 using Gardalor.Archiving.InteractiveSearch;
 using Gardalor.Config;
 using Gardalor.GUI;
+using Gardalor.RealTimeFrameProviding;
+using GUISDK;
 using Server;
 using Xunit;
 
@@ -65,6 +67,35 @@ namespace Gardalor.Tests
             Assert.True(lackOfFrames);
             Assert.Equal(new[] { parking, entrance, entrance }, shown.Select(l => l.srcid));
             Assert.Equal(shown.Select(l => l.timestmp).OrderBy(t => t), shown.Select(l => l.timestmp));
+        }
+
+        [Fact]
+        public void UnifiedLogArchiveGivesTheSelectedChannelsEventsNewestFirst()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            server.ConfigController.SetCommonConfig(server.Configuration.CommonConfig);
+            var entrance = Guid.Parse("04456930-cb02-4b12-9e0f-7f15c7b89d8e");
+            var provider = new UnifiedLogArchiveProvider(server.ArchiveEventsReader);
+            var helper = new UnifiedLogHelper(null, null, server.ConfigController, server.ArchiveEventsReader, null, null, null);
+            provider.SetParams(new UnifiedLogEventsSearchParams(
+                SelectedItemsStrict<Guid>.CreateStrictSelective(new[] { entrance }),
+                SelectedItems<EventCategories>.CreateAll(),
+                SelectedItemsStrict<Guid>.CreateStrictSelective(new[] { typeof(RawEvent).GUID }),
+                new DateTime(2026, 12, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2026, 12, 31, 0, 0, 0, DateTimeKind.Utc),
+                SelectedItems<EventInitiatorTypes>.CreateAll(), SelectedItems<Guid>.CreateAll(), false, 0, 100), helper);
+            var received = new List<IScrollableListViewItem>();
+            var ended = new ManualResetEventSlim();
+            var status = StatusOfArchiveRequest.NotEnoughItems;
+            provider.NewItemsFromArchive += items => received.AddRange(items);
+            provider.EndOfItems += s => { status = s; ended.Set(); };
+
+            provider.GetArchiveItemsSortByDesc(new DateTime(2026, 12, 5, 0, 0, 0, DateTimeKind.Utc).ToLocalTime(), provider.ArchiveRequestCount);
+
+            Assert.True(ended.Wait(10000));
+            Assert.Equal(StatusOfArchiveRequest.ItemsRetrievedSuccessfully, status);
+            Assert.Equal(new[] { new DateTime(2026, 12, 2, 14, 40, 0, DateTimeKind.Utc), new DateTime(2026, 12, 1, 9, 15, 0, DateTimeKind.Utc) },
+                received.Select(i => i.DateTime.ToUniversalTime()));
+            Assert.All(received.Cast<UnifiedLogListViewItem>(), i => Assert.Equal("Entrance", i.ChannelName));
         }
 
         private sealed class SerialSynchronizationContext : SynchronizationContext, IDisposable
