@@ -37,11 +37,11 @@ namespace Gardalor.GUI
         /// </summary>
         bool? DialogResult { get; set; }
 
-        void Init(Guid channelId, ChannelSettings channelSettings, GeneralSettings generalSettings);
+        void Init(Guid channelId, ChannelSettings channelSettings, Gardalor.Analysis.TrackerNS.GeneralSettings generalSettings);
 
         ChannelSettings Settings { get; }
 
-        GeneralSettings GeneralSettings { get; }
+        Gardalor.Analysis.TrackerNS.GeneralSettings GeneralSettings { get; }
 
         bool? ShowDialog();
 

@@ -1,0 +1,10 @@
+namespace Gardalor.Analysis.TrackerNS
+{
+    public enum AlertType
+    {
+        Line,
+        Zone,
+        Polygon,
+        PeopleCounting
+    }
+}

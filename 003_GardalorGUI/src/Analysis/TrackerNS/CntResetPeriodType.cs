@@ -1,0 +1,10 @@
+namespace Gardalor.Analysis.TrackerNS
+{
+    public enum CntResetPeriodType
+    {
+        Never,
+        Day,
+        Week,
+        Month
+    }
+}

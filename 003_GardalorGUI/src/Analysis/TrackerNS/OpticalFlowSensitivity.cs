@@ -1,0 +1,11 @@
+namespace Gardalor.Analysis.TrackerNS
+{
+    public enum OpticalFlowSensitivity
+    {
+        TotalControl,
+        High,
+        Medium,
+        Low,
+        Experimental
+    }
+}

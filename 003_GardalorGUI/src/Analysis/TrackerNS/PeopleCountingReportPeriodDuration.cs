@@ -1,0 +1,8 @@
+namespace Gardalor.Analysis.TrackerNS
+{
+    public enum PeopleCountingReportPeriodDuration
+    {
+        Minute,
+        Hour
+    }
+}
