@@ -422,7 +422,7 @@ namespace Gardalor.GUI.Gis.MainView
         {
             var sensorAndRelayView = new SensorAndRelayView();
 
-            var sensorAndRelayViewModel = new SensorAndRelayViewModel(Localization.Strings.Configurator.SensorOrRelayToCameraBinder.NewSensor, 1, IoType.Sensor);
+            var sensorAndRelayViewModel = new SensorAndRelayViewModel(global::Localization.Strings.Configurator.SensorOrRelayToCameraBinder.NewSensor, 1, IoType.Sensor);
 
             sensorAndRelayView.DataContext = sensorAndRelayViewModel;
 
@@ -754,7 +754,7 @@ namespace Gardalor.GUI.Gis.MainView
             if (McMessageBox.Show(
                 null,
                 CameraExistsWarning,
-                Localization.Strings.Configurator.PlansImageEditor.MsgAttention,
+                global::Localization.Strings.Configurator.PlansImageEditor.MsgAttention,
                 McMessageBoxButton.YesNo,
                 MessageBoxType.Question) != MessageBoxResult.Yes)
             {

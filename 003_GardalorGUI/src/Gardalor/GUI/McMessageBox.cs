@@ -10,6 +10,11 @@ namespace Gardalor.GUI
 {
     public static class McMessageBox
     {
+        public static bool ConfirmDlg(DependencyObject owner, string text)
+        {
+            return Show(owner, text, string.Empty, McMessageBoxButton.YesNo, MessageBoxType.Question) == MessageBoxResult.Yes;
+        }
+
         public static MessageBoxResult Show(DependencyObject owner, string text, string caption)
         {
             return Show(owner, text, caption, McMessageBoxButton.OK, MessageBoxType.Info);

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using Gardalor.Config;
 using Gardalor.Gis;
+using Gardalor.Gis.States;
 
 namespace Gardalor.GUI.Gis.UIObjects
 {
@@ -13,6 +15,7 @@ namespace Gardalor.GUI.Gis.UIObjects
         private bool _isButtonClickedFlag;
         private double _localX;
         private double _localY;
+        private DeviceState _deviceState = new DeviceState();
 
         protected BaseObjectModel(GisObject gisObject)
         {
@@ -33,6 +36,20 @@ namespace Gardalor.GUI.Gis.UIObjects
         public GisLocation Location { get; }
 
         public virtual bool CanDelete => true;
+
+        public SecChannel SecChannel { get; set; }
+
+        public string DevTypeBrandName { get; set; }
+
+        public DeviceState DeviceState
+        {
+            get { return _deviceState; }
+            set
+            {
+                _deviceState = value;
+                OnPropertyChanged();
+            }
+        }
 
         public WorldPoint WorldPosition
         {

@@ -11,7 +11,19 @@ namespace Gardalor.GUI.Gis.UIObjects
             CameraObject = cameraObject;
         }
 
+        private AlarmStateModel _alarmState;
+
         public CameraObject CameraObject { get; }
+
+        public AlarmStateModel AlarmState
+        {
+            get { return _alarmState; }
+            set
+            {
+                _alarmState = value;
+                OnPropertyChanged();
+            }
+        }
 
         public override ObjectType ObjectType => ObjectType.Camera;
 

@@ -1,3 +1,4 @@
+using GUISDK.Controls.Trees.ViewModels.Gis;
 using System;
 using Gardalor.Gis;
 
@@ -33,6 +34,18 @@ namespace Gardalor.GUI.Gis.UIObjects
         {
             get { return IoObject.Name; }
             set { IoObject.Name = value; OnPropertyChanged(); }
+        }
+
+        public IoTreeViewModelContent CreateIoChannelTreeItem()
+        {
+            return new IoTreeViewModelContent
+                   {
+                       ChannelId = ChannelId,
+                       IoType = IoType,
+                       Name = IoName,
+                       IoNumber = IoNumber,
+                       ObjectId = Id
+                   };
         }
 
         public override BaseObjectModel GetSimilarBaseObjectModel(BaseObjectModel baseObjectModel)

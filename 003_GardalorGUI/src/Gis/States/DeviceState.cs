@@ -1,0 +1,9 @@
+namespace Gardalor.Gis.States
+{
+    public class DeviceState
+    {
+        public bool IsConnected { get; set; } = true;
+
+        public IoStatus ValueStatus { get; set; }
+    }
+}

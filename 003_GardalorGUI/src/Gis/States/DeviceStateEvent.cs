@@ -1,0 +1,11 @@
+using System;
+
+namespace Gardalor.Gis.States
+{
+    public class DeviceStateEvent : EventArgs
+    {
+        public Guid ChannelId { get; set; }
+
+        public DeviceState DeviceState { get; set; }
+    }
+}

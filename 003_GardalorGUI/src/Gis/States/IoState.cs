@@ -1,0 +1,9 @@
+namespace Gardalor.Gis.States
+{
+    public class IoState
+    {
+        public int IoNumber { get; set; }
+
+        public IoStatus ValueStatus { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Gardalor.Gis.States
+{
+    public enum IoStatus
+    {
+        IoLow,
+        IoHigh
+    }
+}
