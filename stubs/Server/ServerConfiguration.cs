@@ -79,7 +79,13 @@ namespace Server
                 CanUseArchiveExport = (bool?)g.Attribute("canUseArchiveExport") ?? false,
                 CanConfigureWorkplace = (bool?)g.Attribute("canConfigureWorkplace") ?? false,
                 CanAcceptAlarmWithoutConfirmation = (bool?)g.Attribute("canAcceptAlarmWithoutConfirmation") ?? false,
-                CanShutdown = (bool?)g.Attribute("canShutdown") ?? false
+                CanShutdown = (bool?)g.Attribute("canShutdown") ?? false,
+                CanAccessEditingAnalystPluginsInClient = (bool?)g.Attribute("canAccessEditingAnalystPluginsInClient"),
+                CanUseDatabase = (bool?)g.Attribute("canUseDatabase") ?? false,
+                CanAccessReports = (bool?)g.Attribute("canAccessReports") ?? false,
+                CanEditParkingZoneCount = (bool?)g.Attribute("canEditParkingZoneCount") ?? false,
+                CanAccessArchiveMarks = (bool?)g.Attribute("canAccessArchiveMarks") ?? false,
+                CanAccessArchiveEpisodes = (bool?)g.Attribute("canAccessArchiveEpisodes") ?? false
             }).ToDictionary(g => g.Id);
 
             foreach (XElement u in root.Element("Users").Elements("User"))
@@ -115,7 +121,7 @@ namespace Server
                     FramesFiles[channel.Id] = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(filePath)), framesFile);
                     FramesPerSecond[channel.Id] = (int?)c.Attribute("fps") ?? 5;
                 }
-                var binding = new ChannelBinding();
+                var binding = new ChannelBinding { ServerId = channel.ServerId };
                 binding.RealTimeForbiddenGroupIds.AddRange(c.Elements("RealTimeForbidden").Select(f => (Guid)f.Attribute("group")));
                 binding.ArchiveForbiddenGroupIds.AddRange(c.Elements("ArchiveForbidden").Select(f => (Guid)f.Attribute("group")));
                 CommonConfig.ChannelsBindings[channel.Id] = binding;

@@ -19,6 +19,18 @@ namespace Gardalor.Config
 
         public bool CanShutdown { get; set; }
 
+        public bool? CanAccessEditingAnalystPluginsInClient { get; set; }
+
+        public bool CanUseDatabase { get; set; }
+
+        public bool CanAccessReports { get; set; }
+
+        public bool CanEditParkingZoneCount { get; set; }
+
+        public bool CanAccessArchiveMarks { get; set; }
+
+        public bool CanAccessArchiveEpisodes { get; set; }
+
         public List<Guid> ForbiddenEventIds { get; set; } = new List<Guid>();
     }
 }
