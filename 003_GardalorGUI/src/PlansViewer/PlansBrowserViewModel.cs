@@ -5,6 +5,7 @@ namespace Gardalor.GUI.PlansViewer
 	using Gardalor.GUI.LocalViews;
 	using Gardalor.GUI.Plans;
 	using Gardalor.RealTimeFrameProviding;
+	using GUISDK;
 	using GUISDK.Helpers;
 	using System;
 	using System.Collections.Generic;
@@ -16,7 +17,7 @@ namespace Gardalor.GUI.PlansViewer
 		(
 			IPluginClientToolSet pluginClientToolSet,
 			IRtChannelsProvider rtChannelsProvider,
-			IList<Plan> plans
+			IList<SecPlan> plans
 		)
 		{
 			this.RtChannelsProvider = rtChannelsProvider;
@@ -24,7 +25,7 @@ namespace Gardalor.GUI.PlansViewer
 			this.Plans = plans;
 		}
 
-		public IList<Plan> Plans { get; }
+		public IList<SecPlan> Plans { get; }
 
 		public IPluginClientToolSet PluginClientToolSet { get; }
 
