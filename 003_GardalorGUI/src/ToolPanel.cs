@@ -146,6 +146,7 @@ namespace Gardalor.GUI
                 CloseContent();
                 _openedContent = content;
                 _openedContent.Closed += OpenedContentOnClosed;
+                _openedContent.Undocked += OpenedContentOnClosed;
             }
 
             _contentHost.Content = content;
@@ -176,7 +177,10 @@ namespace Gardalor.GUI
         private void CloseContent()
         {
             if (_openedContent != null)
+            {
                 _openedContent.Closed -= OpenedContentOnClosed;
+                _openedContent.Undocked -= OpenedContentOnClosed;
+            }
             _openedContent = null;
             _contentHost.Content = null;
             _contentHost.Visibility = Visibility.Collapsed;

@@ -68,6 +68,9 @@ namespace GUISDK.SidePanel
 
         private void OnButtonSelectedByUser(ISidePanelButton button)
         {
+            if (SelectedButtonChanged == null)
+                return;
+
             if (SelectedButton == button)
             {
                 if (button.CanUnselect)
