@@ -85,6 +85,56 @@ namespace Gardalor.Tests
             }
         }
 
+        private class ChannelsInGrid : IChannelsInGridController
+        {
+#pragma warning disable 67
+            public event Action<Guid> ChannelFocused;
+            public event Action ChannelsConfigChanged;
+#pragma warning restore 67
+            public void SelectChannels(List<Guid> channels) { }
+            public void FocuseChannel(Guid channel) { }
+            public void PutChannel(Guid channel) { }
+            public void RemoveChannel(Guid channel) { }
+            public void RaiseOnSelectedChannelsChanged() { }
+            public List<Guid> GetAllowedChannels() => new List<Guid>();
+            public List<Guid> GetSelectedChannels() => new List<Guid>();
+        }
+
+        private class Tree : GUISDK.IExtendedTree
+        {
+            public GUISDK.TreeViewModel TopVisibleNode { get; set; }
+            public void ExpandAllTree(bool isExpanded) { }
+            public void AfterInitializeTree() { }
+        }
+
+        [Fact]
+        public void CamerasCheckedInTheEditorTreeFillTheFreeCellsOfTheView()
+        {
+            var first = new SecChannel { Id = Guid.NewGuid(), Name = "first" };
+            var second = new SecChannel { Id = Guid.NewGuid(), Name = "second" };
+            var root = new SecObject { Id = Guid.NewGuid(), Name = "root" };
+            root.channels.Add(first);
+            root.channels.Add(second);
+            var builder = new CheckableChannelTreeBuilder();
+            builder.BuildChannelsTree(new Tree(), root, new List<Guid> { first.Id, second.Id }, false);
+            var interactor = new Interactor();
+            var editor = new ViewsEditorMainControlVm(new ChannelsInGrid(), builder, interactor);
+
+            var view = new LocalViewVm(Guid.NewGuid(), "view", GridTypes.Grid1X4, ViewType.Client);
+            view.ModifyOrCreateCellConfig(0, first.Id);
+            editor.CurrentViewVm = view;
+            Assert.Equal(new[] { first.Id }, builder.GetCheckedChannelsGuids());
+
+            builder.TopVisibleNode.GetNodeById(second.Id).IsChecked = true;
+            Assert.Equal(new[] { 0, 1 }, view.ViewCellConfigs.Select(c => c.CellPositionInGrid).ToArray());
+            Assert.Equal(second.Id, view.ViewCellConfigs[1].CellConfig.ChannelGuid);
+
+            builder.TopVisibleNode.GetNodeById(first.Id).IsChecked = false;
+            Assert.Equal(new[] { second.Id }, view.ViewCellConfigs.Select(c => c.CellConfig.ChannelGuid).ToArray());
+            Assert.Equal(0, view.GetFirstFreeCellPositionOrDefault());
+            Assert.All(interactor.SetViews, id => Assert.Equal(view.Id, id));
+        }
+
         private class Interactor : ILocalViewsInteractor
         {
 #pragma warning disable 67

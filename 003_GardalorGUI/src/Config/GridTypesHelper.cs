@@ -73,7 +73,7 @@ namespace Gardalor.Config
             GridTypes.Grid16X22WithoutCenterS4
         };
 
-        public static IReadOnlyList<GridTypes> SortedGridTypes { get; } =
+        public static List<GridTypes> SortedGridTypes { get; } =
             Enum.GetValues(typeof(GridTypes)).Cast<GridTypes>().Where(t => t != GridTypes.None).Distinct().ToList();
 
         public static List<GridTypes> GridTypesLocked { get; } = new List<GridTypes> { GridTypes.Grid1X1 };

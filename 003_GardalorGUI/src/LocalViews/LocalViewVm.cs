@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Gardalor.Config;
 
 namespace Gardalor.GUI.LocalViews
@@ -32,5 +33,36 @@ namespace Gardalor.GUI.LocalViews
         public List<ViewCellConfig> ViewCellConfigs { get; }
 
         public List<int> AlarmPlaces { get; set; }
+
+        public int GetFirstFreeCellPositionOrDefault()
+        {
+            var capacity = GridType.TypeCapacity();
+            for (var position = 0; position < capacity; position++)
+            {
+                if (ViewCellConfigs.All(cell => cell.CellPositionInGrid != position))
+                {
+                    return position;
+                }
+            }
+
+            return -1;
+        }
+
+        public void ModifyOrCreateCellConfig(int cellPositionInGrid, Guid channelId)
+        {
+            var cell = ViewCellConfigs.FirstOrDefault(c => c.CellPositionInGrid == cellPositionInGrid);
+            if (cell == null)
+            {
+                ViewCellConfigs.Add(new ViewCellConfig(cellPositionInGrid, new GridCellConfig { ChannelGuid = channelId }));
+                return;
+            }
+
+            if (cell.CellConfig == null)
+            {
+                cell.CellConfig = new GridCellConfig();
+            }
+
+            cell.CellConfig.ChannelGuid = channelId;
+        }
     }
 }

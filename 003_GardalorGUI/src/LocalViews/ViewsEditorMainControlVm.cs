@@ -252,6 +252,7 @@ namespace Gardalor.GUI.LocalViews
 				AddCamerasIntoView( addedCamerasId );
 			}
 
+			CameraIds = selectedCameraIds;
 			_localViewsInteractor.SetView( CurrentViewVm.Id );
 		}
 		
