@@ -23,6 +23,16 @@ namespace Server
 
         public List<User> Users { get; } = new List<User>();
 
+        /// <summary>
+        /// Files of live frames by channel (full paths), for the channels whose configuration names one.
+        /// </summary>
+        public Dictionary<Guid, string> FramesFiles { get; } = new Dictionary<Guid, string>();
+
+        /// <summary>
+        /// Frames per second of each channel that has a file of frames.
+        /// </summary>
+        public Dictionary<Guid, int> FramesPerSecond { get; } = new Dictionary<Guid, int>();
+
         public ServerConfiguration(string filePath)
         {
             XElement root = XDocument.Load(filePath).Root;
@@ -70,10 +80,13 @@ namespace Server
                 CanConfigureWorkplace = (bool?)g.Attribute("canConfigureWorkplace") ?? false,
                 CanAcceptAlarmWithoutConfirmation = (bool?)g.Attribute("canAcceptAlarmWithoutConfirmation") ?? false,
                 CanShutdown = (bool?)g.Attribute("canShutdown") ?? false,
+                CanAccessExpertMode = (bool?)g.Attribute("canAccessExpertMode") ?? false,
                 CanAccessEditingAnalystPluginsInClient = (bool?)g.Attribute("canAccessEditingAnalystPluginsInClient"),
                 CanUseDatabase = (bool?)g.Attribute("canUseDatabase") ?? false,
                 CanAccessReports = (bool?)g.Attribute("canAccessReports") ?? false,
-                CanEditParkingZoneCount = (bool?)g.Attribute("canEditParkingZoneCount") ?? false
+                CanEditParkingZoneCount = (bool?)g.Attribute("canEditParkingZoneCount") ?? false,
+                CanAccessArchiveMarks = (bool?)g.Attribute("canAccessArchiveMarks") ?? false,
+                CanAccessArchiveEpisodes = (bool?)g.Attribute("canAccessArchiveEpisodes") ?? false
             }).ToDictionary(g => g.Id);
 
             foreach (XElement u in root.Element("Users").Elements("User"))
@@ -104,7 +117,13 @@ namespace Server
                 };
                 CommonConfig.ChannelsConfig.SecChannels.Add(channel);
                 CommonConfig.ChannelsConfig.RootSecObject.channels.Add(channel);
-                var binding = new ChannelBinding();
+                string framesFile = (string)c.Attribute("frames");
+                if (!string.IsNullOrEmpty(framesFile))
+                {
+                    FramesFiles[channel.Id] = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(filePath)), framesFile);
+                    FramesPerSecond[channel.Id] = (int?)c.Attribute("fps") ?? 5;
+                }
+                var binding = new ChannelBinding { ServerId = channel.ServerId };
                 binding.RealTimeForbiddenGroupIds.AddRange(c.Elements("RealTimeForbidden").Select(f => (Guid)f.Attribute("group")));
                 binding.ArchiveForbiddenGroupIds.AddRange(c.Elements("ArchiveForbidden").Select(f => (Guid)f.Attribute("group")));
                 CommonConfig.ChannelsBindings[channel.Id] = binding;

@@ -19,6 +19,8 @@ namespace Gardalor.Config
 
         public bool CanShutdown { get; set; }
 
+        public bool CanAccessExpertMode { get; set; }
+
         public bool? CanAccessEditingAnalystPluginsInClient { get; set; }
 
         public bool CanUseDatabase { get; set; }
@@ -26,6 +28,10 @@ namespace Gardalor.Config
         public bool CanAccessReports { get; set; }
 
         public bool CanEditParkingZoneCount { get; set; }
+
+        public bool CanAccessArchiveMarks { get; set; }
+
+        public bool CanAccessArchiveEpisodes { get; set; }
 
         public List<Guid> ForbiddenEventIds { get; set; } = new List<Guid>();
     }

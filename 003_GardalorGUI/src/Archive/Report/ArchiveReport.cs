@@ -14,17 +14,14 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using Gardalor.Api.Security.Commands;
 using Gardalor.Archiving;
 using Gardalor.Config;
 using Gardalor.GUI.Archive.Report.ArchiveInfo;
 using Gardalor.GUI.Archive.Report.Export;
 using Gardalor.GUI.Archive.Report.Export.Services;
-using Gardalor.GUI.Archive.Report.HorizontalScroll;
 using Gardalor.GUI.Archive.Report.Settings;
 using Gardalor.GUI.Archive.Report.TablePresentation;
 using Gardalor.GUI.Reports;
-using GUIcommon;
 using GUISDK;
 using GUISDK.Controls;
 using GUISDK.Reports;
@@ -37,7 +34,7 @@ namespace Gardalor.GUI.Archive.Report
     /// </summary>
     [Guid(ArchiveReportFakePluginId)]
     [ReportLocalizedName("GUI.Archive.Report.Title")]
-    public sealed class ArchiveReport : BaseReport<List<Guid>>
+    public sealed class ArchiveReport : BaseReport<List<Guid>>, IPluginReport
     {
         /// <summary>
         /// Статический идентификатор плагина отчета по интервалам работы архива.
@@ -231,7 +228,7 @@ namespace Gardalor.GUI.Archive.Report
             // Keeps channels whose real-time viewing is forbidden for the current user's group or
             // whose archive viewing is not forbidden, and passes their ids to the tree builder.
             var underRootModuleChannelGuids = channelsConfigs
-                .Where(config => config.Bindings.IsRealTimeForbidden(GlobalObjects.CurrentUser.Group) || !config.Bindings.IsArchiveForbidden(GlobalObjects.CurrentUser.Group))
+                .Where(config => config.Bindings.IsRealTimeForbidden(Support.AuthBase.CurrentUser.Group) || !config.Bindings.IsArchiveForbidden(Support.AuthBase.CurrentUser.Group))
                 .Select(config => config.ChDef.Id)
                 .ToList();
 
