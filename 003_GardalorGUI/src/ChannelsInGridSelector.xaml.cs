@@ -44,7 +44,7 @@ namespace Gardalor.GUI
 
 		public event PropertyChangedEventHandler PropertyChanged;
 
-		internal ChannelsInGridSelector(IChannelsInViewController channelsController, Gardalor.Network.IFrameDecodingService frameDecodingService, ISecObjectDescription rootSecObjectDescription, Gardalor.Time.ITimeZoneSettingsProvider timeZoneSettingsProvider)
+		internal ChannelsInGridSelector(IChannelsInViewController channelsController, FrameDecodingService frameDecodingService, ISecObjectDescription rootSecObjectDescription, TimeZoneSettingsProvider timeZoneSettingsProvider)
         {
             // Runs before anything else so the named ChannelsSelector element exists when its
             // DataContext and ChannelsProvider are set below.
@@ -70,7 +70,7 @@ namespace Gardalor.GUI
 
 		public bool CreateViewsAvailable
 		{
-			get { return Config.CurrentUser.Group.CanCreateViews; }
+			get { return Gardalor.Support.AuthBase.CurrentUser.Group.CanCreateViews; }
 		}
 
 		public ICommand CancelCommand

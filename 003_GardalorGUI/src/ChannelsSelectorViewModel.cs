@@ -3,10 +3,7 @@
  * settings a channel selector needs. The constructor stores them as read-only properties and does
  * no checks.
  */
-using Gardalor.GUI.ArchiveBrowser;
-using Gardalor.GUI.Skeleton;
 using Gardalor.GUI.Timeline;
-using Gardalor.GUI.TimeZones;
 
 namespace Gardalor.GUI
 {

@@ -85,6 +85,7 @@ namespace Server
                 CanUseDatabase = (bool?)g.Attribute("canUseDatabase") ?? false,
                 CanAccessReports = (bool?)g.Attribute("canAccessReports") ?? false,
                 CanEditParkingZoneCount = (bool?)g.Attribute("canEditParkingZoneCount") ?? false,
+                CanCreateViews = (bool?)g.Attribute("canCreateViews") ?? false,
                 CanAccessArchiveMarks = (bool?)g.Attribute("canAccessArchiveMarks") ?? false,
                 CanAccessArchiveEpisodes = (bool?)g.Attribute("canAccessArchiveEpisodes") ?? false
             }).ToDictionary(g => g.Id);

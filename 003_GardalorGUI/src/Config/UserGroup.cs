@@ -29,6 +29,8 @@ namespace Gardalor.Config
 
         public bool CanEditParkingZoneCount { get; set; }
 
+        public bool CanCreateViews { get; set; }
+
         public bool CanAccessArchiveMarks { get; set; }
 
         public bool CanAccessArchiveEpisodes { get; set; }
