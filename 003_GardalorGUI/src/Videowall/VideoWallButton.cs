@@ -22,7 +22,7 @@ namespace Gardalor.GUI.Videowall
         protected override bool PlaceContentAboutButton => true;
 
         public VideoWallButton(bool canConfigureVideowall, bool canBrowsingVideowall) : 
-            base(Localization.Strings.GUI.Videowall.VideowallName, (Geometry)GUISDK.Themes.PathIconDictionary.GetTemplateByName("VideoWall27Px"))
+            base(Localization.Strings.GUI.Videowall.VideowallName, GUISDK.Themes.PathIconDictionary.GetGeometryByName("VideoWall27Px"))
         {
             _canConfigureVideowall = canConfigureVideowall;
             _canBrowsingVideowall = canBrowsingVideowall;

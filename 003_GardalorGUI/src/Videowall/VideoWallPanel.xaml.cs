@@ -25,13 +25,13 @@ namespace Gardalor.GUI.Videowall
             InitializeComponent();
             if (canConfigureVideowall)
             {
-                var configureButton = new ToolPanelButton(Localization.Strings.GUI.Videowall.Configurator, (Geometry)GUISDK.Themes.PathIconDictionary.GetTemplateByName("Settings24Px"));
+                var configureButton = new ToolPanelButton(Localization.Strings.GUI.Videowall.Configurator, GUISDK.Themes.PathIconDictionary.GetGeometryByName("Settings24Px"));
                 configureButton.SelectedByUser += ConfigureButtonOnSelected;
                 Panel.AddButton(configureButton, Panel);
             }
             if (canBrowsingVideowall)
             {
-                var controlButton = new ToolPanelButton(Localization.Strings.GUI.Videowall.Controller, (Geometry)GUISDK.Themes.PathIconDictionary.GetTemplateByName("WallControl27Px"));
+                var controlButton = new ToolPanelButton(Localization.Strings.GUI.Videowall.Controller, GUISDK.Themes.PathIconDictionary.GetGeometryByName("WallControl27Px"));
                 controlButton.SelectedByUser += ControlButtonOnSelected;
                 Panel.AddButton(controlButton, Panel);
             }
