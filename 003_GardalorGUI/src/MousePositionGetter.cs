@@ -8,11 +8,13 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using System.Windows.Media;
 using Gardalor.ClientServer;
+using Gardalor.ClientServer.Videowall;
 using Gardalor.Config;
 using Gardalor.GUI.Videowall;
 using Gardalor.Util;
 using GUISDK.Helpers;
 using Point = System.Drawing.Point;
+using Log = Gardalor.Logger;
 
 
 #pragma warning disable 67
@@ -133,7 +135,7 @@ namespace Gardalor.GUI
         {
             try
             {
-                var parentWindow = AncestorHelper.FindAncestor<Window>(visual);
+                var parentWindow = AncestorHelper.FindVisualParent<Window>(visual);
                 if (parentWindow != null)
                 {
                     var handle = new WindowInteropHelper(parentWindow).Handle;
