@@ -29,7 +29,7 @@ namespace Gardalor.GUI
                 foreach (GridTypes type in GridTypesHelper.SortedGridTypes)
                 {                    
                     GridTypesAvailableItem item = new GridTypesAvailableItem();
-                    PathGeometry gridIcon = PathIconDictionary.GetTemplateByName(type.ToString());
+                    PathGeometry gridIcon = PathIconDictionary.GetGeometryByName(type.ToString());
                     item.GridIcon = gridIcon;
 
                     item.TextDescription = GridTypesHelper.TypeDescriptionShort(type);
