@@ -625,6 +625,17 @@ namespace Localization
                 }
             }
 
+            public static class GridContextMenu
+            {
+                public static string AlarmCellItem => LocalizationManager.Instance.Translate("GUI.GridContextMenu.AlarmCellItem");
+
+                public static string ChannelItem => LocalizationManager.Instance.Translate("GUI.GridContextMenu.ChannelItem");
+
+                public static string FullScreenItem => LocalizationManager.Instance.Translate("GUI.GridContextMenu.FullScreenItem");
+
+                public static string HideItem => LocalizationManager.Instance.Translate("GUI.GridContextMenu.HideItem");
+            }
+
             public static class ExpertGrid
             {
                 public static string Archive => LocalizationManager.Instance.Translate("GUI.ExpertGrid.Archive");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Gardalor.Config;
 using Gardalor.GUI.ArchiveMarks;
 
 namespace Gardalor.GUI

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Gardalor.Config;
+using Gardalor.GUI.ArchiveMarks;
 using Gardalor.GUI.InputControllers;
 using Gardalor.GUI.IssueNotification;
 using Gardalor.GUI.LocalViews;
@@ -28,6 +29,8 @@ namespace Gardalor.GUI
         private int _fullScreenPlaceIndex = -1;
 
         private bool _isLoadingEnabled;
+
+        private IFullScreenController _fullScreenController;
 
         public event Action BulkDisplacementFinished;
         public event Action GridClicked;
@@ -82,7 +85,24 @@ namespace Gardalor.GUI
 
         public IArchiveExportService ArchiveExportService { get; }
 
-        public IFullScreenController FullScreenController { get; set; }
+        public IGridContextMenuCreator GridContextMenuCreator { get; private set; }
+
+        public IFullScreenController FullScreenController
+        {
+            get { return _fullScreenController; }
+            set
+            {
+                if (_fullScreenController != null)
+                {
+                    _fullScreenController.FullScreenClosed -= TurnOffFullScreenMode;
+                }
+                _fullScreenController = value;
+                if (_fullScreenController != null)
+                {
+                    _fullScreenController.FullScreenClosed += TurnOffFullScreenMode;
+                }
+            }
+        }
 
         protected Grid MainGrid { get; }
 
@@ -141,6 +161,12 @@ namespace Gardalor.GUI
         public bool DraggingDisabled { get; set; }
 
         public bool SizeChangeHandlersDisabled { get; set; }
+
+        public virtual void SetGridContextMenuCreator(IGridContextMenuCreator gridContextMenuCreator)
+        {
+            GridContextMenuCreator = gridContextMenuCreator;
+            UpdateVideoViewersContextMenu();
+        }
 
         public void BulkDisplacement(LocalViewVm currentViewVm, Action exitingAction = null, int startPlaceIndex = 0)
         {
@@ -268,6 +294,7 @@ namespace Gardalor.GUI
             }
 
             _fullScreenPlaceIndex = placeIndex;
+            _fullScreenViewer = viewer;
             ViewersGrid.SetPanel(placeIndex, null);
             PresentViewerInFullScreenMode(FullScreenController, viewer, placeIndex);
             return true;
@@ -283,6 +310,7 @@ namespace Gardalor.GUI
             int placeIndex = _fullScreenPlaceIndex;
             _fullScreenPlaceIndex = -1;
             VideoViewer viewer = _fullScreenViewer;
+            _fullScreenViewer = null;
             HideViewerFromFullScreenMode(FullScreenController, viewer);
             ViewersGrid.SetPanel(placeIndex, viewer);
         }
@@ -291,7 +319,6 @@ namespace Gardalor.GUI
 
         protected virtual void PresentViewerInFullScreenMode(IFullScreenController fullScreenPresenter, VideoViewer viewer, int placeIndex)
         {
-            _fullScreenViewer = viewer;
             fullScreenPresenter.Present(viewer, true);
         }
 
@@ -403,6 +430,14 @@ namespace Gardalor.GUI
         {
             var settings = viewer.Settings;
             settings.UseContextMenu = GridConfigsProvider.CanWorkWithCell;
+            settings.MenuActions = GridContextMenuCreator?.GetVideoViewerMenuActions(
+                    new GridMenuActionsInitParams(),
+                    gridCellConfig.Mode,
+                    gridCellConfig.ChannelGuid,
+                    channelDescription,
+                    channelDescription.IsUseDeviceArchive,
+                    new ViewerPlaceFinder(viewer, ViewersGrid))
+                ?? new List<MenuAction>();
             return settings;
         }
 
@@ -413,6 +448,16 @@ namespace Gardalor.GUI
         private GridCellStub CreateGridCellStub(int placeIndex)
         {
             var gridCellStub = new GridCellStub();
+            List<MenuAction> menuActions = GridContextMenuCreator?.GetGridCellStubMenuActions(new GridCellStubPlaceFinder(gridCellStub, ViewersGrid));
+            if (menuActions != null && menuActions.Count > 0)
+            {
+                var contextMenu = new ContextMenu();
+                foreach (MenuAction menuAction in menuActions)
+                {
+                    contextMenu.Items.Add(new MenuItem { Header = menuAction.Header, Command = menuAction.Command, CommandParameter = menuAction.CommandParameter });
+                }
+                gridCellStub.ContextMenu = contextMenu;
+            }
             gridCellStub.AllowDrop = true;
             gridCellStub.Drop += (sender, args) => OnDrop(ViewersGrid.FindGridCellStubIndex(gridCellStub), args);
             return gridCellStub;
@@ -537,6 +582,7 @@ namespace Gardalor.GUI
         public virtual void Dispose()
         {
             TurnOffFullScreenMode();
+            FullScreenController = null;
             foreach (int placeIndex in _cellConfigs.Keys.ToList())
             {
                 RemoveViewer(placeIndex);

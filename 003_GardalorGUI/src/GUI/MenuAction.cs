@@ -97,5 +97,11 @@ namespace Gardalor.GUI
             get => NotifyPropertyGet(() => AdditionalInfo);
             set => NotifyPropertySet(() => AdditionalInfo, value);
         }
+
+        public System.Guid ChannelId
+        {
+            get => NotifyPropertyGet(() => ChannelId);
+            set => NotifyPropertySet(() => ChannelId, value);
+        }
     }
 }

@@ -74,6 +74,8 @@ namespace Gardalor.GUI.Grids
 
         public IFullScreenController FullScreenController { get; set; }
 
+        public IGridContextMenuCreator GridContextMenuCreator { get; set; }
+
         public bool IsChannelsGridInitialized => _grid != null;
 
         public GridTypes GridType
@@ -125,6 +127,7 @@ namespace Gardalor.GUI.Grids
             }
 
             grid.FullScreenController = FullScreenController;
+            grid.SetGridContextMenuCreator(GridContextMenuCreator);
             if (CurrentGridMode != GridModes.Alarm)
             {
                 grid.GridType = _gridType;
