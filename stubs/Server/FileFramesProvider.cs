@@ -20,6 +20,8 @@ namespace Server
 
         private int _nextFrameIndex;
 
+        private int _receiversCount;
+
         public event NewRawFrameEventHandler NewRawFrame;
 
         public FileFramesProvider(string framesFilePath, int framesPerSecond)
@@ -30,10 +32,14 @@ namespace Server
 
         public int FramesCount => _frames.Count;
 
+        /// <summary>
+        /// Each viewer of the channel starts the stream; it plays until the last of them stops it.
+        /// </summary>
         public void Start()
         {
             lock (_locker)
             {
+                _receiversCount++;
                 if (_timer != null || _frames.Count == 0)
                 {
                     return;
@@ -46,6 +52,10 @@ namespace Server
         {
             lock (_locker)
             {
+                if (_receiversCount == 0 || --_receiversCount > 0)
+                {
+                    return;
+                }
                 _timer?.Dispose();
                 _timer = null;
             }

@@ -18,7 +18,7 @@ namespace Gardalor.Tests
         private static readonly Guid Parking = new Guid("4a9f0377-5231-4493-b9d1-10dc77e4dcd1");
 
         [Fact]
-        public void ChannelPlaysItsFileOfJpegImagesInTurnAndOthersHaveNoVideo()
+        public void ChannelPlaysItsFileOfJpegImagesInTurnUntilItsLastViewerStopsAndOthersHaveNoVideo()
         {
             string directory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(directory);
@@ -58,6 +58,8 @@ namespace Gardalor.Tests
                 }
             };
             provider.Start();
+            provider.Start();
+            provider.Stop();
             Assert.True(threeFrames.Wait(TimeSpan.FromSeconds(5)));
             provider.Stop();
 
