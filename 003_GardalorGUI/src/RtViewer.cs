@@ -101,12 +101,20 @@ namespace Gardalor.GUI
                 return null;
             }
 
-            using (var stream = new MemoryStream(frame.Data.GetBytesCopy()))
+            try
             {
-                var decoder = new JpegBitmapDecoder(stream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
-                BitmapSource bitmap = decoder.Frames[0];
-                bitmap.Freeze();
-                return bitmap;
+                using (var stream = new MemoryStream(frame.Data.GetBytesCopy()))
+                {
+                    var decoder = new JpegBitmapDecoder(stream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
+                    BitmapSource bitmap = decoder.Frames[0];
+                    bitmap.Freeze();
+                    return bitmap;
+                }
+            }
+            catch (Exception exception) when (exception is NotSupportedException || exception is FileFormatException || exception is IOException)
+            {
+                Logger.Error(exception, "RtViewer: undecodable MJPEG frame");
+                return null;
             }
         }
 
