@@ -157,6 +157,11 @@ namespace Gardalor.GUI.Grids
             return _grid as IAlarmGrid;
         }
 
+        public IArchiveGrid TryGetArchiveGrid()
+        {
+            return _grid as IArchiveGrid;
+        }
+
         private void Subscribe(ISurveillanceGrid grid)
         {
             grid.ViewerSelected += OnViewerSelected;
