@@ -1,5 +1,6 @@
 // Stand-in for the client library's archive events reader: the events that the served
-// configuration lists (<Events><Event channel time category alarm /></Events>, times in UTC),
+// configuration lists (<Events><Event channel time category alarm /></Events>, times in UTC; an
+// event with a mark attribute is an archive mark with its id, info, user and priority),
 // selected by each unified-log query's channels, categories, event types and interval, ordered,
 // then cut by its offset and limit.
 using System;
@@ -25,13 +26,28 @@ namespace Server
                 ? new List<ArchiveEventWithInitiator>()
                 : events.Elements("Event").Select(e => new ArchiveEventWithInitiator(
                     (Guid)e.Attribute("channel"),
-                    new RawEvent
-                    {
-                        EventTime = DateTime.Parse((string)e.Attribute("time"), CultureInfo.InvariantCulture,
-                            DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal)
-                    },
+                    CreateRawEvent(e, DateTime.Parse((string)e.Attribute("time"), CultureInfo.InvariantCulture,
+                        DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal)),
                     (EventCategories)Enum.Parse(typeof(EventCategories), (string)e.Attribute("category") ?? "Common"),
                     (bool?)e.Attribute("alarm") ?? false)).ToList();
+        }
+
+        private static RawEvent CreateRawEvent(XElement e, DateTime eventTime)
+        {
+            if (e.Attribute("mark") == null)
+            {
+                return new RawEvent { EventTime = eventTime };
+            }
+
+            return new ArchiveMarkEvent
+            {
+                EventTime = eventTime,
+                Id = (Guid?)e.Attribute("id") ?? Guid.Empty,
+                Name = (string)e.Attribute("mark"),
+                Info = (string)e.Attribute("info"),
+                UserName = (string)e.Attribute("user"),
+                Priority = (ArchiveMarkPriority)Enum.Parse(typeof(ArchiveMarkPriority), (string)e.Attribute("priority") ?? "Normal")
+            };
         }
 
         public Task<FindUnifiedLogEventsResult> FindUnifiedLogEventsAsync(UnifiedLogEventsSearchParams searchParams)

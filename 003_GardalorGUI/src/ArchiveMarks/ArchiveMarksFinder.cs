@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Gardalor.Archiving;
+using Gardalor.Config;
+using Gardalor.RealTimeFrameProviding;
+
+namespace Gardalor.GUI.ArchiveMarks
+{
+    /// <summary>
+    /// Finds the archive marks of all configured channels in a UTC range through the archive
+    /// events reader, page by page, and turns each into a mark record with its channel name.
+    /// </summary>
+    internal class ArchiveMarksFinder : IArchiveMarksFinder
+    {
+        private const int PageSize = 500;
+
+        private readonly IArchiveEventsReader _archiveEventsReader;
+        private readonly IChannelsConfigReader _channelsConfigReader;
+        private readonly IChannelNameProvider _channelNameProvider;
+
+        public ArchiveMarksFinder(IArchiveEventsReader archiveEventsReader, IChannelsConfigReader channelsConfigReader, IChannelNameProvider channelNameProvider)
+        {
+            _archiveEventsReader = archiveEventsReader ?? throw new ArgumentNullException(nameof(archiveEventsReader));
+            _channelsConfigReader = channelsConfigReader ?? throw new ArgumentNullException(nameof(channelsConfigReader));
+            _channelNameProvider = channelNameProvider ?? throw new ArgumentNullException(nameof(channelNameProvider));
+        }
+
+        public async Task<List<CustomArchiveMarkEvent>> FindArchiveMarksAsync(DateTime fromUtcTime, DateTime toUtcTime)
+        {
+            var channelIds = _channelsConfigReader.GetAllConfigs().Select(config => config.ChDef.Id).ToList();
+            var marks = new List<CustomArchiveMarkEvent>();
+            var offset = 0;
+            while (true)
+            {
+                var searchParams = new UnifiedLogEventsSearchParams(
+                    SelectedItemsStrict<Guid>.CreateStrictSelective(channelIds),
+                    SelectedItems<EventCategories>.CreateAll(),
+                    SelectedItemsStrict<Guid>.CreateStrictSelective(new[] { typeof(ArchiveMarkEvent).GUID }),
+                    fromUtcTime,
+                    toUtcTime,
+                    SelectedItems<EventInitiatorTypes>.CreateAll(),
+                    SelectedItems<Guid>.CreateAll(),
+                    true,
+                    offset,
+                    PageSize);
+
+                var result = await _archiveEventsReader.FindUnifiedLogEventsAsync(searchParams);
+                var events = result?.EventsWithInitiator ?? new IArchiveEventWithInitiator[0];
+                foreach (var archiveEvent in events)
+                {
+                    if (archiveEvent.RawEvent is ArchiveMarkEvent mark)
+                    {
+                        marks.Add(new CustomArchiveMarkEvent
+                        {
+                            ChannelId = archiveEvent.ChannelId,
+                            ChannelName = _channelNameProvider.GetChannelNameById(archiveEvent.ChannelId),
+                            MarkName = mark.Name,
+                            MarkInfo = mark.Info,
+                            Username = mark.UserName,
+                            Category = mark.Category,
+                            Priority = mark.Priority,
+                            EventGuid = mark.Id,
+                            MarkUtcTime = mark.EventTime
+                        });
+                    }
+                }
+
+                if (events.Length < PageSize)
+                {
+                    return marks;
+                }
+
+                offset += events.Length;
+            }
+        }
+    }
+}
