@@ -14,7 +14,7 @@ namespace Gardalor.Tests
         public void MarksInTheRangeAreFoundAmongTheServersEventsWithTheirChannelNames()
         {
             var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
-            var finder = new ArchiveMarksFinder(server.ArchiveEventsReader, server.ChannelsConfigReader,
+            var finder = new ArchiveMarksFinder(server.ArchiveEventsReader, server.ChannelsConfigReader.GetAllConfigs().Select(c => c.ChDef.Id),
                 new ChannelNameProvider(server.Configuration.CommonConfig.ChannelsConfig));
 
             var marks = finder.FindArchiveMarksAsync(

@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Gardalor.Archiving;
-using Gardalor.Config;
 using Gardalor.RealTimeFrameProviding;
 
 namespace Gardalor.GUI.ArchiveMarks
 {
     /// <summary>
-    /// Finds the archive marks of all configured channels in a UTC range through the archive
+    /// Finds the archive marks of the given channels in a UTC range through the archive
     /// events reader, page by page, and turns each into a mark record with its channel name.
     /// </summary>
     internal class ArchiveMarksFinder : IArchiveMarksFinder
@@ -17,19 +16,20 @@ namespace Gardalor.GUI.ArchiveMarks
         private const int PageSize = 500;
 
         private readonly IArchiveEventsReader _archiveEventsReader;
-        private readonly IChannelsConfigReader _channelsConfigReader;
+        private readonly IEnumerable<Guid> _channelIds;
         private readonly IChannelNameProvider _channelNameProvider;
 
-        public ArchiveMarksFinder(IArchiveEventsReader archiveEventsReader, IChannelsConfigReader channelsConfigReader, IChannelNameProvider channelNameProvider)
+        /// <param name="channelIds">The channels whose marks are searched; enumerated anew by each search.</param>
+        public ArchiveMarksFinder(IArchiveEventsReader archiveEventsReader, IEnumerable<Guid> channelIds, IChannelNameProvider channelNameProvider)
         {
             _archiveEventsReader = archiveEventsReader ?? throw new ArgumentNullException(nameof(archiveEventsReader));
-            _channelsConfigReader = channelsConfigReader ?? throw new ArgumentNullException(nameof(channelsConfigReader));
+            _channelIds = channelIds ?? throw new ArgumentNullException(nameof(channelIds));
             _channelNameProvider = channelNameProvider ?? throw new ArgumentNullException(nameof(channelNameProvider));
         }
 
         public async Task<List<CustomArchiveMarkEvent>> FindArchiveMarksAsync(DateTime fromUtcTime, DateTime toUtcTime)
         {
-            var channelIds = _channelsConfigReader.GetAllConfigs().Select(config => config.ChDef.Id).ToList();
+            var channelIds = _channelIds.ToList();
             var marks = new List<CustomArchiveMarkEvent>();
             var offset = 0;
             while (true)

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Gardalor.Archiving;
+using Gardalor.Archiving.Sequences;
+using Gardalor.Config;
+using Gardalor.GUI.Common.ClientConfig;
+
+namespace Gardalor.GUI.ArchiveMarks
+{
+    /// <summary>
+    /// Creates the archive marks view with its view model, the marks finder over the archive events
+    /// reader and the archive intervals for its calendar. The tool panel's utilities call it with
+    /// the readers they hold; the older marks button with the client configs and the records reader.
+    /// </summary>
+    internal static class ArchiveMarksCreator
+    {
+        public static ArchiveMarksViewer Create(
+            IClientConfigsProvider clientConfigsProvider,
+            IArchiveFramesReceiverFabric archiveFramesReceiverFabric,
+            IChannelsConfigReader channelsConfigReader,
+            IMultiServerConfigReader multiServerConfigReader,
+            IChannelNameProvider channelNameProvider,
+            IArchiveEventsReader archiveEventsReader,
+            IArchiveIntervalsProvider archiveIntervalsProvider,
+            ITimeZoneSettingsProvider timeZoneSettingsProvider)
+        {
+            if (channelsConfigReader == null)
+            {
+                throw new ArgumentNullException(nameof(channelsConfigReader));
+            }
+
+            var channelIds = channelsConfigReader.GetAllConfigs().Select(config => config.ChDef.Id);
+            return Create(channelIds, channelNameProvider, archiveEventsReader, (ArchiveIntervalsProvider)archiveIntervalsProvider);
+        }
+
+        /// <param name="interactiveWindowsProvider">The older button's interactive windows; the marks view opens none.</param>
+        public static ArchiveMarksViewer Create(
+            IClientConfigsProvider clientConfigsProvider,
+            IChannelNameProvider channelNameProvider,
+            IArchiveEventsReader archiveEventsReader,
+            object interactiveWindowsProvider,
+            IArchiveRecordsReader archiveRecordsReader)
+        {
+            if (clientConfigsProvider == null)
+            {
+                throw new ArgumentNullException(nameof(clientConfigsProvider));
+            }
+
+            var channelIds = clientConfigsProvider.CommonConfig.ChannelsConfig.SecChannels.Select(channel => channel.Id);
+            return Create(channelIds, channelNameProvider, archiveEventsReader, new ArchiveIntervalsProvider(archiveRecordsReader));
+        }
+
+        private static ArchiveMarksViewer Create(
+            IEnumerable<Guid> channelIds,
+            IChannelNameProvider channelNameProvider,
+            IArchiveEventsReader archiveEventsReader,
+            ArchiveIntervalsProvider archiveIntervalsProvider)
+        {
+            var finder = new ArchiveMarksFinder(archiveEventsReader, channelIds, channelNameProvider);
+            return new ArchiveMarksViewer(channelIds, (viewerGuiProvider, channelsProvider) =>
+                new ArchiveMarksViewerViewModel(finder, viewerGuiProvider, archiveIntervalsProvider, channelsProvider));
+        }
+    }
+}
