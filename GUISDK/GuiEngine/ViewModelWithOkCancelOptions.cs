@@ -1,9 +1,10 @@
+using System;
 using System.Threading.Tasks;
 using GUISDK.Helpers;
 
 namespace GUISDK.GuiEngine
 {
-    public abstract class ViewModelWithOkCancelOptions : BaseViewModel
+    public abstract class ViewModelWithOkCancelOptions : BaseViewModel, IDisposable
     {
         protected ViewModelWithOkCancelOptions(string header, string okButtonText)
         {
@@ -23,6 +24,10 @@ namespace GUISDK.GuiEngine
         protected virtual bool TryProcessCancel()
         {
             return true;
+        }
+
+        public virtual void Dispose()
+        {
         }
     }
 }
