@@ -1,7 +1,6 @@
 using Gardalor.GUI.Common;
 using Common;
 using GMap.NET;
-using GMap.NET.Internals;
 using GMap.NET.MapProviders;
 using GMap.NET.WindowsPresentation;
 using GUISDK.Helpers;
