@@ -1,7 +1,8 @@
 // Stand-in for the client library's archive events reader: the events that the served
 // configuration lists (<Events><Event channel time category alarm /></Events>, times in UTC),
 // selected by each unified-log query's channels, categories, event types and interval, ordered,
-// then cut by its offset and limit.
+// then cut by its offset and limit; its event types are those of the listed events (channel
+// events, with no event sources).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -50,6 +51,13 @@ namespace Server
                 .Cast<IArchiveEventWithInitiator>().ToArray();
             DateTime? minArchiveTime = _events.Count == 0 ? (DateTime?)null : _events.Min(e => e.RawEvent.EventTime);
             return Task.FromResult(new FindUnifiedLogEventsResult(minArchiveTime, found));
+        }
+
+        public List<ArchiveEventType> GetEventTypes(bool includeChannelEvents, bool includeSystemEvents)
+        {
+            return _events.Select(e => e.RawEvent.GetType()).Distinct()
+                .Where(t => includeChannelEvents)
+                .Select(t => new ArchiveEventType(t.GUID, new List<Guid>())).ToList();
         }
 
         private static bool IsOfSelectedTypeAndCategory(UnifiedLogEventsSearchParams searchParams, ArchiveEventWithInitiator archiveEvent)

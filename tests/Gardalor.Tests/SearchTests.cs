@@ -98,6 +98,23 @@ namespace Gardalor.Tests
             Assert.All(received.Cast<UnifiedLogListViewItem>(), i => Assert.Equal("Entrance", i.ChannelName));
         }
 
+        [Fact]
+        public void TimelineAlarmMarksAreTheSelectedCamerasCommonEvents()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            server.ConfigController.SetCommonConfig(server.Configuration.CommonConfig);
+            var entrance = Guid.Parse("04456930-cb02-4b12-9e0f-7f15c7b89d8e");
+            var reader = new ArchiveUnifieldEventsReader(server.ArchiveEventsReader, server.ConfigController);
+
+            var marks = reader.ReceiveAsync(new List<FilterAction> { FilterAction.Alarm }, new List<Guid>(), new List<Guid> { entrance },
+                new DateTime(2026, 12, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2026, 12, 31, 0, 0, 0, DateTimeKind.Utc)).Result;
+
+            Assert.Equal(new[] { new DateTime(2026, 12, 1, 9, 15, 0, DateTimeKind.Utc), new DateTime(2026, 12, 10, 9, 45, 0, DateTimeKind.Utc) },
+                marks.Select(m => m.StartUtcTime).OrderBy(t => t));
+            Assert.Empty(reader.ReceiveAsync(new List<FilterAction> { FilterAction.Action }, new List<Guid>(), new List<Guid> { entrance },
+                new DateTime(2026, 12, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2026, 12, 31, 0, 0, 0, DateTimeKind.Utc)).Result);
+        }
+
         private sealed class SerialSynchronizationContext : SynchronizationContext, IDisposable
         {
             private readonly System.Collections.Concurrent.BlockingCollection<Action> _work = new System.Collections.Concurrent.BlockingCollection<Action>();

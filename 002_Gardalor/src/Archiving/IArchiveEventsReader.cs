@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace Gardalor.Archiving
@@ -5,5 +6,7 @@ namespace Gardalor.Archiving
     public interface IArchiveEventsReader
     {
         Task<FindUnifiedLogEventsResult> FindUnifiedLogEventsAsync(UnifiedLogEventsSearchParams searchParams);
+
+        List<ArchiveEventType> GetEventTypes(bool includeChannelEvents, bool includeSystemEvents);
     }
 }
