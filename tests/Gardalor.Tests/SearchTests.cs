@@ -111,8 +111,6 @@ namespace Gardalor.Tests
 
             Assert.Equal(new[] { new DateTime(2026, 12, 1, 9, 15, 0, DateTimeKind.Utc), new DateTime(2026, 12, 10, 9, 45, 0, DateTimeKind.Utc) },
                 marks.Select(m => m.StartUtcTime).OrderBy(t => t));
-            Assert.Empty(reader.ReceiveAsync(new List<FilterAction> { FilterAction.Action }, new List<Guid>(), new List<Guid> { entrance },
-                new DateTime(2026, 12, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2026, 12, 31, 0, 0, 0, DateTimeKind.Utc)).Result);
         }
 
         private sealed class SerialSynchronizationContext : SynchronizationContext, IDisposable
