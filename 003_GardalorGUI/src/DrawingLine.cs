@@ -138,8 +138,8 @@ namespace Gardalor.GUI {
 			var mainLine = (Line)Shape1;
 			mainLine.IsHitTestVisible = false;
 
-			DrawArrowHelper.DrawArr( dir1, mainLine.X1, mainLine.Y1, mainLine.X2, mainLine.Y2, line1, line2, line3 );
-			DrawArrowHelper.DrawArr( dir1, mainLine.X1, mainLine.Y1, mainLine.X2, mainLine.Y2, line4, line5, line6 );
+			GUIDrawArrowHelper.DrawArr( dir1, mainLine.X1, mainLine.Y1, mainLine.X2, mainLine.Y2, line1, line2, line3 );
+			GUIDrawArrowHelper.DrawArr( dir1, mainLine.X1, mainLine.Y1, mainLine.X2, mainLine.Y2, line4, line5, line6 );
 
 			AddTempLine( line1, false, false, index, isVisible, true, title, ttText );
 			AddTempLine( line2, false, false, index, isVisible, true, null, ttText );

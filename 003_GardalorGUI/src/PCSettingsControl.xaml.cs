@@ -27,7 +27,7 @@ namespace Gardalor.GUI
     public partial class PCSettingsControl : UserControl
     {
         public Gardalor.Analysis.TrackerNS.ChannelSettings Settings { get; private set; }
-        public GeneralSettings GenSettings { get; private set; }
+        public Gardalor.Analysis.TrackerNS.GeneralSettings GenSettings { get; private set; }
         private readonly AlertSettingsHelper _settingsHelper;
 
         //VideoAnlast для анализа видеопотока с обновлением настроек
@@ -35,7 +35,7 @@ namespace Gardalor.GUI
         //Нужно ли предупреждать об изменении метода подсчета на оптический поток
         bool _showMethodChangingWarning = false;
 
-        public void SetSettings(Guid channelId, ChannelSettings chSet, GeneralSettings genSet)
+        public void SetSettings(Guid channelId, ChannelSettings chSet, Gardalor.Analysis.TrackerNS.GeneralSettings genSet)
         {
             Settings = chSet;
             if (_settingsHelper != null)
@@ -320,7 +320,7 @@ namespace Gardalor.GUI
                 LoadEmptyImage();
             }
 
-            public void LoadGeneralParams (GeneralSettings genSettings)
+            public void LoadGeneralParams (Gardalor.Analysis.TrackerNS.GeneralSettings genSettings)
             {
             }
 

@@ -7,7 +7,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Gardalor.Common;
-using Gardalor.Localization;
+using Localization;
 using Brushes = System.Windows.Media.Brushes;
 
 namespace Gardalor.GUI

@@ -20,6 +20,8 @@ namespace GUISDK.Themes
 
         public static readonly Brush DarkGrayBrush = CreateFrozenBrush(Color.FromRgb(0x55, 0x55, 0x55));
 
+        public static readonly SolidColorBrush LightGrayBrush = (SolidColorBrush)CreateFrozenBrush(Color.FromRgb(0xD3, 0xD3, 0xD3));
+
         public static readonly Style LightToolTipStyle = CreateLightToolTipStyle();
 
         public static readonly Style DarkMediumTextBlockStyle = CreateDarkMediumTextBlockStyle();

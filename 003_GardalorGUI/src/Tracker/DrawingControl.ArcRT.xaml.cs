@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Gardalor.Analysis.TrackerNS;
 using Gardalor.Common;
 using GUISDK;
-using LtvGorizontSDK;
 
 namespace Gardalor.GUI.Tracker
 {
