@@ -80,6 +80,7 @@ namespace Server
                 CanConfigureWorkplace = (bool?)g.Attribute("canConfigureWorkplace") ?? false,
                 CanAcceptAlarmWithoutConfirmation = (bool?)g.Attribute("canAcceptAlarmWithoutConfirmation") ?? false,
                 CanShutdown = (bool?)g.Attribute("canShutdown") ?? false,
+                CanAccessExpertMode = (bool?)g.Attribute("canAccessExpertMode") ?? false,
                 CanAccessEditingAnalystPluginsInClient = (bool?)g.Attribute("canAccessEditingAnalystPluginsInClient"),
                 CanUseDatabase = (bool?)g.Attribute("canUseDatabase") ?? false,
                 CanAccessReports = (bool?)g.Attribute("canAccessReports") ?? false,
@@ -111,6 +112,7 @@ namespace Server
                     Name = (string)c.Attribute("name"),
                     ArchiveEnabled = (bool?)c.Attribute("archiveEnabled") ?? false,
                     IsUseDeviceArchive = (bool?)c.Attribute("useDeviceArchive") ?? false,
+                    Ip = (string)c.Attribute("ip"),
                     ServerId = (Guid?)c.Attribute("server") ?? CommonConfig.Servers[0].Id
                 };
                 CommonConfig.ChannelsConfig.SecChannels.Add(channel);
