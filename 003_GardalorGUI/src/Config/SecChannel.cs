@@ -41,6 +41,8 @@ namespace Gardalor.Config
 
         public RotationModes ArchiveRotationMode { get; set; }
 
+        public Guid DevTypeId { get; set; }
+
         IEnumerable<ISecObjectDescription> ISecObjectDescription.ChildObjects
         {
             get { return new ISecObjectDescription[0]; }

@@ -19,7 +19,24 @@ namespace Gardalor.RealTimeFrameProviding
         /// </summary>
         public IRawFramesProvider RawFramesProvider { get; set; }
 
+        /// <summary>
+        /// Приёмник команд устройству канала (например, переключения выходов); null, если сервер их не принимает.
+        /// </summary>
+        public Action<RawCameraCommand> CommandSink { get; set; }
+
         public event EventHandler<CoreEventModel> EventReceived;
+
+        public bool SendCommand(RawCameraCommand command)
+        {
+            var commandSink = CommandSink;
+            if (commandSink == null)
+            {
+                return false;
+            }
+
+            commandSink(command);
+            return true;
+        }
 
         public void OnEventReceived(CoreEventModel coreEventModel)
         {

@@ -43,6 +43,12 @@ namespace Gardalor.GUI.Gis.StateManager
             ListenChannel(ioModel.ChannelId);
         }
 
+        public void Send(Guid channelId, IoStatus ioStatus, int ioNumber)
+        {
+            var channel = _rtChannelsProvider.GetRealTimeCameraChannel(channelId);
+            channel?.SendCommand(new RawSetOutputIOCommand(ioNumber, ioStatus == IoStatus.IoHigh ? 1 : 0));
+        }
+
         public void Dispose()
         {
             foreach (var channel in _channels.Values)
