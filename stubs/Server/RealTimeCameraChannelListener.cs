@@ -1,6 +1,7 @@
 // Stand-in for the client library's listener of channel events: passes the device events that
 // the stand-in's devices raise to the subscribers that registered their type, and to the
-// channel's own subscribers (the doorphone log listens there).
+// channel's own subscribers (the doorphone log listens there). The devices take the output switch
+// commands sent to their channels and keep the output levels.
 using System;
 using System.Collections.Generic;
 using Gardalor;
@@ -13,10 +14,17 @@ namespace Server
     {
         private readonly HashSet<Type> _registeredTypes = new HashSet<Type>();
         private readonly IRtChannelsProvider _rtChannelsProvider;
+        private readonly Dictionary<Tuple<Guid, int>, int> _outputLevels = new Dictionary<Tuple<Guid, int>, int>();
 
-        internal RealTimeCameraChannelListener(IRtChannelsProvider rtChannelsProvider)
+        internal RealTimeCameraChannelListener(IRtChannelsProvider rtChannelsProvider, IEnumerable<Guid> channelIds)
         {
             _rtChannelsProvider = rtChannelsProvider;
+            foreach (Guid channelId in channelIds)
+            {
+                RealTimeCameraChannel channel = rtChannelsProvider.GetRealTimeCameraChannel(channelId);
+                if (channel != null)
+                    channel.CommandSink = command => ApplyCommand(channelId, command);
+            }
         }
 
         public event EventHandler<CoreEventModel> ChannelEventHappend;
@@ -51,6 +59,24 @@ namespace Server
             }
 
             ChannelEventHappend?.Invoke(this, coreEventModel);
+        }
+
+        /// <summary>
+        /// The level a device's output was last switched to, or null while no command switched it.
+        /// </summary>
+        public int? GetOutputLevel(Guid channelId, int portId)
+        {
+            lock (_outputLevels)
+                return _outputLevels.TryGetValue(Tuple.Create(channelId, portId), out int level) ? level : (int?)null;
+        }
+
+        private void ApplyCommand(Guid channelId, RawCameraCommand command)
+        {
+            if (command is RawSetOutputIOCommand setOutput)
+            {
+                lock (_outputLevels)
+                    _outputLevels[Tuple.Create(channelId, setOutput.PortID)] = setOutput.Value;
+            }
         }
 
         private static StreamState? GetStreamState(SystemEventBase deviceEvent)

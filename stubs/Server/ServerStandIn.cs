@@ -6,6 +6,7 @@ using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
 using Gardalor.Config.ConfigProviding;
 using Gardalor.RealTimeFrameProviding;
+using System.Linq;
 
 namespace Server
 {
@@ -26,7 +27,7 @@ namespace Server
             var rtChannelsProvider = new RtChannelsProvider(ChannelsConfigReader, Configuration);
             RtChannelsProvider = rtChannelsProvider;
             RtChannelsController = rtChannelsProvider;
-            RealTimeCameraChannelListener = new RealTimeCameraChannelListener(rtChannelsProvider);
+            RealTimeCameraChannelListener = new RealTimeCameraChannelListener(rtChannelsProvider, ChannelsConfigReader.GetAllConfigs().Select(config => config.ChDef.Id));
             ArchiveRecordsReader = new ArchiveRecordsReader(configurationFilePath, Configuration.CommonConfig.Servers[0].Id);
             ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath);
         }

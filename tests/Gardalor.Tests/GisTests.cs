@@ -16,6 +16,9 @@ using Gardalor.GUI.GIS.MapProvider;
 using Gardalor.GUI.GIS.OverlaysSelector.TreeView;
 using Gardalor.GUI.Gis.ContentPermissionsProvider;
 using Gardalor.GUI.Gis.SensorAndRelay;
+using Gardalor.GUI.Gis.StateManager;
+using Gardalor.Gis.States;
+using Gardalor.RealTimeFrameProviding;
 using Gardalor.GUI.Plans;
 using Gardalor.GUI.GIS.UIServices;
 using Gardalor.GUI.Gis.UIObjects;
@@ -73,6 +76,29 @@ namespace Gardalor.Tests
 
             gisPart.ConvertToNewConfig();
             Assert.Equal(5, gisPart.ObjectsModels.Count);
+        }
+
+        [Fact]
+        public void DeviceStatesReachTheMapObjectsAndRelaysAreSwitchedOnTheDevice()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            var gisPart = new GisPart(GetConfig(server).GisConfig.GisPlan);
+            gisPart.ConvertToNewConfig();
+            var cameras = gisPart.ObjectsModels.OfType<CameraObjectModel>().ToList();
+            var relay = gisPart.ObjectsModels.OfType<IoObjectModel>().Single(io => io.ObjectType == ObjectType.Relay);
+
+            // As the map view model joins them: the events manager's device events go to the state manager.
+            var eventsManager = new EventsManager(server.RtChannelsProvider, null);
+            var stateManager = new ObjectsStateManager(gisPart);
+            eventsManager.IncomingDeviceEvent += (s, e) => stateManager.ChangeDeviceState(e.ChannelId, e.DeviceState);
+            cameras.ForEach(eventsManager.Subscribe);
+
+            server.RealTimeCameraChannelListener.RaiseDeviceEvent(Entrance, new DeviceNoDataConnectionEvent());
+            eventsManager.Send(relay.ChannelId, IoStatus.IoHigh, relay.IoNumber);
+
+            Assert.False(cameras.Single(c => c.ChannelId == Entrance).DeviceState.IsConnected);
+            Assert.True(cameras.Single(c => c.ChannelId == Parking).DeviceState.IsConnected);
+            Assert.Equal(1, server.RealTimeCameraChannelListener.GetOutputLevel(relay.ChannelId, relay.IoNumber));
         }
 
         [Fact]
