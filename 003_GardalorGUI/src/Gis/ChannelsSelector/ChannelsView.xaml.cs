@@ -1,0 +1,10 @@
+namespace Gardalor.GUI.Gis.ChannelsSelector
+{
+    public partial class ChannelsView
+    {
+        public ChannelsView()
+        {
+            InitializeComponent();
+        }
+    }
+}

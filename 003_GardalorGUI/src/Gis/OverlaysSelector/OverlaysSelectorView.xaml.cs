@@ -1,0 +1,10 @@
+namespace Gardalor.GUI.Gis.OverlaysSelector
+{
+    public partial class OverlaysSelectorView
+    {
+        public OverlaysSelectorView()
+        {
+            InitializeComponent();
+        }
+    }
+}

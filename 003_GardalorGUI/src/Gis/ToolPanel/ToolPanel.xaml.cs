@@ -1,0 +1,10 @@
+namespace Gardalor.GUI.Gis.ToolPanel
+{
+    public partial class ToolPanel
+    {
+        public ToolPanel()
+        {
+            InitializeComponent();
+        }
+    }
+}
