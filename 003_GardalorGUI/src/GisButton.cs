@@ -21,11 +21,9 @@ using Gardalor.GUI.GIS.UIServices;
 using Gardalor.Gis;
 using Gardalor.GUI.Gis;
 using Localization;
-using Config;
-using Gardalor.GUI.Icons.Gis;
 using Gardalor.RealTimeFrameProviding;
 using Gardalor.GUI.Security.DigitalSignature;
-using Gardalor.GUI.SecondaryServices;
+using Gardalor.Archiving;
 
 namespace Gardalor.GUI
 {
