@@ -141,6 +141,11 @@ namespace Gardalor
             return McMessageBox.Show(FindActiveWindow(), message, Strings.GUI.GUIcommon.InformationTitle, McMessageBoxButton.YesNo, MessageBoxType.Question) == MessageBoxResult.Yes;
         }
 
+        public static bool ConfirmDlg(Visual owner, string message)
+        {
+            return McMessageBox.Show(owner ?? FindActiveWindow(), message, Strings.GUI.GUIcommon.InformationTitle, McMessageBoxButton.YesNo, MessageBoxType.Question) == MessageBoxResult.Yes;
+        }
+
         public static Window FindActiveWindow()
         {
             return GUISDK.Helpers.AncestorHelper.FindActiveWindow();
