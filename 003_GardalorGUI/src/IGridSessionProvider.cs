@@ -1,7 +1,6 @@
 /*
  * Exposes four grid sessions: current, monitoring, archive and remote client.
  */
-using GUISDK.Tracking;
 
 namespace Gardalor.GUI
 {
