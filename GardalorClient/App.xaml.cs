@@ -137,7 +137,8 @@ namespace GardalorClient
                 userAuthenticationService,
                 userInteractiveService,
                 new FrameDecodingService(),
-                server.ArchiveRecordsReader);
+                server.ArchiveRecordsReader,
+                new TimeZoneSettingsProvider(server.ConfigController, _clientConfigsProvider.AlwaysUseClientTimeZone));
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
 

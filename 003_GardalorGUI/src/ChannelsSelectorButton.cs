@@ -49,7 +49,7 @@ namespace Gardalor.GUI
                 return this.ContentInstance;
             }
 
-            var channelsInGridSelector = new ChannelsInGridSelector(_externalData, _externalData.FrameDecodingService, _externalData.RootSecObject, _timeZoneSettingsProvider);
+            var channelsInGridSelector = new ChannelsInGridSelector(_externalData, (FrameDecodingService)_externalData.FrameDecodingService, _externalData.RootSecObject, (TimeZoneSettingsProvider)_timeZoneSettingsProvider);
             channelsInGridSelector.Cancelling += RaiseCancelling;
 
             Point cameraMenuPosition = new Point();

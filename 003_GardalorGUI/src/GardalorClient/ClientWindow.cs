@@ -46,7 +46,8 @@ namespace Gardalor.GUI.GardalorClient
             UserAuthenticationService userAuthenticationService,
             IUserInteractiveService userInteractiveService,
             IFrameDecodingService frameDecodingService,
-            IArchiveRecordsReader archiveRecordsReader)
+            IArchiveRecordsReader archiveRecordsReader,
+            ITimeZoneSettingsProvider timeZoneSettingsProvider)
         {
             _clientConfigsProvider = clientConfigsProvider ?? throw new ArgumentNullException(nameof(clientConfigsProvider));
             _guardController = guardController ?? throw new ArgumentNullException(nameof(guardController));
@@ -59,7 +60,7 @@ namespace Gardalor.GUI.GardalorClient
             _archiveIntervalsProvider = new ArchiveIntervalsProvider(archiveRecordsReader);
             DecodedVideoProvider = new DecodedVideoProvider();
             CloudUserConnectionInformationProvider = new CloudUserConnectionInformationProvider(userAuthenticationService);
-            _toolPanelButtonFactory = new ToolPanelButtonFactory(this);
+            _toolPanelButtonFactory = new ToolPanelButtonFactory(this, timeZoneSettingsProvider);
         }
 
         public event Action ChannelsConfigChanged;
@@ -252,9 +253,11 @@ namespace Gardalor.GUI.GardalorClient
 
             _toolPanel.SmallLogo.LogoExternalData = this;
             _toolPanel.BigLogo.LogoExternalData = this;
+            var channelsSelectorButton = _toolPanelButtonFactory.CreateChannelsSelectorButton();
+            channelsSelectorButton.Cancelling += () => _toolPanel.Close();
             var exitButton = _toolPanelButtonFactory.CreateExitPanelButton();
             exitButton.IsButtonVisible = ExitAvaliable;
-            _toolPanel.Initialize(new ISidePanelButton[] { exitButton });
+            _toolPanel.Initialize(new ISidePanelButton[] { channelsSelectorButton, exitButton });
 
             _clientWindowHost?.ActivateWindow();
         }
