@@ -9,5 +9,7 @@ namespace Gardalor.GUI
         public DateTime? PlayTime { get; set; }
 
         public double? PlaySpeed { get; set; }
+
+        public bool AutoStartPlaying { get; set; }
     }
 }

@@ -4,24 +4,15 @@ using System.Linq;
 using System.Windows;
 using Gardalor.ClientServer.RemoteClientControl;
 using Gardalor.Config;
-using Gardalor.Data;
-using Gardalor.Data.OrganizationStructure;
 using Gardalor.Data.ProductTypeServices;
-using Gardalor.EntityViewer.Common;
-using Gardalor.EntityViewer.EntityViewerEmbedding;
-using Gardalor.EntityViewer.ServerEventViewer;
 using Gardalor.GUI.Common;
 using Gardalor.GUI.Grids;
-using Gardalor.GUI.GuardFolder;
 using Gardalor.GUI.HelpScreen;
 using Gardalor.GUI.InputControllers;
 using Gardalor.GUI.LocalViews;
 using Gardalor.GUI.Timeline;
-using Gardalor.Log;
 using Gardalor.RealTimeFrameProviding;
-using Gardalor.Scripting;
 using GUISDK;
-using GUISDK.LifeControllers;
 
 namespace Gardalor.GUI
 {
@@ -505,9 +496,9 @@ namespace Gardalor.GUI
 
             if (IsCurrentGridModeNotRemote())
             {
-                CoreEventGenerator.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(
+                CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(
                     new EnterClientGridEvent((int) newGridType),
-                    RtChannelsProvider.GetInitiator()));
+                    Support.InitiatorProvider.GetInitiator()));
             }
 
             var surveillanceGrid = TryGetSurveillanceGrid();
@@ -574,9 +565,9 @@ namespace Gardalor.GUI
 
             if (IsCurrentGridModeNotRemote())
             {
-                CoreEventGenerator.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(
+                CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(
                     new EnterClientGridEvent((int) gridType),
-                    RtChannelsProvider.GetInitiator()));
+                    Support.InitiatorProvider.GetInitiator()));
             }
 
             var localViewCreatedEventArgs = new LocalViewCreatedEventArgs(
@@ -1209,9 +1200,9 @@ namespace Gardalor.GUI
 
             if (IsCurrentGridModeNotRemote())
             {
-                CoreEventGenerator.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(
+                CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(
                     new EnterClientGridEvent((int) newLocalViewVm.GridType),
-                    RtChannelsProvider.GetInitiator()));
+                    Support.InitiatorProvider.GetInitiator()));
             }
 
             if (needDisplacement)
@@ -1428,7 +1419,7 @@ namespace Gardalor.GUI
 
             if (IsCurrentGridModeNotRemote())
             {
-                RawEvent rawEvent;
+                SystemEventBase rawEvent;
                 if (!(grid is ArchiveGrid))
                 {
                     rawEvent = new EnterMultipictureModeEvent();
@@ -1437,7 +1428,7 @@ namespace Gardalor.GUI
                 {
                     rawEvent = new EnterExpertModeEvent();
                 }
-                CoreEventGenerator.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(rawEvent, RtChannelsProvider.GetInitiator()));
+                CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(rawEvent, Support.InitiatorProvider.GetInitiator()));
             }
 
             var surveillanceGrid = TryGetSurveillanceGrid();

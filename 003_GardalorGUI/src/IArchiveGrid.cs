@@ -34,6 +34,6 @@ namespace Gardalor.GUI
 
         void InitTimelineController(
             ICommonConfigReader commonConfigReader,
-            UserAuthenticationService userAuthenticationService);
+            IUserAuthenticationService userAuthenticationService);
     }
 }

@@ -42,6 +42,12 @@ namespace Gardalor.Config
         public bool AlwaysUseClientTimeZone;
 
         [OptionalField]
+        public string AlarmSoundFilePath;
+
+        [OptionalField]
+        public bool ShowAlertsOnlyOnAlarmMonitor;
+
+        [OptionalField]
         public bool ShowSelfDiagnosticsNotifications;
 
         [OptionalField]

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using Gardalor.ClientServer.RemoteClientControl;
+using Gardalor.Config;
 
 namespace Gardalor.GUI.LocalViews
 {
@@ -39,6 +41,54 @@ namespace Gardalor.GUI.LocalViews
                 _currentLocalViewVm = value;
                 CurrentLocalViewChanged?.Invoke();
             }
+        }
+
+        public List<GridViewerInfo> GetViewersInfoForCurrentView()
+        {
+            var result = new List<GridViewerInfo>();
+            if (CurrentLocalViewVm == null)
+                return result;
+
+            foreach (var cell in CurrentLocalViewVm.ViewCellConfigs)
+            {
+                var cellConfig = cell.CellConfig;
+                if (cellConfig == null)
+                    continue;
+
+                result.Add(new GridViewerInfo(cell.CellPositionInGrid, cellConfig.Mode, cellConfig.ChannelGuid,
+                    cellConfig.ArchivePlayParams.PlayTime, cellConfig.ArchivePlayParams.PlaySpeed));
+            }
+            return result;
+        }
+
+        public Guid GetViewIdIfViewExists(GridTypes gridType, List<Guid> channels)
+        {
+            var view = LocalViewVms.FirstOrDefault(localViewVm =>
+                localViewVm.GridType == gridType &&
+                localViewVm.ViewCellConfigs.Count == channels.Count &&
+                localViewVm.ViewCellConfigs.All(cell => cell.CellConfig != null && channels.Contains(cell.CellConfig.ChannelGuid)));
+            return view?.Id ?? Guid.Empty;
+        }
+
+        public ViewInfo GetViewInfo(LocalViewVm localViewVm)
+        {
+            return new ViewInfo
+            {
+                ViewInfoId = localViewVm.Id,
+                ViewName = localViewVm.Name,
+                GridType = localViewVm.GridType,
+                GridCells = localViewVm.ViewCellConfigs
+                    .Where(cell => cell.CellConfig != null)
+                    .Select(cell => new GridCellParameters
+                    {
+                        CellIndex = cell.CellPositionInGrid,
+                        ChannelId = cell.CellConfig.ChannelGuid,
+                        IsArchive = cell.CellConfig.Mode != GridCellMode.Realtime,
+                        ArchiveStartTime = cell.CellConfig.ArchivePlayParams.PlayTime,
+                        ArchivePlaySpeed = cell.CellConfig.ArchivePlayParams.PlaySpeed
+                    })
+                    .ToList()
+            };
         }
 
         public void AddCreatedViewUnderPinned(LocalViewVm localViewVm)

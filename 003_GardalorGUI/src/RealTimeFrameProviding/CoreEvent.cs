@@ -40,7 +40,8 @@ namespace Gardalor.RealTimeFrameProviding
 
         public DateTime Time { get; }
 
-        public static CoreEvent CreateSystemEvent(SystemEventBase systemEvent, EventInitiator initiator, EventCategories category)
+        public static CoreEvent CreateSystemEvent(SystemEventBase systemEvent, EventInitiator initiator,
+            EventCategories category = EventCategories.ApplicationUI)
         {
             if (systemEvent == null)
                 throw new ArgumentNullException(nameof(systemEvent));

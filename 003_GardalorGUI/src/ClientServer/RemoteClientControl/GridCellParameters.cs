@@ -11,5 +11,9 @@ namespace Gardalor.ClientServer.RemoteClientControl
         public Guid ChannelId { get; set; }
 
         public bool IsArchive { get; set; }
+
+        public DateTime? ArchiveStartTime { get; set; }
+
+        public double? ArchivePlaySpeed { get; set; }
     }
 }

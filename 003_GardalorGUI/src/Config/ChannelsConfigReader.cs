@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Gardalor.Config
+{
+    public class ChannelsConfigReader : IChannelsConfigReader
+    {
+        private readonly ICommonConfigReader _commonConfigReader;
+
+        public ChannelsConfigReader(ICommonConfigReader commonConfigReader)
+        {
+            _commonConfigReader = commonConfigReader ?? throw new ArgumentNullException(nameof(commonConfigReader));
+        }
+
+        public ISecObjectDescription RootSecObject => _commonConfigReader.ConfigExists
+            ? _commonConfigReader.GetCommonConfig().ChannelsConfig.RootSecObject
+            : null;
+
+        public IEnumerable<ChannelFullConfig> GetAllConfigs()
+        {
+            if (!_commonConfigReader.ConfigExists)
+            {
+                return Enumerable.Empty<ChannelFullConfig>();
+            }
+
+            var config = _commonConfigReader.GetCommonConfig();
+            return config.ChannelsConfig.SecChannels.Select(channel =>
+            {
+                var server = config.GetServer(channel.ServerId);
+                var chDef = new ChannelDeviceDef
+                {
+                    Id = channel.Id,
+                    Name = channel.Name,
+                    AddressPoint = server == null ? null : new AddressPoint(server.ServerNetworkInfo.Ip, server.ServerNetworkInfo.Port)
+                };
+                chDef.StreamsSettings[StreamTypes.MainStream] = new StreamSettings { IsEnabled = true };
+                ChannelBinding binding;
+                return new ChannelFullConfig(chDef)
+                {
+                    Bindings = config.ChannelsBindings.TryGetValue(channel.Id, out binding) ? binding : new ChannelBinding()
+                };
+            }).ToList();
+        }
+    }
+}

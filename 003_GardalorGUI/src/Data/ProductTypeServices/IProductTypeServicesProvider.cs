@@ -1,0 +1,7 @@
+namespace Gardalor.Data.ProductTypeServices
+{
+    public interface IProductTypeServicesProvider
+    {
+        ProductType GetProductType();
+    }
+}
