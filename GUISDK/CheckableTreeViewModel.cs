@@ -12,6 +12,8 @@ namespace GUISDK
 
         public ObservableCollection<CheckableTreeViewModel> Children { get; } = new ObservableCollection<CheckableTreeViewModel>();
 
+        public bool IsCheckable { get; set; } = true;
+
         public string Header
         {
             get { return NotifyPropertyGet(() => Header); }

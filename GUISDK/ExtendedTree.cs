@@ -57,6 +57,7 @@ namespace GUISDK
 
             var checkBox = new FrameworkElementFactory(typeof(CheckBox));
             checkBox.SetValue(FrameworkElement.VerticalAlignmentProperty, VerticalAlignment.Center);
+            checkBox.SetBinding(UIElement.VisibilityProperty, new Binding(nameof(CheckableTreeViewModel.IsCheckable)) { Converter = new BooleanToVisibilityConverter() });
             checkBox.SetBinding(System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, new Binding(nameof(CheckableTreeViewModel.IsChecked)) { Mode = BindingMode.TwoWay });
             panel.AppendChild(checkBox);
 

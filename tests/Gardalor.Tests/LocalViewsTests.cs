@@ -135,6 +135,37 @@ namespace Gardalor.Tests
             Assert.All(interactor.SetViews, id => Assert.Equal(view.Id, id));
         }
 
+        [Fact]
+        public void RemoteMonitorViewsAreListedWithTheCurrentOneSelected()
+        {
+            var camera = Guid.NewGuid();
+            var current = View("current");
+            var interactor = new Interactor { CurrentViewsController = new LocalViewsController(new BaseViewVm[] { current }, new Guid[0], current.Id) };
+            var panel = new Gardalor.GUI.Videowall.Controller.VideowallControllerLeftPanelVm(interactor);
+            LocalViewVm updated = null;
+            panel.ViewsUpdated += view => updated = view;
+
+            var monitor = new Gardalor.ClientServer.RemoteClientControl.MonitorInfo();
+            monitor.ViewInfos.Add(new Gardalor.ClientServer.RemoteClientControl.ViewInfo { ViewInfoId = Guid.NewGuid(), ViewName = "other", GridType = GridTypes.Grid1X4 });
+            monitor.ViewInfos.Add(new Gardalor.ClientServer.RemoteClientControl.ViewInfo
+            {
+                ViewInfoId = current.Id,
+                ViewName = "current",
+                GridType = GridTypes.Grid1X4,
+                GridCells = { new Gardalor.ClientServer.RemoteClientControl.GridCellParameters { CellIndex = 2, ChannelId = camera } }
+            });
+            panel.UpdateRemoteViews(monitor);
+
+            Assert.Equal(new[] { "other", "current" }, panel.RemoteViews.Select(v => v.Name).ToArray());
+            Assert.Same(panel.RemoteViews[1], updated);
+            Assert.Same(updated, panel.SelectedView);
+            Assert.Equal(camera, updated.ViewCellConfigs.Single(c => c.CellPositionInGrid == 2).CellConfig.ChannelGuid);
+
+            panel.UpdateRemoteViews(new Gardalor.ClientServer.RemoteClientControl.MonitorInfo());
+            Assert.Empty(panel.RemoteViews);
+            Assert.Null(updated);
+        }
+
         private class Interactor : ILocalViewsInteractor
         {
 #pragma warning disable 67
