@@ -5,9 +5,7 @@ namespace Gardalor.GUI
 	using Gardalor.Config;
 	using Gardalor.GUI.ArchiveEpisodes;
 	using Gardalor.GUI.Security.DigitalSignature;
-	using Gardalor.GUI.VideowallsManagement;
 	using Gardalor.GUI.InputControllers;
-	using Gardalor.GUI.Security.Common;
 
 	internal class RemoteClientGrid : RealtimeGrid, IDisposable, IRemoteClientGrid, ISurveillanceGridEx, IDraggableViewersGrid, IChannelsGrid, ISurveillanceGrid, IInputControllerActionsProcessor
 	{
@@ -25,7 +23,7 @@ namespace Gardalor.GUI
 			IDigitalSignatureService digitalSignatureService,
 			ITimeZoneSettingsProvider timeZoneSettingsProvider,
 			IArchiveEpisodesGuiService archiveEpisodesGuiService,
-			IArchiveIntervalsProvider archiveIntervalsProvider,
+			Archiving.IArchiveIntervalsProvider archiveIntervalsProvider,
 			IUserAuthenticationService userAuthenticationService)
 			: base(
 				gridConfigsProvider,
