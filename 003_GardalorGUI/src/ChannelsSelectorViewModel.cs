@@ -16,7 +16,7 @@ namespace Gardalor.GUI
 
         public ChannelsSelectorViewModel(FrameDecodingService frameDecodingService,
             ISecObjectDescription rootSecObject,
-            TimeZoneSettingsProvider timeZoneSettingsProvider)
+            TimeZoneSettingsProvider timeZoneSettingsProvider = null)
         {
             FrameDecodingService = frameDecodingService;
             RootSecObjectDescription = rootSecObject;

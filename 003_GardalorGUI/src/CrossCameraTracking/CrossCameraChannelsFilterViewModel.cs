@@ -45,7 +45,7 @@ namespace Gardalor.GUI.CrossCameraTracking
         }
 
         public CrossCameraChannelsFilterViewModel(IChannelsProvider channelsProvider,
-                                                  AnalyseSDK.Services.IFrameDecodingService frameDecodingService,
+                                                  FrameDecodingService frameDecodingService,
                                                   ISecObjectDescription secObjectDescription)
         {
             if (channelsProvider == null)

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using GUISDK.Controls;
-using GUISDK.DataProviders.Ztree;
 using GUISDK.Themes;
 using Localization;
 
@@ -23,7 +22,7 @@ namespace Gardalor.GUI.CrossCameraTracking
 
         public PathGeometry SettingsIcon
         {
-            get { return PathIconDictionary.GetTemplateByName("CrossCamera32Px"); }
+            get { return PathIconDictionary.GetGeometryByName("CrossCamera32Px"); }
         }
 
         public string SettingsDescription
