@@ -1,6 +1,6 @@
 using Gardalor.Config;
 using GUISDK.Helpers;
-using Localization.Strings;
+using static Localization.Strings;
 using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Controls;
