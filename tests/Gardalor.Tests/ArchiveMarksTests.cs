@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using Gardalor.GUI;
 using Gardalor.GUI.ArchiveMarks;
 using Gardalor.Archiving;
@@ -28,6 +29,39 @@ namespace Gardalor.Tests
             Assert.Equal("admin", mark.Username);
             Assert.Equal(ArchiveMarkPriority.High, mark.Priority);
             Assert.Equal(new DateTime(2026, 12, 8, 11, 0, 0, DateTimeKind.Utc), mark.MarkUtcTime);
+        }
+
+        [Fact]
+        public void MarksViewerListsTheFoundMarksNewestFirstUnlessBackwardOrderIsChosen()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            var finder = new ArchiveMarksFinder(server.ArchiveEventsReader, server.ChannelsConfigReader.GetAllConfigs().Select(c => c.ChDef.Id),
+                new ChannelNameProvider(server.Configuration.CommonConfig.ChannelsConfig));
+            var viewModel = new ArchiveMarksViewerViewModel(finder, null, new ArchiveIntervalsProvider(server.ArchiveRecordsReader), null)
+            {
+                DateTimeStartUtc = new DateTime(2026, 12, 1, 0, 0, 0, DateTimeKind.Utc),
+                DateTimeEndUtc = new DateTime(2026, 12, 31, 0, 0, 0, DateTimeKind.Utc)
+            };
+
+            Assert.Equal(new[] { "Parking check", "Delivery" }, FindMarkNames(viewModel));
+
+            viewModel.UseBackwardOrder = true;
+            Assert.Equal(new[] { "Delivery", "Parking check" }, FindMarkNames(viewModel));
+        }
+
+        private static string[] FindMarkNames(ArchiveMarksViewerViewModel viewModel)
+        {
+            var found = new ManualResetEventSlim();
+            viewModel.PropertyChanged += (sender, args) =>
+            {
+                if (args.PropertyName == nameof(ArchiveMarksViewerViewModel.IsSearchStarted) && !viewModel.IsSearchStarted)
+                {
+                    found.Set();
+                }
+            };
+            viewModel.FindArchiveMarks();
+            Assert.True(found.Wait(10000));
+            return viewModel.ArchiveMarkEvents.Select(mark => mark.MarkName).ToArray();
         }
     }
 }
