@@ -1,7 +1,9 @@
 // Stand-in for the client library's archive events reader: the events that the served
-// configuration lists (<Events><Event channel time category alarm /></Events>, times in UTC),
+// configuration lists (<Events><Event channel time category alarm /></Events>, times in UTC; an
+// event with a mark attribute is an archive mark with its id, info, user and priority),
 // selected by each unified-log query's channels, categories, event types and interval, ordered,
-// then cut by its offset and limit.
+// then cut by its offset and limit; its event types are those of the listed events (channel
+// events, with no event sources).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -25,13 +27,28 @@ namespace Server
                 ? new List<ArchiveEventWithInitiator>()
                 : events.Elements("Event").Select(e => new ArchiveEventWithInitiator(
                     (Guid)e.Attribute("channel"),
-                    new RawEvent
-                    {
-                        EventTime = DateTime.Parse((string)e.Attribute("time"), CultureInfo.InvariantCulture,
-                            DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal)
-                    },
+                    CreateRawEvent(e, DateTime.Parse((string)e.Attribute("time"), CultureInfo.InvariantCulture,
+                        DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal)),
                     (EventCategories)Enum.Parse(typeof(EventCategories), (string)e.Attribute("category") ?? "Common"),
                     (bool?)e.Attribute("alarm") ?? false)).ToList();
+        }
+
+        private static RawEvent CreateRawEvent(XElement e, DateTime eventTime)
+        {
+            if (e.Attribute("mark") == null)
+            {
+                return new RawEvent { EventTime = eventTime };
+            }
+
+            return new ArchiveMarkEvent
+            {
+                EventTime = eventTime,
+                Id = (Guid?)e.Attribute("id") ?? Guid.Empty,
+                Name = (string)e.Attribute("mark"),
+                Info = (string)e.Attribute("info"),
+                UserName = (string)e.Attribute("user"),
+                Priority = (ArchiveMarkPriority)Enum.Parse(typeof(ArchiveMarkPriority), (string)e.Attribute("priority") ?? "Normal")
+            };
         }
 
         public Task<FindUnifiedLogEventsResult> FindUnifiedLogEventsAsync(UnifiedLogEventsSearchParams searchParams)
@@ -50,6 +67,13 @@ namespace Server
                 .Cast<IArchiveEventWithInitiator>().ToArray();
             DateTime? minArchiveTime = _events.Count == 0 ? (DateTime?)null : _events.Min(e => e.RawEvent.EventTime);
             return Task.FromResult(new FindUnifiedLogEventsResult(minArchiveTime, found));
+        }
+
+        public List<ArchiveEventType> GetEventTypes(bool includeChannelEvents, bool includeSystemEvents)
+        {
+            return _events.Select(e => e.RawEvent.GetType()).Distinct()
+                .Where(t => includeChannelEvents)
+                .Select(t => new ArchiveEventType(t.GUID, new List<Guid>())).ToList();
         }
 
         private static bool IsOfSelectedTypeAndCategory(UnifiedLogEventsSearchParams searchParams, ArchiveEventWithInitiator archiveEvent)
