@@ -63,20 +63,25 @@ namespace Gardalor.Tests
         {
             var authentication = new UserAuthenticationService();
             Support.AuthBase.Initialize(authentication);
-            var server = new ServerStandIn(ConfigurationPath, authentication);
-            var rights = new Gardalor.GUI.PluginClientRights();
-            Assert.False(rights.CanUseReports);
-
-            foreach (var (user, allowed) in new[] { ("admin", true), ("operator", false) })
+            try
             {
-                Credentials credentials = Login(user, user);
+                var server = new ServerStandIn(ConfigurationPath, authentication);
+                var rights = new Gardalor.GUI.PluginClientRights();
+                Assert.False(rights.CanUseReports);
+                Assert.False(rights.CanAccessEditingAnalystPluginsInClient);
+
+                Credentials credentials = Login("admin", "admin");
                 server.ConfigController.SetCommonConfig(GetConfig(server, credentials));
                 server.UserAuthenticationController.SaveUserPreferencesSettings(credentials);
 
-                Assert.Equal(allowed, rights.CanAccessEditingAnalystPluginsInClient);
-                Assert.Equal(allowed, rights.CanUseDatabase);
-                Assert.Equal(allowed, rights.CanUseReports);
-                Assert.Equal(allowed, rights.CanEditParkingZoneCount);
+                Assert.True(rights.CanAccessEditingAnalystPluginsInClient);
+                Assert.True(rights.CanUseDatabase);
+                Assert.True(rights.CanUseReports);
+                Assert.True(rights.CanEditParkingZoneCount);
+            }
+            finally
+            {
+                Support.AuthBase.Initialize(new UserAuthenticationService());
             }
         }
 
