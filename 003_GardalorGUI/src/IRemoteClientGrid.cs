@@ -1,6 +1,6 @@
 namespace Gardalor.GUI
 {
-    public interface IRemoteClientGrid : ISurveillanceGrid
+    public interface IRemoteClientGrid : ISurveillanceGridEx
     {
     }
 }
