@@ -798,14 +798,14 @@ namespace Gardalor.GUI
 
         public ClientMonitorInfo GetClientMonitorInfo()
         {
-            var clientId = RtServerMonitorConfigRecord.GetClientCreatedOnMonitor(_clientConfigsPath);
+            var clientId = MultiMonitorsController.CurrentClientCreatedOnMonitor;
             var isProductTypeServicesEnabled = _productTypeServicesProvider.GetProductType().IsEdsRussiaServiceEnabled();
             return new ClientMonitorInfo(MonitoringViewsController.GetMonitorInfo(clientId, isProductTypeServicesEnabled), CurrentGridMode);
         }
 
         public MonitorInfo GetCurrentMonitorInfo()
         {
-            var clientId = RtServerMonitorConfigRecord.GetClientCreatedOnMonitor(_clientConfigsPath);
+            var clientId = MultiMonitorsController.CurrentClientCreatedOnMonitor;
             var isProductTypeServicesEnabled = _productTypeServicesProvider.GetProductType().IsEdsRussiaServiceEnabled();
             return CurrentViewsController.GetMonitorInfo(clientId, isProductTypeServicesEnabled);
         }

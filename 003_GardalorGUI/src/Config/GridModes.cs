@@ -13,14 +13,14 @@ namespace Gardalor.Config
         ArchiveFragments,
         ArchiveFragment = ArchiveFragments,
         Alarm,
-        GridAlarms,
         GridBookmarks,
-        GridGrabber,
         GridMessenger,
-        GridOverview,
         Multiselect,
         RemoteClientMain,
         RemoteClientFull,
-        ViewSwitcher
+        ViewSwitcher,
+        GridAlarms = Alarm,
+        GridGrabber = Archive,
+        GridOverview = ViewSwitcher
     }
 }

@@ -48,6 +48,39 @@ namespace Gardalor.Config
         public bool ShowAlertsOnlyOnAlarmMonitor;
 
         [OptionalField]
+        public ChannelDisplayModes DefaultChannelDisplayMode;
+
+        [OptionalField]
+        public double ArchiveStartPlayOffsetSecs;
+
+        [OptionalField]
+        public bool IsArchiveSourcesSwitchDisabled;
+
+        [OptionalField]
+        public bool UseBackgroundDecodingInFullscreen;
+
+        [OptionalField]
+        public int MaxBufferedReadArchiveFrames;
+
+        [OptionalField]
+        public bool IsGridLinesDisabled;
+
+        [OptionalField]
+        public int AutoAcceptAlarmPeriod;
+
+        [OptionalField]
+        public bool IsArchiveCacheEnabled;
+
+        [OptionalField]
+        public bool IsOpenInBrowserForbidden;
+
+        [OptionalField]
+        public bool IsMonitoringAlarmCellEnabled;
+
+        [OptionalField]
+        public bool IsLocalChannelAlarmEnabled;
+
+        [OptionalField]
         public bool ShowSelfDiagnosticsNotifications;
 
         [OptionalField]

@@ -91,6 +91,17 @@ namespace Gardalor.GUI.LocalViews
             };
         }
 
+        /// <summary>
+        /// Виды клиента, запущенного на мониторе clientCreatedOnMonitor (у клиента каждого монитора свои виды).
+        /// </summary>
+        public MonitorInfo GetMonitorInfo(int clientCreatedOnMonitor, bool isProductTypeServicesEnabled)
+        {
+            return new MonitorInfo
+            {
+                ViewInfos = LocalViewVms.Select(GetViewInfo).ToList()
+            };
+        }
+
         public void AddCreatedViewUnderPinned(LocalViewVm localViewVm)
         {
             var index = 0;
