@@ -4,8 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows;
 using Gardalor.Config;
-using Gardalor.GUI.Alarm.Control;
-using Gardalor.GUI.BookmarksViewing;
 using Gardalor.GUI.Gis.ChannelsSelector;
 using Gardalor.GUI.Gis.ContentPermissionsProvider;
 using Gardalor.GUI.Gis.Controllers;
@@ -20,7 +18,6 @@ using Gardalor.GUI.Gis.UIServices;
 using Gardalor.GUI.Gis.UIServices.Factory;
 using Gardalor.GUI.Gis.UIServices.Finder;
 using Gardalor.GUI.GIS.MapProvider;
-using Gardalor.GUI.GIS.MapProvider.MapProviderController;
 using Gardalor.GUI.GIS.MapProvider.MapsViewController;
 using Gardalor.GUI.GIS.UIServices;
 using Gardalor.GUI.Reports;
@@ -28,45 +25,15 @@ using GUISDK;
 using GUISDK.SidePanel;
 using Localization;
 using Gardalor.ClientServer.Messenger;
-using Gardalor.GUI.BookmarksViewing.ControlViewModel;
-using Gardalor.Config.Users;
-using Gardalor.GUI.BookmarksViewing.LogEvents;
-using Gardalor.GUI.Icons;
-using Gardalor.GUI.Gis.Controllers.OverlaysViewControllers;
-using Gardalor.GUI.Gis.Elements.ClusterElements;
-using Gardalor.GUI.Gis.Elements.Overlays;
-using Gardalor.GUI.Gis.OverlaysSelector.ToolPanelMenu;
 using Microsoft.Win32;
-using Gardalor.GUI.Gis.StateManager.LinkedEvents;
-using Gardalor.ClientServer.Messenger.Archive;
-using Gardalor.GUI.Gis.Wise.Clicker;
-using Gardalor.GUI.Gis.Wise.ContextMenuBuilders;
-using Gardalor.GUI.Gis.Wise.ContextMenuItems;
-using ClientLib.Archive;
-using Gardalor.GUI.Gis.ToolPanel.Menu;
-using Gardalor.GUI.Gis.MainView.Base;
-using Gardalor.GUI.Gis.StateManager.States;
-using ClientLib;
 using System.Windows.Controls;
-using Gardalor.GUI.Gis.Elements;
 using Gardalor.ClientServer;
-using Gardalor.GUI.Icons.Gis;
-using Gardalor.GUI.Gis.Images;
 using Gardalor.GUI.Gis;
-using Gardalor.GUI.ViewersSynchronization;
-using Gardalor.GUI.Gis.Wise;
-using Gardalor.GUI.Gis.Wise.ContextMenuItems.Base;
 using System.Windows.Controls.Primitives;
-using Gardalor.GUI.Gis.StateManager.States.LinkedEvents;
 using Gardalor.Gis;
-using Gardalor.GUI.Gis.OverlaysSelector.CreationState;
 using Gardalor.GUI.Plans;
-using Gardalor.GUI.SecondaryServices;
 using Gardalor.GUI.Security.DigitalSignature;
-using Dpk;
 using Gardalor.RealTimeFrameProviding;
-using ClientLib.Server;
-using ClientLib.DTO;
 
 namespace Gardalor.GUI
 {
@@ -108,7 +75,7 @@ namespace Gardalor.GUI
 
         public bool SettingsAvaliable => _settingsButton is { IsLocalSettingsOpening: true };
 
-        public bool LocalViewsAvaiable => CurrentUser.CurrentUser.Group.CanCreateViews && !IsCurrentGridModeAlarmOrOverview;
+        public bool LocalViewsAvaiable => Support.AuthBase.CurrentUser.Group.CanCreateViews && !IsCurrentGridModeAlarmOrOverview;
 
         public bool IsCurrentGridModeAlarmOrOverview => _gridsController.CurrentGridMode is GridModes.GridAlarms or GridModes.GridOverview;
         
@@ -189,9 +156,9 @@ namespace Gardalor.GUI
         {
             _toolPanel.ContentWasOpen += ToolPanelOnContentWasOpen;
 
-            if (CurrentUser.CurrentUser != null && CurrentUser.CurrentUser.Group != null)
+            if (Support.AuthBase.CurrentUser != null && Support.AuthBase.CurrentUser.Group != null)
             {
-                _archiveAvailable = CurrentUser.CurrentUser.Group.CanAccessExpertMode &&
+                _archiveAvailable = Support.AuthBase.CurrentUser.Group.CanAccessExpertMode &&
                     !IsCurrentGridModeAlarmOrOverview;
             }
 
@@ -199,10 +166,10 @@ namespace Gardalor.GUI
 
             _toolPanel.Initialize(buttons);
 
-            if (CurrentUser.CurrentUser == null || CurrentUser.CurrentUser.Group == null)
+            if (Support.AuthBase.CurrentUser == null || Support.AuthBase.CurrentUser.Group == null)
                 return;
 
-            _additionalUtilsPanelButton.Panel.GuardButtonEnabled = CurrentUser.CurrentUser.Group.CanChangeChannelMode;
+            _additionalUtilsPanelButton.Panel.GuardButtonEnabled = Support.AuthBase.CurrentUser.Group.CanChangeChannelMode;
             _additionalUtilsPanelButton.IsButtonVisible = _additionalUtilsPanelButton.Panel.AdditionalProgramsCount > 0;
         }
 
@@ -385,15 +352,15 @@ namespace Gardalor.GUI
             _localViewsEditorButton.IsButtonVisible = LocalViewsAvaiable;
             _exitButton.IsButtonVisible = ExitAvaliable;
             _settingsButton.IsButtonVisible = res;
-            _unifiedLogButton.IsButtonVisible = CurrentUser.CurrentUser.Group.CanAccessUnifiedLog && res;
+            _unifiedLogButton.IsButtonVisible = Support.AuthBase.CurrentUser.Group.CanAccessUnifiedLog && res;
             _searchButton.IsButtonVisible = _toolPanelUserPermission.IsUnifiedSearchEnabled() && res;
             _plansButton.IsButtonVisible = _toolPanelUserPermission.IsPlansEnabled() && res;
-            _reportsButton.IsButtonVisible = CurrentUser.CurrentUser.Group.CanAccessReports && res;
+            _reportsButton.IsButtonVisible = Support.AuthBase.CurrentUser.Group.CanAccessReports && res;
             bool isUnionUser = _externalData.CurrentUser.IsUnionUser;
             bool isCloudAllowed = isUnionUser || !_externalData.CloudUserConnectionInformationProvider.IsUserAuthorizedInCloud();
             bool isGisAvailableForUser = !_disabledFeaturesInfo.IsPaidGisFeature() || (isUnionUser && _toolPanelUserPermission.IsGisEnabled());
             _gisButton.IsButtonVisible = res && isGisAvailableForUser &&
-                                         CurrentUser.CurrentUser.Group.CanAccessGis &&
+                                         Support.AuthBase.CurrentUser.Group.CanAccessGis &&
                                          isCloudAllowed;
             _cloudPersonalAreaButton.IsButtonVisible = _externalData.CloudUserConnectionInformationProvider.IsUnionCloudUser();
         }
