@@ -24,7 +24,6 @@ namespace Gardalor.GUI
         private readonly bool _autoAccept;
         private readonly int _closeAfterSecs;
         private readonly bool _showMonitoringAlarmCell;
-        private readonly IToStringConverter _toStringConverter;
 
         private readonly HashSet<Guid> _guardChannels = new HashSet<Guid>();
         private readonly List<Timer> _autoAcceptTimers = new List<Timer>();
@@ -54,7 +53,6 @@ namespace Gardalor.GUI
             _autoAccept = autoAccept;
             _closeAfterSecs = closeAfterSecs;
             _showMonitoringAlarmCell = showMonitoringAlarmCell;
-            _toStringConverter = toStringConverter;
         }
 
         public IReadOnlyCollection<Guid> GuardChannels
