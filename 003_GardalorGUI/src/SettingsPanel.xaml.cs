@@ -7,14 +7,14 @@ using Gardalor.GUI.Security.DigitalSignature;
 using GUISDK;
 using GUISDK.GuiEngine;
 using GUISDK.SidePanel;
-using Localization.Extensions;
+using Localization;
 
 namespace Gardalor.GUI
 {
 	/// <summary>
 	///     Содержимое панели настроек.
 	/// </summary>
-	public partial class SettingsPanel : ICloseableContent
+	public partial class SettingsPanel : IUndockableContent
 	{
 		private readonly IChannelsConfigReader _channelsConfigReader;
 		private readonly ClientConfigsProvider _clientConfigsProvider;
@@ -143,8 +143,7 @@ namespace Gardalor.GUI
 			var shouldDisplayChangePasswordButton = ShouldDisplayChangePasswordButton();
 			_changePasswordButton.Visibility = shouldDisplayChangePasswordButton ? Visibility.Visible : Visibility.Collapsed;
 
-            var hasOnlyConfigurableChannelsPermission = global::ClientSession.CurrentUser
-                .GetAuthInfo()
+            var hasOnlyConfigurableChannelsPermission = Gardalor.Support.AuthBase.CurrentUser
                 .UserType == UserType.UserWithConfigurableChannelsOnly;
 			_configuratorButton.Visibility = _externalData.CanConfigure && !hasOnlyConfigurableChannelsPermission
 				? Visibility.Visible : Visibility.Collapsed;
@@ -190,9 +189,9 @@ namespace Gardalor.GUI
 		{
 			RaiseClose();
             global::UsageStatistics.TrackAction("OpenClientLocalSettingsFromMainPanel");
-            using (var editor = new LocalConfigEditor(global::ClientServices.GetLocalConfigStorage(), _certificateGuiService, _userInteractiveService))
+            using (var editor = new LocalConfigEditor(_clientConfigsProvider, _certificateGuiService, _userInteractiveService))
 			{
-				editor.Initialize(_externalData, _clientConfigsProvider, global::ClientSession.CurrentUser);
+				editor.Initialize(_externalData, _clientConfigsProvider, Gardalor.Support.AuthBase.CurrentUser);
 				_isLocalSettingsOpened = true;
                 _windowPresenter.ShowCloseableContentDialog(editor, Strings.GUI.ToolPanel.LocalConfig);
 				_isLocalSettingsOpened = false;
@@ -206,7 +205,7 @@ namespace Gardalor.GUI
 
 		private bool ShouldDisplayChangePasswordButton()
 		{
-			var userType = _externalData.CurrentCredentials.GetUserInfo().UserType;
+			var userType = _externalData.CurrentCredentials.GetUser().UserType;
 			return _externalData.CanChangePassword && userType == UserType.StandardUser;
 		}
 	}

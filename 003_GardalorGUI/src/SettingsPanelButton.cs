@@ -6,7 +6,7 @@ using GUISDK;
 using GUISDK.GuiEngine;
 using GUISDK.SidePanel;
 using JetBrains.Annotations;
-using Localization.Extensions;
+using Localization;
 
 namespace Gardalor.GUI
 {

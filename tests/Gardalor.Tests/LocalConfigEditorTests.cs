@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using Gardalor.ClientServer;
+using Gardalor.ClientServer.ClientLib;
+using Gardalor.Config;
+using Gardalor.GUI;
+using Gardalor.Network;
+using Gardalor.Util;
+using Server;
+using Xunit;
+
+namespace Gardalor.Tests
+{
+    [Collection(ServerStandInTests.Collection)]
+    public class LocalConfigEditorTests
+    {
+        [Fact]
+        public void AcceptedWorkplaceSettingsAreSavedAndReadAgainAndDroppedEditsAreNot()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            var files = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(folder));
+            try
+            {
+                var editor = new LocalConfigEditorVm(Start(files))
+                {
+                    AlwaysUseClientTimeZone = true,
+                    IsDigitalSignatureEnabled = true,
+                    DigitalSignatureCertificateThumbprint = "AB12"
+                };
+                editor.Save();
+
+                var dropped = new LocalConfigEditorVm(Start(files)) { AlwaysUseClientTimeZone = false };
+
+                var reread = Start(files).LocalConfig;
+                Assert.True(reread.AlwaysUseClientTimeZone);
+                Assert.True(reread.IsDigitalSignatureEnabled);
+                Assert.Equal("AB12", reread.DigitalSignatureCertificateThumbprint);
+                Assert.True(new LocalConfigEditorVm(Start(files)).AlwaysUseClientTimeZone);
+            }
+            finally
+            {
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
+            }
+        }
+
+        private static ClientConfigsProvider Start(IClientConfigFilesProvider files)
+        {
+            var authentication = new UserAuthenticationService();
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, authentication);
+            var credentials = new Credentials("127.0.0.1", 8080, NetworkProtocol.Unencrypted, "admin", MD5Helper.MD5HashWithCheckEmpty("admin"),
+                UserType.ServerUser, AuthenticationMode.LocalServer);
+            server.ConfigController.SetCommonConfig(server.ClientLibServicesFabric
+                .CreateSingleUserConfigProvider(new ServerUrls(credentials.GetServerUrls()), credentials.GetAuthInfo())
+                .GetSingleUserConfig(ClientsConfigPriority.NetworkHighLocalLow));
+            server.UserAuthenticationController.SaveUserPreferencesSettings(credentials);
+            var provider = new ClientConfigsProvider(server.ConfigController, new VideoRenderParams(), files, authentication);
+            provider.InitializeLocalConfig();
+            return provider;
+        }
+    }
+}
