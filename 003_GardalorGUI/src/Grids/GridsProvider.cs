@@ -116,6 +116,15 @@ namespace Gardalor.GUI.Grids
                         RtChannelsProvider = _rtChannelsProvider
                     };
                     break;
+                case GridModes.RemoteClientMain:
+                case GridModes.RemoteClientFull:
+                    grid = new RemoteClientGrid(_gridConfigsProvider, _archiveExportService, _archiveFramesReceiverFabric, _channelsConfigReader,
+                        _multiServerConfigReader, _commonConfigReader, _clientConfigsProvider, _archiveEventsReader, _digitalSignatureService,
+                        _timeZoneSettingsProvider, _archiveEpisodesGuiService, _archiveIntervalsProvider, _userAuthenticationService)
+                    {
+                        RtChannelsProvider = _rtChannelsProvider
+                    };
+                    break;
                 case GridModes.Alarm:
                     grid = new AlarmGrid(_gridConfigsProvider, _archiveExportService, _archiveEpisodesGuiService, _alarmGridParameters)
                     {
