@@ -12,6 +12,7 @@ using Gardalor.GUI.Authentication.Cloud;
 using Gardalor.GUI.AutoUpdate;
 using Gardalor.GUI.GardalorClient;
 using Gardalor.GUI.Security;
+using Gardalor.GUI.Security.DigitalSignature;
 using Gardalor.GUI.Themes;
 using Gardalor.Network;
 using Gardalor.Support;
@@ -138,7 +139,12 @@ namespace GardalorClient
                 userInteractiveService,
                 new FrameDecodingService(),
                 server.ArchiveRecordsReader,
-                new TimeZoneSettingsProvider(server.ConfigController, _clientConfigsProvider.AlwaysUseClientTimeZone));
+                new TimeZoneSettingsProvider(server.ConfigController, _clientConfigsProvider.AlwaysUseClientTimeZone),
+                server.ChannelsConfigReader,
+                new MultiServerConfigReader(server.ConfigController),
+                new DigitalSignatureService(_clientConfigsProvider, userInteractiveService),
+                new CertificateGuiService(userInteractiveService),
+                new WindowPresenter());
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
 

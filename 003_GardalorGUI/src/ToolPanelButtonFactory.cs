@@ -1,4 +1,8 @@
 using System;
+using Gardalor.Config;
+using Gardalor.GUI.Security.DigitalSignature;
+using GUISDK;
+using GUISDK.GuiEngine;
 using Localization;
 
 namespace Gardalor.GUI
@@ -6,17 +10,43 @@ namespace Gardalor.GUI
     internal class ToolPanelButtonFactory
     {
         private readonly IToolPanelExternalData _externalData;
-        private readonly ITimeZoneSettingsProvider _timeZoneSettingsProvider;
+        private readonly TimeZoneSettingsProvider _timeZoneSettingsProvider;
+        private readonly IChannelsConfigReader _channelsConfigReader;
+        private readonly IMultiServerConfigReader _multiServerConfigReader;
+        private readonly IDigitalSignatureService _digitalSignatureService;
+        private readonly ICertificateGuiService _certificateGuiService;
+        private readonly IUserInteractiveService _userInteractiveService;
+        private readonly IWindowPresenter _windowPresenter;
 
-        public ToolPanelButtonFactory(IToolPanelExternalData externalData, ITimeZoneSettingsProvider timeZoneSettingsProvider)
+        public ToolPanelButtonFactory(IToolPanelExternalData externalData,
+                                      TimeZoneSettingsProvider timeZoneSettingsProvider,
+                                      IChannelsConfigReader channelsConfigReader,
+                                      IMultiServerConfigReader multiServerConfigReader,
+                                      IDigitalSignatureService digitalSignatureService,
+                                      ICertificateGuiService certificateGuiService,
+                                      IUserInteractiveService userInteractiveService,
+                                      IWindowPresenter windowPresenter)
         {
             _externalData = externalData ?? throw new ArgumentNullException(nameof(externalData));
             _timeZoneSettingsProvider = timeZoneSettingsProvider ?? throw new ArgumentNullException(nameof(timeZoneSettingsProvider));
+            _channelsConfigReader = channelsConfigReader;
+            _multiServerConfigReader = multiServerConfigReader;
+            _digitalSignatureService = digitalSignatureService;
+            _certificateGuiService = certificateGuiService;
+            _userInteractiveService = userInteractiveService;
+            _windowPresenter = windowPresenter;
         }
 
         public ChannelsSelectorButton CreateChannelsSelectorButton()
         {
             return new ChannelsSelectorButton(_externalData, _timeZoneSettingsProvider);
+        }
+
+        public SettingsPanelButton CreateSettingsPanelButton()
+        {
+            return new SettingsPanelButton(_externalData.GuardController.ClientConfigsProvider, _externalData, new ArchiveFramesReceiverFabric(),
+                _channelsConfigReader, _multiServerConfigReader, _digitalSignatureService, _certificateGuiService,
+                _externalData.CanConfigure, _userInteractiveService, _timeZoneSettingsProvider, _windowPresenter);
         }
 
         public ExitPanelButton CreateExitPanelButton()

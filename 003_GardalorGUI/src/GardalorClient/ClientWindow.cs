@@ -11,7 +11,9 @@ using Gardalor.Archiving.Sequences;
 using Gardalor.ClientServer;
 using Gardalor.Config;
 using Gardalor.Gis.Primitives.Serializable;
+using Gardalor.GUI.Security.DigitalSignature;
 using GUISDK;
+using GUISDK.GuiEngine;
 using GUISDK.Helpers;
 using GUISDK.SidePanel;
 using Localization;
@@ -47,7 +49,12 @@ namespace Gardalor.GUI.GardalorClient
             IUserInteractiveService userInteractiveService,
             IFrameDecodingService frameDecodingService,
             IArchiveRecordsReader archiveRecordsReader,
-            ITimeZoneSettingsProvider timeZoneSettingsProvider)
+            TimeZoneSettingsProvider timeZoneSettingsProvider,
+            IChannelsConfigReader channelsConfigReader,
+            IMultiServerConfigReader multiServerConfigReader,
+            IDigitalSignatureService digitalSignatureService,
+            ICertificateGuiService certificateGuiService,
+            IWindowPresenter windowPresenter)
         {
             _clientConfigsProvider = clientConfigsProvider ?? throw new ArgumentNullException(nameof(clientConfigsProvider));
             _guardController = guardController ?? throw new ArgumentNullException(nameof(guardController));
@@ -60,7 +67,8 @@ namespace Gardalor.GUI.GardalorClient
             _archiveIntervalsProvider = new ArchiveIntervalsProvider(archiveRecordsReader);
             DecodedVideoProvider = new DecodedVideoProvider();
             CloudUserConnectionInformationProvider = new CloudUserConnectionInformationProvider(userAuthenticationService);
-            _toolPanelButtonFactory = new ToolPanelButtonFactory(this, timeZoneSettingsProvider);
+            _toolPanelButtonFactory = new ToolPanelButtonFactory(this, timeZoneSettingsProvider, channelsConfigReader,
+                multiServerConfigReader, digitalSignatureService, certificateGuiService, userInteractiveService, windowPresenter);
         }
 
         public event Action ChannelsConfigChanged;
@@ -255,9 +263,11 @@ namespace Gardalor.GUI.GardalorClient
             _toolPanel.BigLogo.LogoExternalData = this;
             var channelsSelectorButton = _toolPanelButtonFactory.CreateChannelsSelectorButton();
             channelsSelectorButton.Cancelling += () => _toolPanel.Close();
+            var settingsButton = _toolPanelButtonFactory.CreateSettingsPanelButton();
+            settingsButton.VideowallConfiguratorOpened += LaunchConfigurator;
             var exitButton = _toolPanelButtonFactory.CreateExitPanelButton();
             exitButton.IsButtonVisible = ExitAvaliable;
-            _toolPanel.Initialize(new ISidePanelButton[] { channelsSelectorButton, exitButton });
+            _toolPanel.Initialize(new ISidePanelButton[] { channelsSelectorButton, settingsButton, exitButton });
 
             _clientWindowHost?.ActivateWindow();
         }
