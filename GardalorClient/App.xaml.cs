@@ -12,6 +12,7 @@ using Gardalor.GUI.Authentication.Cloud;
 using Gardalor.GUI.AutoUpdate;
 using Gardalor.GUI.GardalorClient;
 using Gardalor.GUI.Security;
+using Gardalor.GUI.Security.DigitalSignature;
 using Gardalor.GUI.Themes;
 using Gardalor.Network;
 using Gardalor.Support;
@@ -137,7 +138,13 @@ namespace GardalorClient
                 userAuthenticationService,
                 userInteractiveService,
                 new FrameDecodingService(),
-                server.ArchiveRecordsReader);
+                server.ArchiveRecordsReader,
+                new TimeZoneSettingsProvider(server.ConfigController, _clientConfigsProvider.AlwaysUseClientTimeZone),
+                server.ChannelsConfigReader,
+                new MultiServerConfigReader(server.ConfigController),
+                new DigitalSignatureService(_clientConfigsProvider, userInteractiveService),
+                new CertificateGuiService(userInteractiveService),
+                new WindowPresenter());
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
 
