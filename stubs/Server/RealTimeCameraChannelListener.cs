@@ -1,7 +1,7 @@
 // Stand-in for the client library's listener of channel events: passes the device events that
 // the stand-in's devices raise to the subscribers that registered their type, and to the
 // channel's own subscribers (the doorphone log listens there). The devices take the output switch
-// commands sent to their channels and keep the output levels.
+// commands sent to their channels and keep the output levels, and play the sound sent to them.
 using System;
 using System.Collections.Generic;
 using Gardalor;
@@ -15,6 +15,7 @@ namespace Server
         private readonly HashSet<Type> _registeredTypes = new HashSet<Type>();
         private readonly IRtChannelsProvider _rtChannelsProvider;
         private readonly Dictionary<Tuple<Guid, int>, int> _outputLevels = new Dictionary<Tuple<Guid, int>, int>();
+        private readonly Dictionary<Guid, List<RawSoundFrame>> _playedSound = new Dictionary<Guid, List<RawSoundFrame>>();
 
         internal RealTimeCameraChannelListener(IRtChannelsProvider rtChannelsProvider, IEnumerable<Guid> channelIds)
         {
@@ -23,7 +24,10 @@ namespace Server
             {
                 RealTimeCameraChannel channel = rtChannelsProvider.GetRealTimeCameraChannel(channelId);
                 if (channel != null)
+                {
                     channel.CommandSink = command => ApplyCommand(channelId, command);
+                    channel.SoundSink = frame => PlaySound(channelId, frame);
+                }
             }
         }
 
@@ -68,6 +72,25 @@ namespace Server
         {
             lock (_outputLevels)
                 return _outputLevels.TryGetValue(Tuple.Create(channelId, portId), out int level) ? level : (int?)null;
+        }
+
+        /// <summary>
+        /// The sound frames the channel's device received to play, in the order they came.
+        /// </summary>
+        public List<RawSoundFrame> GetPlayedSound(Guid channelId)
+        {
+            lock (_playedSound)
+                return _playedSound.TryGetValue(channelId, out List<RawSoundFrame> frames) ? new List<RawSoundFrame>(frames) : new List<RawSoundFrame>();
+        }
+
+        private void PlaySound(Guid channelId, RawSoundFrame frame)
+        {
+            lock (_playedSound)
+            {
+                if (!_playedSound.TryGetValue(channelId, out List<RawSoundFrame> frames))
+                    _playedSound[channelId] = frames = new List<RawSoundFrame>();
+                frames.Add(frame);
+            }
         }
 
         private void ApplyCommand(Guid channelId, RawCameraCommand command)

@@ -11,6 +11,8 @@ using Gardalor;
 using Gardalor.ClientServer;
 using Gardalor.Config;
 using Gardalor.Network;
+using Gardalor.OutputSound;
+using Gardalor.RealTimeFrameProviding;
 
 namespace Server
 {
@@ -32,6 +34,11 @@ namespace Server
         /// Frames per second of each channel that has a file of frames.
         /// </summary>
         public Dictionary<Guid, int> FramesPerSecond { get; } = new Dictionary<Guid, int>();
+
+        /// <summary>
+        /// Device types that the drivers of the configured devices register.
+        /// </summary>
+        public List<DevType_RegInfo> DeviceTypes { get; } = new List<DevType_RegInfo>();
 
         public ServerConfiguration(string filePath)
         {
@@ -103,6 +110,8 @@ namespace Server
                 });
             }
 
+            DeviceTypes.AddRange(root.Element("DeviceTypes")?.Elements("DeviceType").Select(ReadDeviceType) ?? Enumerable.Empty<DevType_RegInfo>());
+
             CommonConfig.ChannelsConfig.RootSecObject.Id = CommonConfig.Id;
             CommonConfig.ChannelsConfig.RootSecObject.Name = CommonConfig.Name;
             foreach (XElement c in root.Element("Channels").Elements("Channel"))
@@ -114,6 +123,8 @@ namespace Server
                     ArchiveEnabled = (bool?)c.Attribute("archiveEnabled") ?? false,
                     IsUseDeviceArchive = (bool?)c.Attribute("useDeviceArchive") ?? false,
                     Ip = (string)c.Attribute("ip"),
+                    DevTypeId = (Guid?)c.Attribute("devType") ?? Guid.Empty,
+                    IsProxyEnabled = (bool?)c.Attribute("proxy") ?? false,
                     ServerId = (Guid?)c.Attribute("server") ?? CommonConfig.Servers[0].Id
                 };
                 CommonConfig.ChannelsConfig.SecChannels.Add(channel);
@@ -238,6 +249,38 @@ namespace Server
             return NetworkAddressHelper.IsLocalHost(host)
                 || string.Equals(host, Dns.GetHostName(), StringComparison.OrdinalIgnoreCase)
                 || NetworkAdapters.GetAll().Any(a => a.IpAddresses.Contains(host, StringComparer.OrdinalIgnoreCase));
+        }
+
+        private static DevType_RegInfo ReadDeviceType(XElement d)
+        {
+            string outputSound = (string)d.Attribute("outputSound");
+            string deviceOutputSound = (string)d.Attribute("deviceOutputSound");
+            return new DevType_RegInfo
+            {
+                DeviceTypeGuid = (Guid)d.Attribute("id"),
+                DevTypeBrandName = (string)d.Attribute("brand"),
+                DevTypeModelName = (string)d.Attribute("model"),
+                Capabilities = (DevType_Capabilities)Enum.Parse(typeof(DevType_Capabilities), (string)d.Attribute("capabilities") ?? "0"),
+                SupportedOutputSoundCodec = string.IsNullOrEmpty(outputSound)
+                    ? Gardalor.RealTimeFrameProviding.OutputSoundCodec.None
+                    : (Gardalor.RealTimeFrameProviding.OutputSoundCodec)Enum.Parse(typeof(Gardalor.RealTimeFrameProviding.OutputSoundCodec), outputSound),
+                GetOutputSoundCodec = string.IsNullOrEmpty(deviceOutputSound)
+                    ? (GetOutputSoundCodec)null
+                    : parameters => CreateOutputSoundCodec(deviceOutputSound)
+            };
+        }
+
+        private static Gardalor.OutputSound.OutputSoundCodec CreateOutputSoundCodec(string name)
+        {
+            switch (name)
+            {
+                case "G711A":
+                    return new G711AOutputSoundCodec();
+                case "G711U":
+                    return new G711UOutputSoundCodec();
+                default:
+                    throw new InvalidDataException($"The device reports an unknown sound codec {name}.");
+            }
         }
 
         private static CultureInfo ReadLicensedLanguage(XElement licence)

@@ -42,11 +42,24 @@ namespace Server
                     throw new ServerRequestErrorException($"The server {server.Name} names no update server.");
                 case ChangeUserPasswordRequest passwordRequest:
                     return ChangeUserPassword(passwordRequest);
+                case GetOutputSoundCodecRequest soundCodecRequest:
+                    Authenticate(soundCodecRequest.AuthInfo);
+                    return GetOutputSoundCodec(soundCodecRequest.ChannelId);
                 case InteractiveSearchRequest searchRequest:
                     return _interactiveSearchIndex.Find(searchRequest);
                 default:
                     throw new ServerRequestErrorException($"The server does not serve {request.GetType().Name}.");
             }
+        }
+
+        /// <summary>
+        /// The server asks the channel's device for the codec it plays, through the device's driver.
+        /// </summary>
+        private object GetOutputSoundCodec(Guid channelId)
+        {
+            SecChannel channel = _configuration.CommonConfig.ChannelsConfig.SecChannels.FirstOrDefault(c => c.Id == channelId)
+                ?? throw new ServerRequestErrorException($"No channel {channelId} in the configuration.");
+            return channel.GetOutputSoundCodec(channel.ExtractConnectionParameters());
         }
 
         private User Authenticate(AuthInfo authInfo)

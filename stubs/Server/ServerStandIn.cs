@@ -5,6 +5,7 @@ using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
 using Gardalor.Config.ConfigProviding;
+using Gardalor.IpDevices.Registration;
 using Gardalor.RealTimeFrameProviding;
 using System.Linq;
 
@@ -15,6 +16,8 @@ namespace Server
         public ServerStandIn(string configurationFilePath, UserAuthenticationService userAuthenticationService)
         {
             Configuration = new ServerConfiguration(configurationFilePath);
+            foreach (DevType_RegInfo deviceType in Configuration.DeviceTypes)
+                PluginRegistryContainer.Container.DevTypes[deviceType.DeviceTypeGuid] = deviceType;
             ConfigController = new CommonConfigController();
             ClientLibServicesFabric = new ClientLibServicesFabric(Configuration);
             PlanImagesProvider = new PlanImagesProvider();

@@ -79,6 +79,8 @@ namespace Gardalor.RealTimeFrameProviding {
         /// <summary>
         /// Устройству требуются внешние сетевые порты.
         /// </summary>
-        ExternalNetworkPortsRequired = 0x00010000
+        ExternalNetworkPortsRequired = 0x00010000,
+
+        Doorphone = 0x00020000
     }
 }

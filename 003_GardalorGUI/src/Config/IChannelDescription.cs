@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Gardalor.RealTimeFrameProviding;
+using OutputSoundCodec = Gardalor.OutputSound.OutputSoundCodec;
 
 namespace Gardalor.Config
 {
@@ -24,5 +26,9 @@ namespace Gardalor.Config
         Dictionary<StreamTypes, StreamSettings> StreamsSettings { get; }
 
         RotationModes GetArchiveRotationMode();
+
+        OutputSoundCodec GetSupportedOutputSoundCodec();
+
+        OutputSoundCodec GetOutputSoundCodec(ConnectionParameters connectionParameters);
     }
 }

@@ -1,5 +1,9 @@
 using System;
 using System.Collections.Generic;
+using Gardalor.IpDevices.Registration;
+using Gardalor.OutputSound;
+using Gardalor.RealTimeFrameProviding;
+using OutputSoundCodec = Gardalor.OutputSound.OutputSoundCodec;
 
 namespace Gardalor.Config
 {
@@ -43,6 +47,8 @@ namespace Gardalor.Config
 
         public Guid DevTypeId { get; set; }
 
+        public bool IsProxyEnabled { get; set; }
+
         IEnumerable<ISecObjectDescription> ISecObjectDescription.ChildObjects
         {
             get { return new ISecObjectDescription[0]; }
@@ -56,6 +62,47 @@ namespace Gardalor.Config
         public RotationModes GetArchiveRotationMode()
         {
             return ArchiveRotationMode;
+        }
+
+        /// <summary>
+        /// Возможности типа устройства канала, как их зарегистрировал драйвер.
+        /// </summary>
+        public bool DeviceSupportsCapability(DevType_Capabilities capability)
+        {
+            DevType_RegInfo devType = GetDevType();
+            return devType != null && (devType.Capabilities & capability) == capability;
+        }
+
+        public ConnectionParameters ExtractConnectionParameters()
+        {
+            return new ConnectionParameters();
+        }
+
+        /// <summary>
+        /// Кодек передачи звука на устройство: динамический, если драйвер узнаёт его у устройства,
+        /// иначе по возможностям воспроизведения звука типа устройства; null, если звук не воспроизводится.
+        /// </summary>
+        public OutputSoundCodec GetSupportedOutputSoundCodec()
+        {
+            DevType_RegInfo devType = GetDevType();
+            if (devType == null)
+                return null;
+            if (devType.GetOutputSoundCodec != null)
+                return new DynamicOutputSoundCodec();
+            if ((devType.SupportedOutputSoundCodec & RealTimeFrameProviding.OutputSoundCodec.G711) != 0)
+                return new G711AOutputSoundCodec();
+            return null;
+        }
+
+        public OutputSoundCodec GetOutputSoundCodec(ConnectionParameters connectionParameters)
+        {
+            return GetDevType()?.GetOutputSoundCodec?.Invoke(connectionParameters);
+        }
+
+        private DevType_RegInfo GetDevType()
+        {
+            PluginRegistryContainer.Container.DevTypes.TryGetValue(DevTypeId, out DevType_RegInfo devType);
+            return devType;
         }
     }
 }

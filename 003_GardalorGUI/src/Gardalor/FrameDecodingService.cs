@@ -11,6 +11,11 @@ namespace Gardalor
             return new SoundFrameDecoder();
         }
 
+        public SoundEncoderFabric CreateSoundEncoderFabric()
+        {
+            return new SoundEncoderFabric();
+        }
+
         private class SoundFrameDecoder : IDecodingFrameProcessor
         {
             public ImageDecodingResult DecodeSoundFrame(FrameRef frameRef)

@@ -24,6 +24,11 @@ namespace Gardalor.RealTimeFrameProviding
         /// </summary>
         public Action<RawCameraCommand> CommandSink { get; set; }
 
+        /// <summary>
+        /// Приёмник звука, передаваемого на динамик устройства канала; null, если устройство звук не принимает.
+        /// </summary>
+        public Action<RawSoundFrame> SoundSink { get; set; }
+
         public event EventHandler<CoreEventModel> EventReceived;
 
         public bool SendCommand(RawCameraCommand command)
@@ -35,6 +40,18 @@ namespace Gardalor.RealTimeFrameProviding
             }
 
             commandSink(command);
+            return true;
+        }
+
+        public bool SendSound(RawSoundFrame soundFrame)
+        {
+            var soundSink = SoundSink;
+            if (soundSink == null)
+            {
+                return false;
+            }
+
+            soundSink(soundFrame);
             return true;
         }
 

@@ -12,7 +12,8 @@ using Gardalor.Config;
 using Gardalor.Config.ConfigProviding;
 using Gardalor.Frames;
 using Gardalor.Frames.Sound;
-using Gardalor.IpDevices.OutputSoundCodecs;
+using Gardalor.OutputSound;
+using OutputSoundCodec = Gardalor.OutputSound.OutputSoundCodec;
 using Gardalor.Network;
 using Gardalor.RealTimeFrameProviding;
 using Gardalor.Sound;
@@ -144,7 +145,7 @@ public class OutputSoundTransmitter
     {
       try
       {
-        ConnectionParameters cp;
+        RealTimeFrameProviding.ConnectionParameters cp;
         OutputSoundCodec codec;
         // The codec is asked directly from the camera when the configurator is running or the
         // channel has no proxy. Otherwise the request goes through the server that serves this
@@ -157,8 +158,8 @@ public class OutputSoundTransmitter
         else
         {
           SecServer secServer = this._serverForChannelResolver.FindServerByChannel(chDef.Id);
-          NetworkProtocol serverProtocol = App.GetServerProtocol();
-          codec = new GetOutputSoundCodecRequest(secServer.GetServerUrls(serverProtocol), chDef.Id, App.CurrentUser.GetAuthInfo()).TransmitSync() as OutputSoundCodec;
+          NetworkProtocol serverProtocol = ClientContext.StartupInfo.Protocol;
+          codec = new GetOutputSoundCodecRequest(secServer.GetServerUrls(serverProtocol), chDef.Id, AuthInfo.GetCurrent()).Execute() as OutputSoundCodec;
         }
         // A null result or a result that is still dynamic is rejected. The throw is caught below,
         // so the instance keeps its dynamic codec and captured fragments keep being dropped.

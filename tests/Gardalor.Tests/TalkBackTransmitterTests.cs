@@ -1,0 +1,53 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using Gardalor.ClientServer;
+using Gardalor.ClientServer.ClientLib;
+using Gardalor.Config;
+using Gardalor.GUI;
+using Gardalor.GUI.Sound;
+using Gardalor.Network;
+using Gardalor.RealTimeFrameProviding;
+using Gardalor.Util;
+using Server;
+using Xunit;
+
+namespace Gardalor.Tests
+{
+    [Collection(ServerStandInTests.Collection)]
+    public class TalkBackTransmitterTests
+    {
+        private static readonly Guid Entrance = new Guid("04456930-cb02-4b12-9e0f-7f15c7b89d8e");
+
+        [Fact]
+        public void TheMicrophoneIsPlayedOnTheDoorphoneInTheCodecTheServerLearntFromIt()
+        {
+            var authentication = new UserAuthenticationService();
+            Support.AuthBase.Initialize(authentication);
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, authentication);
+            var credentials = new Credentials("127.0.0.1", 8080, NetworkProtocol.Unencrypted, "admin", MD5Helper.MD5HashWithCheckEmpty("admin"),
+                UserType.ServerUser, AuthenticationMode.LocalServer);
+            server.ConfigController.SetCommonConfig(server.ClientLibServicesFabric
+                .CreateSingleUserConfigProvider(new ServerUrls(credentials.GetServerUrls()), credentials.GetAuthInfo())
+                .GetSingleUserConfig(ClientsConfigPriority.NetworkHighLocalLow));
+            server.UserAuthenticationController.SaveUserPreferencesSettings(credentials);
+            ClientContext.StartupInfo = new StartupInfo(new CommandLineArgs { UserConnectionProtocol = NetworkProtocol.Unencrypted });
+            SecChannel entrance = server.ConfigController.GetCommonConfig().ChannelsConfig.SecChannels.Single(c => c.Id == Entrance);
+
+            var transmitter = OutputSoundTransmitter.CreateOutputSoundTransmitter(Entrance, new FrameDecodingService(), server.ServerForChannelResolver, server.RtChannelsProvider);
+            transmitter.Reintialize(entrance, useSoundCodecCaching: false, useAsyncReinitialization: false);
+            transmitter.StartTransmitSound();
+            var watch = Stopwatch.StartNew();
+            while (server.RealTimeCameraChannelListener.GetPlayedSound(Entrance).Count == 0 && watch.Elapsed < TimeSpan.FromSeconds(5))
+                Thread.Sleep(20);
+            transmitter.StopTransmitSound();
+
+            var played = server.RealTimeCameraChannelListener.GetPlayedSound(Entrance);
+            Assert.NotEmpty(played);
+            Assert.All(played, frame => Assert.IsType<RawG711UFrame>(frame));
+            // The capturer hears silence; at 8000 Hz a 20 ms portion is 160 bytes of mu-law silence.
+            Assert.All(played, frame => Assert.Equal(Enumerable.Repeat((byte)0xFF, 160), frame.Data.Data.Skip(frame.Data.Offset).Take(frame.Data.Length)));
+        }
+    }
+}
