@@ -1,7 +1,8 @@
 // Stand-in for the client library's listener of channel events: passes the device events that
 // the stand-in's devices raise to the subscribers that registered their type, and to the
 // channel's own subscribers (the doorphone log listens there). The devices take the output switch
-// commands sent to their channels and keep the output levels, and play the sound sent to them.
+// commands sent to their channels and keep the output levels, play the sound sent to them, and a
+// doorphone tells every client who answered its call and when a client hung up.
 using System;
 using System.Collections.Generic;
 using Gardalor;
@@ -95,10 +96,18 @@ namespace Server
 
         private void ApplyCommand(Guid channelId, RawCameraCommand command)
         {
-            if (command is RawSetOutputIOCommand setOutput)
+            switch (command)
             {
-                lock (_outputLevels)
-                    _outputLevels[Tuple.Create(channelId, setOutput.PortID)] = setOutput.Value;
+                case RawSetOutputIOCommand setOutput:
+                    lock (_outputLevels)
+                        _outputLevels[Tuple.Create(channelId, setOutput.PortID)] = setOutput.Value;
+                    break;
+                case RawAcceptDoorphoneCallCommand acceptCall:
+                    RaiseDeviceEvent(channelId, new DoorphoneCallProcessedEvent { AcceptorId = acceptCall.AcceptorId, EventTime = DateTime.UtcNow });
+                    break;
+                case RawHangupDoorphoneCallCommand _:
+                    RaiseDeviceEvent(channelId, new DeviceDoorphoneEndOfCallEvent());
+                    break;
             }
         }
 

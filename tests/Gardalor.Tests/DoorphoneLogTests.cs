@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Gardalor.GUI.Doorphone.Models;
+using Gardalor.GUI.Doorphone.ViewModels;
 using Gardalor.RealTimeFrameProviding;
 using Server;
 using Xunit;
@@ -39,6 +40,49 @@ namespace Gardalor.Tests
             log.Dispose();
             devices.RaiseDeviceEvent(Entrance, new DeviceDoorphoneCallEvent());
             Assert.Equal(3, heard.Count);
+        }
+    
+
+        [Fact]
+        public void AnsweringACallTellsTheOtherClientsAndHangingUpEndsItInTheLog()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            var doorphones = server.Configuration.CommonConfig.ChannelsConfig.SecChannels.Where(c => c.Id == Entrance);
+            var model = new DoorphoneLogModel(server.RtChannelsProvider, doorphones);
+            var log = new DoorphoneLogViewModel(null, null, null);
+            var heard = new List<CoreEventModel>();
+            model.EventReceived += (s, e) =>
+            {
+                heard.Add(e.Value);
+                if (e.Value.RawEvent is DeviceDoorphoneEndOfCallEvent)
+                    log.SetAllEventsOutOfDate(e.Value.ChannelId);
+                else if (e.Value.RawEvent is DeviceDoorphoneCallEvent)
+                    log.PushEvent(new DoorphoneCallViewModel(server.RtChannelsProvider, model.Id, e.Value, "Entrance"));
+            };
+            var newCalls = 0;
+            log.NewCallCame += () => newCalls++;
+
+            server.RealTimeCameraChannelListener.RaiseDeviceEvent(Entrance, new DeviceDoorphoneCallEvent());
+            log.SelectFirstEvent();
+            DoorphoneCallViewModel call = log.SelectedEvent;
+            call.AnswerCommand.Execute(null);
+
+            var processed = (DoorphoneCallProcessedEvent)heard.Last().RawEvent;
+            Assert.Equal(model.Id, processed.AcceptorId);
+            Assert.True(call.AreWeTryingToAnswer);
+            Assert.True(processed.EventTime >= call.CallAcceptedTimeUtc);
+
+            log.HangupLastEvent();
+            Assert.IsType<DeviceDoorphoneEndOfCallEvent>(heard.Last().RawEvent);
+            Assert.True(call.IsOutOfDate);
+            Assert.False(call.AreWeTryingToAnswer);
+            call.AnswerCommand.Execute(null);
+            Assert.Equal(3, heard.Count);
+
+            call.RemoveCommand.Execute(log);
+            Assert.Empty(log.Events);
+            Assert.Equal(1, newCalls);
+            model.Dispose();
         }
     }
 }
