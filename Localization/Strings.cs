@@ -599,7 +599,12 @@ namespace Localization
 
             public static class DoorphoneLog
             {
+                public static string Answer => LocalizationManager.Instance.Translate("GUI.DoorphoneLog.Answer");
+                public static string Decline => LocalizationManager.Instance.Translate("GUI.DoorphoneLog.Decline");
                 public static string DoorphoneLogCaption => LocalizationManager.Instance.Translate("GUI.DoorphoneLog.DoorphoneLogCaption");
+                public static string Hangup => LocalizationManager.Instance.Translate("GUI.DoorphoneLog.Hangup");
+                public static string IncomingCall => LocalizationManager.Instance.Translate("GUI.DoorphoneLog.IncomingCall");
+                public static string Remove => LocalizationManager.Instance.Translate("GUI.DoorphoneLog.Remove");
             }
 
             public static class EasyCrossCameraTracking
