@@ -14,7 +14,10 @@ using Gardalor.GUI.Gis.Display;
 using Gardalor.GUI.GIS.Display;
 using Gardalor.GUI.GIS.MapProvider;
 using Gardalor.GUI.GIS.OverlaysSelector.TreeView;
+using Gardalor.GUI.Gis.ChannelsSelector;
 using Gardalor.GUI.Gis.ContentPermissionsProvider;
+using Gardalor.GUI.Gis.Controllers;
+using Gardalor.GUI.Gis.OverlaysProvider;
 using Gardalor.GUI.Gis.SensorAndRelay;
 using Gardalor.GUI.Gis.StateManager;
 using Gardalor.Gis.States;
@@ -307,6 +310,78 @@ namespace Gardalor.Tests
             selector.SelectPlanWithCamera(Parking);
 
             Assert.Equal(new List<Guid> { yard.Id, plans[0].Id }, changes);
+        }
+
+        [Fact]
+        public void TheMapKeepsTheObjectsOfTheUsersChannelsAndItsTreeFocusesTheMapOnTheChosenCamera()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            CommonConfig config = GetConfig(server);
+            // A user whose configuration lacks the server room's channel.
+            config.ChannelsConfig.RootSecObject.channels.RemoveAll(c => c.Id == ServerRoom);
+
+            // As the GIS button joins them.
+            var overlaysProvider = new GisOverlaysProvider(config.GisConfig.GisPlan.GetAllSecObjectsFromGisPlan(new ObjectIdPlanIdProvider(config.ChannelsConfig)));
+            overlaysProvider.GisPlanModel.ConvertToNewConfig();
+            var overlaysController = new OverlaysController(overlaysProvider);
+            var focused = new List<Guid>();
+            overlaysController.NeedFocusObject += (s, id) => focused.Add(id);
+            var ios = new ObjectsFinder(overlaysProvider.GisPlanModel).FindAllIos();
+            var tree = new Tree();
+            var channels = new ChannelsViewModel(overlaysController, new ConfigurationPermissions(), config.ChannelsConfig.RootSecObject, tree, ios,
+                overlaysProvider.GisPlanModel.ObjectsModels.OfType<IOverlay>().Select(c => ((CameraObject)c.SecObject()).ChannelId).ToList());
+            var editedIos = new List<Guid>();
+            channels.NeedEditIoOnChannel += (s, id) => editedIos.Add(id);
+
+            Assert.Equal(new[] { Entrance, Parking }, overlaysProvider.GisPlanModel.ObjectsModels.OfType<CameraObjectModel>().Select(c => c.ChannelId));
+            var channelNodes = channels.TopVisibleNode.Children.OfType<ChannelTreeViewModel>().ToList();
+            Assert.Equal(new[] { "Entrance", "Parking" }, channelNodes.Select(n => n.Header));
+            Assert.Equal(new[] { "Entrance door", "Entrance lock" }, channelNodes[0].Children.Select(n => n.Header));
+
+            channels.GoToCamera(Parking);
+            channelNodes[0].Children[0].IsSelected = true;
+            channels.EditIoCommand.Execute(channelNodes[0].Children[0]);
+
+            Assert.True(channelNodes[1].IsSelected);
+            Assert.Equal(new[] { Parking, EntranceDoorSensor }, focused);
+            Assert.Equal(new[] { EntranceDoorSensor }, editedIos);
+            // The whole-map layer centres on the four objects left.
+            Assert.Equal("57.623588; 56.885175", overlaysProvider.GetCurrentOverlayModel().ContentModel.WorldPosition.ToString());
+        }
+
+        [Fact]
+        public void ReopenedMapShowsTheRelayStatesTheClientSwitched()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            var gisPart = new GisPart(GetConfig(server).GisConfig.GisPlan);
+            gisPart.ConvertToNewConfig();
+            var relay = gisPart.ObjectsModels.OfType<IoObjectModel>().Single(io => io.ObjectType == ObjectType.Relay);
+            var eventsManager = new EventsManager(server.RtChannelsProvider, null);
+            var stateManager = new ObjectsStateManager(gisPart);
+            eventsManager.IncomingIoEvent += (s, e) => stateManager.ChangeDeviceState(e.ChannelId, e.IoState);
+            eventsManager.Send(relay.ChannelId, IoStatus.IoHigh, relay.IoNumber);
+            Assert.Equal(IoStatus.IoHigh, relay.DeviceState.ValueStatus);
+
+            relay.DeviceState = new DeviceState { IsConnected = true };
+            eventsManager.UpdateOutputStates();
+            Assert.NotEqual(IoStatus.IoHigh, relay.DeviceState.ValueStatus);
+
+            eventsManager.Subscribe(relay);
+            eventsManager.UpdateOutputStates();
+            Assert.Equal(IoStatus.IoHigh, relay.DeviceState.ValueStatus);
+        }
+
+        private sealed class Tree : GUISDK.IExtendedTree
+        {
+            public GUISDK.TreeViewModel TopVisibleNode { get; set; }
+
+            public void ExpandAllTree(bool isExpanded)
+            {
+            }
+
+            public void AfterInitializeTree()
+            {
+            }
         }
 
         private sealed class ConfigurationPermissions : IContentPermissionsProvider

@@ -14,6 +14,7 @@ namespace Gardalor.GUI.Gis.StateManager
         private readonly HashSet<ICamAndRecorderModel> _cameras = new HashSet<ICamAndRecorderModel>();
         private readonly HashSet<IIoDeviceModel> _ios = new HashSet<IIoDeviceModel>();
         private readonly Dictionary<Guid, RealTimeCameraChannel> _channels = new Dictionary<Guid, RealTimeCameraChannel>();
+        private readonly Dictionary<Tuple<Guid, int>, IoStatus> _outputStates = new Dictionary<Tuple<Guid, int>, IoStatus>();
 
         public EventsManager(IRtChannelsProvider rtChannelsProvider, ICommonConfigReader commonConfigReader)
         {
@@ -46,7 +47,25 @@ namespace Gardalor.GUI.Gis.StateManager
         public void Send(Guid channelId, IoStatus ioStatus, int ioNumber)
         {
             var channel = _rtChannelsProvider.GetRealTimeCameraChannel(channelId);
-            channel?.SendCommand(new RawSetOutputIOCommand(ioNumber, ioStatus == IoStatus.IoHigh ? 1 : 0));
+            if (channel != null && channel.SendCommand(new RawSetOutputIOCommand(ioNumber, ioStatus == IoStatus.IoHigh ? 1 : 0)))
+            {
+                _outputStates[Tuple.Create(channelId, ioNumber)] = ioStatus;
+                IncomingIoEvent?.Invoke(this, new IoStateEvent { ChannelId = channelId, IoState = new IoState { IoNumber = ioNumber, ValueStatus = ioStatus } });
+            }
+        }
+
+        /// <summary>
+        /// Сообщает подписанным датчикам и реле последние состояния выходов, которые им задал клиент.
+        /// </summary>
+        public void UpdateOutputStates()
+        {
+            foreach (var io in _ios)
+            {
+                if (_outputStates.TryGetValue(Tuple.Create(io.ChannelId, io.IoNumber), out IoStatus ioStatus))
+                {
+                    IncomingIoEvent?.Invoke(this, new IoStateEvent { ChannelId = io.ChannelId, IoState = new IoState { IoNumber = io.IoNumber, ValueStatus = ioStatus } });
+                }
+            }
         }
 
         public void Dispose()

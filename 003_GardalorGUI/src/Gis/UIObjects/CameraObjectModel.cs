@@ -3,7 +3,7 @@ using Gardalor.Gis;
 
 namespace Gardalor.GUI.Gis.UIObjects
 {
-    public class CameraObjectModel : BaseObjectModel, ICamAndRecorderModel
+    public class CameraObjectModel : BaseObjectModel, ICamAndRecorderModel, IOverlay
     {
         public CameraObjectModel(CameraObject cameraObject)
             : base(cameraObject)
@@ -14,6 +14,11 @@ namespace Gardalor.GUI.Gis.UIObjects
         private AlarmStateModel _alarmState;
 
         public CameraObject CameraObject { get; }
+
+        public GisObject SecObject()
+        {
+            return CameraObject;
+        }
 
         public AlarmStateModel AlarmState
         {

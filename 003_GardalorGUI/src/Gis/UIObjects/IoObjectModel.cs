@@ -4,7 +4,7 @@ using Gardalor.Gis;
 
 namespace Gardalor.GUI.Gis.UIObjects
 {
-    public class IoObjectModel : BaseObjectModel, IIoDeviceModel
+    public class IoObjectModel : BaseObjectModel, IIoDeviceModel, ISingleIoOverlay
     {
         public IoObjectModel(Gardalor.Gis.IoObject ioObject)
             : base(ioObject)
@@ -13,6 +13,11 @@ namespace Gardalor.GUI.Gis.UIObjects
         }
 
         public Gardalor.Gis.IoObject IoObject { get; }
+
+        public GisObject SecObject()
+        {
+            return IoObject;
+        }
 
         public override ObjectType ObjectType => IoType == IoType.Relay ? ObjectType.Relay : ObjectType.Sensor;
 
