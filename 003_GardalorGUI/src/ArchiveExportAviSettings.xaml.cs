@@ -5,7 +5,7 @@ namespace Gardalor.GUI
     /// <summary>
     /// Interaction logic for ArchiveExportAviSettings.xaml
     /// </summary>
-    public partial class ArchiveExportAviSettings
+    public partial class ArchiveExportAviSettings : Gardalor.Avi.IAviExportSettings
     {
         public double FpsVideoAvi => (double)FpsCombobox.SelectedValue;
 

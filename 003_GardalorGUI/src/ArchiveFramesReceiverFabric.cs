@@ -1,5 +1,9 @@
+using System;
+using System.Collections.Generic;
 using Gardalor;
+using Gardalor.RealTimeFrameProviding;
 
-public class ArchiveFramesReceiverFabric : IArchiveFramesReceiverFabric
+public abstract class ArchiveFramesReceiverFabric : IArchiveFramesReceiverFabric
 {
+    public abstract IEnumerable<RawFrame> ReadArchiveFrames(Guid channelId, DateTime fromUtcTime, DateTime toUtcTime);
 }

@@ -3,6 +3,8 @@ namespace Gardalor.GUI
   internal enum ExportArchiveErrorType
   {
     WhenConvertation,
-    WhenCreatingAviFile
+    WhenCreatingAviFile,
+    CantWriteFile,
+    FileIsLocked
   }
 }

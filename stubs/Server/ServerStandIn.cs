@@ -30,6 +30,7 @@ namespace Server
             RealTimeCameraChannelListener = new RealTimeCameraChannelListener(rtChannelsProvider, ChannelsConfigReader.GetAllConfigs().Select(config => config.ChDef.Id));
             ArchiveRecordsReader = new ArchiveRecordsReader(configurationFilePath, Configuration.CommonConfig.Servers[0].Id);
             ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath);
+            ArchiveFramesReader = new ArchiveFramesReader(Configuration, ArchiveRecordsReader);
         }
 
         public ServerConfiguration Configuration { get; }
@@ -61,6 +62,8 @@ namespace Server
         public ArchiveRecordsReader ArchiveRecordsReader { get; }
 
         public ArchiveEventsReader ArchiveEventsReader { get; }
+
+        public ArchiveFramesReader ArchiveFramesReader { get; }
 
         public MessengerHub MessengerHub { get; } = new MessengerHub();
     }

@@ -1,0 +1,11 @@
+namespace Gardalor.Archiving.ArchiveExport
+{
+    public enum ExportType
+    {
+        Avi,
+        Mcm,
+        Mp4,
+        ZipArchive,
+        Domination
+    }
+}
