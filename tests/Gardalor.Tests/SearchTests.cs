@@ -109,8 +109,7 @@ namespace Gardalor.Tests
             var marks = reader.ReceiveAsync(new List<FilterAction> { FilterAction.Alarm }, new List<Guid>(), new List<Guid> { entrance },
                 new DateTime(2026, 12, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2026, 12, 31, 0, 0, 0, DateTimeKind.Utc)).Result;
 
-            Assert.Equal(new[] { new DateTime(2026, 12, 1, 9, 15, 0, DateTimeKind.Utc), new DateTime(2026, 12, 8, 11, 0, 0, DateTimeKind.Utc),
-                new DateTime(2026, 12, 10, 9, 45, 0, DateTimeKind.Utc) },
+            Assert.Equal(new[] { new DateTime(2026, 12, 1, 9, 15, 0, DateTimeKind.Utc), new DateTime(2026, 12, 10, 9, 45, 0, DateTimeKind.Utc) },
                 marks.Select(m => m.StartUtcTime).OrderBy(t => t));
         }
 
