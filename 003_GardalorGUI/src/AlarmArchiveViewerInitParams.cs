@@ -7,7 +7,6 @@ namespace Gardalor.GUI
 
 	using global::Gardalor.GUI;
 	using global::Gardalor.GUI.LocalViews;
-	using global::Localization.Strings.GUI.ArchiveViewer;
 
 	internal class AlarmArchiveViewerInitParams : ArchiveViewerInitParams
 	{

@@ -19,14 +19,14 @@ using System.Diagnostics;
 using Gardalor.ClientServer;
 using GUISDK.Helpers;
 using Gardalor.Archiving.ArchiveExport;
+using Gardalor.Archiving;
 using Gardalor.Config;
+using Gardalor.Frames.Sound;
 using Gardalor.GUI.Controls;
 using Gardalor.GUI.Security.DigitalSignature;
-using Gardalor.GUI.Security.DigitalSignature.Verification;
 using Gardalor.RealTimeFrameProviding;
 using GUISDK.Controls;
-using GUISDK.ServerArchive;
-using Localization.Strings.GUI;
+using static Localization.Strings.GUI;
 using ArchiveExportStrings = Localization.Strings.GUI.ArchiveExport;
 using CheckBox = System.Windows.Controls.CheckBox;
 
@@ -565,7 +565,7 @@ namespace Gardalor.GUI
             // as they are.
             if (representFrameEventArgs.EndProcessing)
             {
-                _archiveExportVm.ExportStatusText = Archive.ExportFinishing;
+                _archiveExportVm.ExportStatusText = Localization.Strings.GUI.Archive.ExportFinishing;
                 return;
             }
 
@@ -767,6 +767,13 @@ namespace Gardalor.GUI
 
             ArcViewer.SetTimelineTimeZone(_timeConverter.GetTimelineTimeZone());
         }
+        private void OnStartExportClick(object sender, RoutedEventArgs e)
+        {
+            _archiveExportVm.StartExport(
+                _timeConverter.ConvertLocalToUtcTime(VisualTimeIntervalSelectorVm.IntervalStartLocalTime),
+                _timeConverter.ConvertLocalToUtcTime(VisualTimeIntervalSelectorVm.IntervalEndLocalTime));
+        }
+
         private void SetFromTimeBtn_Click(object sender, RoutedEventArgs e)
         {
             // A value above DateTime.MinValue means the viewer has received a frame; otherwise the

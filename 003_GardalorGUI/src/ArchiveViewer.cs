@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Windows.Media;
+using Gardalor.Frames.Sound;
 using Gardalor.RealTimeFrameProviding;
 
 namespace Gardalor.GUI
@@ -45,6 +47,7 @@ namespace Gardalor.GUI
             ChannelId = channelId;
             PlayTime = time;
             ResetViewer();
+            MoveToNearestVideoFrame(time);
         }
 
         public void StopArchiveIfNeeded()
@@ -84,7 +87,7 @@ namespace Gardalor.GUI
 
         public void UpdateCaption()
         {
-            ToolTip = ShowingTimeInCaption ? PlayTime.ToLocalTime().ToString() : null;
+            ToolTip = ShowingTimeInCaption ? TimeZoneInfo.ConvertTimeFromUtc(DateTime.SpecifyKind(PlayTime, DateTimeKind.Utc), TimelineTimeZone).ToString() : null;
         }
 
         /// <summary>
@@ -101,6 +104,94 @@ namespace Gardalor.GUI
             PlayTime = frame.TimeStamp;
             ShowFrame(image, frame.TimeStamp);
             UpdateCaption();
+        }
+
+        public IVisualTimeIntervalSelectorVm VisualTimeIntervalSelectorVm { get; } = new VisualTimeIntervalSelectorVm();
+
+        public IArchiveViewerInitParams InitParams { get; private set; }
+
+        public ArchiveViewerSettings ArchiveSettings { get; private set; }
+
+        /// <summary>
+        /// Часовой пояс шкалы времени и подписи кадра.
+        /// </summary>
+        public TimeZoneInfo TimelineTimeZone { get; private set; } = TimeZoneInfo.Local;
+
+        public void Initialize(IArchiveViewerInitParams initParams)
+        {
+            InitParams = initParams;
+        }
+
+        public override void ApplySettings(VideoViewerSettings settings)
+        {
+            base.ApplySettings(settings);
+            ArchiveSettings = settings as ArchiveViewerSettings;
+        }
+
+        public void SetTimelineTimeZone(TimeZoneInfo timeZone)
+        {
+            TimelineTimeZone = timeZone ?? TimeZoneInfo.Local;
+            UpdateCaption();
+        }
+
+        public void StopAction(bool resetSpeed)
+        {
+            StopArchiveIfNeeded();
+            if (resetSpeed)
+            {
+                SetSpeed(1);
+            }
+        }
+
+        public void ClearViewer()
+        {
+            StopArchiveIfNeeded();
+            ResetViewer();
+        }
+
+        /// <summary>
+        /// Выделяет просмотрщик, чей архив сейчас показан.
+        /// </summary>
+        public void HighlightFragmentStrip()
+        {
+            IsSelected = true;
+        }
+
+        /// <summary>
+        /// Показывает кадр, пришедший не из воспроизведения (например, кадр выгрузки); вызывается из любого потока.
+        /// </summary>
+        public void RepresentVideoFrame(FrameRef frameRef)
+        {
+            RawFrame frame = frameRef?.FrameWrapper?.Frame;
+            if (frame == null)
+            {
+                return;
+            }
+
+            Dispatcher.BeginInvoke(new Action(() => ShowArchiveFrame(frame)));
+        }
+
+        /// <summary>
+        /// Показывает ближайший к времени (UTC) кадр архива канала: первый в пределах минуты после него, иначе последний до него.
+        /// </summary>
+        public void MoveToNearestVideoFrame(DateTime utcTime)
+        {
+            PlayTime = utcTime;
+            IArchiveProviderCreator archiveProvider = ArchiveSettings?.ArchiveProviderCreator;
+            if (archiveProvider == null || ChannelId == Guid.Empty)
+            {
+                return;
+            }
+
+            RawFrame frame = archiveProvider.ReadArchiveFrames(ChannelId, utcTime, utcTime.AddMinutes(1)).FirstOrDefault()
+                             ?? archiveProvider.ReadArchiveFrames(ChannelId, utcTime.AddMinutes(-1), utcTime).LastOrDefault();
+            if (frame == null)
+            {
+                SetNoDataFrame();
+                return;
+            }
+
+            ShowArchiveFrame(frame);
         }
     }
 }

@@ -1,13 +1,11 @@
-using System.Collections.Generic;
 using Gardalor.Archiving;
-using Gardalor.Config;
 
 namespace Gardalor.GUI
 {
     /// <summary>
     /// Настройки просмотрщика архива, которые применяет просмотрщик архива.
     /// </summary>
-    public class ArchiveViewerSettings
+    public class ArchiveViewerSettings : VideoViewerSettings
     {
         public ArchiveViewerSettings(IArchiveProviderCreator archiveProviderCreator, IArchiveIntervalsProvider archiveIntervalsProvider = null)
         {
@@ -19,29 +17,15 @@ namespace Gardalor.GUI
 
         public IArchiveIntervalsProvider ArchiveIntervalsProvider { get; }
 
-        public ChannelDisplayModes DisplayMode { get; set; }
-
         public bool IsDeviceArchive { get; set; }
 
         public bool DisplayIntervalSelectionControl { get; set; }
 
-        public List<MenuAction> MenuActions { get; set; }
-
-        public bool ShowPlugins { get; set; }
-
         public bool DisableShowActionsPanelByDefault { get; set; }
-
-        public bool HoverSelectionIsEnabled { get; set; }
 
         public bool IsActionsPanelVisible { get; set; }
 
-        public bool UseContextMenu { get; set; }
-
-        public bool IsAdditionalContextMenuDisabled { get; set; }
-
         public bool IsArchiveGridMode { get; set; }
-
-        public bool ZoomEnabled { get; set; }
 
         public bool NeedShowTimeline { get; set; } = true;
 

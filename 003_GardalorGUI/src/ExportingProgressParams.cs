@@ -15,6 +15,11 @@ namespace Gardalor.GUI
         {
         }
 
+        public ExportingProgressParams(Guid channelId, int percentProgress)
+            : this(channelId, percentProgress, Visibility.Visible)
+        {
+        }
+
         public ExportingProgressParams(int percentProgress, Visibility visibility)
             : this(Guid.Empty, true, percentProgress, visibility)
         {

@@ -5,6 +5,6 @@ namespace Gardalor.GUI
 {
     public interface IArchiveExport
     {
-        void UpdateExportingChannels(CheckableChannelTreeViewModel root, List<ExportingChannel> exportingChannels);
+        void UpdateExportingChannels(CheckableChannelTreeViewModel root, List<ChannelForExport> exportingChannels);
     }
 }

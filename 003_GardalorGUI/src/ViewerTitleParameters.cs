@@ -18,6 +18,18 @@ namespace Gardalor.GUI
             }
         }
 
+        /// <summary>
+        /// Оставляет в заголовке только сведения этого вида.
+        /// </summary>
+        public void SetInfoType(ViewerTitleInfoType titleType)
+        {
+            lock (_locker)
+            {
+                _titleTypes.Clear();
+                _titleTypes.Add(titleType);
+            }
+        }
+
         public bool HasTitleType(ViewerTitleInfoType titleType)
         {
             lock (_locker)

@@ -18,7 +18,13 @@ namespace Gardalor.GUI
             ItemIndex = itemIndex;
             Behavior = behavior;
             Visibility = Visibility.Visible;
+            Command = new RelayCommand(_ => Click?.Invoke(this, new RoutedEventArgs()));
         }
+
+        /// <summary>
+        /// Выбор пункта, если команду пункта не заменили.
+        /// </summary>
+        public event RoutedEventHandler Click;
 
         public int GroupIndex { get; }
 

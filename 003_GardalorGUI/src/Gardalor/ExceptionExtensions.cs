@@ -14,6 +14,11 @@ namespace Gardalor
             Logger.GetLogger().LogException(exception, message ?? string.Empty);
         }
 
+        public static void Log(this Exception exception, string message)
+        {
+            Logger.GetLogger().LogException(exception, message ?? string.Empty);
+        }
+
         public static void LocalLog(this Exception exception, string message)
         {
             Logger.GetLogger().LogException(exception, message ?? string.Empty);

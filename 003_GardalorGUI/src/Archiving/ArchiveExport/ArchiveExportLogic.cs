@@ -38,6 +38,8 @@ namespace Gardalor.Archiving.ArchiveExport
 
         private Task _exportTask;
 
+        private SynchronizationContext _eventsContext;
+
         public ArchiveExportLogic(IFrameDecodingService frameDecodingService, IArchiveProviderCreator archiveProviderCreator, IAviExportSettings settings)
         {
             _frameDecodingService = frameDecodingService ?? throw new ArgumentNullException(nameof(frameDecodingService));
@@ -86,6 +88,7 @@ namespace Gardalor.Archiving.ArchiveExport
 
             OutFileName = outFileName;
             _isTerminateRequested = false;
+            _eventsContext = SynchronizationContext.Current;
             var channelsCopy = new List<ChannelForExport>(channels);
             _exportTask = Task.Run(() => Export(channelsCopy, outFileName, fromUtcTime, toUtcTime));
             return _exportTask;
@@ -110,24 +113,24 @@ namespace Gardalor.Archiving.ArchiveExport
             {
                 foreach (ChannelForExport channel in channels)
                 {
-                    OnStartedExportOneChannelEvent?.Invoke(channel.Id);
+                    Raise(() => OnStartedExportOneChannelEvent?.Invoke(channel.Id));
                     exportedFramesCount += ExportChannel(channel, outFileName, ref fileNumber, fromUtcTime, toUtcTime, stopwatch);
                     if (_isTerminateRequested)
                     {
                         break;
                     }
 
-                    OnFinishedExportOneChannelEvent?.Invoke(channel.Id);
+                    Raise(() => OnFinishedExportOneChannelEvent?.Invoke(channel.Id));
                 }
             }
             catch (IOException exception)
             {
                 Logger.Error(exception, "Archive export: the file cannot be written");
                 var isLocked = (exception.HResult & 0xFFFF) == 32;
-                OnExportErrorEvent?.Invoke(isLocked ? ExportArchiveErrorType.FileIsLocked : ExportArchiveErrorType.CantWriteFile);
+                Raise(() => OnExportErrorEvent?.Invoke(isLocked ? ExportArchiveErrorType.FileIsLocked : ExportArchiveErrorType.CantWriteFile));
                 if (isLocked)
                 {
-                    OnShowInfo?.Invoke(AviConverterStrings.FileLockedError);
+                    Raise(() => OnShowInfo?.Invoke(AviConverterStrings.FileLockedError));
                 }
 
                 _isTerminateRequested = true;
@@ -135,22 +138,22 @@ namespace Gardalor.Archiving.ArchiveExport
             catch (Exception exception)
             {
                 Logger.Error(exception, "Archive export failed");
-                OnExportErrorEvent?.Invoke(ExportArchiveErrorType.WhenConvertation);
+                Raise(() => OnExportErrorEvent?.Invoke(ExportArchiveErrorType.WhenConvertation));
                 _isTerminateRequested = true;
             }
 
             if (_isTerminateRequested)
             {
-                ExportTerminated?.Invoke();
+                Raise(() => ExportTerminated?.Invoke());
             }
             else
             {
-                OnRepresentFrameEvent?.Invoke(new ExportArchiveRepresentFrameEventArgs(Guid.Empty, 100, stopwatch.Elapsed.TotalSeconds, 0, true));
-                ExportFinished?.Invoke();
-                ExportFinishedSuccessfully?.Invoke(new ExportArchiveFinishEventArgs(exportedFramesCount, outFileName, false));
+                Raise(() => OnRepresentFrameEvent?.Invoke(new ExportArchiveRepresentFrameEventArgs(Guid.Empty, 100, stopwatch.Elapsed.TotalSeconds, 0, true)));
+                Raise(() => ExportFinished?.Invoke());
+                Raise(() => ExportFinishedSuccessfully?.Invoke(new ExportArchiveFinishEventArgs(exportedFramesCount, outFileName, false)));
             }
 
-            OnTerminateExportEvent?.Invoke();
+            Raise(() => OnTerminateExportEvent?.Invoke());
         }
 
         private int ExportChannel(ChannelForExport channel, string outFileName, ref int fileNumber, DateTime fromUtcTime, DateTime toUtcTime, Stopwatch stopwatch)
@@ -241,9 +244,11 @@ namespace Gardalor.Archiving.ArchiveExport
                         if (stopwatch.Elapsed - lastProgress >= ProgressInterval)
                         {
                             lastProgress = stopwatch.Elapsed;
-                            PreviewVideoFrame?.Invoke(new FrameRef(new RawFrameWrapper(frame)));
+                            var preview = new FrameRef(new RawFrameWrapper(frame));
+                            Raise(() => PreviewVideoFrame?.Invoke(preview));
                             var percent = Math.Min(100, Math.Max(0, (frame.TimeStamp - fromUtcTime).TotalSeconds / totalSeconds * 100));
-                            OnRepresentFrameEvent?.Invoke(new ExportArchiveRepresentFrameEventArgs(channel.Id, percent, stopwatch.Elapsed.TotalSeconds, framesCount / Math.Max(stopwatch.Elapsed.TotalSeconds, 0.001), false));
+                            var progress = new ExportArchiveRepresentFrameEventArgs(channel.Id, percent, stopwatch.Elapsed.TotalSeconds, framesCount / Math.Max(stopwatch.Elapsed.TotalSeconds, 0.001), false);
+                            Raise(() => OnRepresentFrameEvent?.Invoke(progress));
                         }
                     }
                 }
@@ -254,6 +259,21 @@ namespace Gardalor.Archiving.ArchiveExport
             }
 
             return framesCount;
+        }
+
+        /// <summary>
+        /// События выгрузки приходят в поток, который ее начал (поток окна), в порядке возникновения.
+        /// </summary>
+        private void Raise(Action raise)
+        {
+            if (_eventsContext == null)
+            {
+                raise();
+            }
+            else
+            {
+                _eventsContext.Post(_ => raise(), null);
+            }
         }
 
         private static string GetFileName(string outFileName, int fileNumber)

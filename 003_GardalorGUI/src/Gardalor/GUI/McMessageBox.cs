@@ -15,6 +15,11 @@ namespace Gardalor.GUI
             return Show(owner, text, string.Empty, McMessageBoxButton.YesNo, MessageBoxType.Question) == MessageBoxResult.Yes;
         }
 
+        public static void ShowInfo(DependencyObject owner, string text)
+        {
+            Show(owner, text, string.Empty, McMessageBoxButton.OK, MessageBoxType.Info);
+        }
+
         public static MessageBoxResult Show(DependencyObject owner, string text, string caption)
         {
             return Show(owner, text, caption, McMessageBoxButton.OK, MessageBoxType.Info);
