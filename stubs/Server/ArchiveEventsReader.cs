@@ -1,7 +1,7 @@
 // Stand-in for the client library's archive events reader: the events that the served
 // configuration lists (<Events><Event channel time category alarm /></Events>, times in UTC; an
 // event with a mark attribute is an archive mark with its id, info, user and priority),
-// selected by each unified-log query's channels, categories, event types and interval, ordered,
+// selected by each unified-log or special-events query's channels, categories, event types and interval, ordered,
 // then cut by its offset and limit; its event types are those of the listed events (channel
 // events, with no event sources).
 using System;
@@ -67,6 +67,46 @@ namespace Server
                 .Cast<IArchiveEventWithInitiator>().ToArray();
             DateTime? minArchiveTime = _events.Count == 0 ? (DateTime?)null : _events.Min(e => e.RawEvent.EventTime);
             return Task.FromResult(new FindUnifiedLogEventsResult(minArchiveTime, found));
+        }
+
+        public Task<FindSpecialEventsResult> FindSpecialEventsAndGroupsAsync(SpecialEventsSearchParams searchParams)
+        {
+            var selected = _events
+                .Where(e => IsSelected(searchParams.SelectedChannels, e.ChannelId))
+                .Where(e => searchParams.StartTime == null || e.RawEvent.EventTime >= searchParams.StartTime)
+                .Where(e => searchParams.FinishTime == null || e.RawEvent.EventTime <= searchParams.FinishTime)
+                .Where(e => IsSelected(searchParams.SelectedCategories, e.Category))
+                .Where(e => searchParams.SelectedEventTypeId == Guid.Empty || e.RawEvent.GetType().GUID == searchParams.SelectedEventTypeId)
+                .Where(e => searchParams.SelectedEventTypeIds == null || IsSelected(searchParams.SelectedEventTypeIds, e.RawEvent.GetType().GUID))
+                .Where(e => searchParams.QueryOptions == null || searchParams.QueryOptions.Comparisons.All(c => c.Any(o => IsTimeComparisonMet(o, e.RawEvent.EventTime))));
+
+            selected = searchParams.IsSearchFromBegin
+                ? selected.OrderBy(e => e.RawEvent.EventTime)
+                : selected.OrderByDescending(e => e.RawEvent.EventTime);
+
+            var found = selected.Skip(searchParams.Offset).Take(searchParams.Limit).Cast<IArchiveEvent>().ToArray();
+            DateTime? minArchiveTime = _events.Count == 0 ? (DateTime?)null : _events.Min(e => e.RawEvent.EventTime);
+            return Task.FromResult(new FindSpecialEventsResult(minArchiveTime, found));
+        }
+
+        // Column 0 of the events table is the event time; the stand-in answers comparisons on it only.
+        private static bool IsTimeComparisonMet(RawQueryOptionsItem option, DateTime eventTime)
+        {
+            if (option.ColIndex != 0 || !(option.Data is DateTime time))
+            {
+                return false;
+            }
+
+            switch (option.DbDataComparisonTypes)
+            {
+                case ArchiveDbDataComparisonTypes.Smaller: return eventTime < time;
+                case ArchiveDbDataComparisonTypes.SmallerOrEqual: return eventTime <= time;
+                case ArchiveDbDataComparisonTypes.Equal: return eventTime == time;
+                case ArchiveDbDataComparisonTypes.BiggerOrEqual: return eventTime >= time;
+                case ArchiveDbDataComparisonTypes.Bigger: return eventTime > time;
+                case ArchiveDbDataComparisonTypes.NotEqual: return eventTime != time;
+                default: return false;
+            }
         }
 
         public List<ArchiveEventType> GetEventTypes(bool includeChannelEvents, bool includeSystemEvents)

@@ -114,6 +114,21 @@ namespace Gardalor.Tests
                 marks.Select(m => m.StartUtcTime).OrderBy(t => t));
         }
 
+        [Fact]
+        public void TimelineBookmarksAreTheSelectedCamerasMarksInsideTheWindow()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            server.ConfigController.SetCommonConfig(server.Configuration.CommonConfig);
+            var cameras = new List<Guid> { Guid.Parse("04456930-cb02-4b12-9e0f-7f15c7b89d8e"), Guid.Parse("4a9f0377-5231-4493-b9d1-10dc77e4dcd1") };
+            var reader = new ArchiveSpecialEventsReader(server.ArchiveEventsReader, server.ConfigController);
+
+            var marks = reader.ReceiveAsync(new List<FilterAction> { FilterAction.Bookmarks }, new List<Guid>(), cameras,
+                new DateTime(2026, 12, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2026, 12, 10, 0, 0, 0, DateTimeKind.Utc)).Result;
+
+            // The parking check mark of 12 December lies outside the window; the alarms are no bookmarks.
+            Assert.Equal(new[] { new DateTime(2026, 12, 8, 11, 0, 0, DateTimeKind.Utc) }, marks.Select(m => m.StartUtcTime));
+        }
+
         private sealed class SerialSynchronizationContext : SynchronizationContext, IDisposable
         {
             private readonly System.Collections.Concurrent.BlockingCollection<Action> _work = new System.Collections.Concurrent.BlockingCollection<Action>();

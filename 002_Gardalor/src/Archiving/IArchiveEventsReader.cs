@@ -7,6 +7,8 @@ namespace Gardalor.Archiving
     {
         Task<FindUnifiedLogEventsResult> FindUnifiedLogEventsAsync(UnifiedLogEventsSearchParams searchParams);
 
+        Task<FindSpecialEventsResult> FindSpecialEventsAndGroupsAsync(SpecialEventsSearchParams searchParams);
+
         List<ArchiveEventType> GetEventTypes(bool includeChannelEvents, bool includeSystemEvents);
     }
 }

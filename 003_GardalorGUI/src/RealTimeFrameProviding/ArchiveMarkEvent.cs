@@ -5,6 +5,7 @@ namespace Gardalor.RealTimeFrameProviding
 {
     [Serializable]
     [GardalorSerializable]
+    [System.Runtime.InteropServices.Guid("B2785BD2-8D4D-41EC-87AD-BF70E36DEB60")]
     public class ArchiveMarkEvent : RawEvent
     {
         public Guid Id { get; set; }
