@@ -48,6 +48,13 @@ namespace Gardalor.GUI
             ResetSampleSearch();
         }
 
+        public event Action SettingsChanged;
+
+        protected void OnFilterSettingsChanged()
+        {
+            SettingsChanged?.Invoke();
+        }
+
         public virtual void Dispose()
         {
         }
