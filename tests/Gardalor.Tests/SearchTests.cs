@@ -129,6 +129,34 @@ namespace Gardalor.Tests
             Assert.Equal(new[] { new DateTime(2026, 12, 8, 11, 0, 0, DateTimeKind.Utc) }, marks.Select(m => m.StartUtcTime));
         }
 
+        [Fact]
+        public void UnifiedLogLetsThroughLiveEventsOfTheSelectedChannelsAndTypes()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            server.ConfigController.SetCommonConfig(server.Configuration.CommonConfig);
+            var entrance = Guid.Parse("04456930-cb02-4b12-9e0f-7f15c7b89d8e");
+            var parking = Guid.Parse("4a9f0377-5231-4493-b9d1-10dc77e4dcd1");
+            var helper = new UnifiedLogHelper(null, null, server.ConfigController, server.ArchiveEventsReader, null, null, null);
+            UnifiedLogEventsSearchParams Filter(ComparisonType comparison) => new UnifiedLogEventsSearchParams(
+                SelectedItemsStrict<Guid>.CreateStrictSelective(new[] { entrance }),
+                SelectedItems<EventCategories>.CreateSelective(EventCategories.AlarmingState),
+                SelectedItemsStrict<Guid>.CreateStrictSelective(new[] { typeof(RawEvent).GUID }),
+                null, null, SelectedItems<EventInitiatorTypes>.CreateAll(), SelectedItems<Guid>.CreateAll(), false, 0, 100,
+                typeAndCategoryComparisonType: comparison);
+            var entranceAlarm = CoreEvent.CreateChannelEvent(entrance, new RawEvent(), null, EventCategories.AlarmingState);
+            var entranceInfo = CoreEvent.CreateChannelEvent(entrance, new RawEvent(), null, EventCategories.Info);
+            var entranceAlarmMark = CoreEvent.CreateChannelEvent(entrance, new ArchiveMarkEvent(), null, EventCategories.AlarmingState);
+            var parkingAlarm = CoreEvent.CreateChannelEvent(parking, new RawEvent(), null, EventCategories.AlarmingState);
+
+            Assert.True(helper.IsCorrectEventForRealTime(Filter(ComparisonType.And), entranceAlarm));
+            Assert.False(helper.IsCorrectEventForRealTime(Filter(ComparisonType.And), entranceInfo));
+            Assert.False(helper.IsCorrectEventForRealTime(Filter(ComparisonType.And), entranceAlarmMark));
+            Assert.True(helper.IsCorrectEventForRealTime(Filter(ComparisonType.Or), entranceAlarmMark));
+            Assert.False(helper.IsCorrectEventForRealTime(Filter(ComparisonType.Or), parkingAlarm));
+            Assert.Equal("Entrance", helper.GetUnifiedLogItem(entranceAlarm).ChannelName);
+            Assert.True(helper.GetUnifiedLogItem(entranceAlarm).IsAlarm);
+        }
+
         private sealed class SerialSynchronizationContext : SynchronizationContext, IDisposable
         {
             private readonly System.Collections.Concurrent.BlockingCollection<Action> _work = new System.Collections.Concurrent.BlockingCollection<Action>();
