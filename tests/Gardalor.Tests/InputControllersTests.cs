@@ -29,6 +29,12 @@ namespace Gardalor.Tests
             public string Name { get; }
 
             public Guid ServiceId { get; }
+
+            public event EventHandler<AxisStateChangedEventArg> AxisStateChanged;
+
+            public event EventHandler<InputControllerButtonEventArg> ButtonDown;
+
+            public event EventHandler<InputControllerButtonEventArg> ButtonUp;
         }
 
         private class Service : IInputControllerService

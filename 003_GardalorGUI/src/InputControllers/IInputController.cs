@@ -9,5 +9,11 @@ namespace Gardalor.InputControllers
         string Name { get; }
 
         Guid ServiceId { get; }
+
+        event EventHandler<AxisStateChangedEventArg> AxisStateChanged;
+
+        event EventHandler<InputControllerButtonEventArg> ButtonDown;
+
+        event EventHandler<InputControllerButtonEventArg> ButtonUp;
     }
 }

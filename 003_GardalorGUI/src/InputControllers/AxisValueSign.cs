@@ -1,0 +1,8 @@
+namespace Gardalor.InputControllers
+{
+    public enum AxisValueSign
+    {
+        PlusAxisSign,
+        MinusAxisSign
+    }
+}

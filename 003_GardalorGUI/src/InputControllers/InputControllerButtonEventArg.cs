@@ -1,0 +1,14 @@
+using System;
+
+namespace Gardalor.InputControllers
+{
+    public class InputControllerButtonEventArg : EventArgs
+    {
+        public InputControllerButtonEventArg(int code)
+        {
+            Code = code;
+        }
+
+        public int Code { get; }
+    }
+}
