@@ -8,6 +8,11 @@ public static class ExceptionHandler
         Logger.LogHandledException(exception, message);
     }
 
+    public static void Handle(this Exception exception, string message)
+    {
+        Logger.LogHandledException(exception, message);
+    }
+
     public static void HandleInteractiveException(Exception exception, string message)
     {
         Logger.LogHandledException(exception, message);

@@ -63,7 +63,7 @@ namespace Gardalor.GUI
 
 
         public static readonly DependencyProperty DayTranscriptionProperty =
-            DependencyProperty.Register("DayTranscription", typeof (string), typeof (DayActiveIntervalSelector));
+            DependencyProperty.Register("DayTranscription", typeof (string), typeof (GuardScheduler));
 
         /// <summary>
         /// Maps a status to its brush; isLight picks the paler variant used while hovering or

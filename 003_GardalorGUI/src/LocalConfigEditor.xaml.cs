@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using Gardalor.Config;
 using Gardalor.GUI.Security.DigitalSignature;
@@ -32,6 +33,20 @@ namespace Gardalor.GUI
         {
             _viewModel = new LocalConfigEditorVm(_localConfigStorage);
             DataContext = _viewModel;
+            GuardSchedulesPanel.Children.Clear();
+            foreach (var schedule in _viewModel.GuardSchedules)
+            {
+                var scheduler = new GuardScheduler
+                {
+                    DayTranscription = schedule.ChannelName,
+                    DefaultStatus = SelectedStatus.Selected,
+                    ActiveStatus = SelectedStatus.On,
+                    Margin = new Thickness(0, 2, 0, 2)
+                };
+                scheduler.SelectedInterval = schedule.Intervals;
+                scheduler.OnChanged += (s, e) => schedule.Intervals = scheduler.SelectedInterval;
+                GuardSchedulesPanel.Children.Add(scheduler);
+            }
         }
 
         public bool TryClose()
@@ -43,6 +58,8 @@ namespace Gardalor.GUI
         {
             Closed = null;
             DataContext = null;
+            foreach (var scheduler in GuardSchedulesPanel.Children.OfType<GuardScheduler>())
+                scheduler.Dispose();
         }
 
         private void SelectCertificate_OnClick(object sender, RoutedEventArgs e)

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Gardalor.Config;
 using GUISDK.Helpers;
 
@@ -22,6 +24,11 @@ namespace Gardalor.GUI
             IsAutoAcceptAlarmEnabled = config.IsAutoAcceptAlarmEnabled;
             IsDigitalSignatureEnabled = config.IsDigitalSignatureEnabled;
             DigitalSignatureCertificateThumbprint = config.DigitalSignatureCertificateThumbprint;
+            IsUseGuardSchedulerEnabled = config.IsUseGuardShedulerEnadle;
+            GuardSchedules = _localConfigStorage.GetSecChannels()
+                .Select(c => new GuardScheduleItemVm(c.Id, c.Name,
+                    config.GuardSheduledChannels.TryGetValue(c.Id, out var intervals) ? intervals : null))
+                .ToList();
         }
 
         public bool AlwaysUseClientTimeZone
@@ -60,6 +67,14 @@ namespace Gardalor.GUI
             set { NotifyPropertySet(() => DigitalSignatureCertificateThumbprint, value); }
         }
 
+        public bool IsUseGuardSchedulerEnabled
+        {
+            get { return NotifyPropertyGet(() => IsUseGuardSchedulerEnabled); }
+            set { NotifyPropertySet(() => IsUseGuardSchedulerEnabled, value); }
+        }
+
+        public IList<GuardScheduleItemVm> GuardSchedules { get; }
+
         /// <summary>
         /// Writes the edited options into the local config and saves it to the workplace's file.
         /// </summary>
@@ -72,6 +87,9 @@ namespace Gardalor.GUI
             config.IsAutoAcceptAlarmEnabled = IsAutoAcceptAlarmEnabled;
             config.IsDigitalSignatureEnabled = IsDigitalSignatureEnabled;
             config.DigitalSignatureCertificateThumbprint = DigitalSignatureCertificateThumbprint;
+            config.IsUseGuardShedulerEnadle = IsUseGuardSchedulerEnabled;
+            foreach (var schedule in GuardSchedules)
+                config.GuardSheduledChannels[schedule.ChannelId] = schedule.Intervals;
             _localConfigStorage.SaveLocalConfig();
         }
     }

@@ -30,13 +30,15 @@ namespace GUISDK.Themes
 
         public static readonly double ConfiguratorComponentsHeight = 26;
 
+        public static readonly double DisabledOpacity = 0.5;
+
         public static readonly double Configurator14FontSize = MediumFontSize;
 
         public static readonly Brush WhiteBrush = CreateFrozenBrush(Colors.White);
 
         public static readonly Brush MediumGrayBrush = CreateFrozenBrush(Color.FromRgb(0x80, 0x80, 0x80));
 
-        public static readonly Brush BlueBrush = CreateFrozenBrush(Color.FromRgb(0x1E, 0x6F, 0xC8));
+        public static readonly SolidColorBrush BlueBrush = (SolidColorBrush)CreateFrozenBrush(Color.FromRgb(0x1E, 0x6F, 0xC8));
 
         public static readonly Brush BlueBrushForMouseOver = CreateFrozenBrush(Color.FromRgb(0x3A, 0x8B, 0xE4));
 

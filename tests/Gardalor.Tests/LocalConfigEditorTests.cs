@@ -44,6 +44,33 @@ namespace Gardalor.Tests
             }
         }
 
+        [Fact]
+        public void GuardScheduleEditedForAChannelIsSavedForTheGuardTimer()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            var files = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(folder));
+            try
+            {
+                var editor = new LocalConfigEditorVm(Start(files)) { IsUseGuardSchedulerEnabled = true };
+                var schedule = editor.GuardSchedules[0];
+                var morning = new DayIntervals();
+                morning.AddInterval(DayIntervals.StandartDay.AddHours(8), DayIntervals.StandartDay.AddHours(12), SelectedStatus.On);
+                schedule.Intervals = morning;
+                editor.Save();
+
+                var reread = Start(files).LocalConfig;
+                Assert.True(reread.IsUseGuardShedulerEnadle);
+                Assert.True(reread.GuardSheduledChannels[schedule.ChannelId].IsInside(DateTime.Today.AddHours(9), SelectedStatus.On));
+                Assert.False(reread.GuardSheduledChannels[schedule.ChannelId].IsInside(DateTime.Today.AddHours(13), SelectedStatus.On));
+                Assert.Equal(new LocalConfigEditorVm(Start(files)).GuardSchedules.Count, editor.GuardSchedules.Count);
+            }
+            finally
+            {
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
+            }
+        }
+
         private static ClientConfigsProvider Start(IClientConfigFilesProvider files)
         {
             var authentication = new UserAuthenticationService();
