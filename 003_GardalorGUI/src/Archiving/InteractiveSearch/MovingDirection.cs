@@ -1,0 +1,10 @@
+namespace Gardalor.Archiving.InteractiveSearch
+{
+    public enum MovingDirection
+    {
+        None,
+        Right,
+        Left,
+        LeftRight
+    }
+}
