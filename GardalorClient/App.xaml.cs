@@ -144,7 +144,8 @@ namespace GardalorClient
                 new MultiServerConfigReader(server.ConfigController),
                 new DigitalSignatureService(_clientConfigsProvider, userInteractiveService),
                 new CertificateGuiService(userInteractiveService),
-                new WindowPresenter());
+                new WindowPresenter(),
+                server.ArchiveFramesReader);
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
 

@@ -17,6 +17,7 @@ namespace Gardalor.GUI
         private readonly ICertificateGuiService _certificateGuiService;
         private readonly IUserInteractiveService _userInteractiveService;
         private readonly IWindowPresenter _windowPresenter;
+        private readonly ArchiveFramesReceiverFabric _archiveFramesReceiverFabric;
 
         public ToolPanelButtonFactory(IToolPanelExternalData externalData,
                                       TimeZoneSettingsProvider timeZoneSettingsProvider,
@@ -25,7 +26,8 @@ namespace Gardalor.GUI
                                       IDigitalSignatureService digitalSignatureService,
                                       ICertificateGuiService certificateGuiService,
                                       IUserInteractiveService userInteractiveService,
-                                      IWindowPresenter windowPresenter)
+                                      IWindowPresenter windowPresenter,
+                                      ArchiveFramesReceiverFabric archiveFramesReceiverFabric)
         {
             _externalData = externalData ?? throw new ArgumentNullException(nameof(externalData));
             _timeZoneSettingsProvider = timeZoneSettingsProvider ?? throw new ArgumentNullException(nameof(timeZoneSettingsProvider));
@@ -35,6 +37,7 @@ namespace Gardalor.GUI
             _certificateGuiService = certificateGuiService;
             _userInteractiveService = userInteractiveService;
             _windowPresenter = windowPresenter;
+            _archiveFramesReceiverFabric = archiveFramesReceiverFabric;
         }
 
         public ChannelsSelectorButton CreateChannelsSelectorButton()
@@ -44,7 +47,7 @@ namespace Gardalor.GUI
 
         public SettingsPanelButton CreateSettingsPanelButton()
         {
-            return new SettingsPanelButton(_externalData.GuardController.ClientConfigsProvider, _externalData, new ArchiveFramesReceiverFabric(),
+            return new SettingsPanelButton(_externalData.GuardController.ClientConfigsProvider, _externalData, _archiveFramesReceiverFabric,
                 _channelsConfigReader, _multiServerConfigReader, _digitalSignatureService, _certificateGuiService,
                 _externalData.CanConfigure, _userInteractiveService, _timeZoneSettingsProvider, _windowPresenter);
         }

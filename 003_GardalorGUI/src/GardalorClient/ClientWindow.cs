@@ -54,7 +54,8 @@ namespace Gardalor.GUI.GardalorClient
             IMultiServerConfigReader multiServerConfigReader,
             IDigitalSignatureService digitalSignatureService,
             ICertificateGuiService certificateGuiService,
-            IWindowPresenter windowPresenter)
+            IWindowPresenter windowPresenter,
+            ArchiveFramesReceiverFabric archiveFramesReceiverFabric)
         {
             _clientConfigsProvider = clientConfigsProvider ?? throw new ArgumentNullException(nameof(clientConfigsProvider));
             _guardController = guardController ?? throw new ArgumentNullException(nameof(guardController));
@@ -68,7 +69,7 @@ namespace Gardalor.GUI.GardalorClient
             DecodedVideoProvider = new DecodedVideoProvider();
             CloudUserConnectionInformationProvider = new CloudUserConnectionInformationProvider(userAuthenticationService);
             _toolPanelButtonFactory = new ToolPanelButtonFactory(this, timeZoneSettingsProvider, channelsConfigReader,
-                multiServerConfigReader, digitalSignatureService, certificateGuiService, userInteractiveService, windowPresenter);
+                multiServerConfigReader, digitalSignatureService, certificateGuiService, userInteractiveService, windowPresenter, archiveFramesReceiverFabric);
         }
 
         public event Action ChannelsConfigChanged;
