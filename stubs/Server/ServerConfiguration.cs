@@ -94,7 +94,11 @@ namespace Server
                 CanEditParkingZoneCount = (bool?)g.Attribute("canEditParkingZoneCount") ?? false,
                 CanCreateViews = (bool?)g.Attribute("canCreateViews") ?? false,
                 CanAccessArchiveMarks = (bool?)g.Attribute("canAccessArchiveMarks") ?? false,
-                CanAccessArchiveEpisodes = (bool?)g.Attribute("canAccessArchiveEpisodes") ?? false
+                CanAccessArchiveEpisodes = (bool?)g.Attribute("canAccessArchiveEpisodes") ?? false,
+                CanAccessUnifiedLog = (bool?)g.Attribute("canAccessUnifiedLog") ?? false,
+                CanAccessSearch = (bool?)g.Attribute("canAccessSearch") ?? false,
+                CanAccessGis = (bool?)g.Attribute("canAccessGis") ?? false,
+                CanChangeChannelMode = (bool?)g.Attribute("canChangeChannelMode") ?? false
             }).ToDictionary(g => g.Id);
 
             foreach (XElement u in root.Element("Users").Elements("User"))

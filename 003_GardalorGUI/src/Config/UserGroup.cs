@@ -35,6 +35,14 @@ namespace Gardalor.Config
 
         public bool CanAccessArchiveEpisodes { get; set; }
 
+        public bool CanAccessUnifiedLog { get; set; }
+
+        public bool CanAccessSearch { get; set; }
+
+        public bool CanAccessGis { get; set; }
+
+        public bool CanChangeChannelMode { get; set; }
+
         public List<Guid> ForbiddenEventIds { get; set; } = new List<Guid>();
     }
 }
