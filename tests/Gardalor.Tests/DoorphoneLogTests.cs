@@ -49,7 +49,7 @@ namespace Gardalor.Tests
             var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
             var doorphones = server.Configuration.CommonConfig.ChannelsConfig.SecChannels.Where(c => c.Id == Entrance);
             var model = new DoorphoneLogModel(server.RtChannelsProvider, doorphones);
-            var log = new DoorphoneLogViewModel(null, null, null);
+            var log = new DoorphoneLogViewModel(server.ArchiveFramesReader, server.ChannelsConfigReader, null);
             var heard = new List<CoreEventModel>();
             model.EventReceived += (s, e) =>
             {

@@ -6,6 +6,7 @@ using Gardalor.GUI.Doorphone.Models;
 using Gardalor.GUI.Doorphone.ViewModels;
 using Gardalor.GUI.Doorphone.Views;
 using Gardalor.RealTimeFrameProviding;
+using GUISDK;
 using static Localization.Strings.GUI;
 
 namespace Gardalor.GUI.Doorphone

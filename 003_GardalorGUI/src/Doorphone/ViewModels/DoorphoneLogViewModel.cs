@@ -15,6 +15,7 @@ namespace Gardalor.GUI.Doorphone.ViewModels
         private readonly global::ArchiveFramesReceiverFabric _archiveFramesReceiverFabric;
         private readonly IChannelsConfigReader _channelsConfigReader;
         private readonly IMultiServerConfigReader _multiServerConfigReader;
+        private ArchiveViewerSettings _archiveSetting;
         private ICommand _closeCommand;
 
         public DoorphoneLogViewModel(global::ArchiveFramesReceiverFabric archiveFramesReceiverFabric,
@@ -30,6 +31,12 @@ namespace Gardalor.GUI.Doorphone.ViewModels
         public event Action NewCallCame;
 
         public event EventHandler Closing;
+
+        /// <summary>
+        /// Настройки архивного просмотрщика журнала: кадры архива каналов конфигурации.
+        /// </summary>
+        public ArchiveViewerSettings ArchiveSetting => _archiveSetting ?? (_archiveSetting = new ArchiveViewerSettings(
+            new ArchiveViewerPresentationFabric(_archiveFramesReceiverFabric, _channelsConfigReader, _multiServerConfigReader)));
 
         public ObservableCollection<DoorphoneCallViewModel> Events { get; } = new ObservableCollection<DoorphoneCallViewModel>();
 
