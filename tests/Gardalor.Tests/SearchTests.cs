@@ -157,6 +157,19 @@ namespace Gardalor.Tests
             Assert.True(helper.GetUnifiedLogItem(entranceAlarm).IsAlarm);
         }
 
+        [Fact]
+        public void UnifiedLogPreviewsOnlyEventsInsideTheChannelsArchive()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            var entrance = Guid.Parse("04456930-cb02-4b12-9e0f-7f15c7b89d8e");
+            var helper = new ViewerPreviewEventHelper(new ArchiveInfoService(server.ArchiveRecordsReader), server.Configuration.CommonConfig.ChannelsConfig);
+
+            // The journal shows event times in local time; the entrance archive runs from 1 December 08:00 UTC.
+            Assert.True(helper.DoesPreviewExist(entrance, new DateTime(2026, 12, 1, 9, 15, 0, DateTimeKind.Utc).ToLocalTime()));
+            Assert.False(helper.DoesPreviewExist(entrance, new DateTime(2026, 12, 1, 7, 0, 0, DateTimeKind.Utc).ToLocalTime()));
+            Assert.False(helper.DoesPreviewExist(Guid.NewGuid(), new DateTime(2026, 12, 1, 9, 15, 0, DateTimeKind.Utc).ToLocalTime()));
+        }
+
         private sealed class SerialSynchronizationContext : SynchronizationContext, IDisposable
         {
             private readonly System.Collections.Concurrent.BlockingCollection<Action> _work = new System.Collections.Concurrent.BlockingCollection<Action>();
