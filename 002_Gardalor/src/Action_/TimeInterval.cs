@@ -23,6 +23,16 @@ namespace Gardalor.Action_
             return TimeFrom <= other.TimeTo && other.TimeFrom <= TimeTo;
         }
 
+        public bool IsInclude(TimeInterval other)
+        {
+            return other != null && TimeFrom <= other.TimeFrom && other.TimeTo <= TimeTo;
+        }
+
+        public bool IsInclude(DateTime time)
+        {
+            return TimeFrom <= time && time <= TimeTo;
+        }
+
         public TimeInterval GetCopy()
         {
             return new TimeInterval(TimeFrom, TimeTo);
