@@ -5,12 +5,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Gardalor.Clients;
 using Gardalor.Config;
 using Gardalor.GUI;
-using Gardalor.GUI.Properties;
-using Gardalor.Resources;
-using Gardalor.Server;
 
 namespace Gardalor.GUI
 {

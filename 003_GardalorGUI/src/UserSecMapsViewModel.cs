@@ -5,10 +5,8 @@
  */
 using System;
 using System.Collections.ObjectModel;
-using Gardalor.Clients;
 using Gardalor.Config;
 using Gardalor.GUI;
-using Gardalor.Resources;
 
 namespace Gardalor.GUI
 {

@@ -40,6 +40,8 @@ namespace Gardalor.Config
 
         public GisConfig GisConfig { get; set; } = new GisConfig();
 
+        public Dictionary<Guid, List<Guid>> UserGroupsSecMaps { get; set; } = new Dictionary<Guid, List<Guid>>();
+
         public CultureInfo AllowedLanguage { get; set; }
 
         public CultureInfo GetAllowedLanguage()
@@ -69,6 +71,28 @@ namespace Gardalor.Config
                 throw new ArgumentNullException(nameof(authInfo));
 
             return Users.FirstOrDefault(user => string.Equals(user.Name, authInfo.UserName, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public bool UserGroupHasSecMap(Guid userGroupId, SecMap secMap)
+        {
+            return UserGroupsSecMaps.TryGetValue(userGroupId, out var secMapIds) && secMapIds.Contains(secMap.Id);
+        }
+
+        public void AllowSecMap(Guid userGroupId, SecMap secMap)
+        {
+            if (!UserGroupsSecMaps.TryGetValue(userGroupId, out var secMapIds))
+            {
+                secMapIds = new List<Guid>();
+                UserGroupsSecMaps[userGroupId] = secMapIds;
+            }
+            if (!secMapIds.Contains(secMap.Id))
+                secMapIds.Add(secMap.Id);
+        }
+
+        public void ForbidSecMap(Guid userGroupId, SecMap secMap)
+        {
+            if (UserGroupsSecMaps.TryGetValue(userGroupId, out var secMapIds))
+                secMapIds.Remove(secMap.Id);
         }
 
         public NetworkProtocol GetProtocolType()
