@@ -5,6 +5,7 @@ using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
 using Gardalor.Config.ConfigProviding;
+using Gardalor.IpDevices.Registration;
 using Gardalor.RealTimeFrameProviding;
 using System.Linq;
 
@@ -15,6 +16,8 @@ namespace Server
         public ServerStandIn(string configurationFilePath, UserAuthenticationService userAuthenticationService)
         {
             Configuration = new ServerConfiguration(configurationFilePath);
+            foreach (DevType_RegInfo deviceType in Configuration.DeviceTypes)
+                PluginRegistryContainer.Container.DevTypes[deviceType.DeviceTypeGuid] = deviceType;
             ConfigController = new CommonConfigController();
             ClientLibServicesFabric = new ClientLibServicesFabric(Configuration);
             PlanImagesProvider = new PlanImagesProvider();
@@ -30,6 +33,7 @@ namespace Server
             RealTimeCameraChannelListener = new RealTimeCameraChannelListener(rtChannelsProvider, ChannelsConfigReader.GetAllConfigs().Select(config => config.ChDef.Id));
             ArchiveRecordsReader = new ArchiveRecordsReader(configurationFilePath, Configuration.CommonConfig.Servers[0].Id);
             ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath);
+            ArchiveFramesReader = new ArchiveFramesReader(Configuration, ArchiveRecordsReader);
         }
 
         public ServerConfiguration Configuration { get; }
@@ -61,6 +65,8 @@ namespace Server
         public ArchiveRecordsReader ArchiveRecordsReader { get; }
 
         public ArchiveEventsReader ArchiveEventsReader { get; }
+
+        public ArchiveFramesReader ArchiveFramesReader { get; }
 
         public MessengerHub MessengerHub { get; } = new MessengerHub();
     }
