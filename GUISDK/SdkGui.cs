@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -7,6 +8,8 @@ namespace GUISDK
     public static class SdkGui
     {
         private static readonly Brush DarkBackground = new SolidColorBrush(Color.FromRgb(0x2B, 0x2B, 0x2B));
+
+        public static bool IsInDesignMode => DesignerProperties.GetIsInDesignMode(new DependencyObject());
 
         public static void InitializeDarkScrollViewer()
         {

@@ -1,6 +1,9 @@
+using System;
+
 namespace Gardalor
 {
-    public interface IBytesMemoryManager
+    public interface IBytesMemoryManager : IDisposable
     {
+        IReferencedBytes CreateReferencedBytes(int bytesCount);
     }
 }

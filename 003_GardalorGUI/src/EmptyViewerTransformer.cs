@@ -1,6 +1,5 @@
 using Gardalor.Config;
 using Gardalor.Draw;
-using Gardalor.GUI.ArchiveViewer.Virtual;
 
 namespace Gardalor.GUI
 {
@@ -10,7 +9,7 @@ namespace Gardalor.GUI
     public class EmptyViewerTransformer : IViewerTransformer
     {
         /// <inheritdoc />
-        public SharedMemoryVideoFrameWrapper TryTransformFrame(SharedMemoryVideoFrame sharedMemoryVideoFrame)
+        public IVideoFrame TryTransformFrame(SharedMemoryVideoFrame sharedMemoryVideoFrame)
         {
             return sharedMemoryVideoFrame.ToSharedMemoryVideoFrameWrapper();
         }

@@ -9,12 +9,9 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Gardalor.Config;
-using Gardalor.Config.CameraStreams;
-using Gardalor.DecodedFrameStorageStreamServices;
 using Gardalor.DecoderService;
 using Gardalor.DecodingProviding;
 using Gardalor.DecodingSystem;
-using Gardalor.MediaplaneClient;
 using Gardalor.RealTimeFrameProviding;
 using GUISDK;
 using GUISDK.Helpers;
@@ -54,10 +51,10 @@ namespace Gardalor.GUI
         private ChannelDisplayModes _displayMode;
         private bool _isDigitalZoomActive;
 
-        private DigitalZoomRect _digitalZoomRect = DigitalZoomRect.Zero;
+        private ZoomRect _digitalZoomRect = ZoomRect.CreateEmpty();
 
         private AdditionalDecodingInfo _additionalDecodingInfo;
-        private OptimalDecodedVideoCalculator _optimalDecodedVideoCalculator;
+        private IOptimalDecodedVideoCalculator _optimalDecodedVideoCalculator;
 
         private DateTime? _lastVisualizedTime;
 
@@ -66,7 +63,7 @@ namespace Gardalor.GUI
 
         private ViewerRenderParams _adjustedRenderParams = new ViewerRenderParams(StreamTypes.None, new CameraStreamResolutions<Int32Size>(Int32Size.Empty),
                 new CameraStreamResolutions<Int32Size>(Int32Size.Empty), Int32Size.Empty,  ChannelDisplayModes.Original,
-                RotationModes.Original, DigitalZoomRect.Zero);
+                RotationModes.Original, ZoomRect.CreateEmpty());
 
         private RenderableCell _renderableCell;
 
@@ -130,13 +127,13 @@ namespace Gardalor.GUI
 
                 _isDigitalZoomActive = value;
                 if (!_isDigitalZoomActive)
-                    _digitalZoomRect = DigitalZoomRect.Zero;
+                    _digitalZoomRect = ZoomRect.CreateEmpty();
 
                 ApplyViewerRenderParams();
             }
         }
 
-        public DigitalZoomRect DigitalZoomRect
+        public ZoomRect DigitalZoomRect
         {
             get { return _digitalZoomRect; }
             set
@@ -235,18 +232,18 @@ namespace Gardalor.GUI
                     }
                     catch (Exception exception)
                     {
-                        PrepLog.WriteException(exception, "Exception in ~VideoFrameViewer()");
+                        Logger.Error(exception, "Exception in ~VideoFrameViewer()");
                     }
                 });
             }
             catch (Exception e)
             {
-                PrepLog.WriteException(e, "Exception in ~VideoFrameViewer2()");
+                Logger.Error(e, "Exception in ~VideoFrameViewer2()");
             }
         }
 
         public void StartReceiveFrames(DecodedVideoProvider decodedVideoProvider, RealTimeFrameProviding.IRawFramesProvider rawFramesProvider,
-            AdditionalDecodingInfo additionalDecodingInfo, OptimalDecodedVideoCalculator optimalDecodedVideoCalculator)
+            AdditionalDecodingInfo additionalDecodingInfo, IOptimalDecodedVideoCalculator optimalDecodedVideoCalculator)
         {
             _decodedVideoProvider = decodedVideoProvider;
             _rawFramesProvider = rawFramesProvider;
@@ -256,7 +253,7 @@ namespace Gardalor.GUI
             _optimalDecodedVideoReceiver.StartReceiveVideo(decodedVideoProvider, rawFramesProvider, additionalDecodingInfo, optimalDecodedVideoCalculator);
         }
 
-        public void SetRequestVideoParams(VideoParams requestedVideoParams)
+        public void SetRequestVideoParams(RequestedVideoParams requestedVideoParams)
         {
             _optimalDecodedVideoReceiver.SetRequestVideoParams(requestedVideoParams);
         }
@@ -326,7 +323,7 @@ namespace Gardalor.GUI
             }
             catch (Exception e)
             {
-                PrepLog.WriteException(e, "Failed to get the last drawn frame in the original Permit, an attempt will be made to obtain a frame size under the display area.");
+                Logger.Error(e, "Failed to get the last drawn frame in the original Permit, an attempt will be made to obtain a frame size under the display area.");
                 DateTime frameDisplayedTime;
                 BitmapSource frameUnderDisplayArea = _renderableCell.TryGetLastRenderedImage(out frameDisplayedTime);
 
@@ -495,7 +492,7 @@ namespace Gardalor.GUI
 
             if (renderSize.IsEmpty)
             {
-                _optimalDecodedVideoReceiver.SetRequestVideoParams(VideoParams.Default);
+                _optimalDecodedVideoReceiver.SetRequestVideoParams(RequestedVideoParams.Default);
 
                 return;
             }
@@ -568,7 +565,7 @@ namespace Gardalor.GUI
                         streamResolutionsToRequest[streamType].Width);
                 }
             }
-            var optimalVideoParams = new VideoParams(streamResolutionsToRequest, DigitalZoomRect, isTrancformationEnabled);
+            var optimalVideoParams = new RequestedVideoParams(streamResolutionsToRequest, DigitalZoomRect, isTrancformationEnabled);
             
             _optimalDecodedVideoReceiver.SetRequestVideoParams(optimalVideoParams);
         }
@@ -690,7 +687,7 @@ namespace Gardalor.GUI
         {
             if (frame == null)
             {
-                return ViewerTransfromer.TryTransformWhenNoframes();
+                return FrameForVisualization.FromVideoFrame(ViewerTransfromer.TryTransformWhenNoframes());
             }
             else
             {
@@ -752,7 +749,7 @@ namespace Gardalor.GUI
             }
             catch (Exception ex)
             {
-                PrepLog.WriteException(ex, "Error displaying frame.ReceiveandDecodeFrame.");
+                Logger.Error(ex, "Error displaying frame.ReceiveandDecodeFrame.");
             }
         }
 
@@ -792,7 +789,7 @@ namespace Gardalor.GUI
             }
             catch (Exception e)
             {
-                PrepLog.WriteException(e, "DrawBufferedFrameRoutine");
+                Logger.Error(e, "DrawBufferedFrameRoutine");
             }
         }
 

@@ -10,10 +10,13 @@ namespace Gardalor.GUI
 
         public ViewerCaptionParameters CaptionParameters { get; set; } = new ViewerCaptionParameters();
 
+        public ViewerTitleInfoType ViewerTitleInfoType { get; private set; }
+
         public void AddTitleType(ViewerTitleInfoType titleType)
         {
             lock (_locker)
             {
+                ViewerTitleInfoType = titleType;
                 _titleTypes.Add(titleType);
             }
         }

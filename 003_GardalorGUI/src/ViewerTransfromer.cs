@@ -12,7 +12,7 @@ using GUISDK;
 // ReSharper disable InconsistentlySynchronizedField
 namespace Gardalor.GUI
 {
-    public class ViewerTransfromer : VideoTransformerBase
+    public class ViewerTransfromer : VideoTransformerBase, IViewerTransformer
     {
         private readonly object _objLocker = new object();
         private readonly Func<IFrameDecodingService> _frameDecodingServiceGetter;
@@ -272,7 +272,7 @@ namespace Gardalor.GUI
             }
             if (!_additionalConversionReported)
             {
-                GuiHelper.ReportInfo("Additional conversion from RGB to Yuv required. Client application performance may be reduced.");
+                Logger.Info("Additional conversion from RGB to Yuv required. Client application performance may be reduced.");
                 _additionalConversionReported = true;
             }
             int destBitPerPixel = Utils.BitPerPixelFromFormat(destFormat);
@@ -312,7 +312,7 @@ namespace Gardalor.GUI
                     using (_storage)
                     {
                     }
-                    storage = CommonTools.CreateStorage(bytesCount * 3, bytesCount);
+                    storage = VideoDecoding.CommonTools.CreateStorage(bytesCount * 3, bytesCount);
                     storageBytesCount = bytesCount;
                     _storage = storage;
                     _storageBytesCount = storageBytesCount;

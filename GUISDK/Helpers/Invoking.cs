@@ -24,6 +24,20 @@ namespace GUISDK.Helpers
             BeginInvokeOnDispatcher(action);
         }
 
+        public static void InvokeIfRequired(Action action)
+        {
+            if (action == null)
+                throw new ArgumentNullException(nameof(action));
+
+            if (!IsPresentationLoaded())
+            {
+                action();
+                return;
+            }
+
+            InvokeOnDispatcher(action);
+        }
+
         private static bool IsPresentationLoaded()
         {
             if (!_isPresentationLoaded)
@@ -46,6 +60,19 @@ namespace GUISDK.Helpers
             }
 
             dispatcher.BeginInvoke(action);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void InvokeOnDispatcher(Action action)
+        {
+            var dispatcher = Application.Current?.Dispatcher;
+            if (dispatcher == null || dispatcher.CheckAccess())
+            {
+                action();
+                return;
+            }
+
+            dispatcher.Invoke(action);
         }
     }
 }

@@ -19,6 +19,16 @@ namespace Gardalor.Tests
                 return role == CameraStreamRole.VideoStream ? Streams : new List<StreamTypes>();
             }
 
+            public List<StreamTypes> GetEnabledStreamTypes(Guid channelId)
+            {
+                return Streams;
+            }
+
+            public StreamTypes GetAnyStreamTypeByRole(Guid channelId, CameraStreamRole role)
+            {
+                return Streams[0];
+            }
+
             public CameraStreamSettings GetStreamSettings(Guid channelId, StreamTypes streamType)
             {
                 return new CameraStreamSettings { RotationMode = Rotations.TryGetValue(streamType, out var mode) ? mode : RotationModes.Original };

@@ -2,7 +2,7 @@ using System;
 
 namespace Gardalor.GUI
 {
-    internal interface IOptimalDecodedVideoCalculator : IDisposable
+    public interface IOptimalDecodedVideoCalculator : IDisposable
     {
         event Action CalculatorStateChanged;
 

@@ -4,6 +4,9 @@ namespace Gardalor.GUI
 {
     public class RequestedVideoParams
     {
+        public static readonly RequestedVideoParams Default =
+            new RequestedVideoParams(new CameraStreamResolutions<Int32Size>(Int32Size.Empty), ZoomRect.CreateEmpty(), false);
+
         public RequestedVideoParams(CameraStreamResolutions<Int32Size> renderSizes, ZoomRect digitalZoomRect, bool isDisableH264GpuDecoding)
         {
             RenderSizes = renderSizes;

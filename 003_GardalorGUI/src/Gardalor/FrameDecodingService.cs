@@ -1,3 +1,8 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Runtime.InteropServices;
 using Gardalor.Frames.Sound;
 using Gardalor.RealTimeFrameProviding;
 using Gardalor.Sound;
@@ -9,6 +14,62 @@ namespace Gardalor
         public IDecodingFrameProcessor GetDecodingFrameProcessor(bool useGpu)
         {
             return new SoundFrameDecoder();
+        }
+
+        /// <summary>
+        /// Декодирует кадр MJPEG в кадр RGB24; кадры других форматов не декодируются (null).
+        /// </summary>
+        public SharedMemoryVideoFrame DecodeVideoFrame(RawFrame frame, Guid viewerId)
+        {
+            if (!(frame is RawMJPEGFrame) || frame.Data == null)
+            {
+                return null;
+            }
+
+            try
+            {
+                using (var stream = new MemoryStream(frame.Data.GetBytesCopy()))
+                using (var bitmap = new Bitmap(stream))
+                {
+                    int stride = AlignUtils.Const32Align(bitmap.Width, 24);
+                    var pixels = new byte[stride * bitmap.Height];
+                    BitmapData data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+                    try
+                    {
+                        var row = new byte[Math.Abs(data.Stride)];
+                        for (int y = 0; y < bitmap.Height; y++)
+                        {
+                            Marshal.Copy(data.Scan0 + y * data.Stride, row, 0, row.Length);
+                            for (int x = 0; x < bitmap.Width; x++)
+                            {
+                                pixels[y * stride + x * 3] = row[x * 3 + 2];
+                                pixels[y * stride + x * 3 + 1] = row[x * 3 + 1];
+                                pixels[y * stride + x * 3 + 2] = row[x * 3];
+                            }
+                        }
+                    }
+                    finally
+                    {
+                        bitmap.UnlockBits(data);
+                    }
+                    return new SharedMemoryVideoFrame(viewerId, bitmap.Width, bitmap.Height, stride, McPixelFormats.Rgb24, frame.TimeStamp, pixels);
+                }
+            }
+            catch (ArgumentException exception)
+            {
+                Logger.Error(exception, "FrameDecodingService: undecodable MJPEG frame");
+                return null;
+            }
+        }
+
+        public SharedMemoryVideoFrame CreateSharedMemoryVideoFrameFromImageBits(IReferencedImage image, SharedMemoryVideoFrame sourceFrame, McPixelFormats pixelFormat)
+        {
+            var pixels = new byte[image.Stride * image.Size.Height];
+            using (IUnsafeBytes bytes = image.TryGetUnsafeBytes())
+            {
+                Marshal.Copy(bytes.Ptr, pixels, 0, pixels.Length);
+            }
+            return new SharedMemoryVideoFrame(sourceFrame.ViewerId, image.Size.Width, image.Size.Height, image.Stride, pixelFormat, sourceFrame.Timestamp, pixels);
         }
 
         private class SoundFrameDecoder : IDecodingFrameProcessor

@@ -21,6 +21,8 @@ namespace Gardalor
 
         public static bool IsVisualizeLowQuality { get; set; }
 
+        public static Int32Size HdSize { get; } = new Int32Size(1280, 720);
+
         public static bool IsPlaySoundWhenActive { get; set; }
 
         public static OutputSoundButtonMode OutputSoundButtonMode { get; set; }

@@ -6,6 +6,8 @@ namespace Gardalor
     {
         ViewerCaptionParameters CaptionParameters { get; set; }
 
+        ViewerTitleInfoType ViewerTitleInfoType { get; }
+
         void AddTitleType(ViewerTitleInfoType titleType);
     }
 }

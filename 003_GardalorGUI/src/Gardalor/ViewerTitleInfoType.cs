@@ -3,6 +3,7 @@ namespace Gardalor
     public enum ViewerTitleInfoType
     {
         FrameInfo,
-        Debug
+        Debug,
+        StaticticCalculateTestParams
     }
 }

@@ -1,0 +1,7 @@
+namespace Gardalor.GUI
+{
+    public class DebugVisualizationParams
+    {
+        public bool EnableHighIppScaleQuality { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Gardalor.DecodingSystem
+{
+    public enum DecodedFrameStatus
+    {
+        Decoded,
+        NotDecoded
+    }
+}

@@ -1,0 +1,9 @@
+namespace Gardalor.GUI
+{
+    public interface IViewerTransformer
+    {
+        IVideoFrame TryTransformFrame(SharedMemoryVideoFrame sharedMemoryVideoFrame);
+
+        void ClearTransformers();
+    }
+}
