@@ -1,7 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using Gardalor.Config;
+using Gardalor.DecoderService;
 using Gardalor.RealTimeFrameProviding;
 
 namespace Gardalor.GUI
@@ -11,7 +16,26 @@ namespace Gardalor.GUI
     /// </summary>
     public class RtViewer : VideoViewer
     {
+        private readonly VideoFrameViewer _videoFrameViewer = new VideoFrameViewer { IsAutoDrawNoConnection = true };
+
+        private readonly Guid _viewerId = Guid.NewGuid();
+
         private IRawFramesProvider _rawFramesProvider;
+
+        private IOptimalDecodedVideoCalculator _optimalDecodedVideoCalculator;
+
+        public RtViewer()
+        {
+            SetFrameCell(new Viewbox { Stretch = Stretch.Uniform, Child = _videoFrameViewer });
+            _videoFrameViewer.FrameRendered += OnCellFrameRendered;
+            _videoFrameViewer.ViewerTextHolder.TextChanged += OnCellTextChanged;
+            SizeChanged += (sender, args) => _videoFrameViewer.ProcessPlaceSizeChanged(ActualWidth, ActualHeight);
+        }
+
+        /// <summary>
+        /// Ячейка, в которой рисуются кадры канала.
+        /// </summary>
+        public VideoFrameViewer VideoFrameViewer => _videoFrameViewer;
 
         public RealTimeCameraChannel RealTimeCameraChannel { get; private set; }
 
@@ -27,6 +51,10 @@ namespace Gardalor.GUI
         public void Initialize(IRtViewerInitParams initParams)
         {
             InitParams = initParams;
+            if (initParams?.GlobalRenderService != null && initParams.CameraStreamSettingsProvider != null)
+            {
+                _videoFrameViewer.VideoViewerInitParams = initParams;
+            }
         }
 
         public void GoToChannel(Guid channelId)
@@ -58,35 +86,62 @@ namespace Gardalor.GUI
                 return;
             }
 
-            _rawFramesProvider.NewRawFrame += OnNewRawFrame;
-            _rawFramesProvider.Start();
+            var decodedVideoProvider = new DecodedVideoProvider();
+            _optimalDecodedVideoCalculator = CreateOptimalDecodedVideoCalculator(decodedVideoProvider);
+            var additionalDecodingInfo = new AdditionalDecodingInfo(InitParams?.FrameDecodingService ?? new FrameDecodingService(), _viewerId);
+            _videoFrameViewer.StartReceiveFrames(decodedVideoProvider, _rawFramesProvider, additionalDecodingInfo, _optimalDecodedVideoCalculator);
         }
 
         public void StopChannel()
         {
             if (_rawFramesProvider != null)
             {
-                _rawFramesProvider.NewRawFrame -= OnNewRawFrame;
-                _rawFramesProvider.Stop();
+                _videoFrameViewer.StopReceiveFrames();
                 _rawFramesProvider = null;
             }
+            _optimalDecodedVideoCalculator?.Dispose();
+            _optimalDecodedVideoCalculator = null;
+            _videoFrameViewer.ClearBufferingItems();
+            _videoFrameViewer.Source = null;
             ShowNoVideo();
         }
 
-        private void OnNewRawFrame(object sender, NewRawFrameEventArgs e)
+        private IOptimalDecodedVideoCalculator CreateOptimalDecodedVideoCalculator(DecodedVideoProvider decodedVideoProvider)
         {
-            ImageSource image = DecodeVideoFrame(e.Frame);
-            if (image == null)
+            IRtViewerInitParams initParams = InitParams;
+            if (initParams?.CameraStreamSettingsProvider == null || initParams.CameraStreamsInfoService == null)
             {
-                return;
+                return null;
             }
 
-            DateTime frameTime = e.Frame.TimeStamp;
+            var videoFormats = new Dictionary<StreamTypes, VideoStreamFormats>();
+            foreach (StreamTypes streamType in new[] { StreamTypes.RealtimeMain, StreamTypes.RealtimeAdditional })
+            {
+                videoFormats[streamType] = initParams.GetVideoFormat(streamType);
+            }
+            var videoParams = new RealtimeVideoParams(ChannelId, decodedVideoProvider, initParams.CameraStreamSettingsProvider, videoFormats,
+                initParams.IsUseH264GpuDecoding, _videoFrameViewer.VisualizeQuality);
+            return new RealtimeOptimalDecodedVideoCalculator(videoParams,
+                CameraStreamSizeProvider.CreateRtStreamSizeProvider(ChannelId, initParams.CameraStreamsInfoService));
+        }
+
+        private void OnCellFrameRendered()
+        {
+            ShowCellFrame(DateTime.UtcNow);
+        }
+
+        private void OnCellTextChanged()
+        {
+            ViewerTextHolder textHolder = _videoFrameViewer.ViewerTextHolder;
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                if (ReferenceEquals(sender, _rawFramesProvider))
+                if (textHolder.IsTextVisible)
                 {
-                    ShowFrame(image, frameTime);
+                    SetStatusText(textHolder.Text);
+                }
+                else if (_rawFramesProvider != null)
+                {
+                    ShowCellFrame(LastVideoComingFrameTime);
                 }
             }));
         }
@@ -121,6 +176,9 @@ namespace Gardalor.GUI
         public override void Dispose()
         {
             StopChannel();
+            _videoFrameViewer.FrameRendered -= OnCellFrameRendered;
+            _videoFrameViewer.ViewerTextHolder.TextChanged -= OnCellTextChanged;
+            _videoFrameViewer.Dispose();
             base.Dispose();
         }
     }

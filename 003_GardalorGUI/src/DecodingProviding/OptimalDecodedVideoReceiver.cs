@@ -181,6 +181,15 @@ namespace Gardalor.DecodingProviding
                 return;
             }
 
+            ZoomRect digitalZoomRect = _requestedVideoParams.DigitalZoomRect;
+            if (!digitalZoomRect.IsNormalRect())
+            {
+                using (SharedMemoryVideoFrame wholeFrame = decodedFrame)
+                {
+                    decodedFrame = CropFrame(wholeFrame, digitalZoomRect);
+                }
+            }
+
             _lastDecodedFrame.SetObject(decodedFrame);
             _renderedFrameSize = new Int32Size(decodedFrame.Width, decodedFrame.Height);
             int dataSize = e.Frame.Data?.Length ?? 0;
@@ -189,6 +198,28 @@ namespace Gardalor.DecodingProviding
             {
                 renderableFrameDecoded?.Invoke(DecodedFrameStatus.Decoded, frame);
             }
+        }
+
+        /// <summary>
+        /// Часть кадра под цифровым увеличением (прямоугольник в долях кадра).
+        /// </summary>
+        internal static SharedMemoryVideoFrame CropFrame(SharedMemoryVideoFrame frame, ZoomRect zoomRect)
+        {
+            int bytesPerPixel = Utils.BitPerPixelFromFormat(frame.PixelFormat) / 8;
+            int left = Math.Max(0, Math.Min(frame.Width - 1, (int)(zoomRect.X * frame.Width)));
+            int top = Math.Max(0, Math.Min(frame.Height - 1, (int)(zoomRect.Y * frame.Height)));
+            int width = Math.Max(1, Math.Min(frame.Width - left, (int)Math.Round(zoomRect.Width * frame.Width)));
+            int height = Math.Max(1, Math.Min(frame.Height - top, (int)Math.Round(zoomRect.Height * frame.Height)));
+            int stride = AlignUtils.Const32Align(width, bytesPerPixel * 8);
+            var pixels = new byte[stride * height];
+            using (IUnsafeBytes source = frame.LockPixels())
+            {
+                for (int y = 0; y < height; y++)
+                {
+                    Marshal.Copy(source.Ptr + (top + y) * frame.Stride + left * bytesPerPixel, pixels, y * stride, width * bytesPerPixel);
+                }
+            }
+            return new SharedMemoryVideoFrame(frame.ViewerId, width, height, stride, frame.PixelFormat, frame.Timestamp, pixels);
         }
 
         private static Bitmap ToBitmap(IVideoFrame frame)

@@ -25,6 +25,8 @@ namespace Gardalor.GUI
 
         private bool _isSelected;
 
+        private bool _hasCellFrame;
+
         public event Action<bool> SelectionChanged;
 
         public VideoViewer()
@@ -66,7 +68,7 @@ namespace Gardalor.GUI
         /// </summary>
         public DateTime LastVideoComingFrameTime { get; private set; }
 
-        public bool HasFrame => _frameImage.Source != null;
+        public bool HasFrame => _frameImage.Source != null || _hasCellFrame;
 
         public virtual void ApplySettings(VideoViewerSettings settings)
         {
@@ -135,11 +137,30 @@ namespace Gardalor.GUI
         }
 
         /// <summary>
+        /// Ставит ячейку, которая сама рисует кадры, на место изображения кадра.
+        /// </summary>
+        protected void SetFrameCell(UIElement frameCell)
+        {
+            _root.Children.Insert(_root.Children.IndexOf(_frameImage) + 1, frameCell);
+        }
+
+        /// <summary>
+        /// Ячейка нарисовала кадр: текст состояния убирается.
+        /// </summary>
+        protected void ShowCellFrame(DateTime frameTimeUtc)
+        {
+            _hasCellFrame = true;
+            LastVideoComingFrameTime = frameTimeUtc;
+            _statusText.Visibility = Visibility.Collapsed;
+        }
+
+        /// <summary>
         /// Состояние "нет видео": кадра нет, показывается текст.
         /// </summary>
         protected void ShowNoVideo()
         {
             _frameImage.Source = null;
+            _hasCellFrame = false;
             SetStatusText(Localization.Strings.GUI.VideoFrameViewer.NoConnection);
         }
 
