@@ -24,12 +24,29 @@ namespace Gardalor.GUI
 
         private IOptimalDecodedVideoCalculator _optimalDecodedVideoCalculator;
 
+        private readonly DigitalZoomLogic _digitalZoomLogic;
+
         public RtViewer()
         {
             SetFrameCell(new Viewbox { Stretch = Stretch.Uniform, Child = _videoFrameViewer });
             _videoFrameViewer.FrameRendered += OnCellFrameRendered;
             _videoFrameViewer.ViewerTextHolder.TextChanged += OnCellTextChanged;
             SizeChanged += (sender, args) => _videoFrameViewer.ProcessPlaceSizeChanged(ActualWidth, ActualHeight);
+            _digitalZoomLogic = new DigitalZoomLogic(new DigitalZoomParams(this, _videoFrameViewer, RootElements, new MenuAction { IsCheckable = true }));
+            _digitalZoomLogic.NewDigitalZoomRect = OnNewDigitalZoomRect;
+        }
+
+        public DigitalZoomLogic DigitalZoomLogic => _digitalZoomLogic;
+
+        /// <summary>
+        /// Без параметров инициализации ячейка не пересчитывает запрос видео: прямоугольник увеличения передаётся в запрос здесь.
+        /// </summary>
+        private void OnNewDigitalZoomRect(ZoomRect zoomRect)
+        {
+            if (_videoFrameViewer.VideoViewerInitParams == null)
+            {
+                _videoFrameViewer.SetRequestVideoParams(new RequestedVideoParams(new CameraStreamResolutions<Int32Size>(Int32Size.Empty), zoomRect, false));
+            }
         }
 
         /// <summary>
@@ -178,6 +195,7 @@ namespace Gardalor.GUI
             StopChannel();
             _videoFrameViewer.FrameRendered -= OnCellFrameRendered;
             _videoFrameViewer.ViewerTextHolder.TextChanged -= OnCellTextChanged;
+            _digitalZoomLogic.ClearZoomLogic();
             _videoFrameViewer.Dispose();
             base.Dispose();
         }

@@ -57,6 +57,11 @@ namespace Gardalor.GUI
 
         public Guid ChannelId { get; protected set; }
 
+        /// <summary>
+        /// Элементы корневой панели просмотрщика (для слоёв поверх кадра).
+        /// </summary>
+        protected UIElementCollection RootElements => _root.Children;
+
         public GridCellConfig Config { get; private set; }
 
         public GridCellMode GridCellMode => Config?.Mode ?? GridCellMode.Realtime;
