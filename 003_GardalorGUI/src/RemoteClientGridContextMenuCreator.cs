@@ -11,7 +11,7 @@ namespace Gardalor.GUI
                                                   IGridConfigsProvider gridConfigsProvider,
                                                   IGridsController gridsController,
                                                   string userName,
-                                                  global::DisabledFeaturesInfo disabledFeaturesInfo,
+                                                  IDisabledFeaturesInfo disabledFeaturesInfo,
                                                   GisController gisController)
         : base(remoteClientGrid, gridConfigsProvider, gridsController, userName, disabledFeaturesInfo, gisController)
         { }
