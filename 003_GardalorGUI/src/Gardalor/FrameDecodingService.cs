@@ -72,6 +72,11 @@ namespace Gardalor
             return new SharedMemoryVideoFrame(sourceFrame.ViewerId, image.Size.Width, image.Size.Height, image.Stride, pixelFormat, sourceFrame.Timestamp, pixels);
         }
 
+        public SoundEncoderFabric CreateSoundEncoderFabric()
+        {
+            return new SoundEncoderFabric();
+        }
+
         private class SoundFrameDecoder : IDecodingFrameProcessor
         {
             public ImageDecodingResult DecodeSoundFrame(FrameRef frameRef)

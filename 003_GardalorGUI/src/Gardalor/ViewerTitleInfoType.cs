@@ -4,6 +4,7 @@ namespace Gardalor
     {
         FrameInfo,
         Debug,
-        StaticticCalculateTestParams
+        StaticticCalculateTestParams,
+        AlarmInfo
     }
 }
