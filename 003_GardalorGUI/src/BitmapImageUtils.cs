@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Media.Imaging;
 
@@ -35,6 +37,25 @@ namespace Gardalor.GUI
             {
                 Logger.LogError(ex, "Error loading a photo for the search");
                 return null;
+            }
+        }
+
+        /// <summary>
+        /// Copies a bitmap into a frozen WPF bitmap source.
+        /// </summary>
+        public static BitmapSource BitmapSourceFromBitmap(Bitmap bitmap)
+        {
+            BitmapData data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            try
+            {
+                BitmapSource source = BitmapSource.Create(bitmap.Width, bitmap.Height, 96, 96, System.Windows.Media.PixelFormats.Bgr24, null,
+                    data.Scan0, Math.Abs(data.Stride) * bitmap.Height, data.Stride);
+                source.Freeze();
+                return source;
+            }
+            finally
+            {
+                bitmap.UnlockBits(data);
             }
         }
     }
