@@ -93,7 +93,6 @@ namespace Gardalor.GUI
             {
                 AllowedChannels = canUserSelectOtherCameras ? channels : channels.Intersect(selectedChannels).ToList(),
                 InitialSelectedChannels = selectedChannels.Where(channels.Contains).ToList(),
-                CanUserSelectOtherCameras = canUserSelectOtherCameras,
                 CanUserChangeIntervalSettings = canUserChangeIntervalSettings
             };
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Windows.Input;
 using Gardalor.Archiving;
 using Gardalor.Archiving.ArchiveExport;
 using GUISDK;
@@ -115,8 +114,6 @@ namespace Gardalor.GUI
         }
 
         public Guid CurrentExportingChannelId { get; private set; }
-
-        public ICommand TerminateExportCommand => new RelayCommand(_ => _exportLogic.TerminateExport());
 
         public List<ChannelForExport> GetExportingChannels()
         {

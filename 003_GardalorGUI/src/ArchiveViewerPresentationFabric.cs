@@ -15,8 +15,6 @@ namespace Gardalor.GUI
 
         private readonly IChannelsConfigReader _channelsConfigReader;
 
-        private readonly IMultiServerConfigReader _multiServerConfigReader;
-
         public ArchiveViewerPresentationFabric(
             IArchiveFramesReceiverFabric archiveFramesReceiverFabric,
             IChannelsConfigReader channelsConfigReader,
@@ -24,7 +22,6 @@ namespace Gardalor.GUI
         {
             _archiveFramesReceiverFabric = archiveFramesReceiverFabric ?? throw new ArgumentNullException(nameof(archiveFramesReceiverFabric));
             _channelsConfigReader = channelsConfigReader ?? throw new ArgumentNullException(nameof(channelsConfigReader));
-            _multiServerConfigReader = multiServerConfigReader;
         }
 
         public IEnumerable<RawFrame> ReadArchiveFrames(Guid channelId, DateTime fromUtcTime, DateTime toUtcTime)

@@ -22,7 +22,5 @@ namespace Gardalor.GUI
         public Dictionary<Guid, Guid> ChannelTypeIds { get; set; } = new Dictionary<Guid, Guid>();
 
         public bool CanUserChangeIntervalSettings { get; set; } = true;
-
-        public bool CanUserSelectOtherCameras { get; set; } = true;
     }
 }
