@@ -123,7 +123,7 @@ namespace Gardalor.GUI
             }
             else
             {
-                _image.Dispatcher.Invoke(() => Render(frame, renderSize));
+                _image.Dispatcher.BeginInvoke(new Action(() => Render(frame, renderSize)));
             }
             renderStatisticCollector?.Collect(this, nowUtc);
         }
