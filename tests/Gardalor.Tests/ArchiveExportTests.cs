@@ -19,6 +19,8 @@ namespace Gardalor.Tests
         [Fact]
         public void ExportWritesAnUncompressedAviOfTheChannelsArchiveFramesAtTheChosenRate()
         {
+            // The export raises its events on the caller's context; without one they come before Wait returns.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             try
