@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using Gardalor.Archiving.ArchiveExport;
 using Gardalor.GUI;
 using Server;
@@ -37,30 +36,19 @@ namespace Gardalor.Tests
                 logic.OnFinishedExportOneChannelEvent += finished.Add;
                 logic.ExportFinishedSuccessfully += e => result = e;
                 logic.ExportTerminated += () => terminated = true;
-                ExportArchiveErrorType? error = null;
-                logic.OnExportErrorEvent += e => error = e;
+                ExportArchiveErrorType? error = null; logic.OnExportErrorEvent += e => error = e;
 
                 string outFile = Path.Combine(folder, "export.avi");
-                // Events go to the context of the thread that starts the export (the window's); here none, so they come at once.
-                SynchronizationContext context = SynchronizationContext.Current;
-                SynchronizationContext.SetSynchronizationContext(null);
                 var from = new DateTime(2026, 12, 10, 9, 30, 0, DateTimeKind.Utc);
-                try
-                {
-                    logic.StartExport(
-                        new List<ChannelForExport>
-                        {
-                            new ChannelForExport(Parking, "Parking", Guid.Empty, false),
-                            new ChannelForExport(Entrance, "Entrance", Guid.Empty, false)
-                        },
-                        outFile,
-                        from,
-                        from.AddSeconds(2)).Wait();
-                }
-                finally
-                {
-                    SynchronizationContext.SetSynchronizationContext(context);
-                }
+                logic.StartExport(
+                    new List<ChannelForExport>
+                    {
+                        new ChannelForExport(Parking, "Parking", Guid.Empty, false),
+                        new ChannelForExport(Entrance, "Entrance", Guid.Empty, false)
+                    },
+                    outFile,
+                    from,
+                    from.AddSeconds(2)).Wait();
 
                 Assert.Null(error);
                 Assert.False(terminated);
