@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace GUISDK
+{
+    public class TabControlEx : TabControl
+    {
+    }
+}
