@@ -3,7 +3,7 @@
 // event with a mark attribute is an archive mark with its id, info, user and priority),
 // selected by each unified-log or special-events query's channels, categories, event types and interval, ordered,
 // then cut by its offset and limit; its event types are those of the listed events (channel
-// events, with no event sources).
+// events, with no event sources); its channels are the configured channels that have events.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,10 +19,15 @@ namespace Server
     public class ArchiveEventsReader : IArchiveEventsReader
     {
         private readonly List<ArchiveEventWithInitiator> _events;
+        private readonly List<RawChannelInfo> _configuredChannels;
 
         public ArchiveEventsReader(string configurationFilePath)
         {
-            XElement events = XDocument.Load(configurationFilePath).Root.Element("Events");
+            XElement root = XDocument.Load(configurationFilePath).Root;
+            _configuredChannels = root.Element("Channels")?.Elements("Channel")
+                .Select(c => new RawChannelInfo((Guid)c.Attribute("id"), (string)c.Attribute("name"), (string)c.Attribute("ip")))
+                .ToList() ?? new List<RawChannelInfo>();
+            XElement events = root.Element("Events");
             _events = events == null
                 ? new List<ArchiveEventWithInitiator>()
                 : events.Elements("Event").Select(e => new ArchiveEventWithInitiator(
@@ -114,6 +119,11 @@ namespace Server
             return _events.Select(e => e.RawEvent.GetType()).Distinct()
                 .Where(t => includeChannelEvents)
                 .Select(t => new ArchiveEventType(t.GUID, new List<Guid>())).ToList();
+        }
+
+        public List<RawChannelInfo> GetChannels()
+        {
+            return _configuredChannels.Where(c => _events.Any(e => e.ChannelId == c.Id)).ToList();
         }
 
         private static bool IsOfSelectedTypeAndCategory(UnifiedLogEventsSearchParams searchParams, ArchiveEventWithInitiator archiveEvent)

@@ -10,5 +10,7 @@ namespace Gardalor.Archiving
         Task<FindSpecialEventsResult> FindSpecialEventsAndGroupsAsync(SpecialEventsSearchParams searchParams);
 
         List<ArchiveEventType> GetEventTypes(bool includeChannelEvents, bool includeSystemEvents);
+
+        List<RawChannelInfo> GetChannels();
     }
 }
