@@ -894,7 +894,7 @@ namespace Gardalor.GUI
             }
 
             var channelDescriptionRepository =
-                new ChannelDescriptionRepository(
+                new ArchiveViewerPresentationFabric(
                     _archiveFramesReceiverFabric,
                     new ChannelsConfigReader(_commonConfigReader),
                     new MultiServerConfigReader(_commonConfigReader));

@@ -1,5 +1,6 @@
 using System;
 using Gardalor.Archiving;
+using Gardalor.Archiving.Sequences;
 using Gardalor.Config;
 using Gardalor.GUI.Security.DigitalSignature;
 using Gardalor.RealTimeFrameProviding;
