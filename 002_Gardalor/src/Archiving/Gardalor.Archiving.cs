@@ -676,6 +676,8 @@ namespace Gardalor.Archiving
 
         public readonly EventInitiatorFilter EventInitiatorFilter;
 
+        private const int DefaultLimit = 100;
+
         public UnifiedLogEventsSearchParams(SelectedItemsStrict<Guid> selectedChannels,
                 SelectedItems<EventCategories> selectedCategories, SelectedItemsStrict<Guid> selectedEventTypes,
                 DateTime? startTime, DateTime? finishTime,
@@ -702,6 +704,16 @@ namespace Gardalor.Archiving
             Limit = limit;
             TypeAndCategoryComparisonType = typeAndCategoryComparisonType;
             EventInitiatorFilter = eventInitiatorFilter;
+        }
+
+        public UnifiedLogEventsSearchParams(SelectedItemsStrict<Guid> selectedChannels,
+                SelectedItems<EventCategories> selectedCategories, SelectedItemsStrict<Guid> selectedEventTypes,
+                DateTime? startTime, DateTime? finishTime,
+                SelectedItems<EventInitiatorTypes> selectedInitiatorTypes, SelectedItems<Guid> selectedInitiators,
+                bool isSearchFromBegin)
+            : this(selectedChannels, selectedCategories, selectedEventTypes, startTime, finishTime,
+                selectedInitiatorTypes, selectedInitiators, isSearchFromBegin, 0, DefaultLimit)
+        {
         }
 
         public UnifiedLogEventsSearchParams GetParamsCopyWithNewBeginTime(DateTime beginDateTime)
