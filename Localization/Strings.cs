@@ -614,6 +614,16 @@ namespace Localization
 
             public static class EventsWindow
             {
+                public static string CategoriesFilter => LocalizationManager.Instance.Translate("GUI.EventsWindow.CategoriesFilter");
+
+                public static string ChannelsFilter => LocalizationManager.Instance.Translate("GUI.EventsWindow.ChannelsFilter");
+
+                public static string EventsFilter => LocalizationManager.Instance.Translate("GUI.EventsWindow.EventsFilter");
+
+                public static string InitiatorsFilter => LocalizationManager.Instance.Translate("GUI.EventsWindow.InitiatorsFilter");
+
+                public static string NothingSelectedInFilter => LocalizationManager.Instance.Translate("GUI.EventsWindow.NothingSelectedInFilter");
+
                 public static string ErrorSearch => LocalizationManager.Instance.Translate("GUI.EventsWindow.ErrorSearch");
 
                 public static string EventWithoutArchive => LocalizationManager.Instance.Translate("GUI.EventsWindow.EventWithoutArchive");

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using GUISDK;
 using Gardalor.Archiving;
 using Gardalor.Config;
 using Gardalor.RealTimeFrameProviding;
+using static Localization.Strings.GUI;
 
 namespace Gardalor.GUI
 {
@@ -27,6 +30,125 @@ namespace Gardalor.GUI
             _closeableContent = closeableContent;
             _cloudUserConnectionInformationProvider = cloudUserConnectionInformationProvider;
             _timeZoneSettingsProvider = timeZoneSettingsProvider;
+        }
+
+        public CheckableChannelTreeBuilder ChannelsTreeBuilder { get; } = new CheckableChannelTreeBuilder();
+
+        public UnifiedLogFilterTreeVm ChannelsTreeVm { get; } = new UnifiedLogFilterTreeVm(EventsWindow.ChannelsFilter);
+
+        public UnifiedLogFilterTreeVm CategoriesTreeVm { get; } = new UnifiedLogFilterTreeVm(EventsWindow.CategoriesFilter);
+
+        public UnifiedLogFilterTreeVm EventsTreeVm { get; } = new UnifiedLogFilterTreeVm(EventsWindow.EventsFilter);
+
+        public UnifiedLogFilterTreeVm InitiatorsTreeVm { get; } = new UnifiedLogFilterTreeVm(EventsWindow.InitiatorsFilter);
+
+        public void InitChannelsTree(ExtendedTabedTree tree)
+        {
+            var channelsConfig = _commonConfigReader.GetCommonConfig().ChannelsConfig;
+            ChannelsTreeBuilder.BuildChannelsTree(tree.Tree, channelsConfig.RootSecObject,
+                channelsConfig.SecChannels.Select(channel => channel.Id).ToList(), true);
+            InitTab(tree, ChannelsTreeVm, ChannelsTreeBuilder.TopVisibleNode);
+        }
+
+        public void InitCategoriesTree(ExtendedTabedTree tree)
+        {
+            InitTab(tree, CategoriesTreeVm, CreateTree(CategoriesTreeVm.Name, Enum.GetValues(typeof(EventCategories)).Cast<EventCategories>()
+                .Select(category => CreateNode(category.ToString(), new EventCategoryTreeModelContent { EventCategory = category }))));
+        }
+
+        public void InitEventsTree(ExtendedTabedTree tree)
+        {
+            var eventTypes = _archiveEventsReader.GetEventTypes(true, true);
+            InitTab(tree, EventsTreeVm, CreateTree(EventsTreeVm.Name, eventTypes
+                .Select(eventType => CreateNode(GetEventTypeName(eventType.Id), new EventTreeModelContent { EventId = eventType.Id }))));
+        }
+
+        public void InitInitiatorsTree(ExtendedTabedTree tree)
+        {
+            InitTab(tree, InitiatorsTreeVm, CreateTree(InitiatorsTreeVm.Name, Enum.GetValues(typeof(EventInitiatorTypes)).Cast<EventInitiatorTypes>()
+                .Select(type => CreateNode(type.ToString(), new EventInitiatorTreeModelContent { EventInitiatorType = type }))));
+        }
+
+        public SelectedItemsStrict<Guid> GrubChannels()
+        {
+            return SelectedItemsStrict<Guid>.CreateStrictSelective(ChannelsTreeBuilder.GetCheckedChannelsGuids());
+        }
+
+        public SelectedItems<EventCategories> GrubEventCategories()
+        {
+            return GrubSelected<EventCategoryTreeModelContent, EventCategories>(CategoriesTreeVm, content => content.EventCategory);
+        }
+
+        public SelectedItemsStrict<Guid> GrubEvents()
+        {
+            return SelectedItemsStrict<Guid>.CreateStrictSelective(GetCheckedContents<EventTreeModelContent>(EventsTreeVm.TopNode)
+                .Select(content => content.EventId));
+        }
+
+        public SelectedItems<EventInitiatorTypes> GrubInitiatorTypes()
+        {
+            return GrubSelected<EventInitiatorTreeModelContent, EventInitiatorTypes>(InitiatorsTreeVm, content => content.EventInitiatorType);
+        }
+
+        public SelectedItems<Guid> GrubEventInitiatorIds()
+        {
+            return SelectedItems<Guid>.CreateAll();
+        }
+
+        private static SelectedItems<T> GrubSelected<TContent, T>(UnifiedLogFilterTreeVm treeVm, Func<TContent, T> value)
+            where TContent : TreeViewModelContent
+        {
+            if (!treeVm.IsActive)
+            {
+                return SelectedItems<T>.CreateAll();
+            }
+
+            return SelectedItems<T>.CreateSelective(GetCheckedContents<TContent>(treeVm.TopNode).Select(value).ToArray());
+        }
+
+        private static IEnumerable<TContent> GetCheckedContents<TContent>(CheckableTreeViewModel node)
+            where TContent : TreeViewModelContent
+        {
+            if (node == null)
+            {
+                return Enumerable.Empty<TContent>();
+            }
+
+            var own = node.IsChecked == true && node.ModelContent is TContent content ? new[] { content } : Enumerable.Empty<TContent>();
+            return own.Concat(node.Children.SelectMany(GetCheckedContents<TContent>));
+        }
+
+        private static CheckableTreeViewModel CreateTree(string header, IEnumerable<CheckableTreeViewModel> children)
+        {
+            var root = new CheckableTreeViewModel { Header = header };
+            foreach (var child in children)
+            {
+                root.AddChild(child);
+            }
+
+            root.SetAllIsChecked(true);
+            return root;
+        }
+
+        private static CheckableTreeViewModel CreateNode(string header, TreeViewModelContent content)
+        {
+            return new CheckableTreeViewModel { Header = header, ModelContent = content };
+        }
+
+        private static string GetEventTypeName(Guid eventTypeId)
+        {
+            var eventType = typeof(RawEvent).Assembly.GetTypes().FirstOrDefault(type => type.GUID == eventTypeId);
+            return eventType?.Name ?? eventTypeId.ToString();
+        }
+
+        private static void InitTab(ExtendedTabedTree tree, UnifiedLogFilterTreeVm treeVm, CheckableTreeViewModel topNode)
+        {
+            treeVm.TopNode = topNode;
+            tree.Header = treeVm.Name;
+            tree.Tree.TopVisibleNode = topNode;
+            tree.Tree.AfterInitializeTree();
+            tree.IsActive = treeVm.IsActive;
+            topNode.CheckedStateChanged += node => tree.IsActive = treeVm.IsActive;
         }
 
         public UnifiedLogListViewItem GetUnifiedLogItem(IArchiveEventWithInitiator archiveEvent)
@@ -85,6 +207,7 @@ namespace Gardalor.GUI
 
         public void Dispose()
         {
+            ChannelsTreeBuilder.Dispose();
         }
     }
 }
