@@ -738,7 +738,7 @@ namespace Gardalor.GUI
             ScrollableListView.SortDesc = IsFindLastEvents || !IsUseBackwardOrder;
             _realTimeEvents.Clear();
 
-            UnifiedLogger.LogDebug("Starting Search");
+            Logger.Get("UnifiedLog").LogDebug("Starting Search");
 
             ScrollableListView.StartSearch(provider);
 
@@ -801,7 +801,7 @@ namespace Gardalor.GUI
                         if ((_realTimeEvents.Count > queueWarningLevel)
                             && TickCountHelper.IsElapsedAndReset(ref queueWarningTickCount, 120000d))
                         {
-                            UnifiedLogger.LogDebug($"_realTimeEventsQueue={_realTimeEvents.Count}");
+                            Logger.Get("UnifiedLog").LogDebug($"_realTimeEventsQueue={_realTimeEvents.Count}");
                         }
 
                         try
