@@ -16,7 +16,7 @@ namespace Gardalor.GUI
     using Gardalor.GUI.Security.DigitalSignature;
     using Gardalor.RealTimeFrameProviding;
     using Gardalor.Util;
-    using GUIcommon;
+    using static GUIcommon;
     using GUISDK;
     using GUISDK.Controls;
     using GUISDK.Helpers;
@@ -129,7 +129,7 @@ namespace Gardalor.GUI
 
         private readonly IArchiveExportService _archiveExportService;
 
-        private readonly ArchiveFramesReceiverFabric _archiveFramesReceiverFabric;
+        private readonly IArchiveFramesReceiverFabric _archiveFramesReceiverFabric;
 
         private readonly IFullScreenController _fullScreenController;
 
@@ -294,12 +294,12 @@ namespace Gardalor.GUI
             ViewerPreviewEventHelper viewerPreviewEventHelper,
             IGridConfigsProvider gridConfigsProvider,
             IArchiveExportService archiveExportService,
-            ArchiveFramesReceiverFabric archiveFramesReceiverFabric,
+            IArchiveFramesReceiverFabric archiveFramesReceiverFabric,
             IArchiveEventsReader archiveEventsReader,
             IRtChannelsProvider rtChannelsProvider,
             CloudUserConnectionInformationProvider cloudUserConnectionInformationProvider,
             IDigitalSignatureService digitalSignatureService,
-            IUserTimeZoneSettingsProvider timeZoneSettingsProvider)
+            TimeZoneSettingsProvider timeZoneSettingsProvider)
         {
             if (commonConfigReader == null)
             {

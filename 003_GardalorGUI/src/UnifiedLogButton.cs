@@ -18,14 +18,14 @@ namespace Gardalor.GUI
         readonly IArchiveEventsReader _archiveEventsReader;
         readonly IRtChannelsProvider _rtChannelsProvider;
         readonly IDigitalSignatureService _digitalSignatureService;
-        readonly ITimeZoneSettingsProvider _timeZoneSettingsProvider;
+        readonly TimeZoneSettingsProvider _timeZoneSettingsProvider;
         
         IToolPanelExternalData _externalData;
         bool _firstStart;
         UnifiedLog _unifiedLog;
         UnifiedLogSearchParams _unifiedLogSearchParams;
 
-        public UnifiedLogButton(IToolPanelExternalData externalData, IArchiveInfoService archiveInfoService, ICommonConfigReader commonConfigReader, IGridConfigsProvider gridConfigsProvider, IArchiveExportService archiveExportService, IArchiveFramesReceiverFabric archiveFramesReceiverFabric, IArchiveEventsReader archiveEventsReader, IRtChannelsProvider rtChannelsProvider, IDigitalSignatureService digitalSignatureService, ITimeZoneSettingsProvider timeZoneSettingsProvider)
+        public UnifiedLogButton(IToolPanelExternalData externalData, IArchiveInfoService archiveInfoService, ICommonConfigReader commonConfigReader, IGridConfigsProvider gridConfigsProvider, IArchiveExportService archiveExportService, IArchiveFramesReceiverFabric archiveFramesReceiverFabric, IArchiveEventsReader archiveEventsReader, IRtChannelsProvider rtChannelsProvider, IDigitalSignatureService digitalSignatureService, TimeZoneSettingsProvider timeZoneSettingsProvider)
             : base(Strings.GUI.MainWindow.EventsLogButton, "Journal")
         {
             if (archiveInfoService == null)
