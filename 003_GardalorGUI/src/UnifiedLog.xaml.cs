@@ -16,7 +16,7 @@ namespace Gardalor.GUI
     using Gardalor.GUI.Security.DigitalSignature;
     using Gardalor.RealTimeFrameProviding;
     using Gardalor.Util;
-    using GUIcommon;
+    using static GUIcommon;
     using GUISDK;
     using GUISDK.Controls;
     using GUISDK.Helpers;
@@ -129,7 +129,7 @@ namespace Gardalor.GUI
 
         private readonly IArchiveExportService _archiveExportService;
 
-        private readonly ArchiveFramesReceiverFabric _archiveFramesReceiverFabric;
+        private readonly IArchiveFramesReceiverFabric _archiveFramesReceiverFabric;
 
         private readonly IFullScreenController _fullScreenController;
 
@@ -294,12 +294,12 @@ namespace Gardalor.GUI
             ViewerPreviewEventHelper viewerPreviewEventHelper,
             IGridConfigsProvider gridConfigsProvider,
             IArchiveExportService archiveExportService,
-            ArchiveFramesReceiverFabric archiveFramesReceiverFabric,
+            IArchiveFramesReceiverFabric archiveFramesReceiverFabric,
             IArchiveEventsReader archiveEventsReader,
             IRtChannelsProvider rtChannelsProvider,
             CloudUserConnectionInformationProvider cloudUserConnectionInformationProvider,
             IDigitalSignatureService digitalSignatureService,
-            IUserTimeZoneSettingsProvider timeZoneSettingsProvider)
+            TimeZoneSettingsProvider timeZoneSettingsProvider)
         {
             if (commonConfigReader == null)
             {
@@ -738,7 +738,7 @@ namespace Gardalor.GUI
             ScrollableListView.SortDesc = IsFindLastEvents || !IsUseBackwardOrder;
             _realTimeEvents.Clear();
 
-            UnifiedLogger.LogDebug("Starting Search");
+            Logger.Get("UnifiedLog").LogDebug("Starting Search");
 
             ScrollableListView.StartSearch(provider);
 
@@ -801,7 +801,7 @@ namespace Gardalor.GUI
                         if ((_realTimeEvents.Count > queueWarningLevel)
                             && TickCountHelper.IsElapsedAndReset(ref queueWarningTickCount, 120000d))
                         {
-                            UnifiedLogger.LogDebug($"_realTimeEventsQueue={_realTimeEvents.Count}");
+                            Logger.Get("UnifiedLog").LogDebug($"_realTimeEventsQueue={_realTimeEvents.Count}");
                         }
 
                         try
@@ -894,7 +894,7 @@ namespace Gardalor.GUI
             }
 
             var channelDescriptionRepository =
-                new ChannelDescriptionRepository(
+                new ArchiveViewerPresentationFabric(
                     _archiveFramesReceiverFabric,
                     new ChannelsConfigReader(_commonConfigReader),
                     new MultiServerConfigReader(_commonConfigReader));
