@@ -24,7 +24,11 @@ namespace Gardalor.Config
                 return Enumerable.Empty<ChannelFullConfig>();
             }
 
-            var config = _commonConfigReader.GetCommonConfig();
+            return GetAllConfigs(_commonConfigReader.GetCommonConfig());
+        }
+
+        internal static List<ChannelFullConfig> GetAllConfigs(CommonConfig config)
+        {
             return config.ChannelsConfig.SecChannels.Select(channel =>
             {
                 var server = config.GetServer(channel.ServerId);
