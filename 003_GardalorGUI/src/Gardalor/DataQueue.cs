@@ -8,7 +8,7 @@ namespace Gardalor
         private readonly Queue<T> _items = new Queue<T>();
         private readonly object _lock = new object();
         private readonly bool _dropNewestWhenFull;
-        private readonly bool _notifyOnce;
+        private bool _notifyOnce;
         private SynchronizationContext _notifyContext;
         private SendOrPostCallback _notifyCallback;
 
@@ -19,7 +19,7 @@ namespace Gardalor
             _notifyOnce = notifyOnce;
         }
 
-        public int MaxSize { get; }
+        public int MaxSize { get; set; }
 
         public int Count
         {
@@ -36,12 +36,12 @@ namespace Gardalor
         {
             lock (_lock)
             {
-                if (MaxSize > 0 && _items.Count >= MaxSize)
+                if (_dropNewestWhenFull && MaxSize > 0 && _items.Count >= MaxSize)
                 {
-                    if (_dropNewestWhenFull)
-                    {
-                        return;
-                    }
+                    return;
+                }
+                while (MaxSize > 0 && _items.Count >= MaxSize)
+                {
                     _items.Dequeue();
                 }
                 _items.Enqueue(item);
@@ -80,10 +80,16 @@ namespace Gardalor
 
         public void SetNotifyData(SynchronizationContext context, SendOrPostCallback callback, bool notifyNow)
         {
+            SetNotifyData(context, callback, notifyNow, _notifyOnce);
+        }
+
+        public void SetNotifyData(SynchronizationContext context, SendOrPostCallback callback, bool notifyNow, bool notifyOnce)
+        {
             lock (_lock)
             {
                 _notifyContext = context;
                 _notifyCallback = callback;
+                _notifyOnce = notifyOnce;
             }
             if (notifyNow)
             {
