@@ -1073,7 +1073,7 @@ namespace Gardalor.GUI
                 (TryGetArchiveGrid() as ArchiveGrid).StartCrossCameraTracking(channelId, timestamp, placeIndex, _helpConstructor, _crossCameraTrackingInGridController);
                 return;
             }
-            (gridEx as MonitoringGrid).StartCrossCameraTracking(channelId, timestamp, placeIndex, _helpConstructor, _crossCameraTrackingInGridController);
+            (gridEx as RealtimeGrid).StartCrossCameraTracking(channelId, timestamp, placeIndex, _helpConstructor, _crossCameraTrackingInGridController);
         }
 
         public void ShowArchivePlayPanel()

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Gardalor.Archiving;
 using Gardalor.Config;
+using Gardalor.GUI.CrossCameraTracking;
+using Gardalor.GUI.HelpScreen;
 using Gardalor.GUI.Security.DigitalSignature;
 using Gardalor.RealTimeFrameProviding;
 
@@ -66,6 +68,27 @@ namespace Gardalor.GUI
             viewer.ApplySettings(CreateViewerSettings(viewer, gridCellConfig, channelDescription));
             ShowViewerAlarmState(viewer);
             return viewer;
+        }
+
+        public void StartCrossCameraTracking(
+            Guid channelId,
+            DateTime? frameTime,
+            int placeToInsert,
+            HelpConstructor helpConstructor,
+            CrossCameraTrackingInGridController crossCameraTrackingInGridController)
+        {
+            var startTime = frameTime ?? DateTime.UtcNow;
+            var cameraTrackingViewModel = new CrossCameraTrackingCanvasViewModel(crossCameraTrackingInGridController, this);
+
+            var crossCameraView = new CrossCameraTrackingCanvasView(cameraTrackingViewModel, helpConstructor)
+                                      {
+                                          DataContext = cameraTrackingViewModel
+                                      };
+
+            VideoViewer viewer = ViewersGrid.FindVideoViewer(placeToInsert) ??
+                                 throw new GardalorException("The viewer in this position is not found");
+            viewer.SetAdditionalLayer(crossCameraView);
+            cameraTrackingViewModel.StartSearch(placeToInsert, channelId, startTime);
         }
 
         public bool ProcessAlarmInfoForGuardian(AlarmInfo alarmInfo, ref bool shouldAddToLostAlarmLog)
