@@ -1,0 +1,9 @@
+namespace Gardalor.GUI
+{
+    public interface IArchivePlayPanel
+    {
+        void CollapsePlayPanel();
+
+        void ShowPlayPanel();
+    }
+}

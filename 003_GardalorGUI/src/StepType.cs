@@ -1,0 +1,11 @@
+namespace Gardalor.GUI
+{
+    public enum StepType
+    {
+        OneFrame,
+        TenSeconds,
+        AllCamerasEvents,
+        SingleCameraEvents,
+        NoEvents
+    }
+}
