@@ -9,6 +9,8 @@ namespace Gardalor.RealTimeFrameProviding
 
         public RawFrame Frame { get; }
 
+        public System.DateTime TimeStamp => Frame.TimeStamp;
+
         public FrameEncodingFormats EncodingFormat => Frame.EncodingFormat;
     }
 }
