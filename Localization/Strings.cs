@@ -649,6 +649,8 @@ namespace Localization
                 public static string FullScreenItem => LocalizationManager.Instance.Translate("GUI.GridContextMenu.FullScreenItem");
 
                 public static string HideItem => LocalizationManager.Instance.Translate("GUI.GridContextMenu.HideItem");
+
+                public static string SearchItem => LocalizationManager.Instance.Translate("GUI.GridContextMenu.SearchItem");
             }
 
             public static class ExpertGrid
@@ -658,6 +660,8 @@ namespace Localization
                 public static string ArchiveProviderSelect => LocalizationManager.Instance.Translate("GUI.ExpertGrid.ArchiveProviderSelect");
 
                 public static string ExportAviItem => LocalizationManager.Instance.Translate("GUI.ExpertGrid.ExportAviItem");
+
+                public static string DeviceArchiveProvider => LocalizationManager.Instance.Translate("GUI.ExpertGrid.DeviceArchiveProvider");
 
                 public static string McArchiveProvider => LocalizationManager.Instance.Translate("GUI.ExpertGrid.McArchiveProvider");
 

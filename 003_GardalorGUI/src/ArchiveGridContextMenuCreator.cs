@@ -3,8 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Gardalor.Config;
 using Gardalor.GUI.GIS;
-using Gardalor.GUI.GUIExtensions;
-using Gardalor.GUI.Localization;
+using Localization;
 
 namespace Gardalor.GUI
 {
@@ -100,7 +99,7 @@ namespace Gardalor.GUI
 
             if (!ch.IsIndexatorEnabled || !ch.AttachedAnalysts.Contains(Guid.Parse("11EA4B56-559B-4AB7-B8A7-80EB116BF56D")))
                 menuAction.Visibility = Visibility.Collapsed;
-            if (!ProgramVars.CurrentUser.Group.CanAccessSearch)
+            if (!_userAuthenticationService.CurrentUser.Group.CanAccessSearch)
                 menuAction.Visibility = Visibility.Collapsed;
 
             return menuAction;

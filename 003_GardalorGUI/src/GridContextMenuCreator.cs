@@ -128,6 +128,30 @@ namespace Gardalor.GUI
             SurveillanceGrid.PutViewer(placeIndex, null);
         }
 
+        /// <summary>
+        /// Пункт поиска по архиву канала ячейки (нужны архив и индекс канала).
+        /// </summary>
+        protected MenuAction GetSearchMenuAction(bool rtEnabled, bool archiveEnabled, IChannelDescription secChannel, GridMenuActionBehavior behavior)
+        {
+            var menuAction = new MenuAction(3, 13, behavior)
+            {
+                Header = Localization.Strings.GUI.GridContextMenu.SearchItem,
+                Command = new RelayCommand(_ => (SurveillanceGrid as ISurveillanceGridEx)?.StartInteractiveSearch(behavior.GetPlaceIndex()))
+            };
+
+            if (!rtEnabled || !archiveEnabled || !secChannel.IsIndexatorEnabled)
+            {
+                menuAction.Visibility = System.Windows.Visibility.Collapsed;
+            }
+
+            return menuAction;
+        }
+
+        protected string GetDeviceArhiveMenuActionHeader(IChannelDescription secChannel)
+        {
+            return Localization.Strings.GUI.ExpertGrid.DeviceArchiveProvider;
+        }
+
         private MenuAction CreateChannelSelectorMenuAction(GridMenuActionBehavior behavior, Guid channelId)
         {
             var menuAction = new MenuAction(0, 0, behavior) { Header = Localization.Strings.GUI.GridContextMenu.ChannelItem, ChannelId = channelId };

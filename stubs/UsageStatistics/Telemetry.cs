@@ -12,6 +12,16 @@ namespace Gardalor
             Trace.WriteLine($"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} Info [Telemetry] {eventName}");
         }
 
+        public static void TrackEvent(string eventName)
+        {
+            Event(eventName);
+        }
+
+        public static void TrackEvent(string eventName, string value)
+        {
+            Event($"{eventName}: {value}");
+        }
+
         public static class Events
         {
             public static class Slides

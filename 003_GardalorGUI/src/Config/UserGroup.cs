@@ -35,6 +35,8 @@ namespace Gardalor.Config
 
         public bool CanAccessArchiveEpisodes { get; set; }
 
+        public ArchiveEpisodesAccessLevel ArchiveEpisodesAccessLevel { get; set; }
+
         public bool CanAccessUnifiedLog { get; set; }
 
         public bool CanAccessSearch { get; set; }

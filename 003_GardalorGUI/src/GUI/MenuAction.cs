@@ -12,6 +12,11 @@ namespace Gardalor.GUI
         {
         }
 
+        public MenuAction(IMenuActionBehavior behavior)
+            : this(0, 0, behavior)
+        {
+        }
+
         public MenuAction(int groupIndex, int itemIndex = 0, IMenuActionBehavior behavior = null)
         {
             GroupIndex = groupIndex;
@@ -20,6 +25,11 @@ namespace Gardalor.GUI
             Visibility = Visibility.Visible;
             Command = new RelayCommand(_ => Click?.Invoke(this, new RoutedEventArgs()));
         }
+
+        /// <summary>
+        /// Подпункты меню.
+        /// </summary>
+        public System.Collections.ObjectModel.ObservableCollection<MenuAction> Items { get; } = new System.Collections.ObjectModel.ObservableCollection<MenuAction>();
 
         /// <summary>
         /// Выбор пункта, если команду пункта не заменили.

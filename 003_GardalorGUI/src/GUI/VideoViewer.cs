@@ -87,15 +87,27 @@ namespace Gardalor.GUI
             var contextMenu = new ContextMenu();
             foreach (MenuAction menuAction in Settings.MenuActions)
             {
-                contextMenu.Items.Add(new MenuItem
-                {
-                    Header = menuAction.Header,
-                    Command = menuAction.Command,
-                    CommandParameter = menuAction.CommandParameter,
-                    IsCheckable = menuAction.IsCheckable
-                });
+                contextMenu.Items.Add(CreateMenuItem(menuAction));
             }
             ContextMenu = contextMenu;
+        }
+
+        private static MenuItem CreateMenuItem(MenuAction menuAction)
+        {
+            var menuItem = new MenuItem
+            {
+                Header = menuAction.Header,
+                Command = menuAction.Items.Count == 0 ? menuAction.Command : null,
+                CommandParameter = menuAction.CommandParameter ?? menuAction,
+                IsCheckable = menuAction.IsCheckable,
+                IsChecked = menuAction.IsChecked,
+                Visibility = menuAction.Visibility
+            };
+            foreach (MenuAction subAction in menuAction.Items)
+            {
+                menuItem.Items.Add(CreateMenuItem(subAction));
+            }
+            return menuItem;
         }
 
         public virtual void ApplyState(VideoViewerState state)
