@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Media;
 using Gardalor.Frames.Sound;
 using Gardalor.RealTimeFrameProviding;
@@ -14,6 +17,8 @@ namespace Gardalor.GUI
         private bool _needBlackBackground = true;
 
         private ImageSource _watermark;
+
+        private Tuple<Guid, DateTime> _eventAwaitingFrame;
 
         public bool NeedBlackBackground
         {
@@ -45,6 +50,8 @@ namespace Gardalor.GUI
         public void GoToChannel(Guid channelId, DateTime time)
         {
             ChannelId = channelId;
+            (InitParams as ArchiveViewerInitParams)?.SetChannelId(channelId);
+            time = time.Kind == DateTimeKind.Local ? time.ToUniversalTime() : time;
             PlayTime = time;
             ResetViewer();
             MoveToNearestVideoFrame(time);
@@ -104,6 +111,67 @@ namespace Gardalor.GUI
             PlayTime = frame.TimeStamp;
             ShowFrame(image, frame.TimeStamp);
             UpdateCaption();
+
+            if (_eventAwaitingFrame != null)
+            {
+                var awaitingEvent = _eventAwaitingFrame;
+                _eventAwaitingFrame = null;
+                VisualizeEventImmidiate(awaitingEvent.Item1, awaitingEvent.Item2);
+            }
+        }
+
+        /// <summary>
+        /// Визуализаторы модулей аналитики канала, которые рисуют событие на кадре.
+        /// </summary>
+        public List<PluginVisualiser> Visualizers { get; private set; } = new List<PluginVisualiser>();
+
+        /// <summary>
+        /// Тип события, показанного на кадре; Guid.Empty, если событие не показано.
+        /// </summary>
+        public Guid VisualizedEventTypeId { get; private set; }
+
+        /// <summary>
+        /// Показан ли кадр события: кадр есть, и он в пределах минуты от времени события.
+        /// </summary>
+        public bool IsNeedVisualizeEvent(DateTime eventTime)
+        {
+            eventTime = eventTime.Kind == DateTimeKind.Local ? eventTime.ToUniversalTime() : eventTime;
+            return HasFrame && Math.Abs((PlayTime - eventTime).TotalMinutes) <= 1;
+        }
+
+        public void ReCreateVisualizers()
+        {
+            Visualizers = (InitParams as ArchiveViewerInitParams)?.ConstructAndGetVisualizers ?? new List<PluginVisualiser>();
+        }
+
+        /// <summary>
+        /// Показывает событие на текущем кадре: рамку события поверх видео.
+        /// </summary>
+        public void VisualizeEventImmidiate(Guid eventTypeId, DateTime eventTime)
+        {
+            if (Visualizers.Count == 0)
+            {
+                ReCreateVisualizers();
+            }
+
+            VisualizedEventTypeId = eventTypeId;
+            SetAdditionalLayer(new Border { BorderBrush = Brushes.Red, BorderThickness = new Thickness(2), IsHitTestVisible = false });
+        }
+
+        /// <summary>
+        /// Показывает событие, как только придёт кадр; если кадр уже есть - сразу.
+        /// </summary>
+        public void VisualizeEventAfterFrameCame(Guid eventTypeId, DateTime eventTime)
+        {
+            VisualizedEventTypeId = Guid.Empty;
+            SetAdditionalLayer(null);
+            if (IsNeedVisualizeEvent(eventTime))
+            {
+                VisualizeEventImmidiate(eventTypeId, eventTime);
+                return;
+            }
+
+            _eventAwaitingFrame = Tuple.Create(eventTypeId, eventTime);
         }
 
         public IVisualTimeIntervalSelectorVm VisualTimeIntervalSelectorVm { get; } = new VisualTimeIntervalSelectorVm();

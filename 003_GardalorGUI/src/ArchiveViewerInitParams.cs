@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Gardalor.ClientServer;
 using Gardalor.Config;
+using Gardalor.RealTimeFrameProviding;
 
 namespace Gardalor.GUI
 {
@@ -20,6 +21,8 @@ namespace Gardalor.GUI
         }
 
         public ITimeZoneSettingsProvider TimeZoneSettingsProvider { get; }
+
+        public Security.DigitalSignature.IDigitalSignatureService DigitalSignatureService { get; protected set; }
 
         public virtual Guid ChannelId { get; private set; }
 
@@ -64,6 +67,17 @@ namespace Gardalor.GUI
         public virtual bool ShowTimeZoneLabel { get; set; }
 
         public virtual bool IsArchiveEpisodesServiceEnabled { get; set; }
+
+        /// <summary>
+        /// Описание устройства канала, если его дал тот, кто настраивает просмотрщик.
+        /// </summary>
+        public ChannelDeviceDef ChDef { get; set; }
+
+        public virtual string IpAndPortString => ChDef?.GetIpAndPortStringOrEmpty() ?? string.Empty;
+
+        public virtual List<PluginVisualiser> ConstructAndGetVisualizers => new List<PluginVisualiser>();
+
+        protected virtual void GenerateCoreEventOnServer(CoreEvent ev) => CoreEventController.GenerateCoreEventOnServer(ev);
 
         public virtual void SetChannelId(Guid channelId)
         {

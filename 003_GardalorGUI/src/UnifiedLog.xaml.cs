@@ -12,7 +12,6 @@ namespace Gardalor.GUI
     using System.Windows.Threading;
     using Gardalor.Archiving;
     using Gardalor.Config;
-    using Gardalor.GUI.RealTimeFrameProviding;
     using Gardalor.GUI.Security.DigitalSignature;
     using Gardalor.RealTimeFrameProviding;
     using Gardalor.Util;
@@ -639,7 +638,7 @@ namespace Gardalor.GUI
 
         private async Task AttachRealTimeAsync()
         {
-            global::Gardalor.GUI.RealTimeFrameProviding.EventProvider.SubscribeSystemEvent(
+            EventProvider.SubscribeSystemEvent(
                 _systemEventsSubscriberId,
                 OnSystemEvent);
 
@@ -666,7 +665,7 @@ namespace Gardalor.GUI
 
         private void DetachRealTime()
         {
-            global::Gardalor.GUI.RealTimeFrameProviding.EventProvider.UnsubscribeSystemEvent(_systemEventsSubscriberId);
+            EventProvider.UnsubscribeSystemEvent(_systemEventsSubscriberId);
 
             var channelsInfo = _archiveEventsReader.GetChannels();
             foreach (var channelInfo in channelsInfo)

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using CommonTools;
-using ArchiveViewerInitParams = Gardalor.GUI.UserControls.ArchiveViewerInitParams;
 using Gardalor.Config;
 using Gardalor.DirectView.Device.Type;
 using Gardalor.Draw;
-using Gardalor.GUI.ArchiveViewer.Virtual;
-using Gardalor.GUI.ChannelLink;
-using Gardalor.ResourcesUtils;
 
 namespace Gardalor.GUI
 {
@@ -69,19 +65,19 @@ namespace Gardalor.GUI
         /// <summary>
         /// Параметры для отображения в заголовке окна просмотра архива 
         /// </summary>
-        public override Draw.IViewerTitleParameters ViewerTitleParameters 
+        public override IViewerTitleParameters ViewerTitleParameters 
         {
             get
             {
                 var titleParams = new ViewerTitleParameters();
-                titleParams.SetTitleType(ViewerTitleInfoType.ForUnifiedLogArchive);
+                titleParams.SetInfoType(ViewerTitleInfoType.ForUnifiedLogArchive);
                 return titleParams;
             }
         }
 
         /// <inheritdoc />
         protected override void GenerateCoreEventOnServer(RealTimeFrameProviding.CoreEvent ev)
-            => Plugins.Analysts.Utils.GenerateCoreEventOnServer(ev);
+            => RealTimeFrameProviding.CoreEventController.GenerateCoreEventOnServer(ev);
 
         /// <inheritdoc />
         public override List<PluginVisualiser> ConstructAndGetVisualizers => Plugins.VisualizersFactory.Create(ChDef.GetAvailableAnalystPlugins(ChannelId));
@@ -111,6 +107,6 @@ namespace Gardalor.GUI
         /// <inheritdoc />
         public override Guid DevTypeId => ChDef.DevTypeId;
         /// <inheritdoc />
-        public override string UserName => Device.Devices.CurrentUser.Name;
+        public override string UserName => Support.AuthBase.CurrentUser?.Name;
     }
 }

@@ -65,7 +65,7 @@ namespace Gardalor.GUI
             if (ContentInstance == null) {
                 if (_firstStart) {
                     _firstStart = false;
-                    CoreEventsSender.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(new EnterUnifiedLogEvent(), EventInitiatorProvider.GetInitiator(), EventCategories.ApplicationUI));
+                    CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(new EnterUnifiedLogEvent(), Support.InitiatorProvider.GetInitiator(), EventCategories.ApplicationUI));
                 }
 
                 var viewerPreviewEventHelper = new ViewerPreviewEventHelper(_archiveInfoService, _externalData.ChannelsConfig);

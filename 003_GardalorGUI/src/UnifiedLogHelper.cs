@@ -158,7 +158,10 @@ namespace Gardalor.GUI
                 : null;
             var rawEvent = archiveEvent.RawEvent;
             return new UnifiedLogListViewItem(archiveEvent.ChannelId, channel?.Name ?? string.Empty,
-                rawEvent.EventTime.ToLocalTime(), rawEvent.GetType().GUID, rawEvent.GetType().Name, archiveEvent.IsAlarm);
+                rawEvent.EventTime.ToLocalTime(), rawEvent.GetType().GUID, rawEvent.GetType().Name, archiveEvent.IsAlarm)
+            {
+                IsEventWithoutArchive = channel != null && !channel.ArchiveEnabled && !channel.IsUseDeviceArchive
+            };
         }
 
         public UnifiedLogListViewItem GetUnifiedLogItem(CoreEvent coreEvent)
@@ -169,7 +172,10 @@ namespace Gardalor.GUI
             var eventType = GetEventType(coreEvent);
             var eventTime = coreEvent.RawEvent?.EventTime ?? coreEvent.Time;
             return new UnifiedLogListViewItem(coreEvent.ChannelId, channel?.Name ?? string.Empty,
-                eventTime.ToLocalTime(), eventType.GUID, eventType.Name, coreEvent.Category == EventCategories.AlarmingState);
+                eventTime.ToLocalTime(), eventType.GUID, eventType.Name, coreEvent.Category == EventCategories.AlarmingState)
+            {
+                IsEventWithoutArchive = channel != null && !channel.ArchiveEnabled && !channel.IsUseDeviceArchive
+            };
         }
 
         /// <summary>

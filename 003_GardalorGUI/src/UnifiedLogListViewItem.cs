@@ -27,6 +27,19 @@ namespace Gardalor.GUI
 
         public bool IsAlarm { get; }
 
+        /// <summary>
+        /// Канал события архив не пишет, так что кадра события нет.
+        /// </summary>
+        public bool IsEventWithoutArchive { get; set; }
+
+        /// <summary>
+        /// Время архива, на которое указывает метка: время её события.
+        /// </summary>
+        public DateTime GetTimeForArchiveMark()
+        {
+            return DateTime;
+        }
+
         public int CompareTo(object obj)
         {
             var other = obj as IScrollableListViewItem;

@@ -91,7 +91,7 @@ namespace Gardalor.GUI
         void BeforeGetContent() {
             if (_firstStart) {
                 _firstStart = false;
-                CoreEventsSender.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(new InteractiveSearchEvent(), EventInitiatorProvider.GetInitiator(), EventCategories.ApplicationUI));
+                CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(new InteractiveSearchEvent(), Support.InitiatorProvider.GetInitiator(), EventCategories.ApplicationUI));
             }
         }
     }

@@ -36,7 +36,10 @@ namespace Gardalor.Config
                 {
                     Id = channel.Id,
                     Name = channel.Name,
-                    AddressPoint = server == null ? null : new AddressPoint(server.ServerNetworkInfo.Ip, server.ServerNetworkInfo.Port)
+                    AddressPoint = server == null ? null : new AddressPoint(server.ServerNetworkInfo.Ip, server.ServerNetworkInfo.Port),
+                    IsUseDeviceArchive = channel.IsUseDeviceArchive,
+                    DevTypeId = channel.DevTypeId,
+                    AttachedAnalysts = new List<Guid>(channel.AttachedAnalysts)
                 };
                 chDef.StreamsSettings[StreamTypes.MainStream] = new StreamSettings { IsEnabled = true };
                 ChannelBinding binding;

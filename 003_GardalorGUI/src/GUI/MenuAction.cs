@@ -12,6 +12,11 @@ namespace Gardalor.GUI
         {
         }
 
+        public MenuAction(MenuActionGroup group, MenuActionBehavior action, IMenuActionBehavior behavior)
+            : this((int)group, (int)action, behavior)
+        {
+        }
+
         public MenuAction(int groupIndex, int itemIndex = 0, IMenuActionBehavior behavior = null)
         {
             GroupIndex = groupIndex;

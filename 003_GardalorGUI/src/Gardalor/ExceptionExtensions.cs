@@ -4,6 +4,11 @@ namespace Gardalor
 {
     public static class ExceptionExtensions
     {
+        public static void LogHandledException(this Exception exception, string message)
+        {
+            Logger.LogHandledException(exception, message);
+        }
+
         public static void ProcessException(this Exception exception, string message)
         {
             Logger.GetLogger().LogException(exception, message ?? string.Empty);

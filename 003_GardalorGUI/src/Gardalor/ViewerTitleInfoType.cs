@@ -5,6 +5,7 @@ namespace Gardalor
         FrameInfo,
         Debug,
         StaticticCalculateTestParams,
-        AlarmInfo
+        AlarmInfo,
+        ForUnifiedLogArchive
     }
 }

@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
 using Gardalor.Config;
 
 namespace Gardalor.RealTimeFrameProviding
 {
     public class RealTimeCameraChannel
     {
+        private readonly Dictionary<Guid, Tuple<DataQueue<CoreEvent>, Predicate<CoreEvent>>> _eventQueues =
+            new Dictionary<Guid, Tuple<DataQueue<CoreEvent>, Predicate<CoreEvent>>>();
+
         public RealTimeCameraChannel(ChannelDeviceDef chDef)
         {
             ChDef = chDef;
@@ -58,6 +62,39 @@ namespace Gardalor.RealTimeFrameProviding
         public void OnEventReceived(CoreEventModel coreEventModel)
         {
             EventReceived?.Invoke(this, coreEventModel);
+        }
+    
+        /// <summary>
+        /// Новые события канала попадают в очередь подписчика (все или прошедшие фильтр).
+        /// </summary>
+        public void AttachEventQueue(Guid subscriberId, DataQueue<CoreEvent> queue, Predicate<CoreEvent> filter, ChannelEventTypes eventTypes)
+        {
+            lock (_eventQueues)
+            {
+                _eventQueues[subscriberId] = Tuple.Create(queue, filter);
+            }
+        }
+
+        public void DetachEventQueue(Guid subscriberId)
+        {
+            lock (_eventQueues)
+            {
+                _eventQueues.Remove(subscriberId);
+            }
+        }
+
+        public void OnNewEvent(CoreEvent coreEvent)
+        {
+            lock (_eventQueues)
+            {
+                foreach (var subscriber in _eventQueues.Values)
+                {
+                    if (subscriber.Item2 == null || subscriber.Item2(coreEvent))
+                    {
+                        subscriber.Item1.Enqueue(coreEvent);
+                    }
+                }
+            }
         }
     }
 }

@@ -1,0 +1,8 @@
+namespace Gardalor.DirectView.Device.Type
+{
+    public enum DeviceStorageType
+    {
+        None,
+        CCDSS
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gardalor.RealTimeFrameProviding
+{
+    public enum ChannelEventTypes
+    {
+        NewEvent
+    }
+}
