@@ -19,20 +19,14 @@ namespace Gardalor.GUI
     using Gardalor.GUI.Archive;
     using Gardalor.GUI.ArchiveEpisodes;
     using Gardalor.GUI.ArchiveMarks;
-    using Gardalor.GUI.BackFilling;
     using Gardalor.GUI.Common;
     using Gardalor.GUI.CrossCameraTracking;
-    using Gardalor.GUI.ExpertMode;
     using Gardalor.GUI.Grids;
     using Gardalor.GUI.HelpScreen;
     using Gardalor.GUI.InputControllers;
     using Gardalor.GUI.Security.DigitalSignature;
     using Gardalor.GUI.Timeline;
-    using Gardalor.GUI.UnifiedSearch;
-    using Gardalor.GUI.ViewModels;
     using Gardalor.InputControllers.Actions;
-    using Gardalor.IVMCore;
-    using Gardalor.IVMObjectClassification;
     using Gardalor.NewArchive;
     using Gardalor.RealTimeFrameProviding;
 
@@ -40,7 +34,7 @@ namespace Gardalor.GUI
     using GUISDK.Helpers;
     using GUISDK.Themes;
 
-    using Localization.Strings.GUI;
+    using static Localization.Strings.GUI;
 
     /// <summary>
     /// The archive grid.

@@ -11,5 +11,7 @@ namespace Gardalor.GUI
         public double? PlaySpeed { get; set; }
 
         public bool AutoStartPlaying { get; set; }
+
+        public Archiving.ArchiveAction PlayingStatus { get; set; }
     }
 }

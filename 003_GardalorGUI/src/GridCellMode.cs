@@ -12,6 +12,8 @@ namespace Gardalor.GUI
 
         Archive,
 
-        DeviceArchive
+        DeviceArchive,
+
+        None
     }
 }

@@ -6,6 +6,7 @@ using Gardalor.ClientServer.RemoteClientControl;
 using Gardalor.Config;
 using Gardalor.Data.ProductTypeServices;
 using Gardalor.GUI.Common;
+using Gardalor.GUI.CrossCameraTracking;
 using Gardalor.GUI.Grids;
 using Gardalor.GUI.HelpScreen;
 using Gardalor.GUI.InputControllers;

@@ -15,6 +15,11 @@ namespace GUISDK.Helpers
             return (T)parent;
         }
 
+        public static T FindAncestor<T>(DependencyObject current) where T : DependencyObject
+        {
+            return VisualExtensions.FindAncestor<T>(current);
+        }
+
         public static Window FindActiveWindow()
         {
             var application = Application.Current;

@@ -32,6 +32,10 @@ namespace GUISDK.Themes
 
         public static readonly double DisabledOpacity = 0.5;
 
+        public static readonly double ComponentOpacity = 0.85;
+
+        public static readonly Brush AlmostBlackBrushClient = CreateFrozenBrush(Color.FromRgb(0x1A, 0x1A, 0x1A));
+
         public static readonly double Configurator14FontSize = MediumFontSize;
 
         public static readonly Brush WhiteBrush = CreateFrozenBrush(Colors.White);

@@ -1,0 +1,6 @@
+namespace Gardalor.InputControllers.Actions
+{
+    public class ArchiveStartStopActionType : ActionTypeBase
+    {
+    }
+}
