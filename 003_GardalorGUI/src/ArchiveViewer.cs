@@ -1,7 +1,14 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Windows.Shapes;
+using Gardalor.Archiving;
 using Gardalor.Frames.Sound;
+using Gardalor.GUI.Security.DigitalSignature;
 using Gardalor.RealTimeFrameProviding;
 
 namespace Gardalor.GUI
@@ -105,6 +112,53 @@ namespace Gardalor.GUI
             ShowFrame(image, frame.TimeStamp);
             UpdateCaption();
         }
+
+        /// <summary>
+        /// Показывает кадр, который сетка архива раздала ячейке.
+        /// </summary>
+        public void FrameDistribute(EventArg<IFrameWithRequestId> frameArg)
+        {
+            RawFrame frame = (frameArg?.Value as FrameWithRequestId)?.frame?.FrameWrapper?.Frame;
+            if (frame != null)
+            {
+                ShowArchiveFrame(frame);
+            }
+        }
+
+        /// <summary>
+        /// Обводит на кадре область <paramref name="position"/> (в долях размера кадра).
+        /// </summary>
+        public void DrawRect(Rect position)
+        {
+            var rectangle = new Rectangle { Stroke = Brushes.Red, StrokeThickness = 2 };
+            var canvas = new Canvas { IsHitTestVisible = false };
+            canvas.Children.Add(rectangle);
+            canvas.SizeChanged += (sender, args) =>
+            {
+                Canvas.SetLeft(rectangle, position.X * canvas.ActualWidth);
+                Canvas.SetTop(rectangle, position.Y * canvas.ActualHeight);
+                rectangle.Width = position.Width * canvas.ActualWidth;
+                rectangle.Height = position.Height * canvas.ActualHeight;
+            };
+            SetAdditionalLayer(canvas);
+        }
+
+        /// <summary>
+        /// Звук архива просмотрщик не воспроизводит: начинать заново нечего.
+        /// </summary>
+        public void ReInitializeSound()
+        {
+        }
+
+        /// <summary>
+        /// Показанный кадр и его время для снимка.
+        /// </summary>
+        public Task<ScreenshotSource> GetScreenshotSourceAsync()
+        {
+            return Task.FromResult(new ScreenshotSource(CurrentFrameImage as BitmapSource, LastVideoComingFrameTime, true));
+        }
+
+        public DigitalSignatureStatusPanelVm DigitalSignatureStatusPanelVm { get; } = new DigitalSignatureStatusPanelVm();
 
         public IVisualTimeIntervalSelectorVm VisualTimeIntervalSelectorVm { get; } = new VisualTimeIntervalSelectorVm();
 

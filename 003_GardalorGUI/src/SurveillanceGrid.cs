@@ -379,6 +379,20 @@ namespace Gardalor.GUI
             }
         }
 
+        /// <summary>
+        /// Передает искомый объект на поиск по каналам <paramref name="channelIds"/>, показанным в сетке.
+        /// </summary>
+        protected void FindObject(List<Guid> channelIds)
+        {
+            foreach (KeyValuePair<int, GridCellConfig> cell in _cellConfigs.OrderBy(c => c.Key).ToList())
+            {
+                if (cell.Value != null && channelIds.Contains(cell.Value.ChannelGuid))
+                {
+                    InteractiveSearchPatternSelected?.Invoke(cell.Key, cell.Value.ChannelGuid);
+                }
+            }
+        }
+
         public void UpdateVideoViewersContextMenu()
         {
             foreach (int placeIndex in _cellConfigs.Keys.ToList())

@@ -75,6 +75,11 @@ namespace Gardalor.GUI
 
         public bool HasFrame => _frameImage.Source != null || _hasCellFrame;
 
+        /// <summary>
+        /// Показанный сейчас кадр.
+        /// </summary>
+        protected ImageSource CurrentFrameImage => _frameImage.Source;
+
         public virtual void ApplySettings(VideoViewerSettings settings)
         {
             Settings = settings ?? new VideoViewerSettings();
