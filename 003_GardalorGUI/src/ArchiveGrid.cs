@@ -12,6 +12,7 @@ namespace Gardalor.GUI
 
     using Gardalor.Analysis;
     using Gardalor.Archiving;
+    using Gardalor.Archiving.InteractiveSearch;
     using Gardalor.Archiving.New;
     using Gardalor.Common.Extensions;
     using Gardalor.Config;
