@@ -578,10 +578,13 @@ namespace Gardalor.GUI
             /// </summary>
             public void ResetBuffer(DateTime positionUtc, bool forward)
             {
-                _buffer.Clear();
-                _bufferStart = positionUtc;
-                _bufferForward = forward;
-                BufferedUntil = forward ? positionUtc.AddTicks(1) : positionUtc;
+                lock (_buffer)
+                {
+                    _buffer.Clear();
+                    _bufferStart = positionUtc;
+                    _bufferForward = forward;
+                    BufferedUntil = forward ? positionUtc.AddTicks(1) : positionUtc;
+                }
             }
 
             /// <summary>
@@ -589,17 +592,23 @@ namespace Gardalor.GUI
             /// </summary>
             public bool IsBufferedFrom(DateTime positionUtc, bool forward)
             {
-                return _bufferStart == positionUtc && _bufferForward == forward;
+                lock (_buffer)
+                {
+                    return _bufferStart == positionUtc && _bufferForward == forward;
+                }
             }
 
             public void AddFrames(IEnumerable<RawFrame> frames, DateTime bufferedUntil)
             {
-                foreach (RawFrame frame in frames)
+                lock (_buffer)
                 {
-                    _buffer.Enqueue(frame);
-                }
+                    foreach (RawFrame frame in frames)
+                    {
+                        _buffer.Enqueue(frame);
+                    }
 
-                BufferedUntil = bufferedUntil;
+                    BufferedUntil = bufferedUntil;
+                }
             }
 
             /// <summary>
@@ -607,18 +616,21 @@ namespace Gardalor.GUI
             /// </summary>
             public RawFrame TakeUntil(DateTime clockUtc, bool forward)
             {
-                RawFrame last = null;
-                while (_buffer.Count > 0 && (forward ? _buffer.Peek().TimeStamp <= clockUtc : _buffer.Peek().TimeStamp >= clockUtc))
+                lock (_buffer)
                 {
-                    last = _buffer.Dequeue();
-                }
+                    RawFrame last = null;
+                    while (_buffer.Count > 0 && (forward ? _buffer.Peek().TimeStamp <= clockUtc : _buffer.Peek().TimeStamp >= clockUtc))
+                    {
+                        last = _buffer.Dequeue();
+                    }
 
-                if (last != null)
-                {
-                    _bufferStart = null;
-                }
+                    if (last != null)
+                    {
+                        _bufferStart = null;
+                    }
 
-                return last;
+                    return last;
+                }
             }
         }
     }
