@@ -14,6 +14,8 @@ namespace Gardalor.GUI
 
         public MenuAction(IMenuActionBehavior behavior)
             : this(0, 0, behavior)
+        {
+        }
 
         public MenuAction(MenuActionGroup group, MenuActionBehavior action, IMenuActionBehavior behavior)
             : this((int)group, (int)action, behavior)
