@@ -549,7 +549,7 @@ namespace Gardalor.GUI
             }
             catch (Exception exception)
             {
-                Exceptions.DefaultExceptionProcessor(exception, "");
+                ExceptionHandler.HandleException(exception, "");
             }
         }
 

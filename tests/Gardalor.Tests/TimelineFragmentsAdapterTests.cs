@@ -17,7 +17,7 @@ namespace Gardalor.Tests
         [Fact]
         public void PanelRangeOutsideTheLoadedIntervalRequestsItWidenedByHalfOnEachSideAndFragmentsFillTheTracks()
         {
-            var panel = new TimelinePanelVm();
+            var panel = new TimelinePanelVm(null);
             var requests = new List<ChangedIntervalEventArgs>();
             using (var adapter = new TimelineReceivingFragmentsAdapter(panel))
             {
