@@ -361,6 +361,8 @@ namespace Localization
             public static class ArchiveEpisodes
             {
                 public static string SaveEpisode => LocalizationManager.Instance.Translate("GUI.ArchiveEpisodes.SaveEpisode");
+
+                public static string ServiceError => LocalizationManager.Instance.Translate("GUI.ArchiveEpisodes.ServiceError");
             }
 
             public static class ArchiveEventsWindow
@@ -961,6 +963,8 @@ namespace Localization
                 public static string LocalConfig => LocalizationManager.Instance.Translate("GUI.ToolPanel.LocalConfig");
 
                 public static string LocalConfigButton => LocalizationManager.Instance.Translate("GUI.ToolPanel.LocalConfigButton");
+
+                public static string Messenger => LocalizationManager.Instance.Translate("GUI.ToolPanel.Messenger");
 
                 public static string Modules => LocalizationManager.Instance.Translate("GUI.ToolPanel.Modules");
 

@@ -7,22 +7,17 @@ using System.Windows.Controls;
 using Gardalor.Archiving;
 using Gardalor.ClientServer.Messenger;
 using Gardalor.Config;
-using Gardalor.CorePlugin.Client.ExportGui;
 using Gardalor.GUI.ArchiveEpisodes;
 using Gardalor.GUI.ArchiveMarks;
 using Gardalor.GUI.Common;
 using Gardalor.GUI.ReusableControls;
-using GUI.Archive;
-using GUI.MultiPlayer;
 using GUISDK;
 using GUISDK.Controls;
 using GUISDK.GuiEngine;
 using GUISDK.Helpers;
-using GUISDK.Properties;
 using GUISDK.SidePanel;
 using GUISDK.Styles;
 using Localization;
-using BrirarelSDK;
 using Gardalor.RealTimeFrameProviding;
 
 namespace Gardalor.GUI
@@ -305,7 +300,7 @@ namespace Gardalor.GUI
 			_doorphoneButton = new ToolPanelButton(Strings.GUI.DoorphoneLog.DoorphoneLogCaption, "Intercom");
 			_messengerButton = new MessengerButton(_externalData, _monitorConfigProvider);
 			var isUnionUser = _externalData.CurrentUser.IsUnionUser;
-			bool isSso = AuthenticationSettings.GetAuthenticationMode() == AuthenticationMode.Sso;
+			bool isSso = Support.AuthBase.GetAuthenticationMode() == AuthenticationMode.Sso;
 			_archiveEpisodeJournalButton = new ToolPanelButton(
 				Strings.GUI.ToolPanel.ArchiveEpisodes, 
 				"ArchiveEpisodes")

@@ -16,7 +16,10 @@ namespace Server
             CommonConfig config = configuration.CommonConfig;
             _configs = Gardalor.Config.ChannelsConfigReader.GetAllConfigs(config);
             RootSecObject = config.ChannelsConfig.RootSecObject;
+            SecChannels = config.ChannelsConfig.SecChannels;
         }
+
+        public IEnumerable<SecChannel> SecChannels { get; }
 
         public ISecObjectDescription RootSecObject { get; }
 

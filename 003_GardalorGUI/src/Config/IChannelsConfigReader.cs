@@ -6,6 +6,8 @@ namespace Gardalor.Config
     {
         ISecObjectDescription RootSecObject { get; }
 
+        IEnumerable<SecChannel> SecChannels { get; }
+
         IEnumerable<ChannelFullConfig> GetAllConfigs();
     }
 }

@@ -1,0 +1,31 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+
+namespace Gardalor.GUI.ArchiveEpisodes
+{
+    internal sealed class ArchiveEpisodesJournal : UserControl, IDisposable
+    {
+        public ArchiveEpisodesJournal()
+        {
+            var error = new TextBlock { Margin = new Thickness(4) };
+            error.SetBinding(TextBlock.TextProperty, new Binding(nameof(ArchiveEpisodeJournalVm.ErrorText)));
+            DockPanel.SetDock(error, Dock.Top);
+
+            var episodes = new ListView { DisplayMemberPath = nameof(ArchiveEpisode.StartTimeUtc) };
+            episodes.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(nameof(ArchiveEpisodeJournalVm.Episodes)));
+            episodes.SetBinding(Selector.SelectedItemProperty, new Binding(nameof(ArchiveEpisodeJournalVm.SelectedEpisode)) { Mode = BindingMode.TwoWay });
+
+            var panel = new DockPanel();
+            panel.Children.Add(error);
+            panel.Children.Add(episodes);
+            Content = panel;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}
