@@ -2,5 +2,8 @@ namespace Gardalor
 {
     public interface IAnalyseSystemFabric
     {
+        IAviCreator CreateAviCreator();
+
+        IMjpegCreator CreateMjpegCreator();
     }
 }

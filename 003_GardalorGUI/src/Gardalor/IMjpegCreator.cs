@@ -1,0 +1,6 @@
+namespace Gardalor
+{
+    public interface IMjpegCreator
+    {
+    }
+}
