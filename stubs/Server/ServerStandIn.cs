@@ -1,5 +1,9 @@
 // Stand-in for the video-surveillance server and its client library: serves a local
 // configuration file in-process through the client-library interfaces the client calls.
+// The events the client sends to the server come back to the client live, as the server
+// sends every client the events it journals: a system event to the system-event subscribers,
+// a channel event to the subscribers of its channel. The client is connected to the
+// stand-in started last.
 using Gardalor;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
@@ -13,6 +17,8 @@ namespace Server
 {
     public class ServerStandIn
     {
+        private static ServerStandIn _connected;
+
         public ServerStandIn(string configurationFilePath, UserAuthenticationService userAuthenticationService)
         {
             Configuration = new ServerConfiguration(configurationFilePath);
@@ -34,6 +40,18 @@ namespace Server
             ArchiveRecordsReader = new ArchiveRecordsReader(configurationFilePath, Configuration.CommonConfig.Servers[0].Id);
             ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath);
             ArchiveFramesReader = new ArchiveFramesReader(Configuration, ArchiveRecordsReader);
+
+            if (_connected == null)
+                CoreEventController.CoreEventGenerated += coreEvent => _connected.SendEventToClients(coreEvent);
+            _connected = this;
+        }
+
+        private void SendEventToClients(CoreEvent coreEvent)
+        {
+            if (coreEvent.SystemEvent != null)
+                EventProvider.RaiseSystemEvent(coreEvent);
+            else
+                RtChannelsProvider.GetRealTimeCameraChannel(coreEvent.ChannelId)?.OnNewEvent(coreEvent);
         }
 
         public ServerConfiguration Configuration { get; }
