@@ -12,6 +12,7 @@ namespace Gardalor.GUI
 
     using Gardalor.Analysis;
     using Gardalor.Archiving;
+    using Gardalor.Archiving.InteractiveSearch;
     using Gardalor.Archiving.New;
     using Gardalor.Common.Extensions;
     using Gardalor.Config;
@@ -19,20 +20,15 @@ namespace Gardalor.GUI
     using Gardalor.GUI.Archive;
     using Gardalor.GUI.ArchiveEpisodes;
     using Gardalor.GUI.ArchiveMarks;
-    using Gardalor.GUI.BackFilling;
     using Gardalor.GUI.Common;
     using Gardalor.GUI.CrossCameraTracking;
-    using Gardalor.GUI.ExpertMode;
     using Gardalor.GUI.Grids;
     using Gardalor.GUI.HelpScreen;
     using Gardalor.GUI.InputControllers;
     using Gardalor.GUI.Security.DigitalSignature;
     using Gardalor.GUI.Timeline;
-    using Gardalor.GUI.UnifiedSearch;
     using Gardalor.GUI.ViewModels;
     using Gardalor.InputControllers.Actions;
-    using Gardalor.IVMCore;
-    using Gardalor.IVMObjectClassification;
     using Gardalor.NewArchive;
     using Gardalor.RealTimeFrameProviding;
 
@@ -40,7 +36,7 @@ namespace Gardalor.GUI
     using GUISDK.Helpers;
     using GUISDK.Themes;
 
-    using Localization.Strings.GUI;
+    using static Localization.Strings.GUI;
 
     /// <summary>
     /// The archive grid.

@@ -6,6 +6,7 @@ using Gardalor.ClientServer.RemoteClientControl;
 using Gardalor.Config;
 using Gardalor.Data.ProductTypeServices;
 using Gardalor.GUI.Common;
+using Gardalor.GUI.CrossCameraTracking;
 using Gardalor.GUI.Grids;
 using Gardalor.GUI.HelpScreen;
 using Gardalor.GUI.InputControllers;
@@ -1073,7 +1074,7 @@ namespace Gardalor.GUI
                 (TryGetArchiveGrid() as ArchiveGrid).StartCrossCameraTracking(channelId, timestamp, placeIndex, _helpConstructor, _crossCameraTrackingInGridController);
                 return;
             }
-            (gridEx as MonitoringGrid).StartCrossCameraTracking(channelId, timestamp, placeIndex, _helpConstructor, _crossCameraTrackingInGridController);
+            (gridEx as RealtimeGrid).StartCrossCameraTracking(channelId, timestamp, placeIndex, _helpConstructor, _crossCameraTrackingInGridController);
         }
 
         public void ShowArchivePlayPanel()
