@@ -34,6 +34,7 @@ namespace Server
             ArchiveRecordsReader = new ArchiveRecordsReader(configurationFilePath, Configuration.CommonConfig.Servers[0].Id);
             ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath);
             ArchiveFramesReader = new ArchiveFramesReader(Configuration, ArchiveRecordsReader);
+            CrossCameraTrackingService = new CrossCameraTrackingService(configurationFilePath);
         }
 
         public ServerConfiguration Configuration { get; }
@@ -67,6 +68,8 @@ namespace Server
         public ArchiveEventsReader ArchiveEventsReader { get; }
 
         public ArchiveFramesReader ArchiveFramesReader { get; }
+
+        public CrossCameraTrackingService CrossCameraTrackingService { get; }
 
         public MessengerHub MessengerHub { get; } = new MessengerHub();
     }

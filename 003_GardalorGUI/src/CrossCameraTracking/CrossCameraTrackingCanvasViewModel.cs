@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using GUISDK.Helpers;
 
 namespace Gardalor.GUI.CrossCameraTracking
@@ -17,6 +18,8 @@ namespace Gardalor.GUI.CrossCameraTracking
             _grid = grid ?? throw new ArgumentNullException(nameof(grid));
         }
 
+        public ObservableCollection<Pattern> Patterns { get; } = new ObservableCollection<Pattern>();
+
         public int PlaceIndex { get; private set; }
 
         public Guid ChannelId { get; private set; }
@@ -29,17 +32,37 @@ namespace Gardalor.GUI.CrossCameraTracking
             private set { NotifyPropertySet(() => IsSearching, value); }
         }
 
+        public bool IsNothingFound
+        {
+            get { return NotifyPropertyGet(() => IsNothingFound); }
+            private set { NotifyPropertySet(() => IsNothingFound, value); }
+        }
+
         public void StartSearch(int placeIndex, Guid channelId, DateTime time)
         {
             PlaceIndex = placeIndex;
             ChannelId = channelId;
             Time = time;
             IsSearching = true;
+            Patterns.Clear();
+            foreach (var pattern in _controller.FindPatternsInFrame(channelId, time))
+            {
+                Patterns.Add(pattern);
+            }
+
+            IsNothingFound = Patterns.Count == 0;
+            IsSearching = false;
+        }
+
+        public void SelectPattern(Pattern pattern)
+        {
+            Close();
+            _controller.StartTracking(new CrossCameraStartData { StartPattern = pattern });
         }
 
         public void Close()
         {
-            IsSearching = false;
+            Patterns.Clear();
             _grid.ClearAllAdditionalLayersInViewers();
         }
     }

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Gardalor.GUI.Models.CrossCameraTracking.CrossCameraMotionObjectCollection;
 using JetBrains.Annotations;
 
 namespace Gardalor.GUI.CrossCameraTracking

@@ -4,7 +4,6 @@ using System.Windows;
 using Gardalor.Config;
 using Gardalor.GUI.Common;
 using GUISDK.Helpers;
-using Localization.Strings;
 using MacroscopSDK;
 
 namespace Gardalor.GUI.CrossCameraTracking
@@ -14,7 +13,7 @@ namespace Gardalor.GUI.CrossCameraTracking
         #region Constructor
 
         public VideoTrajectoryThumbVm(CommonConfig commonConfig,
-            PlanTrajectorySegment planSegment)
+            PlanSegment planSegment)
         {
             CommonConfig = commonConfig;
             TrajectoryPlanSegment = planSegment;
@@ -22,7 +21,7 @@ namespace Gardalor.GUI.CrossCameraTracking
             IsPlanExist = !planSegment.GetPlanId().Equals(Guid.Empty);
             if (IsPlanExist)
             {
-                Plan plan = commonConfig.Plans.First(p => p.Id == planSegment.GetPlanId());
+                SecPlan plan = commonConfig.Plans.First(p => p.Id == planSegment.GetPlanId());
                 PlanName = plan.Name;
             }
             else
@@ -35,7 +34,7 @@ namespace Gardalor.GUI.CrossCameraTracking
 
         #region Properties
 
-        public PlanTrajectorySegment TrajectoryPlanSegment
+        public PlanSegment TrajectoryPlanSegment
         {
             get { return NotifyPropertyGet(() => TrajectoryPlanSegment); }
             private set { NotifyPropertySet(() => TrajectoryPlanSegment, value); }

@@ -1,0 +1,7 @@
+namespace Gardalor.GUI.CrossCameraTracking
+{
+    internal interface IMotionObjectToolTipCreator
+    {
+        string CreateToolTip(CrossCameraMotionObjectModel motionObject);
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Gardalor.GUI.CrossCameraTracking
+{
+    internal interface ITrajectoryBuilder
+    {
+        void Initiate(List<Pattern> objects);
+
+        List<PlanSegment> GetPlanSegments();
+    }
+}
