@@ -16,7 +16,7 @@ namespace Gardalor.GUI.CrossCameraTracking
     internal class CrossCameraBottomViewModel : BaseViewModel, IDisposable
     {
         private readonly ObservableCollection<CrossCameraMotionObjectViewModel> _patternsListReal = new ObservableCollection<CrossCameraMotionObjectViewModel>();
-        private readonly CameraSettingsObject _settings;
+        private readonly GroupTrackingStepProcessor _settings;
         private readonly ICrossCameraTrackingModel _trackingModel;
         private readonly IMotionObjectToolTipCreator _toolTipCreator;
         private readonly IRepository<CrossCameraMotionObjectViewModel> _patternsRepository;
@@ -120,7 +120,7 @@ namespace Gardalor.GUI.CrossCameraTracking
 
         internal event Action AllPatternsAreSelected;
 
-        public CrossCameraBottomViewModel(CameraSettingsObject settings,
+        public CrossCameraBottomViewModel(GroupTrackingStepProcessor settings,
             ICrossCameraTrackingModel trackingModel,
             IRepository<CrossCameraMotionObjectViewModel> patternsRepository,
             IPreviewPresenter<CrossCameraMotionObjectViewModel> previewPresenter,

@@ -1,0 +1,9 @@
+using System.Windows.Media;
+
+namespace Gardalor.GUI.CrossCameraTracking
+{
+    internal interface IPatternDrawer
+    {
+        ImageSource GetPatternImage(TotalIndex index);
+    }
+}
