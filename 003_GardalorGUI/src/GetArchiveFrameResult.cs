@@ -1,4 +1,5 @@
 using System;
+using MacroscopSDK;
 
 namespace Gardalor.GUI {
 	public class GetArchiveFrameResult {

@@ -4,8 +4,10 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Runtime.InteropServices;
 using Gardalor.Frames.Sound;
+using Gardalor.GUI;
 using Gardalor.RealTimeFrameProviding;
 using Gardalor.Sound;
+using MacroscopSDK;
 
 namespace Gardalor
 {
@@ -26,9 +28,25 @@ namespace Gardalor
                 return null;
             }
 
+            BitmapDecodedFrame decoded = DecodeJpeg(frame.Data.GetBytesCopy());
+            return decoded == null
+                ? null
+                : new SharedMemoryVideoFrame(viewerId, decoded.GetWidth(), decoded.GetHeight(), decoded.GetStride(), McPixelFormats.Rgb24, frame.TimeStamp, decoded.GetBuffer());
+        }
+
+        /// <summary>
+        /// Декодирует кадр MJPEG из архива в кадр RGB24 (null, если кадр не декодируется).
+        /// </summary>
+        public IDecodedVideoFrame GetDecodedFrame(byte[] data, int width, int height)
+        {
+            return data == null ? null : DecodeJpeg(data);
+        }
+
+        private static BitmapDecodedFrame DecodeJpeg(byte[] jpeg)
+        {
             try
             {
-                using (var stream = new MemoryStream(frame.Data.GetBytesCopy()))
+                using (var stream = new MemoryStream(jpeg))
                 using (var bitmap = new Bitmap(stream))
                 {
                     int stride = AlignUtils.Const32Align(bitmap.Width, 24);
@@ -52,7 +70,7 @@ namespace Gardalor
                     {
                         bitmap.UnlockBits(data);
                     }
-                    return new SharedMemoryVideoFrame(viewerId, bitmap.Width, bitmap.Height, stride, McPixelFormats.Rgb24, frame.TimeStamp, pixels);
+                    return new BitmapDecodedFrame(bitmap.Width, bitmap.Height, stride, pixels);
                 }
             }
             catch (ArgumentException exception)

@@ -1,5 +1,6 @@
 using System;
 using Gardalor.RealTimeFrameProviding;
+using MacroscopSDK;
 
 namespace Gardalor
 {
@@ -8,6 +9,8 @@ namespace Gardalor
         IDecodingFrameProcessor GetDecodingFrameProcessor(bool useGpu);
 
         SharedMemoryVideoFrame DecodeVideoFrame(RawFrame frame, Guid viewerId);
+
+        IDecodedVideoFrame GetDecodedFrame(byte[] data, int width, int height);
 
         SharedMemoryVideoFrame CreateSharedMemoryVideoFrameFromImageBits(IReferencedImage image, SharedMemoryVideoFrame sourceFrame, McPixelFormats pixelFormat);
     }
