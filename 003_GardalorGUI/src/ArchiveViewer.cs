@@ -1,7 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Windows.Shapes;
+using Gardalor.Archiving;
 using Gardalor.Frames.Sound;
+using Gardalor.GUI.Security.DigitalSignature;
 using Gardalor.RealTimeFrameProviding;
 
 namespace Gardalor.GUI
@@ -14,6 +22,8 @@ namespace Gardalor.GUI
         private bool _needBlackBackground = true;
 
         private ImageSource _watermark;
+
+        private Tuple<Guid, DateTime> _eventAwaitingFrame;
 
         public bool NeedBlackBackground
         {
@@ -45,6 +55,8 @@ namespace Gardalor.GUI
         public void GoToChannel(Guid channelId, DateTime time)
         {
             ChannelId = channelId;
+            (InitParams as ArchiveViewerInitParams)?.SetChannelId(channelId);
+            time = time.Kind == DateTimeKind.Local ? time.ToUniversalTime() : time;
             PlayTime = time;
             ResetViewer();
             MoveToNearestVideoFrame(time);
@@ -104,7 +116,115 @@ namespace Gardalor.GUI
             PlayTime = frame.TimeStamp;
             ShowFrame(image, frame.TimeStamp);
             UpdateCaption();
+
+            if (_eventAwaitingFrame != null)
+            {
+                var awaitingEvent = _eventAwaitingFrame;
+                _eventAwaitingFrame = null;
+                VisualizeEventImmidiate(awaitingEvent.Item1, awaitingEvent.Item2);
+            }
         }
+
+        /// <summary>
+        /// Визуализаторы модулей аналитики канала, которые рисуют событие на кадре.
+        /// </summary>
+        public List<PluginVisualiser> Visualizers { get; private set; } = new List<PluginVisualiser>();
+
+        /// <summary>
+        /// Тип события, показанного на кадре; Guid.Empty, если событие не показано.
+        /// </summary>
+        public Guid VisualizedEventTypeId { get; private set; }
+
+        /// <summary>
+        /// Показан ли кадр события: кадр есть, и он в пределах минуты от времени события.
+        /// </summary>
+        public bool IsNeedVisualizeEvent(DateTime eventTime)
+        {
+            eventTime = eventTime.Kind == DateTimeKind.Local ? eventTime.ToUniversalTime() : eventTime;
+            return HasFrame && Math.Abs((PlayTime - eventTime).TotalMinutes) <= 1;
+        }
+
+        public void ReCreateVisualizers()
+        {
+            Visualizers = (InitParams as ArchiveViewerInitParams)?.ConstructAndGetVisualizers ?? new List<PluginVisualiser>();
+        }
+
+        /// <summary>
+        /// Показывает событие на текущем кадре: рамку события поверх видео.
+        /// </summary>
+        public void VisualizeEventImmidiate(Guid eventTypeId, DateTime eventTime)
+        {
+            if (Visualizers.Count == 0)
+            {
+                ReCreateVisualizers();
+            }
+
+            VisualizedEventTypeId = eventTypeId;
+            SetAdditionalLayer(new Border { BorderBrush = Brushes.Red, BorderThickness = new Thickness(2), IsHitTestVisible = false });
+        }
+
+        /// <summary>
+        /// Показывает событие, как только придёт кадр; если кадр уже есть - сразу.
+        /// </summary>
+        public void VisualizeEventAfterFrameCame(Guid eventTypeId, DateTime eventTime)
+        {
+            VisualizedEventTypeId = Guid.Empty;
+            SetAdditionalLayer(null);
+            if (IsNeedVisualizeEvent(eventTime))
+            {
+                VisualizeEventImmidiate(eventTypeId, eventTime);
+                return;
+            }
+
+            _eventAwaitingFrame = Tuple.Create(eventTypeId, eventTime);
+        }
+
+        /// <summary>
+        /// Показывает кадр, который сетка архива раздала ячейке.
+        /// </summary>
+        public void FrameDistribute(EventArg<IFrameWithRequestId> frameArg)
+        {
+            RawFrame frame = (frameArg?.Value as FrameWithRequestId)?.frame?.FrameWrapper?.Frame;
+            if (frame != null)
+            {
+                ShowArchiveFrame(frame);
+            }
+        }
+
+        /// <summary>
+        /// Обводит на кадре область <paramref name="position"/> (в долях размера кадра).
+        /// </summary>
+        public void DrawRect(Rect position)
+        {
+            var rectangle = new Rectangle { Stroke = Brushes.Red, StrokeThickness = 2 };
+            var canvas = new Canvas { IsHitTestVisible = false };
+            canvas.Children.Add(rectangle);
+            canvas.SizeChanged += (sender, args) =>
+            {
+                Canvas.SetLeft(rectangle, position.X * canvas.ActualWidth);
+                Canvas.SetTop(rectangle, position.Y * canvas.ActualHeight);
+                rectangle.Width = position.Width * canvas.ActualWidth;
+                rectangle.Height = position.Height * canvas.ActualHeight;
+            };
+            SetAdditionalLayer(canvas);
+        }
+
+        /// <summary>
+        /// Звук архива просмотрщик не воспроизводит: начинать заново нечего.
+        /// </summary>
+        public void ReInitializeSound()
+        {
+        }
+
+        /// <summary>
+        /// Показанный кадр и его время для снимка.
+        /// </summary>
+        public Task<ScreenshotSource> GetScreenshotSourceAsync()
+        {
+            return Task.FromResult(new ScreenshotSource(CurrentFrameImage as BitmapSource, LastVideoComingFrameTime, true));
+        }
+
+        public DigitalSignatureStatusPanelVm DigitalSignatureStatusPanelVm { get; } = new DigitalSignatureStatusPanelVm();
 
         public IVisualTimeIntervalSelectorVm VisualTimeIntervalSelectorVm { get; } = new VisualTimeIntervalSelectorVm();
 
