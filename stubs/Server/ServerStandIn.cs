@@ -52,6 +52,8 @@ namespace Server
                 EventProvider.RaiseSystemEvent(coreEvent);
             else
                 RtChannelsProvider.GetRealTimeCameraChannel(coreEvent.ChannelId)?.OnNewEvent(coreEvent);
+
+            CrossCameraTrackingService = new CrossCameraTrackingService(configurationFilePath);
         }
 
         public ServerConfiguration Configuration { get; }
@@ -85,6 +87,8 @@ namespace Server
         public ArchiveEventsReader ArchiveEventsReader { get; }
 
         public ArchiveFramesReader ArchiveFramesReader { get; }
+
+        public CrossCameraTrackingService CrossCameraTrackingService { get; }
 
         public MessengerHub MessengerHub { get; } = new MessengerHub();
     }
