@@ -40,6 +40,7 @@ namespace Server
             ArchiveRecordsReader = new ArchiveRecordsReader(configurationFilePath, Configuration.CommonConfig.Servers[0].Id);
             ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath);
             ArchiveFramesReader = new ArchiveFramesReader(Configuration, ArchiveRecordsReader);
+            CrossCameraTrackingService = new CrossCameraTrackingService(configurationFilePath);
 
             if (_connected == null)
                 CoreEventController.CoreEventGenerated += coreEvent => _connected.SendEventToClients(coreEvent);
@@ -52,8 +53,6 @@ namespace Server
                 EventProvider.RaiseSystemEvent(coreEvent);
             else
                 RtChannelsProvider.GetRealTimeCameraChannel(coreEvent.ChannelId)?.OnNewEvent(coreEvent);
-
-            CrossCameraTrackingService = new CrossCameraTrackingService(configurationFilePath);
         }
 
         public ServerConfiguration Configuration { get; }
