@@ -78,7 +78,8 @@ namespace GardalorClient
             ServiceLocator.GetInstance().RegisterService(new PasswordHelper(serversStorage));
             InjectableFieldAttribute.ServiceResolver = Resolve;
 
-            var clientConfigFilesProvider = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(Path.Combine(clientFolder, "Configs")));
+            var clientConfigsPath = Path.Combine(clientFolder, "Configs");
+            var clientConfigFilesProvider = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(clientConfigsPath));
             var autoUpdateRoutines = new AutoUpdateRoutines(userInteractiveService, new AutoUpdatePacketDownloader(), new ZipService());
             var autoUpdateService = new AutoUpdateService(autoUpdateRoutines, new AutoUpdateServiceOld(autoUpdateRoutines));
             var clientCloudAuthenticator = new ClientCloudAuthenticator(server.ConfigController, new CloudSingleUserCommonConfigProvider(null), userInteractiveService);
@@ -145,7 +146,15 @@ namespace GardalorClient
                 new DigitalSignatureService(_clientConfigsProvider, userInteractiveService),
                 new CertificateGuiService(userInteractiveService),
                 new WindowPresenter(),
-                server.ArchiveFramesReader);
+                server.ArchiveFramesReader,
+                server.ConfigController,
+                server.RtChannelsProvider,
+                server.ArchiveEventsReader,
+                new AnalyseSystemFabric(),
+                new ViewerTitleParameters(),
+                new ProductTypeServicesProvider(),
+                clientConfigsPath,
+                server.DisabledFeaturesInfo);
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
 

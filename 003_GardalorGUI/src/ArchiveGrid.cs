@@ -27,7 +27,6 @@ namespace Gardalor.GUI
     using Gardalor.GUI.InputControllers;
     using Gardalor.GUI.Security.DigitalSignature;
     using Gardalor.GUI.Timeline;
-    using Gardalor.GUI.ViewModels;
     using Gardalor.InputControllers.Actions;
     using Gardalor.NewArchive;
     using Gardalor.RealTimeFrameProviding;

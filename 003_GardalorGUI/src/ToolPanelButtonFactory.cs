@@ -18,6 +18,17 @@ namespace Gardalor.GUI
         private readonly IUserInteractiveService _userInteractiveService;
         private readonly IWindowPresenter _windowPresenter;
         private readonly ArchiveFramesReceiverFabric _archiveFramesReceiverFabric;
+        private readonly GridsController _gridsController;
+        private readonly ClientConfigsProvider _clientConfigsProvider;
+        private readonly ICommonConfigReader _commonConfigReader;
+        private readonly IRtChannelsProvider _rtChannelsProvider;
+        private readonly IArchiveEventsReader _archiveEventsReader;
+        private readonly IArchiveRecordsReader _archiveRecordsReader;
+        private readonly IArchiveIntervalsProvider _archiveIntervalsProvider;
+        private readonly IArchiveExportService _archiveExportService;
+        private readonly IAnalyseSystemFabric _analyseSystemFabric;
+        private readonly FrameDecodingService _frameDecodingService;
+        private readonly IMonitorConfigProvider _monitorConfigProvider;
 
         public ToolPanelButtonFactory(IToolPanelExternalData externalData,
                                       TimeZoneSettingsProvider timeZoneSettingsProvider,
@@ -27,7 +38,18 @@ namespace Gardalor.GUI
                                       ICertificateGuiService certificateGuiService,
                                       IUserInteractiveService userInteractiveService,
                                       IWindowPresenter windowPresenter,
-                                      ArchiveFramesReceiverFabric archiveFramesReceiverFabric)
+                                      ArchiveFramesReceiverFabric archiveFramesReceiverFabric,
+                                      GridsController gridsController,
+                                      ClientConfigsProvider clientConfigsProvider,
+                                      ICommonConfigReader commonConfigReader,
+                                      IRtChannelsProvider rtChannelsProvider,
+                                      IArchiveEventsReader archiveEventsReader,
+                                      IArchiveRecordsReader archiveRecordsReader,
+                                      IArchiveIntervalsProvider archiveIntervalsProvider,
+                                      IArchiveExportService archiveExportService,
+                                      IAnalyseSystemFabric analyseSystemFabric,
+                                      FrameDecodingService frameDecodingService,
+                                      IMonitorConfigProvider monitorConfigProvider)
         {
             _externalData = externalData ?? throw new ArgumentNullException(nameof(externalData));
             _timeZoneSettingsProvider = timeZoneSettingsProvider ?? throw new ArgumentNullException(nameof(timeZoneSettingsProvider));
@@ -38,6 +60,17 @@ namespace Gardalor.GUI
             _userInteractiveService = userInteractiveService;
             _windowPresenter = windowPresenter;
             _archiveFramesReceiverFabric = archiveFramesReceiverFabric;
+            _gridsController = gridsController ?? throw new ArgumentNullException(nameof(gridsController));
+            _clientConfigsProvider = clientConfigsProvider;
+            _commonConfigReader = commonConfigReader;
+            _rtChannelsProvider = rtChannelsProvider;
+            _archiveEventsReader = archiveEventsReader;
+            _archiveRecordsReader = archiveRecordsReader;
+            _archiveIntervalsProvider = archiveIntervalsProvider;
+            _archiveExportService = archiveExportService;
+            _analyseSystemFabric = analyseSystemFabric;
+            _frameDecodingService = frameDecodingService;
+            _monitorConfigProvider = monitorConfigProvider;
         }
 
         public ChannelsSelectorButton CreateChannelsSelectorButton()
@@ -55,6 +88,41 @@ namespace Gardalor.GUI
         public ExitPanelButton CreateExitPanelButton()
         {
             return new ExitPanelButton(_externalData);
+        }
+
+        public UnifiedLogButton CreateUnifiedLogButton()
+        {
+            return new UnifiedLogButton(_externalData, new ArchiveInfoService(_archiveRecordsReader), _commonConfigReader,
+                _gridsController.GridConfigsProvider, _archiveExportService, _archiveFramesReceiverFabric, _archiveEventsReader,
+                _rtChannelsProvider, _digitalSignatureService, _timeZoneSettingsProvider);
+        }
+
+        public UnifiedSearchButton CreateUnifiedSearchButton()
+        {
+            return new UnifiedSearchButton(_externalData, _archiveFramesReceiverFabric, _analyseSystemFabric, _commonConfigReader,
+                _multiServerConfigReader, _archiveEventsReader, _gridsController.GridConfigsProvider, _userInteractiveService,
+                null, _windowPresenter, _timeZoneSettingsProvider);
+        }
+
+        public PlansButton CreatePlansButton()
+        {
+            return new PlansButton(_externalData, _commonConfigReader, null, _rtChannelsProvider, _clientConfigsProvider,
+                _externalData.GuardController, _externalData);
+        }
+
+        public GisButton CreateGisButton()
+        {
+            return new GisButton(_externalData, _gridsController.Guardian, _gridsController.GridConfigsProvider, _archiveFramesReceiverFabric,
+                _channelsConfigReader, _multiServerConfigReader, _rtChannelsProvider, _commonConfigReader, _digitalSignatureService,
+                _timeZoneSettingsProvider, _archiveIntervalsProvider);
+        }
+
+        public AdditionalUtilsPanelButton CreateAdditionalUtilsPanelButton()
+        {
+            return new AdditionalUtilsPanelButton(_externalData, _archiveFramesReceiverFabric, _frameDecodingService, _channelsConfigReader,
+                _multiServerConfigReader, _archiveEventsReader, _rtChannelsProvider, null, _monitorConfigProvider,
+                true, _timeZoneSettingsProvider, _archiveExportService,
+                _gridsController, _gridsController, _windowPresenter, null, null);
         }
 
         public ToolPanelButton CreateCloudPersonalAreaButton()

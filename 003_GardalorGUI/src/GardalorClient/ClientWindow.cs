@@ -10,7 +10,12 @@ using Gardalor.Archiving;
 using Gardalor.Archiving.Sequences;
 using Gardalor.ClientServer;
 using Gardalor.Config;
+using Gardalor.Data.ProductTypeServices;
+using Gardalor.GUI.Grids;
+using Gardalor.GUI.HelpScreen;
+using Gardalor.GUI.LocalViews;
 using Gardalor.Gis.Primitives.Serializable;
+using Gardalor.RealTimeFrameProviding;
 using Gardalor.GUI.Security.DigitalSignature;
 using GUISDK;
 using GUISDK.GuiEngine;
@@ -21,7 +26,7 @@ using Macroscop;
 
 namespace Gardalor.GUI.GardalorClient
 {
-    public class ClientWindow : IClientWindowContent, AuthorizationChecker, IToolPanelExternalData, IDisposable
+    public class ClientWindow : IClientWindowContent, AuthorizationChecker, IToolPanelExternalData, ICloudUrlHolder, IDisposable
     {
         private const string ConfiguratorFileName = "Configurator.exe";
 
@@ -34,7 +39,26 @@ namespace Gardalor.GUI.GardalorClient
         private readonly IFrameDecodingService _frameDecodingService;
         private readonly IArchiveRecordsReader _archiveRecordsReader;
         private readonly IArchiveIntervalsProvider _archiveIntervalsProvider;
-        private readonly ToolPanelButtonFactory _toolPanelButtonFactory;
+        private readonly ICertificateGuiService _certificateGuiService;
+        private readonly IDisabledFeaturesInfo _disabledFeaturesInfo;
+        private readonly TimeZoneSettingsProvider _timeZoneSettingsProvider;
+        private readonly IChannelsConfigReader _channelsConfigReader;
+        private readonly IMultiServerConfigReader _multiServerConfigReader;
+        private readonly IDigitalSignatureService _digitalSignatureService;
+        private readonly IWindowPresenter _windowPresenter;
+        private readonly ArchiveFramesReceiverFabric _archiveFramesReceiverFabric;
+        private readonly ICommonConfigReader _commonConfigReader;
+        private readonly IRtChannelsProvider _rtChannelsProvider;
+        private readonly IArchiveEventsReader _archiveEventsReader;
+        private readonly IAnalyseSystemFabric _analyseSystemFabric;
+        private readonly IViewerTitleParameters _viewerTitleParameters;
+        private readonly IProductTypeServicesProvider _productTypeServicesProvider;
+        private readonly string _clientConfigsPath;
+        private readonly ContentControl _gridArea = new ContentControl();
+        private GridsController _gridsController;
+        private GridsProvider _gridsProvider;
+        private ArchiveExportService _archiveExportService;
+        private ClientToolPanelController _toolPanelController;
         private IClientWindowHost _clientWindowHost;
         private ToolPanel _toolPanel;
         private LPanel _lPanel;
@@ -55,7 +79,15 @@ namespace Gardalor.GUI.GardalorClient
             IDigitalSignatureService digitalSignatureService,
             ICertificateGuiService certificateGuiService,
             IWindowPresenter windowPresenter,
-            ArchiveFramesReceiverFabric archiveFramesReceiverFabric)
+            ArchiveFramesReceiverFabric archiveFramesReceiverFabric,
+            ICommonConfigReader commonConfigReader,
+            IRtChannelsProvider rtChannelsProvider,
+            IArchiveEventsReader archiveEventsReader,
+            IAnalyseSystemFabric analyseSystemFabric,
+            IViewerTitleParameters viewerTitleParameters,
+            IProductTypeServicesProvider productTypeServicesProvider,
+            string clientConfigsPath,
+            IDisabledFeaturesInfo disabledFeaturesInfo)
         {
             _clientConfigsProvider = clientConfigsProvider ?? throw new ArgumentNullException(nameof(clientConfigsProvider));
             _guardController = guardController ?? throw new ArgumentNullException(nameof(guardController));
@@ -66,10 +98,23 @@ namespace Gardalor.GUI.GardalorClient
             _frameDecodingService = frameDecodingService ?? throw new ArgumentNullException(nameof(frameDecodingService));
             _archiveRecordsReader = archiveRecordsReader ?? throw new ArgumentNullException(nameof(archiveRecordsReader));
             _archiveIntervalsProvider = new ArchiveIntervalsProvider(archiveRecordsReader);
+            _timeZoneSettingsProvider = timeZoneSettingsProvider;
+            _channelsConfigReader = channelsConfigReader;
+            _multiServerConfigReader = multiServerConfigReader;
+            _digitalSignatureService = digitalSignatureService;
+            _windowPresenter = windowPresenter;
+            _archiveFramesReceiverFabric = archiveFramesReceiverFabric;
+            _commonConfigReader = commonConfigReader;
+            _rtChannelsProvider = rtChannelsProvider;
+            _archiveEventsReader = archiveEventsReader;
+            _analyseSystemFabric = analyseSystemFabric;
+            _viewerTitleParameters = viewerTitleParameters;
+            _productTypeServicesProvider = productTypeServicesProvider;
+            _clientConfigsPath = clientConfigsPath;
             DecodedVideoProvider = new DecodedVideoProvider();
             CloudUserConnectionInformationProvider = new CloudUserConnectionInformationProvider(userAuthenticationService);
-            _toolPanelButtonFactory = new ToolPanelButtonFactory(this, timeZoneSettingsProvider, channelsConfigReader,
-                multiServerConfigReader, digitalSignatureService, certificateGuiService, userInteractiveService, windowPresenter, archiveFramesReceiverFabric);
+            _certificateGuiService = certificateGuiService;
+            _disabledFeaturesInfo = disabledFeaturesInfo;
         }
 
         public event Action ChannelsConfigChanged;
@@ -194,6 +239,12 @@ namespace Gardalor.GUI.GardalorClient
             _userInteractiveService.ShowInfo(string.Format("{0} {1}", Strings.Configurator.ConfigStorage.ClientName, version));
         }
 
+        public string GetCloudServerUrl()
+        {
+            var connectionData = _userAuthenticationService.GetCurrentConnectionData();
+            return new UriBuilder(Uri.UriSchemeHttp, connectionData.ServerIp, connectionData.ServerPort).Uri.ToString();
+        }
+
         public List<Guid> GetAllowedChannels()
         {
             return _clientConfigsProvider.GetAllowedRealtimeChannels();
@@ -201,32 +252,40 @@ namespace Gardalor.GUI.GardalorClient
 
         public List<Guid> GetSelectedChannels()
         {
-            return new List<Guid>();
+            return _gridsController?.GetChannels() ?? new List<Guid>();
         }
 
         public void SelectChannels(List<Guid> channels)
         {
+            _gridsController?.SetChannels(channels);
         }
 
         public void FocuseChannel(Guid channel)
         {
+            _gridsController?.TrySelectViewerByChannelId(channel);
             ChannelFocused?.Invoke(channel);
         }
 
         public void PutChannel(Guid channel)
         {
+            _gridsController?.TryPlaceChannel(channel);
         }
 
         public void RemoveChannel(Guid channel)
         {
+            var placeIndex = _gridsController?.FindChannelPlaceIndex(channel) ?? -1;
+            if (placeIndex >= 0)
+                _gridsController.RemoveViewer(placeIndex);
         }
 
         public void RaiseOnSelectedChannelsChanged()
         {
+            _gridsController?.RaiseOnSelectedChannelsChanged();
         }
 
         public void SetChannelsInOptimalView(List<Guid> channels)
         {
+            _gridsController?.SetChannelsInOptimalView(channels);
         }
 
         #endregion
@@ -239,7 +298,7 @@ namespace Gardalor.GUI.GardalorClient
             _lPanel = new LPanel(_fullScreenController);
 
             var centralArea = new Grid();
-            centralArea.Children.Add(new Grid());
+            centralArea.Children.Add(_gridArea);
             if (_lPanel.NullableCentralContent is UIElement centralContainer)
                 centralArea.Children.Add(centralContainer);
             centralArea.Children.Add(fullScreenContainer);
@@ -260,17 +319,48 @@ namespace Gardalor.GUI.GardalorClient
             layout.Children.Add(centralArea);
             Content.Content = layout;
 
-            _toolPanel.SmallLogo.LogoExternalData = this;
-            _toolPanel.BigLogo.LogoExternalData = this;
-            var channelsSelectorButton = _toolPanelButtonFactory.CreateChannelsSelectorButton();
-            channelsSelectorButton.Cancelling += () => _toolPanel.Close();
-            var settingsButton = _toolPanelButtonFactory.CreateSettingsPanelButton();
-            settingsButton.VideowallConfiguratorOpened += LaunchConfigurator;
-            var exitButton = _toolPanelButtonFactory.CreateExitPanelButton();
-            exitButton.IsButtonVisible = ExitAvaliable;
-            _toolPanel.Initialize(new ISidePanelButton[] { channelsSelectorButton, settingsButton, exitButton });
+            InitializeGrids();
+
+            var toolPanelButtonFactory = new ToolPanelButtonFactory(this, _timeZoneSettingsProvider, _channelsConfigReader, _multiServerConfigReader,
+                _digitalSignatureService, _certificateGuiService, _userInteractiveService, _windowPresenter, _archiveFramesReceiverFabric,
+                _gridsController, _clientConfigsProvider, _commonConfigReader, _rtChannelsProvider, _archiveEventsReader, _archiveRecordsReader,
+                _archiveIntervalsProvider, _archiveExportService, _analyseSystemFabric, (FrameDecodingService)_frameDecodingService, _clientConfigsProvider.MonitorConfigProvider);
+            _toolPanelController = new ClientToolPanelController(_gridsController, _toolPanel, this, _multiMonitorsController, _clientWindowHost,
+                toolPanelButtonFactory, _gridsController, _disabledFeaturesInfo,
+                new ToolPanelUserPermission(_userAuthenticationService, _commonConfigReader), this);
+            _toolPanelController.VideowallConfiguratorOpened += LaunchConfigurator;
+            _toolPanelController.InitializeToolPanel();
+            _toolPanelController.CorrectToolPanelComponentsExternalData();
+            _toolPanelController.AttachPlansToMainWindow();
 
             _clientWindowHost?.ActivateWindow();
+        }
+
+        private void InitializeGrids()
+        {
+            _gridsController = new GridsController(_guardController, _multiMonitorsController, new VideoFrameExtractor(), new HelpConstructor(),
+                _fullScreenController, _archiveFramesReceiverFabric, _analyseSystemFabric, _viewerTitleParameters, _archiveEventsReader,
+                _productTypeServicesProvider, _clientConfigsPath, _userAuthenticationService);
+            _gridsController.GridPlaced += grid => _gridArea.Content = grid;
+            _gridsController.ViewConfigChanged += RaiseChannelsConfigChanged;
+
+            _archiveExportService = new ArchiveExportService(_archiveIntervalsProvider, _channelsConfigReader, _multiServerConfigReader,
+                _digitalSignatureService, _userInteractiveService, _timeZoneSettingsProvider, _archiveFramesReceiverFabric, _frameDecodingService, _windowPresenter);
+            _gridsProvider = new GridsProvider(_gridsController.GridConfigsProvider, _archiveExportService, _archiveFramesReceiverFabric,
+                _channelsConfigReader, _multiServerConfigReader, _commonConfigReader, _clientConfigsProvider, _archiveEventsReader,
+                _digitalSignatureService, _timeZoneSettingsProvider, null, _archiveIntervalsProvider, _userAuthenticationService,
+                _rtChannelsProvider, new AlarmGridParameters { GridTypesController = _gridsController })
+            {
+                FullScreenController = _fullScreenController
+            };
+            _gridsController.Initialize(_guardController.GuardChannels, new MissedAlarmController(), _multiMonitorsController,
+                new CrossCameraTrackingInGridController(), _commonConfigReader, _rtChannelsProvider,
+                new AutoSwitcherViewsController(_gridsController, _gridsController), null, _gridsProvider);
+        }
+
+        private void RaiseChannelsConfigChanged()
+        {
+            ChannelsConfigChanged?.Invoke();
         }
 
         public void SetClientWindowHost(IClientWindowHost clientWindow)
@@ -320,6 +410,9 @@ namespace Gardalor.GUI.GardalorClient
                 foreach (var button in _toolPanel.SidePanel.Buttons)
                     button.Dispose();
             }
+            _toolPanelController?.Dispose();
+            _gridsController?.Dispose();
+            _gridsProvider?.Dispose();
             _lPanel?.Dispose();
             _fullScreenController?.Dispose();
             Content.Content = null;
