@@ -76,6 +76,7 @@ namespace GardalorClient
             var server = new ServerStandIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ServerConfigurationFileName), userAuthenticationService);
             var serversStorage = Register(new ServersStorage());
             ServiceLocator.GetInstance().RegisterService(new PasswordHelper(serversStorage));
+            ServiceLocator.GetInstance().RegisterService<IServerConnection>(server.Connection);
             InjectableFieldAttribute.ServiceResolver = Resolve;
 
             var clientConfigFilesProvider = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(Path.Combine(clientFolder, "Configs")));

@@ -19,7 +19,7 @@ using System.Windows.Input;
 using Gardalor.Config;
 using Gardalor.GUI.Timeline;
 using GUISDK.Helpers;
-using Localization.Strings;
+using Localization;
 
 namespace Gardalor.GUI
 {

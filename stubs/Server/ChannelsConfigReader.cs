@@ -16,9 +16,12 @@ namespace Server
             CommonConfig config = configuration.CommonConfig;
             _configs = Gardalor.Config.ChannelsConfigReader.GetAllConfigs(config);
             RootSecObject = config.ChannelsConfig.RootSecObject;
+            SecChannels = config.ChannelsConfig.SecChannels;
         }
 
         public ISecObjectDescription RootSecObject { get; }
+
+        public IEnumerable<SecChannel> SecChannels { get; }
 
         public IEnumerable<ChannelFullConfig> GetAllConfigs()
         {

@@ -40,6 +40,13 @@ namespace Server
         /// </summary>
         public List<DevType_RegInfo> DeviceTypes { get; } = new List<DevType_RegInfo>();
 
+        /// <summary>
+        /// The server's analytics modules by id: name, and whether the server finds their events in the archive.
+        /// </summary>
+        public Dictionary<Guid, string> AnalyticsNames { get; } = new Dictionary<Guid, string>();
+
+        public List<Guid> AnalyticsSupportedInArchive { get; } = new List<Guid>();
+
         public ServerConfiguration(string filePath)
         {
             XElement root = XDocument.Load(filePath).Root;
@@ -116,6 +123,15 @@ namespace Server
 
             DeviceTypes.AddRange(root.Element("DeviceTypes")?.Elements("DeviceType").Select(ReadDeviceType) ?? Enumerable.Empty<DevType_RegInfo>());
 
+            foreach (XElement m in root.Element("Analytics")?.Elements("Module") ?? Enumerable.Empty<XElement>())
+            {
+                AnalyticsNames[(Guid)m.Attribute("id")] = (string)m.Attribute("name");
+                if ((bool?)m.Attribute("archiveEvents") ?? false)
+                {
+                    AnalyticsSupportedInArchive.Add((Guid)m.Attribute("id"));
+                }
+            }
+
             CommonConfig.ChannelsConfig.RootSecObject.Id = CommonConfig.Id;
             CommonConfig.ChannelsConfig.RootSecObject.Name = CommonConfig.Name;
             foreach (XElement c in root.Element("Channels").Elements("Channel"))
@@ -129,7 +145,8 @@ namespace Server
                     Ip = (string)c.Attribute("ip"),
                     DevTypeId = (Guid?)c.Attribute("devType") ?? Guid.Empty,
                     IsProxyEnabled = (bool?)c.Attribute("proxy") ?? false,
-                    ServerId = (Guid?)c.Attribute("server") ?? CommonConfig.Servers[0].Id
+                    ServerId = (Guid?)c.Attribute("server") ?? CommonConfig.Servers[0].Id,
+                    AttachedAnalysts = c.Elements("Analyst").Select(a => (Guid)a.Attribute("id")).ToList()
                 };
                 CommonConfig.ChannelsConfig.SecChannels.Add(channel);
                 CommonConfig.ChannelsConfig.RootSecObject.channels.Add(channel);

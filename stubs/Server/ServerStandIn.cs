@@ -4,6 +4,7 @@ using Gardalor;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
+using Gardalor.GUI;
 using Gardalor.Config.ConfigProviding;
 using Gardalor.IpDevices.Registration;
 using Gardalor.RealTimeFrameProviding;
@@ -26,6 +27,7 @@ namespace Server
             ClientSystemInfoController = new ClientSystemInfoController();
             ServerRequest.Handler = new ServerRequestHandler(Configuration, new InteractiveSearchIndex(configurationFilePath));
             ChannelsConfigReader = new ChannelsConfigReader(Configuration);
+            Connection = new ServerConnection(Configuration);
             ServerForChannelResolver = new ServerForChannelResolver(Configuration);
             var rtChannelsProvider = new RtChannelsProvider(ChannelsConfigReader, Configuration);
             RtChannelsProvider = rtChannelsProvider;
@@ -53,6 +55,8 @@ namespace Server
         public IDisabledFeaturesInfo DisabledFeaturesInfo { get; } = new LicensedFeaturesInfo();
 
         public IChannelsConfigReader ChannelsConfigReader { get; }
+
+        public IServerConnection Connection { get; }
 
         public IServerForChannelResolver ServerForChannelResolver { get; }
 

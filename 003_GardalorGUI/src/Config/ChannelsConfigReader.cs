@@ -17,6 +17,10 @@ namespace Gardalor.Config
             ? _commonConfigReader.GetCommonConfig().ChannelsConfig.RootSecObject
             : null;
 
+        public IEnumerable<SecChannel> SecChannels => _commonConfigReader.ConfigExists
+            ? _commonConfigReader.GetCommonConfig().ChannelsConfig.SecChannels
+            : Enumerable.Empty<SecChannel>();
+
         public IEnumerable<ChannelFullConfig> GetAllConfigs()
         {
             if (!_commonConfigReader.ConfigExists)

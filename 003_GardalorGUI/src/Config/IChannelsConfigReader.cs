@@ -7,5 +7,7 @@ namespace Gardalor.Config
         ISecObjectDescription RootSecObject { get; }
 
         IEnumerable<ChannelFullConfig> GetAllConfigs();
+
+        IEnumerable<SecChannel> SecChannels { get; }
     }
 }

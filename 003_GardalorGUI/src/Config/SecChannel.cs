@@ -39,6 +39,8 @@ namespace Gardalor.Config
 
         public List<Guid> AttachedAnalysts { get; set; } = new List<Guid>();
 
+        public bool SoundDetectorEnable { get; set; }
+
         public bool UseAlternativeStreams { get; set; }
 
         public Dictionary<StreamTypes, StreamSettings> StreamsSettings { get; set; } = new Dictionary<StreamTypes, StreamSettings>();

@@ -1,0 +1,10 @@
+namespace Gardalor.GUI
+{
+    /// <summary>
+    /// Подключение к серверу.
+    /// </summary>
+    public interface IServerConnection
+    {
+        IServerProperty GetServerProperty();
+    }
+}
