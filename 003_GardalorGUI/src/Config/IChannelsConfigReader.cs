@@ -9,5 +9,7 @@ namespace Gardalor.Config
         IEnumerable<SecChannel> SecChannels { get; }
 
         IEnumerable<ChannelFullConfig> GetAllConfigs();
+
+        IEnumerable<SecChannel> SecChannels { get; }
     }
 }
