@@ -23,8 +23,6 @@ namespace Server
 
         public ISecObjectDescription RootSecObject { get; }
 
-        public IEnumerable<SecChannel> SecChannels { get; }
-
         public IEnumerable<ChannelFullConfig> GetAllConfigs()
         {
             return _configs;

@@ -9,7 +9,5 @@ namespace Gardalor.Config
         IEnumerable<SecChannel> SecChannels { get; }
 
         IEnumerable<ChannelFullConfig> GetAllConfigs();
-
-        IEnumerable<SecChannel> SecChannels { get; }
     }
 }
