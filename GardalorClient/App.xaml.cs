@@ -155,7 +155,9 @@ namespace GardalorClient
                 new ViewerTitleParameters(),
                 new ProductTypeServicesProvider(),
                 clientConfigsPath,
-                server.DisabledFeaturesInfo);
+                server.DisabledFeaturesInfo,
+                server.CrossCameraTrackingService,
+                new ArchiveDigitalSignatureProvider());
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
 

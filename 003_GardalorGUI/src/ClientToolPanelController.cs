@@ -20,6 +20,7 @@ using Gardalor.GUI.Gis.UIServices.Finder;
 using Gardalor.GUI.GIS.MapProvider;
 using Gardalor.GUI.GIS.MapProvider.MapsViewController;
 using Gardalor.GUI.GIS.UIServices;
+using Gardalor.GUI.LocalViews;
 using Gardalor.GUI.Reports;
 using GUISDK;
 using GUISDK.SidePanel;

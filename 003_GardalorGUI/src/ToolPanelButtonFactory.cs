@@ -1,5 +1,8 @@
 using System;
+using Gardalor.Archiving;
+using Gardalor.Archiving.Sequences;
 using Gardalor.Config;
+using Gardalor.RealTimeFrameProviding;
 using Gardalor.GUI.Security.DigitalSignature;
 using GUISDK;
 using GUISDK.GuiEngine;
@@ -19,6 +22,7 @@ namespace Gardalor.GUI
         private readonly IWindowPresenter _windowPresenter;
         private readonly ArchiveFramesReceiverFabric _archiveFramesReceiverFabric;
         private readonly GridsController _gridsController;
+        private readonly IGridStateProvider _gridStateProvider;
         private readonly ClientConfigsProvider _clientConfigsProvider;
         private readonly ICommonConfigReader _commonConfigReader;
         private readonly IRtChannelsProvider _rtChannelsProvider;
@@ -40,6 +44,7 @@ namespace Gardalor.GUI
                                       IWindowPresenter windowPresenter,
                                       ArchiveFramesReceiverFabric archiveFramesReceiverFabric,
                                       GridsController gridsController,
+                                      IGridStateProvider gridStateProvider,
                                       ClientConfigsProvider clientConfigsProvider,
                                       ICommonConfigReader commonConfigReader,
                                       IRtChannelsProvider rtChannelsProvider,
@@ -61,6 +66,7 @@ namespace Gardalor.GUI
             _windowPresenter = windowPresenter;
             _archiveFramesReceiverFabric = archiveFramesReceiverFabric;
             _gridsController = gridsController ?? throw new ArgumentNullException(nameof(gridsController));
+            _gridStateProvider = gridStateProvider;
             _clientConfigsProvider = clientConfigsProvider;
             _commonConfigReader = commonConfigReader;
             _rtChannelsProvider = rtChannelsProvider;
@@ -122,7 +128,7 @@ namespace Gardalor.GUI
             return new AdditionalUtilsPanelButton(_externalData, _archiveFramesReceiverFabric, _frameDecodingService, _channelsConfigReader,
                 _multiServerConfigReader, _archiveEventsReader, _rtChannelsProvider, null, _monitorConfigProvider,
                 true, _timeZoneSettingsProvider, _archiveExportService,
-                _gridsController, _gridsController, _windowPresenter, null, null);
+                _gridStateProvider, _gridsController, _windowPresenter, null, null);
         }
 
         public ToolPanelButton CreateCloudPersonalAreaButton()

@@ -11,6 +11,7 @@ using Gardalor.Archiving.Sequences;
 using Gardalor.ClientServer;
 using Gardalor.Config;
 using Gardalor.Data.ProductTypeServices;
+using Gardalor.GUI.CrossCameraTracking;
 using Gardalor.GUI.Grids;
 using Gardalor.GUI.HelpScreen;
 using Gardalor.GUI.LocalViews;
@@ -41,6 +42,8 @@ namespace Gardalor.GUI.GardalorClient
         private readonly IArchiveIntervalsProvider _archiveIntervalsProvider;
         private readonly ICertificateGuiService _certificateGuiService;
         private readonly IDisabledFeaturesInfo _disabledFeaturesInfo;
+        private readonly ICrossCameraTrackingService _crossCameraTrackingService;
+        private readonly IArchiveDigitalSignatureProvider _archiveDigitalSignatureProvider;
         private readonly TimeZoneSettingsProvider _timeZoneSettingsProvider;
         private readonly IChannelsConfigReader _channelsConfigReader;
         private readonly IMultiServerConfigReader _multiServerConfigReader;
@@ -87,7 +90,9 @@ namespace Gardalor.GUI.GardalorClient
             IViewerTitleParameters viewerTitleParameters,
             IProductTypeServicesProvider productTypeServicesProvider,
             string clientConfigsPath,
-            IDisabledFeaturesInfo disabledFeaturesInfo)
+            IDisabledFeaturesInfo disabledFeaturesInfo,
+            ICrossCameraTrackingService crossCameraTrackingService,
+            IArchiveDigitalSignatureProvider archiveDigitalSignatureProvider)
         {
             _clientConfigsProvider = clientConfigsProvider ?? throw new ArgumentNullException(nameof(clientConfigsProvider));
             _guardController = guardController ?? throw new ArgumentNullException(nameof(guardController));
@@ -115,6 +120,8 @@ namespace Gardalor.GUI.GardalorClient
             CloudUserConnectionInformationProvider = new CloudUserConnectionInformationProvider(userAuthenticationService);
             _certificateGuiService = certificateGuiService;
             _disabledFeaturesInfo = disabledFeaturesInfo;
+            _crossCameraTrackingService = crossCameraTrackingService;
+            _archiveDigitalSignatureProvider = archiveDigitalSignatureProvider;
         }
 
         public event Action ChannelsConfigChanged;
@@ -323,7 +330,7 @@ namespace Gardalor.GUI.GardalorClient
 
             var toolPanelButtonFactory = new ToolPanelButtonFactory(this, _timeZoneSettingsProvider, _channelsConfigReader, _multiServerConfigReader,
                 _digitalSignatureService, _certificateGuiService, _userInteractiveService, _windowPresenter, _archiveFramesReceiverFabric,
-                _gridsController, _clientConfigsProvider, _commonConfigReader, _rtChannelsProvider, _archiveEventsReader, _archiveRecordsReader,
+                _gridsController, _gridsProvider, _clientConfigsProvider, _commonConfigReader, _rtChannelsProvider, _archiveEventsReader, _archiveRecordsReader,
                 _archiveIntervalsProvider, _archiveExportService, _analyseSystemFabric, (FrameDecodingService)_frameDecodingService, _clientConfigsProvider.MonitorConfigProvider);
             _toolPanelController = new ClientToolPanelController(_gridsController, _toolPanel, this, _multiMonitorsController, _clientWindowHost,
                 toolPanelButtonFactory, _gridsController, _disabledFeaturesInfo,
@@ -351,10 +358,11 @@ namespace Gardalor.GUI.GardalorClient
                 _digitalSignatureService, _timeZoneSettingsProvider, null, _archiveIntervalsProvider, _userAuthenticationService,
                 _rtChannelsProvider, new AlarmGridParameters { GridTypesController = _gridsController })
             {
-                FullScreenController = _fullScreenController
+                FullScreenController = _fullScreenController,
+                ArchiveDigitalSignatureProvider = _archiveDigitalSignatureProvider
             };
             _gridsController.Initialize(_guardController.GuardChannels, new MissedAlarmController(), _multiMonitorsController,
-                new CrossCameraTrackingInGridController(), _commonConfigReader, _rtChannelsProvider,
+                new CrossCameraTrackingInGridController(_crossCameraTrackingService), _commonConfigReader, _rtChannelsProvider,
                 new AutoSwitcherViewsController(_gridsController, _gridsController), null, _gridsProvider);
         }
 

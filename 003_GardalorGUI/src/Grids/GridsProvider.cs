@@ -9,7 +9,7 @@ namespace Gardalor.GUI.Grids
     /// <summary>
     /// Создает сетку текущего режима и держит ее; события сетки передает дальше.
     /// </summary>
-    internal class GridsProvider : IDisposable
+    internal class GridsProvider : IGridStateProvider, IDisposable
     {
         private readonly IGridConfigsProvider _gridConfigsProvider;
         private readonly IArchiveExportService _archiveExportService;
@@ -76,6 +76,8 @@ namespace Gardalor.GUI.Grids
 
         public IGridContextMenuCreator GridContextMenuCreator { get; set; }
 
+        public IArchiveDigitalSignatureProvider ArchiveDigitalSignatureProvider { get; set; }
+
         public bool IsChannelsGridInitialized => _grid != null;
 
         public GridTypes GridType
@@ -125,6 +127,12 @@ namespace Gardalor.GUI.Grids
                         RtChannelsProvider = _rtChannelsProvider
                     };
                     break;
+                case GridModes.Archive:
+                    grid = new ArchiveGrid(_gridConfigsProvider, _archiveExportService, _archiveIntervalsProvider,
+                        new ArchiveViewerPresentationFabric(_archiveFramesReceiverFabric, _channelsConfigReader, _multiServerConfigReader),
+                        new VideoFrameExtractor(), _commonConfigReader, _archiveEventsReader, _digitalSignatureService, ArchiveDigitalSignatureProvider,
+                        null, _timeZoneSettingsProvider, _archiveEpisodesGuiService, _userAuthenticationService);
+                    break;
                 case GridModes.Alarm:
                     grid = new AlarmGrid(_gridConfigsProvider, _archiveExportService, _archiveEpisodesGuiService, _alarmGridParameters)
                     {
@@ -146,9 +154,21 @@ namespace Gardalor.GUI.Grids
             return grid;
         }
 
-        public IChannelsGrid GetSurveillanceGrid()
+        public DateTime PlayUtcTime => TryGetArchiveGrid()?.PlayTimeUtc ?? DateTime.UtcNow;
+
+        public bool IsCellSmallEnoughForPopup(int cellIndex)
+        {
+            return GetSurveillanceGrid()?.IsCellSmallEnoughForPopup(cellIndex) ?? false;
+        }
+
+        public ISurveillanceGrid GetSurveillanceGrid()
         {
             return _grid as ISurveillanceGrid;
+        }
+
+        public IAlarmGrid GetAlarmGrid()
+        {
+            return TryGetAlarmGrid();
         }
 
         public ISurveillanceGridEx TryGetSurveillanceGrid()

@@ -22,6 +22,18 @@ namespace Gardalor.GUI.LocalViews
 
         public event Action ViewsEditorOpening;
 
+        public event Action ExpandStateOfViewsPanelChanged;
+
+        public bool IsViewsPanelExpanded
+        {
+            get { return NotifyPropertyGet(() => IsViewsPanelExpanded); }
+            set
+            {
+                NotifyPropertySet(() => IsViewsPanelExpanded, value);
+                ExpandStateOfViewsPanelChanged?.Invoke();
+            }
+        }
+
         public ICommand OpenViewsEditorCommand { get; }
 
         public ObservableCollection<BaseViewVm> Items

@@ -1,9 +1,13 @@
 using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
 using Gardalor.Config;
 using Gardalor.GUI.Common.ClientConfig;
 using Gardalor.GUI.LocalViews;
 using Gardalor.GUI.PlansViewer;
 using Gardalor.RealTimeFrameProviding;
+using GUISDK.Helpers;
 
 namespace Gardalor.GUI.Plans
 {
@@ -36,6 +40,9 @@ namespace Gardalor.GUI.Plans
             _channelsInViewController = channelsInViewController;
         }
 
+        /// <summary> Кнопку мыши отпустили над камерой на плане </summary>
+        public event EventHandler<Guid> CameraMouseButtonUp;
+
         public PlansBrowserViewModel PlansBrowserViewModel => _plansBrowserViewModel ?? (_plansBrowserViewModel = new PlansBrowserViewModel(
             _rtChannelsProvider, _commonConfigReader, _pluginClientToolSet, _clientConfigsProvider, _guardController, _channelsInViewController));
 
@@ -44,7 +51,34 @@ namespace Gardalor.GUI.Plans
             if (selectedChannel != Guid.Empty)
                 PlansBrowserViewModel.PlansSelectorVm.SelectPlanWithCamera(selectedChannel);
 
-            return _plansWindow ?? (_plansWindow = new PlansWindow(PlansBrowserViewModel));
+            if (_plansWindow == null)
+            {
+                _plansWindow = new PlansWindow(PlansBrowserViewModel);
+                _plansWindow.PlanViewer.MouseLeftButtonUp += OnPlanViewerMouseLeftButtonUp;
+            }
+            return _plansWindow;
+        }
+
+        public void SelectCamerasOnPlans(Guid channelId)
+        {
+            var planViewer = _plansWindow?.PlanViewer;
+            if (planViewer == null)
+                return;
+
+            foreach (var camera in planViewer.GetAllCamerasFromPlan().Where(camera => camera.ChannelId == channelId))
+                planViewer.SelectCamera(camera);
+        }
+
+        public void UnSelectCamerasOnPlans()
+        {
+            _plansWindow?.PlanViewer.ClearSelection();
+        }
+
+        private void OnPlanViewerMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            var camera = AncestorHelper.FindAncestor<TitledCameraOnPlanUserControl>(e.OriginalSource as DependencyObject);
+            if (camera != null)
+                CameraMouseButtonUp?.Invoke(this, camera.ChannelId);
         }
 
         public void Dispose()
