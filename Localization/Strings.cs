@@ -972,6 +972,8 @@ namespace Localization
 
                 public static string Modules => LocalizationManager.Instance.Translate("GUI.ToolPanel.Modules");
 
+                public static string Reports => LocalizationManager.Instance.Translate("GUI.ToolPanel.Reports");
+
                 public static string Settings => LocalizationManager.Instance.Translate("GUI.ToolPanel.Settings");
             }
 

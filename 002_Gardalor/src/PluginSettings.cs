@@ -4,7 +4,9 @@ namespace Gardalor
 {
     [Serializable]
     [GardalorSerializable]
-    public class PluginSettings
+    public struct PluginSettings
     {
+        public object channelSpecificSettings;
+        public object generalSettings;
     }
 }

@@ -47,7 +47,7 @@ namespace Gardalor.GUI
                     instance = new PluginToolSet();
                 }
 
-                UserGroup group = UserManager.CurrentUser?.Group;
+                UserGroup group = Support.AuthBase.CurrentUser?.Group;
                 if (group != null)
                 {
                     instance.CanAccessEditingAnalystPluginsInClient = group.CanAccessEditingAnalystPluginsInClient ?? false;
@@ -99,13 +99,13 @@ namespace Gardalor.GUI
         {
             get
             {
-                return new SecObjectDescription(ClientManager.Config.ChannelsConfig.RootSecObject);
+                return ClientManager.Config.ChannelsConfig.RootSecObject;
             }
         }
 
         public IArchiveEventsReader GetArchiveReader()
         {
-            return GuiContext.GetInstance().GetService<IClientNetworkSystemFabric>().GetArchiveEventsReader();
+            return GUISDK.ServiceLocator.GetInstance().GetService<IClientNetworkSystemFabric>().GetArchiveEventsReader();
         }
 
         public Dictionary<Guid, Object> SendChannelsCommand(Guid pluginId, List<Guid> channelsIds, Object cmdObj)
@@ -113,10 +113,10 @@ namespace Gardalor.GUI
             Dictionary<Guid, object> retDict = new Dictionary<Guid, object>();
             try
             {
-                Dictionary<Gardalor.Config.SecServerShort, List<Guid>> serversDict = new Dictionary<Gardalor.Config.SecServerShort, List<Guid>>();
+                Dictionary<Gardalor.Config.SecServer, List<Guid>> serversDict = new Dictionary<Gardalor.Config.SecServer, List<Guid>>();
                 foreach (Guid channelId in channelsIds)
                 {
-                    Gardalor.Config.SecServerShort server = ClientManager.Config.GetServerByChannel(channelId);
+                    Gardalor.Config.SecServer server = ClientManager.Config.GetServerByChannel(channelId);
                     if (server != null)
                     {
                         List<Guid> chList;
@@ -139,12 +139,12 @@ namespace Gardalor.GUI
                     }
                 }
 
-                foreach (KeyValuePair<SecServerShort, List<Guid>> serverPair in serversDict)
+                foreach (KeyValuePair<SecServer, List<Guid>> serverPair in serversDict)
                 {
                     CommandRequest cmdReq = new PluginCommandRequest(
-                        new ClientServerAddress(serverPair.Key.Ip, serverPair.Key.Port),
+                        new ClientServerAddress(serverPair.Key.ServerNetworkInfo.Ip, serverPair.Key.ServerNetworkInfo.Port),
                         new PluginCommand(pluginId, serverPair.Value, buf),
-                        UserManager.CurrentUser.GetAuthInfo());
+                        AuthInfo.GetCurrent());
 
                     try
                     {
@@ -208,11 +208,11 @@ namespace Gardalor.GUI
                         {
                             return;
                         }
-                        eventsHandler(coreEvent.ChannelId, coreEvent.RawEvent, coreEvent.EventCategory == Gardalor.RealTimeFrameProviding.EventCategories.DataEvent);
+                        eventsHandler(coreEvent.ChannelId, coreEvent.RawEvent, coreEvent.Category == Gardalor.RealTimeFrameProviding.EventCategories.DataEvent);
                     }, false);
 
                     RealTimeCameraChannel channel = ClientManager.GetClientRealTimeCameraChannel(channelId);
-                    channel.AttachEventQueue(subscrId, qwi.Queue);
+                    channel.AttachEventQueue(subscrId, qwi.Queue, null, ChannelEventTypes.NewEvent);
                     List<QueueWithId> subscrList;
                     if (!eventsHandlerMap.TryGetValue(subscrId, out subscrList))
                     {

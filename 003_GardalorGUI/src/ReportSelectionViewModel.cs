@@ -108,7 +108,7 @@ namespace Gardalor.GUI
 				}
 				catch (Exception exception)
 				{
-					ExceptionHandling.Log(exception, "SetSelectedPlugin");
+					ExceptionHandler.HandleException(exception, "SetSelectedPlugin");
 				}
 			}
 		}
@@ -145,7 +145,7 @@ namespace Gardalor.GUI
 			}
 			catch (Exception exception)
 			{
-				ExceptionHandling.Log(exception, "Could not create an instance of the report: " + reportModel.Localization);
+				ExceptionHandler.HandleException(exception, "Could not create an instance of the report: " + reportModel.Localization);
 			}
 		}
 

@@ -42,6 +42,8 @@ namespace Gardalor.Config
 
         public Dictionary<Guid, List<Guid>> UserGroupsSecMaps { get; set; } = new Dictionary<Guid, List<Guid>>();
 
+        public Dictionary<Guid, byte[]> PluginSettings { get; set; } = new Dictionary<Guid, byte[]>();
+
         public CultureInfo AllowedLanguage { get; set; }
 
         public CultureInfo GetAllowedLanguage()

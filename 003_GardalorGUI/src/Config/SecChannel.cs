@@ -41,6 +41,15 @@ namespace Gardalor.Config
 
         public List<Guid> AttachedEventProcessors { get; set; } = new List<Guid>();
 
+        public Dictionary<Guid, byte[]> AnalystsSettings { get; set; } = new Dictionary<Guid, byte[]>();
+
+        public Dictionary<Guid, byte[]> EventProcessorsSettings { get; set; } = new Dictionary<Guid, byte[]>();
+
+        public bool IsAttachedAnalyst(Guid pluginId)
+        {
+            return AttachedAnalysts.Contains(pluginId) || AttachedEventProcessors.Contains(pluginId);
+        }
+
         public bool UseAlternativeStreams { get; set; }
 
         public Dictionary<StreamTypes, StreamSettings> StreamsSettings { get; set; } = new Dictionary<StreamTypes, StreamSettings>();

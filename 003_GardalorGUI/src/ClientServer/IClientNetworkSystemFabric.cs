@@ -1,0 +1,9 @@
+using Gardalor.Archiving;
+
+namespace Gardalor.ClientServer
+{
+    public interface IClientNetworkSystemFabric
+    {
+        IArchiveEventsReader GetArchiveEventsReader();
+    }
+}

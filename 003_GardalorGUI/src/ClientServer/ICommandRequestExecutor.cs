@@ -1,0 +1,7 @@
+namespace Gardalor.ClientServer
+{
+    public interface ICommandRequestExecutor
+    {
+        object Execute(CommandRequest request);
+    }
+}

@@ -1,0 +1,18 @@
+using System.Threading;
+
+namespace Gardalor
+{
+    public sealed class ClientHost
+    {
+        private readonly object _lock = new object();
+        private ClientExecutionContext _context;
+
+        public ClientExecutionContext GetContext()
+        {
+            lock (_lock)
+            {
+                return _context ?? (_context = new ClientExecutionContext(SynchronizationContext.Current ?? new SynchronizationContext()));
+            }
+        }
+    }
+}
