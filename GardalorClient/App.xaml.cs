@@ -74,6 +74,9 @@ namespace GardalorClient
             AuthBase.Initialize(userAuthenticationService);
 
             var server = new ServerStandIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ServerConfigurationFileName), userAuthenticationService);
+            ClientManager.Initialize(server.ConfigController, server.RtChannelsProvider);
+            ServiceLocator.GetInstance().RegisterService<IClientNetworkSystemFabric>(new ClientNetworkSystemFabric(server.ArchiveEventsReader));
+            CommandRequest.Executor = new CommandRequestExecutor();
             var serversStorage = Register(new ServersStorage());
             ServiceLocator.GetInstance().RegisterService(new PasswordHelper(serversStorage));
             InjectableFieldAttribute.ServiceResolver = Resolve;
