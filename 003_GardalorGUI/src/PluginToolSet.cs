@@ -15,7 +15,7 @@ using Gardalor.Archiving;
 
 namespace Gardalor.GUI
 {
-    public class PluginToolSet : IDisposable, IPluginToolSet
+    public class PluginToolSet : IDisposable, IPluginToolSet, IPluginClientToolSet
     {
         private const int maxWaitTime = 60000;
 

@@ -1,6 +1,9 @@
 using System;
+using Gardalor.Archiving;
 using Gardalor.Config;
+using Gardalor.GUI.Archive.Report;
 using Gardalor.GUI.Security.DigitalSignature;
+using Gardalor.GUI.ToolPanelReports;
 using GUISDK;
 using GUISDK.GuiEngine;
 using Localization;
@@ -55,6 +58,14 @@ namespace Gardalor.GUI
         public ExitPanelButton CreateExitPanelButton()
         {
             return new ExitPanelButton(_externalData);
+        }
+
+        public ReportsButton CreateReportsButton()
+        {
+            var recordsReader = _externalData.SequencesArchiveDaysProvider;
+            var reportsGetter = new ReportsGetter();
+            reportsGetter.Add(() => new ArchiveReport(new ArchiveIntervalsProvider(recordsReader), _channelsConfigReader, new ArchiveInfoService(recordsReader)));
+            return new ReportsButton(reportsGetter, PluginToolSet.Instance);
         }
 
         public ToolPanelButton CreateCloudPersonalAreaButton()
