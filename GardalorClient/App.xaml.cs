@@ -79,6 +79,7 @@ namespace GardalorClient
             CommandRequest.Executor = new CommandRequestExecutor();
             var serversStorage = Register(new ServersStorage());
             ServiceLocator.GetInstance().RegisterService(new PasswordHelper(serversStorage));
+            ServiceLocator.GetInstance().RegisterService<IServerConnection>(server.Connection);
             InjectableFieldAttribute.ServiceResolver = Resolve;
 
             var clientConfigFilesProvider = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(Path.Combine(clientFolder, "Configs")));

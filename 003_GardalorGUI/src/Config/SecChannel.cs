@@ -41,6 +41,8 @@ namespace Gardalor.Config
 
         public List<Guid> AttachedEventProcessors { get; set; } = new List<Guid>();
 
+        public bool SoundDetectorEnable { get; set; }
+
         public Dictionary<Guid, byte[]> AnalystsSettings { get; set; } = new Dictionary<Guid, byte[]>();
 
         public Dictionary<Guid, byte[]> EventProcessorsSettings { get; set; } = new Dictionary<Guid, byte[]>();
