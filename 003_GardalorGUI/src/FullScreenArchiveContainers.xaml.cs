@@ -10,7 +10,7 @@ namespace Gardalor.GUI
     using System.Windows.Input;
     using System.Windows.Markup;
 
-    public class FullScreenArchiveContainers : UserControl, IComponentConnector, IDisposable
+    public class FullScreenArchiveContainers : FullScreenArchiveContainersMarkup, IComponentConnector, IDisposable
     {
         #region Fields
 
