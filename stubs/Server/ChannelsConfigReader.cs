@@ -19,9 +19,9 @@ namespace Server
             SecChannels = config.ChannelsConfig.SecChannels;
         }
 
-        public ISecObjectDescription RootSecObject { get; }
-
         public IEnumerable<SecChannel> SecChannels { get; }
+
+        public ISecObjectDescription RootSecObject { get; }
 
         public IEnumerable<ChannelFullConfig> GetAllConfigs()
         {

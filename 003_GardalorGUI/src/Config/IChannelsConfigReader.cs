@@ -6,8 +6,8 @@ namespace Gardalor.Config
     {
         ISecObjectDescription RootSecObject { get; }
 
-        IEnumerable<ChannelFullConfig> GetAllConfigs();
-
         IEnumerable<SecChannel> SecChannels { get; }
+
+        IEnumerable<ChannelFullConfig> GetAllConfigs();
     }
 }

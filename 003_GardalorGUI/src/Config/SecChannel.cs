@@ -39,7 +39,18 @@ namespace Gardalor.Config
 
         public List<Guid> AttachedAnalysts { get; set; } = new List<Guid>();
 
+        public List<Guid> AttachedEventProcessors { get; set; } = new List<Guid>();
+
         public bool SoundDetectorEnable { get; set; }
+
+        public Dictionary<Guid, byte[]> AnalystsSettings { get; set; } = new Dictionary<Guid, byte[]>();
+
+        public Dictionary<Guid, byte[]> EventProcessorsSettings { get; set; } = new Dictionary<Guid, byte[]>();
+
+        public bool IsAttachedAnalyst(Guid pluginId)
+        {
+            return AttachedAnalysts.Contains(pluginId) || AttachedEventProcessors.Contains(pluginId);
+        }
 
         public bool UseAlternativeStreams { get; set; }
 

@@ -4,6 +4,11 @@ namespace Gardalor
 {
     public static class ExceptionExtensions
     {
+        public static void LogHandledException(this Exception exception, string message)
+        {
+            Logger.LogHandledException(exception, message);
+        }
+
         public static void ProcessException(this Exception exception, string message)
         {
             Logger.GetLogger().LogException(exception, message ?? string.Empty);
@@ -22,6 +27,11 @@ namespace Gardalor
         public static void LocalLog(this Exception exception, string message)
         {
             Logger.GetLogger().LogException(exception, message ?? string.Empty);
+        }
+
+        public static void LogError(this Exception exception)
+        {
+            LogError(exception, null);
         }
 
         public static void LogError(this Exception exception, string message)
