@@ -2,8 +2,10 @@ using System;
 using Gardalor.Archiving;
 using Gardalor.Archiving.Sequences;
 using Gardalor.Config;
-using Gardalor.RealTimeFrameProviding;
+using Gardalor.GUI.Archive.Report;
 using Gardalor.GUI.Security.DigitalSignature;
+using Gardalor.GUI.ToolPanelReports;
+using Gardalor.RealTimeFrameProviding;
 using GUISDK;
 using GUISDK.GuiEngine;
 using Localization;
@@ -107,12 +109,12 @@ namespace Gardalor.GUI
         {
             return new UnifiedSearchButton(_externalData, _archiveFramesReceiverFabric, _analyseSystemFabric, _commonConfigReader,
                 _multiServerConfigReader, _archiveEventsReader, _gridsController.GridConfigsProvider, _userInteractiveService,
-                null, _windowPresenter, _timeZoneSettingsProvider);
+                PluginToolSet.Instance, _windowPresenter, _timeZoneSettingsProvider);
         }
 
         public PlansButton CreatePlansButton()
         {
-            return new PlansButton(_externalData, _commonConfigReader, null, _rtChannelsProvider, _clientConfigsProvider,
+            return new PlansButton(_externalData, _commonConfigReader, PluginToolSet.Instance, _rtChannelsProvider, _clientConfigsProvider,
                 _externalData.GuardController, _externalData);
         }
 
@@ -126,9 +128,17 @@ namespace Gardalor.GUI
         public AdditionalUtilsPanelButton CreateAdditionalUtilsPanelButton()
         {
             return new AdditionalUtilsPanelButton(_externalData, _archiveFramesReceiverFabric, _frameDecodingService, _channelsConfigReader,
-                _multiServerConfigReader, _archiveEventsReader, _rtChannelsProvider, null, _monitorConfigProvider,
+                _multiServerConfigReader, _archiveEventsReader, _rtChannelsProvider, PluginToolSet.Instance, _monitorConfigProvider,
                 true, _timeZoneSettingsProvider, _archiveExportService,
                 _gridStateProvider, _gridsController, _windowPresenter, null, null);
+        }
+
+        public ReportsButton CreateReportsButton()
+        {
+            var recordsReader = _externalData.SequencesArchiveDaysProvider;
+            var reportsGetter = new ReportsGetter();
+            reportsGetter.Add(() => new ArchiveReport(new ArchiveIntervalsProvider(recordsReader), _channelsConfigReader, new ArchiveInfoService(recordsReader)));
+            return new ReportsButton(reportsGetter, PluginToolSet.Instance);
         }
 
         public ToolPanelButton CreateCloudPersonalAreaButton()
