@@ -12,7 +12,7 @@ namespace Gardalor.GUI
     /// <summary>
     /// Календарь архива: выбранные дата и время для поиска кадра и дни месяца, в которые у каналов сетки есть архив.
     /// </summary>
-    internal class CalendarVm : BaseViewModel, IDisposable
+    public class CalendarVm : BaseViewModel, IDisposable
     {
         private readonly ArchiveGridSyncManager _archiveGridSyncManager;
         private IArchiveIntervalsProvider _archiveIntervalsProvider;
