@@ -18,6 +18,7 @@ using Gardalor.GUI.LocalViews;
 using Gardalor.Gis.Primitives.Serializable;
 using Gardalor.RealTimeFrameProviding;
 using Gardalor.GUI.Security.DigitalSignature;
+using Gardalor.GUI.Videowall;
 using GUISDK;
 using GUISDK.GuiEngine;
 using GUISDK.Helpers;
@@ -336,6 +337,8 @@ namespace Gardalor.GUI.GardalorClient
                 toolPanelButtonFactory, _gridsController, _disabledFeaturesInfo,
                 new ToolPanelUserPermission(_userAuthenticationService, _commonConfigReader), this);
             _toolPanelController.VideowallConfiguratorOpened += LaunchConfigurator;
+            _toolPanelController.VideowallControllerOpened += OpenVideowallController;
+            _toolPanelController.LocalViewEditorButtonSelected += OpenViewsEditor;
             _toolPanelController.InitializeToolPanel();
             _toolPanelController.CorrectToolPanelComponentsExternalData();
             _toolPanelController.AttachPlansToMainWindow();
@@ -364,6 +367,21 @@ namespace Gardalor.GUI.GardalorClient
             _gridsController.Initialize(_guardController.GuardChannels, new MissedAlarmController(), _multiMonitorsController,
                 new CrossCameraTrackingInGridController(_crossCameraTrackingService), _commonConfigReader, _rtChannelsProvider,
                 new AutoSwitcherViewsController(_gridsController, _gridsController), null, _gridsProvider);
+        }
+
+        private void OpenVideowallController()
+        {
+            _toolPanel.Close();
+            _lPanel.AttachContent(new LPanelContent(Strings.GUI.Videowall.Controller,
+                new VideowallControllerLeft(_gridsController, GetAllowedChannels(), RootSecObject)));
+        }
+
+        private void OpenViewsEditor()
+        {
+            _toolPanel.Close();
+            var viewsEditorVm = new ViewsEditorMainControlVm(this, new CheckableChannelTreeBuilder(), _gridsController);
+            _lPanel.AttachContent(new LPanelContent(Strings.GUI.ToolPanel.ClientViewsEditor,
+                new ViewsEditorLeftPanel { DataContext = viewsEditorVm }, viewsEditorVm.Dispose));
         }
 
         private void RaiseChannelsConfigChanged()

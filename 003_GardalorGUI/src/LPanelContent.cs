@@ -1,0 +1,55 @@
+using System;
+using System.Windows;
+using GUISDK;
+
+namespace Gardalor.GUI
+{
+    /// <summary>
+    /// Содержимое боковой панели из одного левого элемента: панель, которую открывает кнопка или событие главного окна.
+    /// </summary>
+    internal class LPanelContent : ILPanelContent
+    {
+        private readonly Action _disposing;
+
+        public LPanelContent(string name, IFrameworkInputElement leftControl, Action disposing = null)
+        {
+            Name = name;
+            LeftControl = leftControl ?? throw new ArgumentNullException(nameof(leftControl));
+            _disposing = disposing;
+        }
+
+        public event Action AttachedCentralContent;
+
+        public event Action DetachedCentralContent;
+
+        public bool CanHide => true;
+
+        public string Name { get; }
+
+        public IFrameworkInputElement LeftControl { get; }
+
+        public IFrameworkInputElement NullableBottomControl => null;
+
+        public ICloseableContent NullableCentralContent => null;
+
+        public void Attach()
+        {
+        }
+
+        public void Detach()
+        {
+        }
+
+        public void OnHidenStateChanged(bool isHiden)
+        {
+        }
+
+        public void Dispose()
+        {
+            AttachedCentralContent = null;
+            DetachedCentralContent = null;
+            (LeftControl as IDisposable)?.Dispose();
+            _disposing?.Invoke();
+        }
+    }
+}
