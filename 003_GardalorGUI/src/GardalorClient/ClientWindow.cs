@@ -16,6 +16,7 @@ using Gardalor.GUI.Grids;
 using Gardalor.GUI.HelpScreen;
 using Gardalor.GUI.LocalViews;
 using Gardalor.Gis.Primitives.Serializable;
+using Gardalor.IpDevices.Registration;
 using Gardalor.RealTimeFrameProviding;
 using Gardalor.GUI.Security.DigitalSignature;
 using Gardalor.GUI.Videowall;
@@ -185,7 +186,7 @@ namespace Gardalor.GUI.GardalorClient
 
         public bool CanAccessArchiveEpisodes => CurrentUser?.Group != null && CurrentUser.Group.CanAccessArchiveEpisodes;
 
-        public bool DoorphoneAvaliable => false;
+        public bool DoorphoneAvaliable => ChannelsConfig.SecChannels.Any(channel => channel.DeviceSupportsCapability(DevType_Capabilities.Doorphone));
 
         public bool DoorphoneShouldNotifyMissedCalls => DoorphoneAvaliable;
 
