@@ -131,7 +131,7 @@ namespace Gardalor.GUI.Grids
                     grid = new ArchiveGrid(_gridConfigsProvider, _archiveExportService, _archiveIntervalsProvider,
                         new ArchiveViewerPresentationFabric(_archiveFramesReceiverFabric, _channelsConfigReader, _multiServerConfigReader),
                         new VideoFrameExtractor(), _commonConfigReader, _archiveEventsReader, _digitalSignatureService, ArchiveDigitalSignatureProvider,
-                        null, _timeZoneSettingsProvider, _archiveEpisodesGuiService, _userAuthenticationService);
+                        PluginToolSet.Instance, _timeZoneSettingsProvider, _archiveEpisodesGuiService, _userAuthenticationService);
                     break;
                 case GridModes.Alarm:
                     grid = new AlarmGrid(_gridConfigsProvider, _archiveExportService, _archiveEpisodesGuiService, _alarmGridParameters)
