@@ -27,7 +27,6 @@ namespace Gardalor.GUI
     using Gardalor.GUI.InputControllers;
     using Gardalor.GUI.Security.DigitalSignature;
     using Gardalor.GUI.Timeline;
-    using Gardalor.GUI.ViewModels;
     using Gardalor.InputControllers.Actions;
     using Gardalor.NewArchive;
     using Gardalor.RealTimeFrameProviding;
@@ -448,7 +447,7 @@ namespace Gardalor.GUI
                 };
             var motionDetectorReaders = new List<IArchiveElementReader<TimelineMotionDetectorSegment>>
                 {
-                    new ArchiveMotionDetectorEventsReader(this._commonConfigReader)
+                    new ArchiveMotionDetectorEventsReader(this._archiveEventsReader, this._commonConfigReader)
                 };
             var episodeSegmentReaders = new List<IArchiveElementReader<TimelineArchiveEpisodeSegment>>
                 {

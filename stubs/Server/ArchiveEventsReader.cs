@@ -1,6 +1,7 @@
 // Stand-in for the client library's archive events reader: the events that the served
 // configuration lists (<Events><Event channel time category alarm /></Events>, times in UTC; an
-// event with a mark attribute is an archive mark with its id, info, user and priority),
+// event with a mark attribute is an archive mark with its id, info, user and priority, one with
+// motion="true" a motion-detection result),
 // selected by each unified-log or special-events query's channels, categories, event types and interval, ordered,
 // then cut by its offset and limit; its event types are those of the listed events (channel
 // events, with no event sources); its channels are the configured channels that have events.
@@ -40,6 +41,11 @@ namespace Server
 
         private static RawEvent CreateRawEvent(XElement e, DateTime eventTime)
         {
+            if ((bool?)e.Attribute("motion") == true)
+            {
+                return new MotionDetectionEvent { EventTime = eventTime };
+            }
+
             if (e.Attribute("mark") == null)
             {
                 return new RawEvent { EventTime = eventTime };

@@ -5,6 +5,7 @@ namespace Gardalor.RealTimeFrameProviding
 {
     [Serializable]
     [GardalorSerializable]
+    [System.Runtime.InteropServices.Guid("00000000-0000-0000-0000-000000000033")]
     public class MotionDetectionEvent : RawEvent
     {
         public Rect[] MorionObjectsRects { get; set; }
