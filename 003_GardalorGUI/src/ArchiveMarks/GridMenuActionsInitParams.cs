@@ -5,5 +5,6 @@ namespace Gardalor.GUI.ArchiveMarks
     /// </summary>
     public class GridMenuActionsInitParams
     {
+        internal CalendarVm ArchiveMarkTimeProvider { get; set; }
     }
 }
