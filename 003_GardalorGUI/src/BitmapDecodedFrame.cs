@@ -1,4 +1,7 @@
 using System;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using GUISDK.Controls;
 using MacroscopSDK;
 
 namespace Gardalor.GUI
@@ -20,6 +23,13 @@ namespace Gardalor.GUI
             _stride = stride;
             _buffer = buffer;
         }
+
+        public int ImageWidth => _width;
+
+        public int ImageHeight => _height;
+
+        public RegionSelectorParams RegionSelectorParams =>
+            new RegionSelectorParams(BitmapSource.Create(_width, _height, 96, 96, PixelFormats.Rgb24, null, _buffer, _stride));
 
         public int GetWidth() => _width;
 

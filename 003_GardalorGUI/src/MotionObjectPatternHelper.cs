@@ -7,7 +7,6 @@ using Localization;
 using Gardalor.GUI.Common;
 using GUISDK;
 using GUISDK.Controls;
-using GUISDK.Plugins;
 
 namespace Gardalor.GUI
 {

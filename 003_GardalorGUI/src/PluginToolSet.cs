@@ -19,6 +19,8 @@ namespace Gardalor.GUI
     {
         private const int maxWaitTime = 60000;
 
+        public IPluginsConfigReader ConfigReader { get; } = new PluginsConfigReader();
+
         private System.Collections.Generic.Dictionary<Guid, System.Collections.Generic.List<QueueWithId>> eventsHandlerMap = 
             new Dictionary<Guid, List<QueueWithId>>();
 

@@ -44,6 +44,8 @@ namespace Gardalor.Tests
 
         private sealed class ToolSet : IPluginClientToolSet
         {
+            public IPluginsConfigReader ConfigReader => null;
+
             public Dictionary<Guid, object> SendChannelsCommand(Guid pluginId, List<Guid> channelsIds, object cmdObj) => new Dictionary<Guid, object>();
         }
 

@@ -5,6 +5,8 @@ namespace Gardalor
 {
     public interface IPluginClientToolSet
     {
+        IPluginsConfigReader ConfigReader { get; }
+
         Dictionary<Guid, object> SendChannelsCommand(Guid pluginId, List<Guid> channelsIds, object cmdObj);
     }
 }

@@ -4,6 +4,7 @@ namespace Gardalor
     {
         NearestNeighbor,
         Nn = NearestNeighbor,
-        Bilinear
+        Bilinear,
+        High = Bilinear
     }
 }
