@@ -82,7 +82,8 @@ namespace GardalorClient
             ServiceLocator.GetInstance().RegisterService<IServerConnection>(server.Connection);
             InjectableFieldAttribute.ServiceResolver = Resolve;
 
-            var clientConfigFilesProvider = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(Path.Combine(clientFolder, "Configs")));
+            var clientConfigsPath = Path.Combine(clientFolder, "Configs");
+            var clientConfigFilesProvider = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(clientConfigsPath));
             var autoUpdateRoutines = new AutoUpdateRoutines(userInteractiveService, new AutoUpdatePacketDownloader(), new ZipService());
             var autoUpdateService = new AutoUpdateService(autoUpdateRoutines, new AutoUpdateServiceOld(autoUpdateRoutines));
             var clientCloudAuthenticator = new ClientCloudAuthenticator(server.ConfigController, new CloudSingleUserCommonConfigProvider(null), userInteractiveService);
@@ -149,7 +150,17 @@ namespace GardalorClient
                 new DigitalSignatureService(_clientConfigsProvider, userInteractiveService),
                 new CertificateGuiService(userInteractiveService),
                 new WindowPresenter(),
-                server.ArchiveFramesReader);
+                server.ArchiveFramesReader,
+                server.ConfigController,
+                server.RtChannelsProvider,
+                server.ArchiveEventsReader,
+                new AnalyseSystemFabric(),
+                new ViewerTitleParameters(),
+                new ProductTypeServicesProvider(),
+                clientConfigsPath,
+                server.DisabledFeaturesInfo,
+                server.CrossCameraTrackingService,
+                new ArchiveDigitalSignatureProvider());
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
 
