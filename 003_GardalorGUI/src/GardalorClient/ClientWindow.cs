@@ -363,7 +363,10 @@ namespace Gardalor.GUI.GardalorClient
                 _rtChannelsProvider, new AlarmGridParameters { GridTypesController = _gridsController })
             {
                 FullScreenController = _fullScreenController,
-                ArchiveDigitalSignatureProvider = _archiveDigitalSignatureProvider
+                ArchiveDigitalSignatureProvider = _archiveDigitalSignatureProvider,
+                GridsController = _gridsController,
+                AnalyseSystemFabric = _analyseSystemFabric,
+                DisabledFeaturesInfo = _disabledFeaturesInfo
             };
             _gridsController.Initialize(_guardController.GuardChannels, new MissedAlarmController(), _multiMonitorsController,
                 new CrossCameraTrackingInGridController(_crossCameraTrackingService), _commonConfigReader, _rtChannelsProvider,

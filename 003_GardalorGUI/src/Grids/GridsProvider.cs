@@ -78,6 +78,12 @@ namespace Gardalor.GUI.Grids
 
         public IArchiveDigitalSignatureProvider ArchiveDigitalSignatureProvider { get; set; }
 
+        public GridsController GridsController { get; set; }
+
+        public IAnalyseSystemFabric AnalyseSystemFabric { get; set; }
+
+        public IDisabledFeaturesInfo DisabledFeaturesInfo { get; set; }
+
         public bool IsChannelsGridInitialized => _grid != null;
 
         public GridTypes GridType
@@ -144,7 +150,7 @@ namespace Gardalor.GUI.Grids
             }
 
             grid.FullScreenController = FullScreenController;
-            grid.SetGridContextMenuCreator(GridContextMenuCreator);
+            grid.SetGridContextMenuCreator(GridContextMenuCreator ?? CreateGridContextMenuCreator(grid));
             if (CurrentGridMode != GridModes.Alarm)
             {
                 grid.GridType = _gridType;
@@ -152,6 +158,18 @@ namespace Gardalor.GUI.Grids
             Subscribe(grid);
             _grid = grid;
             return grid;
+        }
+
+        private IGridContextMenuCreator CreateGridContextMenuCreator(SurveillanceGrid grid)
+        {
+            if (grid is ArchiveGrid archiveGrid)
+            {
+                return new ArchiveGridContextMenuCreator(archiveGrid, _gridConfigsProvider, GridsController, AnalyseSystemFabric,
+                    _userAuthenticationService, DisabledFeaturesInfo, null, GridsController);
+            }
+
+            return new GridContextMenuCreator(grid, _gridConfigsProvider, GridsController, _userAuthenticationService.CurrentUser?.Name,
+                DisabledFeaturesInfo, null);
         }
 
         public DateTime PlayUtcTime => TryGetArchiveGrid()?.PlayTimeUtc ?? DateTime.UtcNow;
