@@ -25,16 +25,12 @@ namespace Gardalor.GUI
         private readonly ArchiveFramesReceiverFabric _archiveFramesReceiverFabric;
         private readonly GridsController _gridsController;
         private readonly IGridStateProvider _gridStateProvider;
-        private readonly ClientConfigsProvider _clientConfigsProvider;
         private readonly ICommonConfigReader _commonConfigReader;
         private readonly IRtChannelsProvider _rtChannelsProvider;
         private readonly IArchiveEventsReader _archiveEventsReader;
-        private readonly IArchiveRecordsReader _archiveRecordsReader;
-        private readonly IArchiveIntervalsProvider _archiveIntervalsProvider;
         private readonly IArchiveExportService _archiveExportService;
         private readonly IAnalyseSystemFabric _analyseSystemFabric;
         private readonly FrameDecodingService _frameDecodingService;
-        private readonly IMonitorConfigProvider _monitorConfigProvider;
 
         public ToolPanelButtonFactory(IToolPanelExternalData externalData,
                                       TimeZoneSettingsProvider timeZoneSettingsProvider,
@@ -47,16 +43,12 @@ namespace Gardalor.GUI
                                       ArchiveFramesReceiverFabric archiveFramesReceiverFabric,
                                       GridsController gridsController,
                                       IGridStateProvider gridStateProvider,
-                                      ClientConfigsProvider clientConfigsProvider,
                                       ICommonConfigReader commonConfigReader,
                                       IRtChannelsProvider rtChannelsProvider,
                                       IArchiveEventsReader archiveEventsReader,
-                                      IArchiveRecordsReader archiveRecordsReader,
-                                      IArchiveIntervalsProvider archiveIntervalsProvider,
                                       IArchiveExportService archiveExportService,
                                       IAnalyseSystemFabric analyseSystemFabric,
-                                      FrameDecodingService frameDecodingService,
-                                      IMonitorConfigProvider monitorConfigProvider)
+                                      FrameDecodingService frameDecodingService)
         {
             _externalData = externalData ?? throw new ArgumentNullException(nameof(externalData));
             _timeZoneSettingsProvider = timeZoneSettingsProvider ?? throw new ArgumentNullException(nameof(timeZoneSettingsProvider));
@@ -69,16 +61,12 @@ namespace Gardalor.GUI
             _archiveFramesReceiverFabric = archiveFramesReceiverFabric;
             _gridsController = gridsController ?? throw new ArgumentNullException(nameof(gridsController));
             _gridStateProvider = gridStateProvider;
-            _clientConfigsProvider = clientConfigsProvider;
             _commonConfigReader = commonConfigReader;
             _rtChannelsProvider = rtChannelsProvider;
             _archiveEventsReader = archiveEventsReader;
-            _archiveRecordsReader = archiveRecordsReader;
-            _archiveIntervalsProvider = archiveIntervalsProvider;
             _archiveExportService = archiveExportService;
             _analyseSystemFabric = analyseSystemFabric;
             _frameDecodingService = frameDecodingService;
-            _monitorConfigProvider = monitorConfigProvider;
         }
 
         public ChannelsSelectorButton CreateChannelsSelectorButton()
@@ -100,7 +88,7 @@ namespace Gardalor.GUI
 
         public UnifiedLogButton CreateUnifiedLogButton()
         {
-            return new UnifiedLogButton(_externalData, new ArchiveInfoService(_archiveRecordsReader), _commonConfigReader,
+            return new UnifiedLogButton(_externalData, new ArchiveInfoService(_externalData.SequencesArchiveDaysProvider), _commonConfigReader,
                 _gridsController.GridConfigsProvider, _archiveExportService, _archiveFramesReceiverFabric, _archiveEventsReader,
                 _rtChannelsProvider, _digitalSignatureService, _timeZoneSettingsProvider);
         }
@@ -114,21 +102,21 @@ namespace Gardalor.GUI
 
         public PlansButton CreatePlansButton()
         {
-            return new PlansButton(_externalData, _commonConfigReader, PluginToolSet.Instance, _rtChannelsProvider, _clientConfigsProvider,
-                _externalData.GuardController, _externalData);
+            return new PlansButton(_externalData, _commonConfigReader, PluginToolSet.Instance, _rtChannelsProvider,
+                _externalData.GuardController.ClientConfigsProvider, _externalData.GuardController, _externalData);
         }
 
         public GisButton CreateGisButton()
         {
             return new GisButton(_externalData, _gridsController.Guardian, _gridsController.GridConfigsProvider, _archiveFramesReceiverFabric,
                 _channelsConfigReader, _multiServerConfigReader, _rtChannelsProvider, _commonConfigReader, _digitalSignatureService,
-                _timeZoneSettingsProvider, _archiveIntervalsProvider);
+                _timeZoneSettingsProvider, _externalData.ArchiveIntervalsProvider);
         }
 
         public AdditionalUtilsPanelButton CreateAdditionalUtilsPanelButton()
         {
             return new AdditionalUtilsPanelButton(_externalData, _archiveFramesReceiverFabric, _frameDecodingService, _channelsConfigReader,
-                _multiServerConfigReader, _archiveEventsReader, _rtChannelsProvider, PluginToolSet.Instance, _monitorConfigProvider,
+                _multiServerConfigReader, _archiveEventsReader, _rtChannelsProvider, PluginToolSet.Instance, _externalData.GuardController.ClientConfigsProvider.MonitorConfigProvider,
                 true, _timeZoneSettingsProvider, _archiveExportService,
                 _gridStateProvider, _gridsController, _windowPresenter, null, null);
         }

@@ -332,8 +332,8 @@ namespace Gardalor.GUI.GardalorClient
 
             var toolPanelButtonFactory = new ToolPanelButtonFactory(this, _timeZoneSettingsProvider, _channelsConfigReader, _multiServerConfigReader,
                 _digitalSignatureService, _certificateGuiService, _userInteractiveService, _windowPresenter, _archiveFramesReceiverFabric,
-                _gridsController, _gridsProvider, _clientConfigsProvider, _commonConfigReader, _rtChannelsProvider, _archiveEventsReader, _archiveRecordsReader,
-                _archiveIntervalsProvider, _archiveExportService, _analyseSystemFabric, (FrameDecodingService)_frameDecodingService, _clientConfigsProvider.MonitorConfigProvider);
+                _gridsController, _gridsProvider, _commonConfigReader, _rtChannelsProvider, _archiveEventsReader, _archiveExportService,
+                _analyseSystemFabric, (FrameDecodingService)_frameDecodingService);
             _toolPanelController = new ClientToolPanelController(_gridsController, _toolPanel, this, _multiMonitorsController, _clientWindowHost,
                 toolPanelButtonFactory, _gridsController, _disabledFeaturesInfo,
                 new ToolPanelUserPermission(_userAuthenticationService, _commonConfigReader), this);
