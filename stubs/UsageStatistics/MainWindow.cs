@@ -1,7 +1,6 @@
 // Stand-in for the usage metrics of the main window's user actions sent to the maker: nothing is
 // sent; each action is written to the client's log (the trace listeners the client's logger writes to).
 using System;
-using System.Diagnostics;
 
 namespace Gardalor.GUI
 {
@@ -9,7 +8,7 @@ namespace Gardalor.GUI
     {
         public static void TrackMetrics(ApplicationActions action)
         {
-            Trace.WriteLine($"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} Info [Metrics] {action}");
+            UsageLog.Write("Metrics", $"{action}");
         }
     }
 }

@@ -1,7 +1,5 @@
 // Stand-in for the telemetry sent to the maker: nothing is sent; each event is written to the
 // client's log (the trace listeners the client's logger writes to).
-using System;
-using System.Diagnostics;
 
 namespace Gardalor
 {
@@ -9,7 +7,7 @@ namespace Gardalor
     {
         public static void WriteTelemetry(string eventName)
         {
-            Trace.WriteLine($"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} Info [Telemetry] {eventName}");
+            UsageLog.Write("Telemetry", eventName);
         }
     }
 }
