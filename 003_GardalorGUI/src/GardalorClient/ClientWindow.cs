@@ -354,6 +354,7 @@ namespace Gardalor.GUI.GardalorClient
                 _productTypeServicesProvider, _clientConfigsPath, _userAuthenticationService);
             _gridsController.GridPlaced += grid => _gridArea.Content = grid;
             _gridsController.ViewConfigChanged += RaiseChannelsConfigChanged;
+            _gridsController.GridModeChanged += ShowArchiveFragmentsModePanel;
 
             _archiveExportService = new ArchiveExportService(_archiveIntervalsProvider, _channelsConfigReader, _multiServerConfigReader,
                 _digitalSignatureService, _userInteractiveService, _timeZoneSettingsProvider, _archiveFramesReceiverFabric, _frameDecodingService, _windowPresenter);
@@ -386,6 +387,19 @@ namespace Gardalor.GUI.GardalorClient
             var viewsEditorVm = new ViewsEditorMainControlVm(this, new CheckableChannelTreeBuilder(), _gridsController);
             _lPanel.AttachContent(new LPanelContent(Strings.GUI.ToolPanel.ClientViewsEditor,
                 new ViewsEditorLeftPanel { DataContext = viewsEditorVm }, viewsEditorVm.Dispose));
+        }
+
+        private void ShowArchiveFragmentsModePanel()
+        {
+            var isFragmentsPanelAttached = _lPanel.GetCurrentContentOrNull()?.LeftControl is ArchiveFragmentsModeLeftPanel;
+            if (_gridsController.CurrentGridMode == GridModes.ArchiveFragments && !isFragmentsPanelAttached)
+            {
+                _lPanel.AttachContent(new LPanelContent(Strings.GUI.FragmentsMode.FragmentsModeTitle, new ArchiveFragmentsModeLeftPanel()));
+            }
+            else if (_gridsController.CurrentGridMode != GridModes.ArchiveFragments && isFragmentsPanelAttached)
+            {
+                _lPanel.DetachContent();
+            }
         }
 
         private void RaiseChannelsConfigChanged()

@@ -145,6 +145,9 @@ namespace Gardalor.GUI.Grids
                         RtChannelsProvider = _rtChannelsProvider
                     };
                     break;
+                case GridModes.ArchiveFragments:
+                    grid = new ArchiveFragmentsModeGrid(_gridConfigsProvider, _archiveExportService, _archiveEpisodesGuiService);
+                    break;
                 default:
                     throw new NotSupportedException($"No grid is built for the {CurrentGridMode} mode (left: {oldGridMode}).");
             }
