@@ -88,6 +88,7 @@ namespace GardalorClient
             var autoUpdateService = new AutoUpdateService(autoUpdateRoutines, new AutoUpdateServiceOld(autoUpdateRoutines));
             var clientCloudAuthenticator = new ClientCloudAuthenticator(server.ConfigController, new CloudSingleUserCommonConfigProvider(null), userInteractiveService);
             var authenticationService = AuthenticationServiceFactory.Create();
+            var issueRaiser = new IssueRaiser();
 
             using (var clientLaunchAuthenticator = new ClientLaunchAuthenticator(
                        commandLineArgs,
@@ -95,7 +96,7 @@ namespace GardalorClient
                        server.PlatformServicesProvider,
                        new ViewerTitleParameters(),
                        authenticationService,
-                       new IssueRaiser(),
+                       issueRaiser,
                        clientConfigFilesProvider,
                        userInteractiveService,
                        autoUpdateService,
@@ -161,6 +162,7 @@ namespace GardalorClient
                 server.DisabledFeaturesInfo,
                 server.CrossCameraTrackingService,
                 new ArchiveDigitalSignatureProvider());
+            clientWindow.SetIssueSources(issueRaiser, server.RtChannelsController, server.RealTimeCameraChannelListener);
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
 

@@ -4,7 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Gardalor.Config;
+using Gardalor.GUI;
 using Gardalor.GUI.Common.ClientConfig;
+using Gardalor.GUI.IssueNotification;
 using Gardalor.GUI.SelfDiagnostics;
 using Gardalor.GUI.SelfDiagnostics.Notifiers;
 using Gardalor.RealTimeFrameProviding;
@@ -161,6 +163,44 @@ namespace Gardalor.Tests
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void BellShowsOneNoticePerIssueWithTextAndForgetsClosedOnes()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            var notifier = new ClientLostConnectionIssueNotifier(server.ChannelsConfigReader, server.RtChannelsProvider,
+                server.RtChannelsController, server.RealTimeCameraChannelListener, new SwitchableTimeComparer { TimeoutPassed = true });
+            var issueRaiser = new IssueRaiser();
+            var bell = new NotificationBellVm(new IssueCodeToNotificationDescriptionConverter(), new NotificationHidingController());
+            bell.Listen(notifier);
+            bell.Listen(issueRaiser);
+            var opened = new List<NotificationItemVm>();
+            bell.NotificationOpened += opened.Add;
+
+            issueRaiser.RaiseIssue(new ClientIssue(IssueCode.MissedDoorphoneCall));
+            issueRaiser.RaiseIssue(new ClientIssue(IssueCode.MissedDoorphoneCall));
+            issueRaiser.RaiseIssue(new ClientIssue(IssueCode.ConnectionToServerImpossible));
+            for (int i = 0; i < 2; i++)
+            {
+                server.RealTimeCameraChannelListener.RaiseDeviceEvent(Entrance, new DeviceNoDataConnectionEvent());
+                server.RealTimeCameraChannelListener.RaiseDeviceEvent(Parking, new DeviceNoDataConnectionEvent());
+            }
+
+            Assert.Equal(2, bell.Notifications.Count);
+            Assert.Equal(bell.Notifications, bell.ShownNotifications);
+            var lostConnection = Assert.IsType<IssueNotificationItemVm>(bell.Notifications[0]);
+            Assert.Equal("Device connection lost", lostConnection.Description.ShortText);
+            Assert.Equal("Entrance, 127.0.0.1:8080", lostConnection.Description.Parameter);
+            var call = Assert.IsType<MissedDoorphoneCallNotificationItemVm>(bell.Notifications[1]);
+
+            call.OpenMissedDoorphoneLogCommand.Execute(null);
+            call.CloseNotificationCommand.Execute(null);
+            Assert.Same(call, Assert.Single(opened));
+            Assert.Same(lostConnection, Assert.Single(bell.Notifications));
+            bell.IsListOpen = true;
+            Assert.Empty(bell.ShownNotifications);
+            bell.Dispose();
         }
 
         private static StreamState GetMainStreamState(ServerStandIn server, Guid channelId)

@@ -13,12 +13,17 @@ using Gardalor.Config;
 using Gardalor.Data.ProductTypeServices;
 using Gardalor.GUI.CrossCameraTracking;
 using Gardalor.GUI.Grids;
+using Gardalor.GUI.Common.ClientConfig;
 using Gardalor.GUI.HelpScreen;
+using Gardalor.GUI.IssueNotification;
 using Gardalor.GUI.LocalViews;
 using Gardalor.Gis.Primitives.Serializable;
 using Gardalor.IpDevices.Registration;
 using Gardalor.RealTimeFrameProviding;
 using Gardalor.GUI.Security.DigitalSignature;
+using Gardalor.GUI.SelfDiagnostics;
+using Gardalor.GUI.SelfDiagnostics.Notifiers;
+using Gardalor.SelfDiagnostics.Issues;
 using Gardalor.GUI.Videowall;
 using GUISDK;
 using GUISDK.GuiEngine;
@@ -68,6 +73,13 @@ namespace Gardalor.GUI.GardalorClient
         private ToolPanel _toolPanel;
         private LPanel _lPanel;
         private FullScreenController _fullScreenController;
+        private readonly MissedAlarmController _missedAlarmController = new MissedAlarmController { IsMissedAlarmNotificationEnabled = true };
+        private readonly List<ClientErrorIssueNotifier> _issueNotifiers = new List<ClientErrorIssueNotifier>();
+        private IssueRaiser _issueRaiser = new IssueRaiser();
+        private IRtChannelsController _rtChannelsController;
+        private IRealTimeCameraChannelListener _realTimeCameraChannelListener;
+        private NotificationBellVm _notificationBellVm;
+        private GridsControllerEventsListener _gridsControllerEventsListener;
 
         public ClientWindow(
             ClientConfigsProvider clientConfigsProvider,
@@ -343,6 +355,7 @@ namespace Gardalor.GUI.GardalorClient
             _toolPanelController.InitializeToolPanel();
             _toolPanelController.CorrectToolPanelComponentsExternalData();
             _toolPanelController.AttachPlansToMainWindow();
+            InitializeNotificationBell(centralArea);
 
             _clientWindowHost?.ActivateWindow();
         }
@@ -368,9 +381,50 @@ namespace Gardalor.GUI.GardalorClient
                 AnalyseSystemFabric = _analyseSystemFabric,
                 DisabledFeaturesInfo = _disabledFeaturesInfo
             };
-            _gridsController.Initialize(_guardController.GuardChannels, new MissedAlarmController(), _multiMonitorsController,
+            _gridsController.Initialize(_guardController.GuardChannels, _missedAlarmController, _multiMonitorsController,
                 new CrossCameraTrackingInGridController(_crossCameraTrackingService), _commonConfigReader, _rtChannelsProvider,
                 new AutoSwitcherViewsController(_gridsController, _gridsController), null, _gridsProvider);
+        }
+
+        public void SetIssueSources(IssueRaiser issueRaiser, IRtChannelsController rtChannelsController, IRealTimeCameraChannelListener realTimeCameraChannelListener)
+        {
+            _issueRaiser = issueRaiser;
+            _rtChannelsController = rtChannelsController;
+            _realTimeCameraChannelListener = realTimeCameraChannelListener;
+        }
+
+        private void InitializeNotificationBell(Grid centralArea)
+        {
+            _notificationBellVm = new NotificationBellVm(new IssueCodeToNotificationDescriptionConverter(), new NotificationHidingController());
+            _notificationBellVm.NotificationOpened += OpenNotification;
+            _notificationBellVm.Listen(_issueRaiser);
+            if (_realTimeCameraChannelListener != null && ((IClientConfigsProvider)_clientConfigsProvider).ShowSelfDiagnosticsNotifications)
+            {
+                _issueNotifiers.Add(new ClientLostConnectionIssueNotifier(_channelsConfigReader, _rtChannelsProvider, _rtChannelsController,
+                    _realTimeCameraChannelListener, new TimeComparer()));
+                _issueNotifiers.Add(new ClientUnauthorizedErrorIssueNotifier(_channelsConfigReader, _rtChannelsProvider, _rtChannelsController,
+                    _realTimeCameraChannelListener, new TimeComparer()));
+                _issueNotifiers.Add(new ClientProxyIssueNotifier(_channelsConfigReader, _rtChannelsProvider, _rtChannelsController,
+                    _realTimeCameraChannelListener, _clientConfigsProvider));
+                _issueNotifiers.ForEach(_notificationBellVm.Listen);
+            }
+            _toolPanelController.DoorphoneCallMissed += () => _issueRaiser.RaiseIssue(new ClientIssue(IssueCode.MissedDoorphoneCall));
+            _missedAlarmController.OnMissedAlarmReceived += () => _issueRaiser.RaiseIssue(new ClientIssue(IssueCode.MissedAlarmsInLastSession));
+
+            centralArea.Children.Add(new NotificationBell { DataContext = _notificationBellVm });
+            _gridsControllerEventsListener = new GridsControllerEventsListener(_gridsController, _gridsProvider,
+                new NotificationBellLocationController(_notificationBellVm, _gridsProvider, centralArea));
+            _gridsControllerEventsListener.SubscribeToGridsControllerEvents();
+        }
+
+        private void OpenNotification(NotificationItemVm item)
+        {
+            if (item is MissedDoorphoneCallNotificationItemVm)
+                _toolPanelController.OpenDoorphoneLog();
+            else if (item is MissedAlarmNotificationItemVm)
+                _toolPanelController.OpenUnifiedLog(new UnifiedLogSearchParams());
+            else
+                _userInteractiveService.ShowInfo(item.Description.FullText);
         }
 
         private void OpenVideowallController()
@@ -440,6 +494,9 @@ namespace Gardalor.GUI.GardalorClient
                 foreach (var button in _toolPanel.SidePanel.Buttons)
                     button.Dispose();
             }
+            _gridsControllerEventsListener?.UnsubscribeFromGridsControllerEvents();
+            _notificationBellVm?.Dispose();
+            _issueNotifiers.ForEach(notifier => notifier.Dispose());
             _toolPanelController?.Dispose();
             _gridsController?.Dispose();
             _gridsProvider?.Dispose();

@@ -1,0 +1,10 @@
+namespace Gardalor.GUI.IssueNotification
+{
+    internal partial class NotificationBell
+    {
+        public NotificationBell()
+        {
+            InitializeComponent();
+        }
+    }
+}
