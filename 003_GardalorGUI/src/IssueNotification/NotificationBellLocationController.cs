@@ -58,12 +58,12 @@ namespace Gardalor.GUI.IssueNotification
 
         public void ProcessPopupViewerShownEvent(FrameworkElement popupViewerFrame)
         {
-            if (!popupViewerFrame.IsVisible || !_bellArea.IsAncestorOf(popupViewerFrame))
+            if (!popupViewerFrame.IsVisible || !_bellArea.IsVisible)
                 return;
 
             _visibilityProvider.ClientWindowSize = _bellArea.RenderSize;
             _visibilityProvider.CurrentVerticalOffsetInPx = _notificationBellVm.VerticalOffset;
-            var frame = popupViewerFrame.TransformToAncestor(_bellArea).TransformBounds(new Rect(popupViewerFrame.RenderSize));
+            var frame = new Rect(_bellArea.PointFromScreen(popupViewerFrame.PointToScreen(new Point())), popupViewerFrame.RenderSize);
             _notificationBellVm.IsBellVisible = _visibilityProvider.IsBellVisibleBehindPopupViewer(frame);
             popupViewerFrame.IsVisibleChanged += OnPopupViewerVisibleChanged;
         }
