@@ -15,6 +15,7 @@ using Gardalor.GUI.Security;
 using Gardalor.GUI.Security.DigitalSignature;
 using Gardalor.GUI.Themes;
 using Gardalor.Network;
+using Gardalor.Services;
 using Gardalor.Support;
 using GUISDK;
 using GUISDK.GuiEngine;
@@ -32,6 +33,7 @@ namespace GardalorClient
         private MultiMonitorsController _multiMonitorsController;
         private GuardController _guardController;
         private ClientConfigsProvider _clientConfigsProvider;
+        private PluginClientToolSet _pluginClientToolSet;
 
         protected override void OnStartup(StartupEventArgs e)
         {
@@ -60,6 +62,7 @@ namespace GardalorClient
         protected override void OnExit(ExitEventArgs e)
         {
             _guardController?.Dispose();
+            _pluginClientToolSet?.Dispose();
             _multiMonitorsController?.Dispose();
             _clientConfigsProvider?.Dispose();
             base.OnExit(e);
@@ -161,6 +164,9 @@ namespace GardalorClient
                 server.DisabledFeaturesInfo,
                 server.CrossCameraTrackingService,
                 new ArchiveDigitalSignatureProvider());
+            _pluginClientToolSet = new PluginClientToolSet(ClientRuntime.GetInstance().GetHost(), server.ArchiveEventsReader, server.ConfigController,
+                server.RtChannelsProvider, new ImageResizer(), new SystemInfoProvider());
+            clientWindow.PluginClientToolSet = _pluginClientToolSet;
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
 

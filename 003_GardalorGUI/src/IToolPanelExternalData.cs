@@ -30,6 +30,8 @@ namespace Gardalor.GUI
 
         DecodedVideoProvider DecodedVideoProvider { get; }
 
+        IPluginClientToolSet PluginClientToolSet { get; }
+
         CloudUserConnectionInformationProvider CloudUserConnectionInformationProvider { get; }
 
         User CurrentUser { get; }

@@ -62,8 +62,8 @@ namespace Gardalor.GUI
 
         public void GenerateEvent(Guid channelId, RawEvent rawEvent)
         {
-            ServerEventsGenerator.GenerateCoreEventOnServer(CoreEvent.CreateChannelEvent(channelId, rawEvent,
-                ClientRelatedInfo.GetInitiator(), EventCategories.Info));
+            CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateChannelEvent(channelId, rawEvent,
+                Support.InitiatorProvider.GetInitiator(), EventCategories.Info));
         }
 
 
@@ -113,7 +113,7 @@ namespace Gardalor.GUI
                 byte[] dataBuffer;
                 using (var memoryStream = new MemoryStream())
                 {
-                    Generic.SerializeUsingBinaryFormatter(memoryStream, cmdObj);
+                    new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(memoryStream, cmdObj);
                     dataBuffer = memoryStream.ToArray();
                 }
 
@@ -123,14 +123,14 @@ namespace Gardalor.GUI
                     {
                         var secServer = x.Key;
 
-                        var protocol = Settings.GetNetworkProtocol();
+                        var protocol = ClientContext.StartupInfo.Protocol;
                         var request = new ExecutePluginCommandRequest(
                             secServer.GetServerUrls(protocol),
                             new PluginCommand(pluginId, x.Value, dataBuffer),
-                            Settings.CurrentUser.GetAuthInfo())
+                            AuthInfo.GetCurrent())
                         { TimeoutMs = 300000 }; // 5 минут
 
-                        var returnObj = ClientServerConnection.MakeRequest(request);
+                        var returnObj = request.Execute();
                         var serResult = returnObj as Dictionary<Guid, object>;
                         if (serResult != null)
                         {
@@ -183,9 +183,9 @@ namespace Gardalor.GUI
                     var coreEvent = queueWithId.Queue.Dequeue();
                     if (coreEvent == null) return;
                     eventsHandler(coreEvent.ChannelId, coreEvent.RawEvent,
-                        coreEvent.EventCategory == EventCategories.AlarmingState);
+                        coreEvent.Category == EventCategories.AlarmingState);
                 }, false);
-                _rtChannelsProvider.GetRealTimeCameraChannel(channelId).AttachEventQueue(subscrId, queueWithId.Queue);
+                _rtChannelsProvider.GetRealTimeCameraChannel(channelId).AttachEventQueue(subscrId, queueWithId.Queue, null, ChannelEventTypes.NewEvent);
                 List<QueueWithId> queueAllList;
                 if (!_eventsHandlerMap.TryGetValue(subscrId, out queueAllList))
                 {

@@ -97,12 +97,12 @@ namespace Gardalor.GUI
         {
             return new UnifiedSearchButton(_externalData, _archiveFramesReceiverFabric, _analyseSystemFabric, _commonConfigReader,
                 _multiServerConfigReader, _archiveEventsReader, _gridsController.GridConfigsProvider, _userInteractiveService,
-                PluginToolSet.Instance, _windowPresenter, _timeZoneSettingsProvider);
+                _externalData.PluginClientToolSet, _windowPresenter, _timeZoneSettingsProvider);
         }
 
         public PlansButton CreatePlansButton()
         {
-            return new PlansButton(_externalData, _commonConfigReader, PluginToolSet.Instance, _rtChannelsProvider,
+            return new PlansButton(_externalData, _commonConfigReader, _externalData.PluginClientToolSet, _rtChannelsProvider,
                 _externalData.GuardController.ClientConfigsProvider, _externalData.GuardController, _externalData);
         }
 
@@ -116,7 +116,7 @@ namespace Gardalor.GUI
         public AdditionalUtilsPanelButton CreateAdditionalUtilsPanelButton()
         {
             return new AdditionalUtilsPanelButton(_externalData, _archiveFramesReceiverFabric, _frameDecodingService, _channelsConfigReader,
-                _multiServerConfigReader, _archiveEventsReader, _rtChannelsProvider, PluginToolSet.Instance, _externalData.GuardController.ClientConfigsProvider.MonitorConfigProvider,
+                _multiServerConfigReader, _archiveEventsReader, _rtChannelsProvider, _externalData.PluginClientToolSet, _externalData.GuardController.ClientConfigsProvider.MonitorConfigProvider,
                 true, _timeZoneSettingsProvider, _archiveExportService,
                 _gridStateProvider, _gridsController, _windowPresenter, null, null);
         }
@@ -126,7 +126,7 @@ namespace Gardalor.GUI
             var recordsReader = _externalData.SequencesArchiveDaysProvider;
             var reportsGetter = new ReportsGetter();
             reportsGetter.Add(() => new ArchiveReport(new ArchiveIntervalsProvider(recordsReader), _channelsConfigReader, new ArchiveInfoService(recordsReader)));
-            return new ReportsButton(reportsGetter, PluginToolSet.Instance);
+            return new ReportsButton(reportsGetter, _externalData.PluginClientToolSet);
         }
 
         public ToolPanelButton CreateCloudPersonalAreaButton()

@@ -47,6 +47,9 @@ namespace Server
                     return GetOutputSoundCodec(soundCodecRequest.ChannelId);
                 case InteractiveSearchRequest searchRequest:
                     return _interactiveSearchIndex.Find(searchRequest);
+                case ExecutePluginCommandRequest pluginRequest:
+                    Authenticate(pluginRequest.AuthInfo);
+                    throw new ServerRequestErrorException($"The server {server.Name} runs no plug-in {pluginRequest.Command.PluginId}.");
                 default:
                     throw new ServerRequestErrorException($"The server does not serve {request.GetType().Name}.");
             }

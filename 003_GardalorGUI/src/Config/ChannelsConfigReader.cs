@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Gardalor.Config.ConfigProviding;
 
 namespace Gardalor.Config
 {
-    public class ChannelsConfigReader : IChannelsConfigReader
+    public class ChannelsConfigReader : IChannelsConfigReader, IServerForChannelResolver
     {
         private readonly ICommonConfigReader _commonConfigReader;
 
@@ -20,6 +21,11 @@ namespace Gardalor.Config
         public IEnumerable<SecChannel> SecChannels => _commonConfigReader.ConfigExists
             ? _commonConfigReader.GetCommonConfig().ChannelsConfig.SecChannels
             : Enumerable.Empty<SecChannel>();
+
+        public SecServer FindServerByChannel(Guid channelId)
+        {
+            return _commonConfigReader.ConfigExists ? _commonConfigReader.GetCommonConfig().GetServerByChannel(channelId) : null;
+        }
 
         public IEnumerable<ChannelFullConfig> GetAllConfigs()
         {

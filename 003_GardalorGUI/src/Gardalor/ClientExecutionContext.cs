@@ -1,8 +1,9 @@
 using System.Threading;
+using Gardalor.Threading;
 
 namespace Gardalor
 {
-    public sealed class ClientExecutionContext
+    public sealed class ClientExecutionContext : IExecutionContext
     {
         private readonly SynchronizationContext _synchronizationContext;
         private string _suppressedBy;
@@ -32,5 +33,13 @@ namespace Gardalor
         {
             return _synchronizationContext;
         }
+
+        public bool IsTrackingExecution() => IsCirculationSuppressed();
+
+        public void StartTrackingExecution(string owner) => SuppressOperationRecirculation(owner);
+
+        public SynchronizationContext GetCurExecContext() => GetPerformanceAlarmTimeout();
+
+        public void ReleaseContext() => RestoreOperationRecirculation();
     }
 }

@@ -1,8 +1,9 @@
 using System.Threading;
+using Gardalor.Threading;
 
 namespace Gardalor
 {
-    public sealed class ClientHost
+    public sealed class ClientHost : IExecutionContextFactory
     {
         private readonly object _lock = new object();
         private ClientExecutionContext _context;
@@ -13,6 +14,11 @@ namespace Gardalor
             {
                 return _context ?? (_context = new ClientExecutionContext(SynchronizationContext.Current ?? new SynchronizationContext()));
             }
+        }
+
+        public IExecutionContext CreateForDesignerWindow()
+        {
+            return new ClientExecutionContext(SynchronizationContext.Current ?? new SynchronizationContext());
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Gardalor.ClientServer;
 using Gardalor.Config;
+using Gardalor.Services;
 
 namespace Gardalor
 {
@@ -9,8 +10,23 @@ namespace Gardalor
     /// </summary>
     internal class PluginsConfigReader : IPluginsConfigReader
     {
+        private readonly ICommonConfigReader _commonConfigReader;
+
+        public PluginsConfigReader()
+        {
+        }
+
+        public PluginsConfigReader(ICommonConfigReader commonConfigReader, ISystemInfoProvider systemInfoProvider)
+        {
+            _commonConfigReader = commonConfigReader;
+        }
+
         public List<SecChannel> GetChannels()
         {
+            if (_commonConfigReader != null)
+            {
+                return _commonConfigReader.ConfigExists ? _commonConfigReader.GetCommonConfig().ChannelsConfig.SecChannels : new List<SecChannel>();
+            }
             return ClientManager.Config?.ChannelsConfig.SecChannels ?? new List<SecChannel>();
         }
     }

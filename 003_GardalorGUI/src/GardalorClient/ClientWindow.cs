@@ -152,6 +152,8 @@ namespace Gardalor.GUI.GardalorClient
 
         public IArchiveRecordsReader SequencesArchiveDaysProvider => _archiveRecordsReader;
 
+        public IPluginClientToolSet PluginClientToolSet { get; set; }
+
         public DecodedVideoProvider DecodedVideoProvider { get; }
 
         public CloudUserConnectionInformationProvider CloudUserConnectionInformationProvider { get; }
@@ -366,6 +368,7 @@ namespace Gardalor.GUI.GardalorClient
                 ArchiveDigitalSignatureProvider = _archiveDigitalSignatureProvider,
                 GridsController = _gridsController,
                 AnalyseSystemFabric = _analyseSystemFabric,
+                PluginClientToolSet = PluginClientToolSet,
                 DisabledFeaturesInfo = _disabledFeaturesInfo
             };
             _gridsController.Initialize(_guardController.GuardChannels, new MissedAlarmController(), _multiMonitorsController,

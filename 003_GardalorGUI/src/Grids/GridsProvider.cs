@@ -84,6 +84,8 @@ namespace Gardalor.GUI.Grids
 
         public IDisabledFeaturesInfo DisabledFeaturesInfo { get; set; }
 
+        public IPluginClientToolSet PluginClientToolSet { get; set; }
+
         public bool IsChannelsGridInitialized => _grid != null;
 
         public GridTypes GridType
@@ -137,7 +139,7 @@ namespace Gardalor.GUI.Grids
                     grid = new ArchiveGrid(_gridConfigsProvider, _archiveExportService, _archiveIntervalsProvider,
                         new ArchiveViewerPresentationFabric(_archiveFramesReceiverFabric, _channelsConfigReader, _multiServerConfigReader),
                         new VideoFrameExtractor(), _commonConfigReader, _archiveEventsReader, _digitalSignatureService, ArchiveDigitalSignatureProvider,
-                        PluginToolSet.Instance, _timeZoneSettingsProvider, _archiveEpisodesGuiService, _userAuthenticationService);
+                        PluginClientToolSet, _timeZoneSettingsProvider, _archiveEpisodesGuiService, _userAuthenticationService);
                     break;
                 case GridModes.Alarm:
                     grid = new AlarmGrid(_gridConfigsProvider, _archiveExportService, _archiveEpisodesGuiService, _alarmGridParameters)

@@ -1,0 +1,11 @@
+using Gardalor.Config;
+
+namespace Gardalor
+{
+    public class ToStringConverter : IToStringConverter
+    {
+        public ToStringConverter(ICommonConfigReader commonConfigReader)
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Gardalor.Services
+{
+    public class SystemInfoProvider : ISystemInfoProvider
+    {
+    }
+}

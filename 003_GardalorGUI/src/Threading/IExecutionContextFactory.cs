@@ -1,0 +1,7 @@
+namespace Gardalor.Threading
+{
+    public interface IExecutionContextFactory
+    {
+        IExecutionContext CreateForDesignerWindow();
+    }
+}
