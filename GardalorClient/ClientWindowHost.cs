@@ -45,7 +45,7 @@ namespace GardalorClient
             if (!IsVisible)
                 Show();
 
-            GUIcommon.BringWindowToForeground(this);
+            Gardalor.GUIcommon.BringWindowToForeground(this);
             Activate();
         }
 

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Data;
 
-using GUIcommon;
-using GUIcommon.Config;
-
 using GUISDK;
 using GUISDK.SidePanel;
 using GUISDK.Themes;
@@ -53,7 +50,7 @@ namespace Gardalor.GUI
                 }
                 catch (Exception e)
                 {
-                    LoggerStub.LogException(e, string.Format("ошибка при диспоузе модуля {0}", item.Name));
+                    Logger.LogError(e, string.Format("ошибка при диспоузе модуля {0}", item.Name));
                 }
             }
             base.Dispose();
@@ -159,7 +156,7 @@ namespace Gardalor.GUI
                 }
                 catch (Exception e)
                 {
-                    LoggerStub.LogException(e, string.Empty);
+                    Logger.LogError(e, string.Empty);
                 }
             }
             return items.ToArray();
