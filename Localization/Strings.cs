@@ -824,6 +824,8 @@ namespace Localization
 
                 public static string SoundMenuActionOn => LocalizationManager.Instance.Translate("GUI.RTVideoViewer.SoundMenuActionOn");
 
+                public static string SoundItem => LocalizationManager.Instance.Translate("GUI.RTVideoViewer.SoundItem");
+
                 public static string ToursItem => LocalizationManager.Instance.Translate("GUI.RTVideoViewer.ToursItem");
 
                 public static string UserScenarioHeader => LocalizationManager.Instance.Translate("GUI.RTVideoViewer.UserScenarioHeader");

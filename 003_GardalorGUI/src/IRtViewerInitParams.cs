@@ -10,6 +10,8 @@ namespace Gardalor.GUI
     {
         bool IsSoundTransmissionEnabled { get; }
 
+        bool IsSoundReceivingEnabled { get; }
+
         StreamTypes SoundStreamType { get; }
 
         List<Gardalor.Tour.PtzTour> PtzTourList { get; }

@@ -17,6 +17,7 @@ namespace Gardalor.GUI
     {
         private readonly HashSet<Guid> _guardChannels = new HashSet<Guid>();
         private readonly Dictionary<Guid, AlarmInfo> _alarms = new Dictionary<Guid, AlarmInfo>();
+        private readonly ITimeZoneSettingsProvider _timeZoneSettingsProvider;
 
         public RealtimeGrid(
             IGridConfigsProvider gridConfigsProvider,
@@ -34,6 +35,7 @@ namespace Gardalor.GUI
             IUserAuthenticationService userAuthenticationService)
             : base(gridConfigsProvider, archiveExportService, archiveEpisodesGuiService)
         {
+            _timeZoneSettingsProvider = timeZoneSettingsProvider;
         }
 
         /// <summary>
@@ -49,7 +51,16 @@ namespace Gardalor.GUI
                 var rtViewer = new RtViewer();
                 if (!GridConfigsProvider.IsRealtimeForbidden(channelDescription.Id))
                 {
-                    rtViewer.StartChannel(RtChannelsProvider?.GetRealTimeCameraChannel(channelDescription.Id));
+                    RealTimeCameraChannel channel = RtChannelsProvider?.GetRealTimeCameraChannel(channelDescription.Id);
+                    rtViewer.Initialize(new RtViewerInitParams(_timeZoneSettingsProvider)
+                    {
+                        ChannelId = channelDescription.Id,
+                        ChannelName = channelDescription.Name,
+                        RealTimeCameraChannel = channel,
+                        IsSoundReceivingEnabled = GridConfigsProvider.IsSoundReceivingEnabled(channelDescription.Id),
+                        IsPtzEnabled = (channelDescription as SecChannel)?.DeviceSupportsCapability(DevType_Capabilities.SupportsPtz) == true
+                    });
+                    rtViewer.StartChannel(channel);
                 }
                 viewer = rtViewer;
             }

@@ -7,6 +7,10 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Gardalor.Config;
 using Gardalor.DecoderService;
+using Gardalor.Frames.Sound;
+using Gardalor.GUI.Archive.Report.Export;
+using Gardalor.GUI.Archive.Report.Export.Services;
+using Gardalor.IpDevices;
 using Gardalor.RealTimeFrameProviding;
 
 namespace Gardalor.GUI
@@ -26,6 +30,22 @@ namespace Gardalor.GUI
 
         private readonly DigitalZoomLogic _digitalZoomLogic;
 
+        private readonly PtzLogic _ptzLogic = new PtzLogic(new PtzState());
+
+        private PTZControlPanel _ptzControlPanel;
+
+        private PtzCommandPreparer _ptzCommandPreparer;
+
+        private RealTimeCameraChannel _ptzChannel;
+
+        private Action<RawChannelEvent> _ptzEventHandler;
+
+        private Size _frameSize;
+
+        private McSoundPlayer _soundPlayer;
+
+        private IRawFramesProvider _soundFramesProvider;
+
         public RtViewer()
         {
             SetFrameCell(new Viewbox { Stretch = Stretch.Uniform, Child = _videoFrameViewer });
@@ -34,6 +54,21 @@ namespace Gardalor.GUI
             SizeChanged += (sender, args) => _videoFrameViewer.ProcessPlaceSizeChanged(ActualWidth, ActualHeight);
             _digitalZoomLogic = new DigitalZoomLogic(new DigitalZoomParams(this, _videoFrameViewer, RootElements, new MenuAction { IsCheckable = true }));
             _digitalZoomLogic.NewDigitalZoomRect = OnNewDigitalZoomRect;
+            _videoFrameViewer.OriginalFrameSizeChanged += size => _frameSize = new Size(size.Width, size.Height);
+            PreviewKeyDown += (sender, args) =>
+            {
+                if (_ptzControlPanel != null)
+                {
+                    _ptzLogic.HandlePtzKey(args.Key);
+                }
+            };
+            PreviewKeyUp += (sender, args) =>
+            {
+                if (_ptzControlPanel != null)
+                {
+                    _ptzLogic.CheckPtzf(args.Key);
+                }
+            };
         }
 
         public DigitalZoomLogic DigitalZoomLogic => _digitalZoomLogic;
@@ -111,6 +146,8 @@ namespace Gardalor.GUI
 
         public void StopChannel()
         {
+            ClosePtzControl();
+            StopSound();
             if (_rawFramesProvider != null)
             {
                 _videoFrameViewer.StopReceiveFrames();
@@ -121,6 +158,153 @@ namespace Gardalor.GUI
             _videoFrameViewer.ClearBufferingItems();
             _videoFrameViewer.Source = null;
             ShowNoVideo();
+        }
+
+        /// <summary>
+        /// К пунктам сетки добавляются пункты вьюера: звук, снимок кадра, управление PTZ.
+        /// </summary>
+        public override void ApplySettings(VideoViewerSettings settings)
+        {
+            settings = settings ?? new VideoViewerSettings();
+            if (InitParams?.IsSoundReceivingEnabled == true)
+            {
+                settings.MenuActions.Add(new SoundMenuAction
+                {
+                    Header = Localization.Strings.GUI.RTVideoViewer.SoundItem,
+                    IsCheckable = true,
+                    IsChecked = _soundPlayer != null,
+                    Command = new RelayCommand(_ => SwitchSound())
+                });
+            }
+
+            settings.MenuActions.Add(RtViewerContextMenuCreator.GetScreenshotMenuAction(new RelayCommand(_ => SaveScreenshot())));
+            if (InitParams?.IsPtzEnabled == true)
+            {
+                var ptzMenuAction = new MenuAction { IsChecked = _ptzControlPanel != null };
+                RtViewerContextMenuCreator.FillPtzControlMenuAction(new RelayCommand(_ => SwitchPtzControl()), ptzMenuAction);
+                settings.MenuActions.Add(ptzMenuAction);
+            }
+            base.ApplySettings(settings);
+        }
+
+        /// <summary>
+        /// Панель PTZ поверх кадра: команды панели и клавиатуры идут устройству канала, возможности устройства — в панель.
+        /// </summary>
+        private void SwitchPtzControl()
+        {
+            if (_ptzControlPanel != null || RealTimeCameraChannel == null)
+            {
+                ClosePtzControl();
+                return;
+            }
+
+            _ptzChannel = RealTimeCameraChannel;
+            var ptzCommandPreparer = _ptzCommandPreparer = new PtzCommandPreparer(PtzPriorityLevel.Normal, _viewerId, ChannelId) { VideoStreamType = StreamTypes.RealtimeMain };
+            ptzCommandPreparer.SetFrameSize(_frameSize);
+            ptzCommandPreparer.CommandPrepared += command => _ptzChannel?.SendPtzCommand(command);
+            _ptzEventHandler = ptzEvent =>
+            {
+                if (ptzEvent is RawChEv_PtzCapabilities capabilitiesEvent)
+                {
+                    ptzCommandPreparer.SetCapabilities(capabilitiesEvent.Capabilities);
+                }
+            };
+            _ptzChannel.PtzEventReceived += _ptzEventHandler;
+            _ptzLogic.SetPtzPreparer(ptzCommandPreparer);
+            _ptzControlPanel = new PTZControlPanel();
+            _ptzControlPanel.SetPtzCommandPreparer(ptzCommandPreparer);
+            RootElements.Add(_ptzControlPanel);
+            Focusable = true;
+            Focus();
+            ptzCommandPreparer.QueryPtzCapabilities();
+        }
+
+        private void ClosePtzControl()
+        {
+            if (_ptzControlPanel == null)
+            {
+                return;
+            }
+
+            _ptzCommandPreparer.Stop();
+            _ptzCommandPreparer = null;
+            _ptzChannel.PtzEventReceived -= _ptzEventHandler;
+            _ptzChannel = null;
+            RootElements.Remove(_ptzControlPanel);
+            _ptzControlPanel = null;
+        }
+
+        /// <summary>
+        /// Звук канала приходит вместе с его кадрами; плеер играет звуковые кадры.
+        /// </summary>
+        private void SwitchSound()
+        {
+            if (_soundPlayer != null || _rawFramesProvider == null)
+            {
+                StopSound();
+                return;
+            }
+
+            _soundPlayer = new McSoundPlayer(InitParams?.FrameDecodingService ?? new FrameDecodingService());
+            _soundFramesProvider = _rawFramesProvider;
+            _soundFramesProvider.NewRawFrame += OnNewSoundFrame;
+            _soundPlayer.Play();
+        }
+
+        private void OnNewSoundFrame(object sender, NewRawFrameEventArgs e)
+        {
+            if (e.Frame.IsSoundFrame())
+            {
+                _soundPlayer?.SoundQueue.Enqueue(new FrameRef(new RawFrameWrapper(e.Frame)));
+            }
+        }
+
+        private void StopSound()
+        {
+            if (_soundPlayer == null)
+            {
+                return;
+            }
+
+            _soundFramesProvider.NewRawFrame -= OnNewSoundFrame;
+            _soundFramesProvider = null;
+            _soundPlayer.Dispose();
+            _soundPlayer = null;
+        }
+
+        /// <summary>
+        /// Сохраняет показанный кадр в файл JPEG, который выбирает пользователь.
+        /// </summary>
+        private async void SaveScreenshot()
+        {
+            ScreenshotSource screenshot;
+            try
+            {
+                screenshot = await _videoFrameViewer.GetScreenshotSourceAsync();
+            }
+            catch (GardalorException exception)
+            {
+                Logger.Error(exception, "RtViewer: no frame to save");
+                return;
+            }
+
+            SaveFileDialogResult result = new SaveToFileDialogService().ShowDialog(new DialogParams
+            {
+                Title = Localization.Strings.GUI.ExpertGrid.SaveFrameItem,
+                FileName = $"{InitParams?.ChannelName ?? ChannelId.ToString()} {screenshot.FrameTime.ToLocalTime():yyyy-MM-dd HH-mm-ss}.jpg",
+                Filter = "JPEG|*.jpg"
+            });
+            if (!result.IsSuccessfully)
+            {
+                return;
+            }
+
+            var encoder = new JpegBitmapEncoder();
+            encoder.Frames.Add(BitmapFrame.Create(screenshot.BitmapSource));
+            using (FileStream stream = File.Create(result.SelectedFileName))
+            {
+                encoder.Save(stream);
+            }
         }
 
         private IOptimalDecodedVideoCalculator CreateOptimalDecodedVideoCalculator(DecodedVideoProvider decodedVideoProvider)

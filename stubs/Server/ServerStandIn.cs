@@ -12,6 +12,8 @@ using Gardalor.GUI;
 using Gardalor.Config.ConfigProviding;
 using Gardalor.IpDevices.Registration;
 using Gardalor.RealTimeFrameProviding;
+using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace Server
@@ -38,6 +40,7 @@ namespace Server
             var rtChannelsProvider = new RtChannelsProvider(ChannelsConfigReader, Configuration);
             RtChannelsProvider = rtChannelsProvider;
             RtChannelsController = rtChannelsProvider;
+            PtzDevices = PtzDevice.Attach(configurationFilePath, rtChannelsProvider);
             RealTimeCameraChannelListener = new RealTimeCameraChannelListener(rtChannelsProvider, ChannelsConfigReader.GetAllConfigs().Select(config => config.ChDef.Id));
             ArchiveRecordsReader = new ArchiveRecordsReader(configurationFilePath, Configuration.CommonConfig.Servers[0].Id);
             ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath);
@@ -84,6 +87,8 @@ namespace Server
         public IRtChannelsController RtChannelsController { get; }
 
         public RealTimeCameraChannelListener RealTimeCameraChannelListener { get; }
+
+        public Dictionary<Guid, PtzDevice> PtzDevices { get; }
 
         public ArchiveRecordsReader ArchiveRecordsReader { get; }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Gardalor.Config;
+using Gardalor.IpDevices.Commands;
 
 namespace Gardalor.RealTimeFrameProviding
 {
@@ -33,7 +34,34 @@ namespace Gardalor.RealTimeFrameProviding
         /// </summary>
         public Action<RawSoundFrame> SoundSink { get; set; }
 
+        /// <summary>
+        /// Приёмник команд PTZ устройству канала; null, если устройство канала PTZ не поддерживает.
+        /// </summary>
+        public Action<PtzCommand> PtzCommandSink { get; set; }
+
         public event EventHandler<CoreEventModel> EventReceived;
+
+        /// <summary>
+        /// Ответы устройства канала на запросы PTZ (возможности, пресеты, состояние тура).
+        /// </summary>
+        public event Action<RawChannelEvent> PtzEventReceived;
+
+        public bool SendPtzCommand(PtzCommand command)
+        {
+            var ptzCommandSink = PtzCommandSink;
+            if (ptzCommandSink == null)
+            {
+                return false;
+            }
+
+            ptzCommandSink(command);
+            return true;
+        }
+
+        public void OnPtzEvent(RawChannelEvent ptzEvent)
+        {
+            PtzEventReceived?.Invoke(ptzEvent);
+        }
 
         public bool SendCommand(RawCameraCommand command)
         {
