@@ -1,6 +1,6 @@
 // Stand-in for the client library's real-time channels: one channel object per configured
 // channel, whose stream states the device events of the stand-in set; live frames only for the
-// channels whose configuration names a file of frames.
+// channels whose configuration names a file of frames, live sound for those that name a sound file.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +21,13 @@ namespace Server
                 if (_channels.TryGetValue(framesFile.Key, out RealTimeCameraChannel channel))
                 {
                     channel.RawFramesProvider = new FileFramesProvider(framesFile.Value, configuration.FramesPerSecond[framesFile.Key]);
+                }
+            }
+            foreach (KeyValuePair<Guid, string> soundFile in configuration.SoundFiles)
+            {
+                if (_channels.TryGetValue(soundFile.Key, out RealTimeCameraChannel channel))
+                {
+                    channel.RawFramesProvider = new FileSoundFramesProvider(channel.RawFramesProvider, soundFile.Value);
                 }
             }
         }

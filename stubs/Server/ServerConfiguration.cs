@@ -36,6 +36,11 @@ namespace Server
         public Dictionary<Guid, int> FramesPerSecond { get; } = new Dictionary<Guid, int>();
 
         /// <summary>
+        /// Files of live sound (PCM WAV, full paths) by channel, for the channels whose configuration names one.
+        /// </summary>
+        public Dictionary<Guid, string> SoundFiles { get; } = new Dictionary<Guid, string>();
+
+        /// <summary>
         /// Device types that the drivers of the configured devices register.
         /// </summary>
         public List<DevType_RegInfo> DeviceTypes { get; } = new List<DevType_RegInfo>();
@@ -145,6 +150,7 @@ namespace Server
                     Ip = (string)c.Attribute("ip"),
                     DevTypeId = (Guid?)c.Attribute("devType") ?? Guid.Empty,
                     IsProxyEnabled = (bool?)c.Attribute("proxy") ?? false,
+                    IsSoundOn = c.Attribute("sound") != null,
                     ServerId = (Guid?)c.Attribute("server") ?? CommonConfig.Servers[0].Id,
                     AttachedAnalysts = c.Elements("Analyst").Select(a => (Guid)a.Attribute("id")).ToList()
                 };
@@ -155,6 +161,10 @@ namespace Server
                 {
                     FramesFiles[channel.Id] = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(filePath)), framesFile);
                     FramesPerSecond[channel.Id] = (int?)c.Attribute("fps") ?? 5;
+                }
+                if (channel.IsSoundOn)
+                {
+                    SoundFiles[channel.Id] = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(filePath)), (string)c.Attribute("sound"));
                 }
                 var binding = new ChannelBinding { ServerId = channel.ServerId };
                 binding.RealTimeForbiddenGroupIds.AddRange(c.Elements("RealTimeForbidden").Select(f => (Guid)f.Attribute("group")));
