@@ -54,7 +54,11 @@ namespace Gardalor.GUI
             SizeChanged += (sender, args) => _videoFrameViewer.ProcessPlaceSizeChanged(ActualWidth, ActualHeight);
             _digitalZoomLogic = new DigitalZoomLogic(new DigitalZoomParams(this, _videoFrameViewer, RootElements, new MenuAction { IsCheckable = true }));
             _digitalZoomLogic.NewDigitalZoomRect = OnNewDigitalZoomRect;
-            _videoFrameViewer.OriginalFrameSizeChanged += size => _frameSize = new Size(size.Width, size.Height);
+            _videoFrameViewer.OriginalFrameSizeChanged += size =>
+            {
+                _frameSize = new Size(size.Width, size.Height);
+                _ptzCommandPreparer?.SetFrameSize(_frameSize);
+            };
             PreviewKeyDown += (sender, args) =>
             {
                 if (_ptzControlPanel != null)
