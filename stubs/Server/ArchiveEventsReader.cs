@@ -5,10 +5,16 @@
 // selected by each unified-log or special-events query's channels, categories, event types and interval, ordered,
 // then cut by its offset and limit; its event types are those of the listed events (channel
 // events, with no event sources); its channels are the configured channels that have events.
+// The video frame nearest to a time is the archive frame (of the frames receiver) closest to it
+// within a second, handed as 24-bit BGR rows.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Gardalor;
@@ -20,10 +26,14 @@ namespace Server
     public class ArchiveEventsReader : IArchiveEventsReader
     {
         private readonly List<ArchiveEventWithInitiator> _events;
-        private readonly List<RawChannelInfo> _configuredChannels;
+        private static readonly TimeSpan NearestFrameWindow = TimeSpan.FromSeconds(1);
 
-        public ArchiveEventsReader(string configurationFilePath)
+        private readonly List<RawChannelInfo> _configuredChannels;
+        private readonly IArchiveFramesReceiverFabric _archiveFrames;
+
+        public ArchiveEventsReader(string configurationFilePath, IArchiveFramesReceiverFabric archiveFrames = null)
         {
+            _archiveFrames = archiveFrames;
             XElement root = XDocument.Load(configurationFilePath).Root;
             _configuredChannels = root.Element("Channels")?.Elements("Channel")
                 .Select(c => new RawChannelInfo((Guid)c.Attribute("id"), (string)c.Attribute("name"), (string)c.Attribute("ip")))
@@ -130,6 +140,37 @@ namespace Server
         public List<RawChannelInfo> GetChannels()
         {
             return _configuredChannels.Where(c => _events.Any(e => e.ChannelId == c.Id)).ToList();
+        }
+
+        public bool FindVideoFrameNearest(Guid channelId, DateTime timeUtc, out int codec, out int width, out int height, out int frameOffsetInChunk,
+            out byte[] chunkBody, out DateTime? timestampUtc)
+        {
+            codec = width = height = frameOffsetInChunk = 0;
+            chunkBody = null;
+            timestampUtc = null;
+            RawFrame frame = _archiveFrames?.ReadArchiveFrames(channelId, timeUtc - NearestFrameWindow, timeUtc + NearestFrameWindow)
+                .OrderBy(f => Math.Abs((f.TimeStamp - timeUtc).Ticks)).FirstOrDefault();
+            if (frame == null)
+            {
+                return false;
+            }
+
+            using (var stream = new MemoryStream(frame.Data.Data, frame.Data.Offset, frame.Data.Length))
+            using (var bitmap = new Bitmap(stream))
+            {
+                width = bitmap.Width;
+                height = bitmap.Height;
+                chunkBody = new byte[width * 3 * height];
+                BitmapData bits = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+                for (int y = 0; y < height; y++)
+                {
+                    Marshal.Copy(bits.Scan0 + y * bits.Stride, chunkBody, y * width * 3, width * 3);
+                }
+                bitmap.UnlockBits(bits);
+            }
+
+            timestampUtc = frame.TimeStamp;
+            return true;
         }
 
         private static bool IsOfSelectedTypeAndCategory(UnifiedLogEventsSearchParams searchParams, ArchiveEventWithInitiator archiveEvent)

@@ -40,8 +40,8 @@ namespace Server
             RtChannelsController = rtChannelsProvider;
             RealTimeCameraChannelListener = new RealTimeCameraChannelListener(rtChannelsProvider, ChannelsConfigReader.GetAllConfigs().Select(config => config.ChDef.Id));
             ArchiveRecordsReader = new ArchiveRecordsReader(configurationFilePath, Configuration.CommonConfig.Servers[0].Id);
-            ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath);
             ArchiveFramesReader = new ArchiveFramesReader(Configuration, ArchiveRecordsReader);
+            ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath, ArchiveFramesReader);
             CrossCameraTrackingService = new CrossCameraTrackingService(configurationFilePath);
 
             if (_connected == null)

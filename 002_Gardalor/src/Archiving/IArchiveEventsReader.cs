@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -12,5 +13,8 @@ namespace Gardalor.Archiving
         List<ArchiveEventType> GetEventTypes(bool includeChannelEvents, bool includeSystemEvents);
 
         List<RawChannelInfo> GetChannels();
+
+        bool FindVideoFrameNearest(Guid channelId, DateTime timeUtc, out int codec, out int width, out int height, out int frameOffsetInChunk,
+            out byte[] chunkBody, out DateTime? timestampUtc);
     }
 }

@@ -13,7 +13,7 @@ namespace Gardalor.GUI.CrossCameraTracking
         /// <summary>
         /// Сервис декодирования кадров видео.
         /// </summary>
-        private readonly FrameDecodingService _frameDecodingService;
+        private readonly IFrameDecodingService _frameDecodingService;
 
         /// <summary>
         /// Сервис содержимого архивов.
@@ -35,7 +35,7 @@ namespace Gardalor.GUI.CrossCameraTracking
         /// </summary>
         /// <param name="frameDecodingService">Сервис декодирования кадров видео.</param>
         /// <param name="archiveEventsReader">Сервис для получения содержимого архивов.</param>
-        public ArchiveBitmapSourceService(FrameDecodingService frameDecodingService, IArchiveEventsReader archiveEventsReader)
+        public ArchiveBitmapSourceService(IFrameDecodingService frameDecodingService, IArchiveEventsReader archiveEventsReader)
         {
             if (frameDecodingService == null)
             {
@@ -86,7 +86,7 @@ namespace Gardalor.GUI.CrossCameraTracking
                         channelId, timeUtc, out codec, out width, out height, out frameOffsetInChunk, out chunkBody, out timestampUtc);
 
                     return new GetArchiveFrameResult(
-                        _frameDecodingService, found, codec, width, height, chunkBody);
+                        _frameDecodingService, found, width, height, width * 3, chunkBody);
 
                 }
                 catch (Exception ex)

@@ -29,6 +29,11 @@ namespace Gardalor
             Logger.GetLogger().LogException(exception, message ?? string.Empty);
         }
 
+        public static void LogException(this Exception exception, string message)
+        {
+            Logger.GetLogger().LogException(exception, message ?? string.Empty);
+        }
+
         public static void LogError(this Exception exception)
         {
             LogError(exception, null);
