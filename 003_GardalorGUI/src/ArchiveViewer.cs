@@ -52,6 +52,11 @@ namespace Gardalor.GUI
 
         public ImageSource Watermark => _watermark;
 
+        /// <summary>
+        /// Показан кадр архива с этим временем (UTC).
+        /// </summary>
+        public event Action<DateTime> FrameVisualized;
+
         public void GoToChannel(Guid channelId, DateTime time)
         {
             ChannelId = channelId;
@@ -116,6 +121,7 @@ namespace Gardalor.GUI
             PlayTime = frame.TimeStamp;
             ShowFrame(image, frame.TimeStamp);
             UpdateCaption();
+            FrameVisualized?.Invoke(frame.TimeStamp);
 
             if (_eventAwaitingFrame != null)
             {

@@ -1,4 +1,5 @@
 using Gardalor.Archiving;
+using Gardalor.GUI.CrossCameraTracking;
 
 namespace Gardalor.GUI
 {

@@ -20,6 +20,8 @@ namespace Gardalor.GUI
 
         ICloseableContent NullableCentralContent { get; }
 
+        ILPanelSettingsController NullableSettingsController { get; }
+
         void Attach();
 
         void Detach();

@@ -207,6 +207,7 @@ namespace Gardalor.GUI
             _leftPanelGrid.IsLightTheme = isLightTheme;
             _leftPanelGrid.HeaderText = content.Name;
             _leftPanelGrid.CanHide = content.CanHide;
+            _leftPanelGrid.SettingsController = content.NullableSettingsController;
             _leftPanelGrid.PanelContent = _currentContent.LeftControl;
             _leftPanelGrid.Visibility = Visibility.Visible;
 

@@ -32,6 +32,8 @@ namespace Gardalor.GUI
 
         public ICloseableContent NullableCentralContent => null;
 
+        public ILPanelSettingsController NullableSettingsController => null;
+
         public void Attach()
         {
         }

@@ -12,9 +12,11 @@ namespace Gardalor.GUI
 
         private readonly TextBlock _header;
         private readonly Button _hideButton;
+        private readonly Button _settingsButton;
         private readonly ContentControl _contentHost;
         private readonly DockPanel _root;
         private bool _isLightTheme;
+        private ILPanelSettingsController _settingsController;
 
         public LPanelLeftSide()
         {
@@ -22,6 +24,8 @@ namespace Gardalor.GUI
             backButton.Click += (s, e) => BackPressed?.Invoke(this, e);
             _hideButton = new Button { Content = "\u00AB", Width = 28, Margin = new Thickness(2) };
             _hideButton.Click += (s, e) => OnHideButtonClick?.Invoke();
+            _settingsButton = new Button { Content = "\u2699", Width = 28, Margin = new Thickness(2), Visibility = Visibility.Collapsed };
+            _settingsButton.Click += (s, e) => SettingsController?.ShowSettings();
             _header = new TextBlock { VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(6, 0, 6, 0), TextTrimming = TextTrimming.CharacterEllipsis };
 
             var headerPanel = new DockPanel();
@@ -29,6 +33,8 @@ namespace Gardalor.GUI
             DockPanel.SetDock(_hideButton, Dock.Right);
             headerPanel.Children.Add(backButton);
             headerPanel.Children.Add(_hideButton);
+            DockPanel.SetDock(_settingsButton, Dock.Right);
+            headerPanel.Children.Add(_settingsButton);
             headerPanel.Children.Add(_header);
             DockPanel.SetDock(headerPanel, Dock.Top);
 
@@ -65,6 +71,17 @@ namespace Gardalor.GUI
         {
             get { return _hideButton.Visibility == Visibility.Visible; }
             set { _hideButton.Visibility = value ? Visibility.Visible : Visibility.Collapsed; }
+        }
+
+        public ILPanelSettingsController SettingsController
+        {
+            get { return _settingsController; }
+            set
+            {
+                _settingsController = value;
+                _settingsButton.Visibility = value == null ? Visibility.Collapsed : Visibility.Visible;
+                _settingsButton.ToolTip = value?.SettingsDescription;
+            }
         }
 
         public IFrameworkInputElement PanelContent

@@ -7,7 +7,8 @@ namespace Gardalor.GUI
 		Info,
 		Warning,
 		Question,
-		Error
+		Error,
+		Success
 	}
 
 	public enum MessageBoxButtonType

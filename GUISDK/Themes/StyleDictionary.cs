@@ -40,6 +40,8 @@ namespace GUISDK.Themes
 
         public static readonly Brush WhiteBrush = CreateFrozenBrush(Colors.White);
 
+        public static readonly Brush LightBrush = CreateFrozenBrush(Color.FromRgb(0xF2, 0xF2, 0xF2));
+
         public static readonly Brush MediumGrayBrush = CreateFrozenBrush(Color.FromRgb(0x80, 0x80, 0x80));
 
         public static readonly SolidColorBrush BlueBrush = (SolidColorBrush)CreateFrozenBrush(Color.FromRgb(0x1E, 0x6F, 0xC8));

@@ -1,5 +1,6 @@
 // Stand-in for the client library's analysis system fabric. The server stand-in has no analysis
-// system that cuts search results into clips, so it creates no clip writers.
+// system that cuts search results into clips, so it creates no clip writers; its analysis system
+// reads no object indexes (see AnalyseSystem).
 using System;
 using Gardalor;
 
@@ -15,6 +16,11 @@ namespace Server
         public IMjpegCreator CreateMjpegCreator()
         {
             throw new NotSupportedException("The server stand-in has no analysis system to cut clips.");
+        }
+
+        public IAnalyseSystem CreateAnalyseSystem()
+        {
+            return new AnalyseSystem();
         }
     }
 }

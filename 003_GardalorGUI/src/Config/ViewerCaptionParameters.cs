@@ -6,5 +6,6 @@ namespace Gardalor.Config
     [GardalorSerializable]
     public class ViewerCaptionParameters
     {
+        public double CaptionFontSize { get; set; }
     }
 }

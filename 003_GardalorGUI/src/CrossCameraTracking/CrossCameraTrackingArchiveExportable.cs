@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Windows;
 using Gardalor.Action_;
 using Gardalor.Archiving;
@@ -13,7 +14,8 @@ using GUISDK.Controls;
 using GUISDK.GuiEngine;
 using GUISDK.Helpers;
 using Gardalor.Client.Services.VideoOperation;
-using Localization.Strings;
+using static Localization.Strings;
+using Gardalor.Common.Extensions;
 using CrossCameraTrackingText = Localization.Strings.GUI.CrossCameraTracking;
 using ArchiveExportText = Localization.Strings.GUI.ArchiveExport;
 using AviConverterText = Localization.Strings.GUI.AviConverter;
@@ -33,6 +35,19 @@ namespace Gardalor.GUI.CrossCameraTracking
         private CrossCameraTrackingVideoExport _exportStatusWindow;
 
         private ArchiveExportLogic _exportLogic;
+
+        public CrossCameraTrackingArchiveExportable(IFrameDecodingService frameDecodingService)
+            : this(frameDecodingService, null, null)
+        {
+        }
+
+        public DateTime DateTimeUtcStart { get; set; }
+
+        public DateTime DateTimeUtcEnd { get; set; }
+
+        public IArchiveProviderCreator ProviderCreator { get; set; }
+
+        public List<ExportingChannelProperties> ExportingChannels { get; set; }
 
         public CrossCameraTrackingArchiveExportable(IFrameDecodingService frameDecodingService, ITimeZoneSettingsProvider timeZoneSettingsProvider,
              IArchiveProviderCreator archiveProviderCreator)
@@ -56,7 +71,7 @@ namespace Gardalor.GUI.CrossCameraTracking
                         channelId,
                         CrossCameraTrackingText.CrossCameraTrackingText,
                          false,
-                        RotationModes.None,
+                        RotationModes.Original,
                         Guid.NewGuid(),
                        false,
                         TimeZoneInfo.Local,
@@ -88,11 +103,11 @@ namespace Gardalor.GUI.CrossCameraTracking
                         exportType = ExportType.Mcm;
                         break;
                 }
-                _exportLogic = new ArchiveExportLogic(_frameDecodingService, _archiveProviderCreator, new ArchiveExportAviSettings(),
-                    fileName) { ExportType = exportType };
+                _exportLogic = new ArchiveExportLogic(_frameDecodingService, _archiveProviderCreator ?? ProviderCreator, new ArchiveExportAviSettings()
+                    ) { ExportType = exportType };
                 var watermarkParameters = GetWatermarkParameters(exportType);
                 var archiveEncryptionSettings = GetArchiveEncryptionSettings(exportType);
-                _exportLogic.StartExport(channels, true, string.Empty, true, watermarkParameters, archiveEncryptionSettings, false, false, false, TimeZoneInfo.Local);
+                _exportLogic.StartExport(channels.Select(c => c.ToChannelForExport()).ToList(), fileName, startUtcTime, endUtcTime);
 
                 var exportVm = new CrossCameraTrackingVideoExportVm();
                 _exportStatusWindow = new CrossCameraTrackingVideoExport { DataContext = exportVm };
@@ -104,7 +119,7 @@ namespace Gardalor.GUI.CrossCameraTracking
             }
             catch (Exception ex)
             {
-                Program.ExceptionBox(ex, "CrossCameraTracking -> StartExport");
+                ex.ShowDialogError("CrossCameraTracking -> StartExport");
             }
         }
         private void OnExportErrorOccured(ExportArchiveErrorType errorType)
@@ -119,11 +134,11 @@ namespace Gardalor.GUI.CrossCameraTracking
         private void ExportInterrupted()
         {
             _isExportFailed = true;
-            _exportLogic.TerminateExport(false);
+            _exportLogic.TerminateExport();
             _exportStatusWindow.Close();
         }
 
-        private void OnExportFinishedSuccessfully(ExportResultEventArgs eventArgs)
+        private void OnExportFinishedSuccessfully(ExportArchiveFinishEventArgs eventArgs)
         {
             _exportStatusWindow.Close();
 
@@ -142,7 +157,7 @@ namespace Gardalor.GUI.CrossCameraTracking
             }
             catch (Exception ex)
             {
-                Program.ExceptionBox(ex, "Opening export file failed");
+                ex.ShowDialogError("Opening export file failed");
             }
         }
 

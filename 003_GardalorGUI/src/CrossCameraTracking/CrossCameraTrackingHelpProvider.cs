@@ -168,7 +168,7 @@ namespace Gardalor.GUI.CrossCameraTracking
 
             _videoHelp.HideAndRemoveAllToolTips();
             
-            var templatePathData = PathIconDictionary.GetTemplateByName("Export32Px");
+            var templatePathData = PathIconDictionary.GetGeometryByName("Export32Px");
             var pathIcon = new Path {Data = templatePathData, Fill = StyleDictionary.LightBrush };
             var dummy = DummyFabric.CreateDummyControl<System.Windows.Controls.Border>();
             dummy.DummyHeight = SmallToolTipDummySize;

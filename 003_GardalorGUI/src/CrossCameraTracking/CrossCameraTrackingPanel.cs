@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Gardalor.Archiving;
+using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
 using Gardalor.GUI.ArchiveSearch;
 using Gardalor.GUI.CrossCameraTracking.TrackingView;
@@ -17,7 +18,7 @@ namespace Gardalor.GUI.CrossCameraTracking
 		private ICloseableContent _currentNullableCentralContent;
 		private CrossCameraTrackingHelpProvider _helpProvider;
 		private CheckedPatternsViewModel _checkedPatternsViewModel;
-		private readonly CrossCameraTrackingStepProcessor _groupTrackingStepProcessor;
+		private readonly GroupTrackingStepProcessor _groupTrackingStepProcessor;
 		private readonly ITrajectoryBuilder _trajectoryBuilder;
 		private readonly CrossCameraTrackingModel _crossCameraTrackingModel;
 		private readonly IChannelNameProvider _channelNameProvider;
@@ -60,7 +61,7 @@ namespace Gardalor.GUI.CrossCameraTracking
 			get { return _leftView; }
 		}
 
-		public System.Windows.IFrameworkInputElement BottomControl
+		public System.Windows.IFrameworkInputElement NullableBottomControl
 		{
 			get { return _bottomView; }
 		}
@@ -82,14 +83,14 @@ namespace Gardalor.GUI.CrossCameraTracking
 			}
 		}
 
-		internal CrossCameraTrackingStepProcessor ActiveStepProcessor => _groupTrackingStepProcessor;
+		internal GroupTrackingStepProcessor ActiveStepProcessor => _groupTrackingStepProcessor;
 
 		ILPanelSettingsController ILPanelContent.NullableSettingsController => _channelsFilter;
 
 		private int _lastCount;
 		private int _localCount;
 
-		public CrossCameraTrackingPanel(ICrossCameraTrackingService crossCameraTrackingService, CrossCameraTrackingStepProcessor groupTrackingStepProcessor, ITrajectoryBuilder trajectoryBuilder,
+		public CrossCameraTrackingPanel(ICrossCameraTrackingService crossCameraTrackingService, GroupTrackingStepProcessor groupTrackingStepProcessor, ITrajectoryBuilder trajectoryBuilder,
 			IAnalyseSystemFabric analyseSystemFabric, IChannelNameProvider channelNameProvider, IChannelsConfigReader channelsConfigReader, IMultiServerConfigReader multiServerConfigReader, HelpConstructor helpConstructor
 			, IControlVisualSelector controlVisualSelector,
 			IFrameDecodingService frameDecodingService, IArchiveFramesReceiverFabric archiveFramesReceiverFabric, IClientLibServicesFabric clientLibServicesFabric, 
@@ -126,7 +127,7 @@ namespace Gardalor.GUI.CrossCameraTracking
 			_groupTrackingStepProcessor = groupTrackingStepProcessor;
 			_trajectoryBuilder = trajectoryBuilder;
 			_archiveIntervalsComposer = new CrossCameraArchiveIntervalsComposer(crossCameraTrackingService);
-			_channelsFilter = new CrossCameraTrackingChannelsFilter(rootSecObjectDescription, GetChannelsWithIndexator(), frameDecodingService);
+			_channelsFilter = new CrossCameraTrackingChannelsFilter(rootSecObjectDescription, GetChannelsWithIndexator(), (FrameDecodingService)frameDecodingService);
 			_channelsFilter.ChannelsConfigChanged += ChannelsFilterOnChannelsConfigChanged;
 
 			_firstStepForward = firstStepForward;
@@ -140,7 +141,7 @@ namespace Gardalor.GUI.CrossCameraTracking
 			_crossCameraTrackingModel.CrossCameraSearchNoArchive += CrossCameraTrackingModelOnCrossCameraSearchNoArchive;
 			var patternDrawer = new PatternDrawer(analyseSystem);
 			var frameLoader = new FrameLoader(frameDecodingService, archiveFramesReceiverFabric, FrameLoadingMode.Default);
-			var crossCameraTrackingStepProcessor = crossCameraTrackingService.CreateStepProcessor();
+			var crossCameraTrackingStepProcessor = groupTrackingStepProcessor;
 			var firstPattern = new CrossCameraMotionObjectViewModel(_crossCameraTrackingModel.FirstPattern, motionObjectToolTipCreator, crossCameraTrackingStepProcessor, true);
 			var firstPatternImage = patternDrawer.GetPatternImage(GetIndex(firstPattern.Model.BaseMotionObject.VisualizeData));
 			if (firstPatternImage != null)
@@ -210,11 +211,11 @@ namespace Gardalor.GUI.CrossCameraTracking
 			}
 			catch (Exception ex)
 			{
-				DevelopmentMethods.DebugExceptionDetails(ex, "Exception occurs while Disposing. Error C421");
+				ex.LogException("Exception occurs while Disposing. Error C421");
 			}
 		}
 
-		public void OnAttached()
+		public void Attach()
 		{
 			_helpProvider = new CrossCameraTrackingHelpProvider(_helpConstructor, _bottomView);
 			_bottomViewModel.OnShow(_firstStepForward);
@@ -223,10 +224,16 @@ namespace Gardalor.GUI.CrossCameraTracking
 			UserActionRegister.RegisterActionFromCurrentUser(UserActionType.OpeningSearchCameraCross);
 		}
 
-		public void OnDetached()
+		public void Detach()
 		{
 			UserActionRegister.RegisterActionFromCurrentUser(UserActionType.ClosingSearchCameraCross);
 			Dispose();
+		}
+
+		public void OnHidenStateChanged(bool isHiden)
+		{
+			if (isHiden)
+				_helpProvider.HideAllToolTips();
 		}
 
 		private void BottomViewModelOnTimeIntervalChanged()
@@ -434,11 +441,11 @@ namespace Gardalor.GUI.CrossCameraTracking
 			_helpProvider.ShowHelpVideoTrajectory(content);
 		}
 
-		private static Gardalor.Config.FrameIndex GetIndex(FramePartLink visualizeData)
+		private static TotalIndex GetIndex(FramePartLink visualizeData)
 		{
 			if (visualizeData.index == null)
 				return null;
-			return Gardalor.Config.FrameIndex.StringIndex.TryParse(visualizeData.index);
+			return TotalIndexConverter.GetInstance().ToTotalIndex(visualizeData.index);
 		}
 
 		private void RaiseAttachedCentralContent()

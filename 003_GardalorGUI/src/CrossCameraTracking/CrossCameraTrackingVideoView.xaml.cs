@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
+using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
 using GUISDK;
 
@@ -58,7 +59,7 @@ namespace Gardalor.GUI.CrossCameraTracking
                 ExportingChannels = new List<ExportingChannelProperties>
                     {
                         new ExportingChannelProperties(channelId, Localization.Strings.GUI.CrossCameraTracking.CrossCameraTrackingText, false,
-                            RotationModes.Deg0, Guid.NewGuid(), false)
+                            RotationModes.Original, Guid.NewGuid(), false)
                     }
             });
 

@@ -7,7 +7,7 @@ namespace Gardalor.GUI.CrossCameraTracking
     /// <summary>
     /// Участок траектории объекта на одном плане (Guid.Empty — камеры не на плане): точки камер по порядку прохода.
     /// </summary>
-    internal class PlanSegment : IDataLicensePlateSurrogate
+    public class PlanSegment : IDataLicensePlateSurrogate
     {
         private readonly List<Point> _points = new List<Point>();
 

@@ -10,7 +10,7 @@ namespace Gardalor.GUI.CrossCameraTracking
     /// Строит траекторию выбранных объектов по планам: объекты по времени, каждый — в точке своей камеры на плане;
     /// подряд идущие объекты одного плана образуют один участок.
     /// </summary>
-    internal class TrajectoryBuilder : ITrajectoryBuilder
+    public class TrajectoryBuilder : ITrajectoryBuilder
     {
         private readonly CommonConfig _commonConfig;
         private List<PlanSegment> _segments = new List<PlanSegment>();

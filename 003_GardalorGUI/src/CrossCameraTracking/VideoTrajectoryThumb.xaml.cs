@@ -26,6 +26,8 @@ namespace Gardalor.GUI.CrossCameraTracking
                 return;
 
             PlanViewer.CommonConfig = _dataContext.CommonConfig;
+            PlanViewer.ShowPlan(_dataContext.CommonConfig.Plans.Find(p => p.Id == _dataContext.TrajectoryPlanSegment.GetPlanId()),
+                id => _dataContext.CommonConfig.ChannelsConfig.GetChannel(id)?.Name);
         }
 
         private void DrawTrajectory()

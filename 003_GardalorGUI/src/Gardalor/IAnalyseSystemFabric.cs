@@ -5,5 +5,7 @@ namespace Gardalor
         IAviCreator CreateAviCreator();
 
         IMjpegCreator CreateMjpegCreator();
+
+        IAnalyseSystem CreateAnalyseSystem();
     }
 }

@@ -6,6 +6,7 @@ namespace Gardalor
         Debug,
         StaticticCalculateTestParams,
         AlarmInfo,
-        ForUnifiedLogArchive
+        ForUnifiedLogArchive,
+        CameraName
     }
 }

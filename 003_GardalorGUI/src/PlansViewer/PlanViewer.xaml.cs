@@ -37,6 +37,11 @@ namespace Gardalor.GUI.PlansViewer
 
         public SecPlan Plan { get; private set; }
 
+        /// <summary>
+        /// Конфигурация с планами; задав её, показывают план через ShowPlan.
+        /// </summary>
+        public CommonConfig CommonConfig { get; set; }
+
         public bool CanMouseSelectCamera { get; set; } = true;
 
         public ObservableCollection<TitledCameraOnPlanUserControl> SelectedCameras { get; set; } =
@@ -115,6 +120,17 @@ namespace Gardalor.GUI.PlansViewer
                 _trajectory.Add(segment);
                 PlanElementsCanvas.Children.Add(segment.Line);
             }
+        }
+
+        /// <summary>
+        /// Добавляет к траектории отрезок между точками (в долях плана).
+        /// </summary>
+        public void SetTrajectory(Point from, Point to, int thickness)
+        {
+            var segment = new PlanTrajectorySegment(from, to, thickness);
+            segment.RescaleLine(PlanElementsCanvas.Width, PlanElementsCanvas.Height);
+            _trajectory.Add(segment);
+            PlanElementsCanvas.Children.Add(segment.Line);
         }
 
         public void ClearTrajectory()

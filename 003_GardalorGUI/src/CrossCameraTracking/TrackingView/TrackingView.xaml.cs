@@ -22,7 +22,7 @@ namespace Gardalor.GUI.CrossCameraTracking.TrackingView
 			InitializeComponent();
 			var archViewerInitParams = new TrackingViewArchiveViewerInitParams();
 			ArcViewer.Initialize(archViewerInitParams);
-			var settings = new ArchiveViewerSettings(new ArchiveReceiver(archiveFramesReceiverFabric, channelsConfigReader, multiServerConfigReader))
+			var settings = new ArchiveViewerSettings(new ArchiveViewerPresentationFabric(archiveFramesReceiverFabric, channelsConfigReader, multiServerConfigReader))
 			{
 				DisplayMode = Config.ChannelDisplayModes.OnlyImage,
 				IsHideFragmentsBtnVisible = true,
@@ -72,7 +72,7 @@ namespace Gardalor.GUI.CrossCameraTracking.TrackingView
 			if (ArcViewer.ChannelId != currentPattern.ChannelId)
 				ArcViewer.GoToChannel(currentPattern.ChannelId, currentPattern.CurrentPatternTime);
 			else
-				ArcViewer.FindFrameNearestToTime(currentPattern.CurrentPatternTime);
+				ArcViewer.MoveToNearestVideoFrame(currentPattern.CurrentPatternTime);
 		}
 	}
 }

@@ -4,14 +4,14 @@ namespace Gardalor.GUI.CrossCameraTracking.TrackingView
 	{
 		public TrackingViewArchiveViewerInitParams()
 		{
-			EditableViewerTitleParameters viewerTitleParameters = new EditableViewerTitleParameters
+			ViewerTitleParameters viewerTitleParameters = new ViewerTitleParameters
 			{
-				CaptionParameters = new Config.CaptionParameters
+				CaptionParameters = new Config.ViewerCaptionParameters
 				{
 					CaptionFontSize = 23
 				}
 			};
-			viewerTitleParameters.AddInfoType(ViewerTitleInfoType.CameraName);
+			viewerTitleParameters.AddTitleType(ViewerTitleInfoType.CameraName);
 			ViewerTitleParameters = viewerTitleParameters;
 		}
 

@@ -1,0 +1,11 @@
+using System.Windows.Media;
+
+namespace Gardalor
+{
+    public interface IAnalyseSystem
+    {
+        string GetIndexDescription(byte[] index);
+
+        ImageSource DrawIndex(byte[] index);
+    }
+}
