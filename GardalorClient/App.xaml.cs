@@ -161,6 +161,7 @@ namespace GardalorClient
                 server.DisabledFeaturesInfo,
                 server.CrossCameraTrackingService,
                 new ArchiveDigitalSignatureProvider());
+            clientWindow.ClientLibServicesFabric = server.ClientLibServicesFabric;
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
 

@@ -29,7 +29,7 @@ using Macroscop;
 
 namespace Gardalor.GUI.GardalorClient
 {
-    public class ClientWindow : IClientWindowContent, AuthorizationChecker, IToolPanelExternalData, ICloudUrlHolder, IDisposable
+    public partial class ClientWindow : IClientWindowContent, AuthorizationChecker, IToolPanelExternalData, ICloudUrlHolder, IDisposable, IInteractiveWindowsProvider
     {
         private const string ConfiguratorFileName = "Configurator.exe";
 
@@ -369,7 +369,7 @@ namespace Gardalor.GUI.GardalorClient
                 DisabledFeaturesInfo = _disabledFeaturesInfo
             };
             _gridsController.Initialize(_guardController.GuardChannels, new MissedAlarmController(), _multiMonitorsController,
-                new CrossCameraTrackingInGridController(_crossCameraTrackingService), _commonConfigReader, _rtChannelsProvider,
+                CreateCrossCameraTrackingInGridController(), _commonConfigReader, _rtChannelsProvider,
                 new AutoSwitcherViewsController(_gridsController, _gridsController), null, _gridsProvider);
         }
 
