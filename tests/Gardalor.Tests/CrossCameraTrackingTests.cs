@@ -91,5 +91,36 @@ namespace Gardalor.Tests
             Assert.Single(segments[0].GetPoints());
             Assert.Empty(segments[1].GetPoints());
         }
+
+        [Fact]
+        public void VideoOfChosenObjectsGoesFromCameraToCameraAsTheObjectsAppear()
+        {
+            var service = CreateService();
+            var objects = service.FindMotionObjects(new List<Guid> { Entrance, Parking }, DateTime.MinValue, DateTime.MaxValue);
+            objects.Reverse();
+
+            var intervals = new CrossCameraArchiveIntervalsComposer(service).ComposeArchiveIntervals(objects);
+
+            var t = new DateTime(2026, 12, 10, 9, 0, 0, DateTimeKind.Utc);
+            Assert.Equal(new[] { Parking, Entrance, Parking, Entrance }, intervals.Select(i => i.ChannelId));
+            Assert.Equal(new[] { t.AddSeconds(28 * 60 + 55), t.AddMinutes(31), t.AddSeconds(32 * 60 + 30), t.AddMinutes(35) }, intervals.Select(i => i.DateTimeUtcStart));
+            Assert.Equal(t.AddSeconds(35 * 60 + 5), intervals.Last().DateTimeUtcEnd);
+            Assert.Equal(intervals.Skip(1).Select(i => i.DateTimeUtcStart), intervals.Take(3).Select(i => i.DateTimeUtcEnd));
+        }
+
+        [Fact]
+        public void ObjectToolTipTellsItsCameraAndHowLongBeforeOrAfterTheStartObject()
+        {
+            var service = CreateService();
+            var start = new CrossCameraTrackingInGridController(service).FindPatternsInFrame(Entrance, new DateTime(2026, 12, 10, 9, 31, 0, DateTimeKind.Utc)).Single();
+            var earlier = service.FindMotionObjects(new List<Guid> { Parking }, DateTime.MinValue, start.CurrentPatternTime).Single();
+            var creator = new MotionObjectToolTipCreator(new GroupTrackingStepProcessor(service, start), new McIndexToolTipBuilder(null));
+
+            var lines = creator.CreateToolTip(new CrossCameraMotionObjectModel(earlier, "Parking")).Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+
+            Assert.Equal(3, lines.Length);
+            Assert.Equal("Parking", lines[0]);
+            Assert.Equal("-00:02:00", lines[2]);
+        }
     }
 }
