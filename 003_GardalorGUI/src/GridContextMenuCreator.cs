@@ -61,6 +61,12 @@ namespace Gardalor.GUI
                 });
             }
 
+            result.Add(new MenuAction(3, 15, behavior)
+            {
+                Header = Localization.Strings.GUI.CrossCameraTracking.CrossCameraTrackingText,
+                Command = new RelayCommand(_ => GridsController.StartCrossCameraTracking(behavior.GetPlaceIndex()))
+            });
+
             return result;
         }
 

@@ -50,6 +50,8 @@ namespace Gardalor.GUI
         List<GridViewerInfo> GetAllGridViewers();
 
         GridViewerInfo GetGridViewerOrDefault(int placeIndex);
+
+        void StartCrossCameraTracking(int placeIndex);
     }
 
     internal interface IGridsControllerHolder
