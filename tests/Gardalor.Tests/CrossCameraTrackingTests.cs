@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows;
 using Gardalor.Config;
 using Gardalor.GUI;
 using Gardalor.GUI.CrossCameraTracking;
@@ -106,6 +107,28 @@ namespace Gardalor.Tests
             Assert.Equal(new[] { t.AddSeconds(28 * 60 + 55), t.AddMinutes(31), t.AddSeconds(32 * 60 + 30), t.AddMinutes(35) }, intervals.Select(i => i.DateTimeUtcStart));
             Assert.Equal(t.AddSeconds(35 * 60 + 5), intervals.Last().DateTimeUtcEnd);
             Assert.Equal(intervals.Skip(1).Select(i => i.DateTimeUtcStart), intervals.Take(3).Select(i => i.DateTimeUtcEnd));
+        }
+
+        [Fact]
+        public void VideoOfChosenObjectsPlaysEachCamerasArchiveInItsTurn()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            var t = new DateTime(2026, 12, 10, 9, 31, 10, DateTimeKind.Utc);
+            var objects = new List<Pattern>
+            {
+                new Pattern(Guid.NewGuid(), Entrance, t, new Rect()),
+                new Pattern(Guid.NewGuid(), Parking, t.AddSeconds(5), new Rect()),
+                new Pattern(Guid.NewGuid(), Entrance, t.AddSeconds(50), new Rect())
+            };
+            var intervals = new CrossCameraArchiveIntervalsComposer(server.CrossCameraTrackingService).ComposeArchiveIntervals(objects);
+            var video = new CrossCameraTrackingArchiveProviderCreator(server.ArchiveFramesReader, null, intervals, server.ChannelsConfigReader, null);
+
+            var times = video.ReadArchiveFrames(Guid.NewGuid(), t.AddMinutes(-1), t.AddMinutes(1)).Select(f => f.TimeStamp).ToList();
+
+            Assert.Equal(150, times.Count);
+            Assert.Equal(t.AddSeconds(-5), times.First());
+            Assert.DoesNotContain(times, time => time >= t.AddSeconds(5) && time < t.AddSeconds(50));
+            Assert.True(times.Last() < t.AddSeconds(55));
         }
 
         [Fact]
