@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows;
 using Gardalor.Config;
 using Gardalor.GUI;
 using Gardalor.GUI.CrossCameraTracking;
@@ -90,6 +91,59 @@ namespace Gardalor.Tests
             Assert.Equal(new[] { plan.Id, Guid.Empty, plan.Id, Guid.Empty }, segments.Select(s => s.PlanId));
             Assert.Single(segments[0].GetPoints());
             Assert.Empty(segments[1].GetPoints());
+        }
+
+        [Fact]
+        public void VideoOfChosenObjectsGoesFromCameraToCameraAsTheObjectsAppear()
+        {
+            var service = CreateService();
+            var objects = service.FindMotionObjects(new List<Guid> { Entrance, Parking }, DateTime.MinValue, DateTime.MaxValue);
+            objects.Reverse();
+
+            var intervals = new CrossCameraArchiveIntervalsComposer(service).ComposeArchiveIntervals(objects);
+
+            var t = new DateTime(2026, 12, 10, 9, 0, 0, DateTimeKind.Utc);
+            Assert.Equal(new[] { Parking, Entrance, Parking, Entrance }, intervals.Select(i => i.ChannelId));
+            Assert.Equal(new[] { t.AddSeconds(28 * 60 + 55), t.AddMinutes(31), t.AddSeconds(32 * 60 + 30), t.AddMinutes(35) }, intervals.Select(i => i.DateTimeUtcStart));
+            Assert.Equal(t.AddSeconds(35 * 60 + 5), intervals.Last().DateTimeUtcEnd);
+            Assert.Equal(intervals.Skip(1).Select(i => i.DateTimeUtcStart), intervals.Take(3).Select(i => i.DateTimeUtcEnd));
+        }
+
+        [Fact]
+        public void VideoOfChosenObjectsPlaysEachCamerasArchiveInItsTurn()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            var t = new DateTime(2026, 12, 10, 9, 31, 10, DateTimeKind.Utc);
+            var objects = new List<Pattern>
+            {
+                new Pattern(Guid.NewGuid(), Entrance, t, new Rect()),
+                new Pattern(Guid.NewGuid(), Parking, t.AddSeconds(5), new Rect()),
+                new Pattern(Guid.NewGuid(), Entrance, t.AddSeconds(50), new Rect())
+            };
+            var intervals = new CrossCameraArchiveIntervalsComposer(server.CrossCameraTrackingService).ComposeArchiveIntervals(objects);
+            var video = new CrossCameraTrackingArchiveProviderCreator(server.ArchiveFramesReader, null, intervals, server.ChannelsConfigReader, null);
+
+            var times = video.ReadArchiveFrames(Guid.NewGuid(), t.AddMinutes(-1), t.AddMinutes(1)).Select(f => f.TimeStamp).ToList();
+
+            Assert.Equal(150, times.Count);
+            Assert.Equal(t.AddSeconds(-5), times.First());
+            Assert.DoesNotContain(times, time => time >= t.AddSeconds(5) && time < t.AddSeconds(50));
+            Assert.True(times.Last() < t.AddSeconds(55));
+        }
+
+        [Fact]
+        public void ObjectToolTipTellsItsCameraAndHowLongBeforeOrAfterTheStartObject()
+        {
+            var service = CreateService();
+            var start = new CrossCameraTrackingInGridController(service).FindPatternsInFrame(Entrance, new DateTime(2026, 12, 10, 9, 31, 0, DateTimeKind.Utc)).Single();
+            var earlier = service.FindMotionObjects(new List<Guid> { Parking }, DateTime.MinValue, start.CurrentPatternTime).Single();
+            var creator = new MotionObjectToolTipCreator(new GroupTrackingStepProcessor(service, start), new McIndexToolTipBuilder(null));
+
+            var lines = creator.CreateToolTip(new CrossCameraMotionObjectModel(earlier, "Parking")).Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+
+            Assert.Equal(3, lines.Length);
+            Assert.Equal("Parking", lines[0]);
+            Assert.Equal("-00:02:00", lines[2]);
         }
     }
 }
