@@ -408,11 +408,19 @@ namespace Localization
 
             public static class ArchiveSearch
             {
+                public static string FaceClassName => LocalizationManager.Instance.Translate("GUI.ArchiveSearch.FaceClassName");
+
+                public static string HumanClassName => LocalizationManager.Instance.Translate("GUI.ArchiveSearch.HumanClassName");
+
+                public static string OtherClassName => LocalizationManager.Instance.Translate("GUI.ArchiveSearch.OtherClassName");
+
                 public static string VehicleClassName => LocalizationManager.Instance.Translate("GUI.ArchiveSearch.VehicleClassName");
 
                 public static class Filters
                 {
                     public static string MessageColorSearch => LocalizationManager.Instance.Translate("GUI.ArchiveSearch.Filters.MessageColorSearch");
+
+                    public static string MessageOtherSearch => LocalizationManager.Instance.Translate("GUI.ArchiveSearch.Filters.MessageOtherSearch");
                 }
             }
 

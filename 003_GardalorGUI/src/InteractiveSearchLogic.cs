@@ -12,8 +12,7 @@ using Gardalor.GUI.FiltersConstructor;
 using Gardalor.Config;
 using Gardalor.GUI.FiltersConstructor.SearchFilters;
 using Gardalor.GUI.FrameExtensions;
-using Gardalor.Logging;
-using Gardalor.MacroscopSdkService;
+using Gardalor.GUI.CrossCameraTracking;
 using Gardalor.Plugins;
 using Gardalor.Search;
 
@@ -205,7 +204,7 @@ namespace Gardalor.GUI
         {
             //Функция вытаскивать с архива первый кадр с объектом
 
-            FrameLoader = new FrameLoader(_frameDecodingService, _archiveFramesReceiverFabric, 150.0);
+            FrameLoader = new FrameLoader(_frameDecodingService, _archiveFramesReceiverFabric, FrameLoadingMode.Default);
 
             _interactiveSearch = new InteractiveSearch(_frameDecodingService,
                 VisualizeFramePart, SearchFinished,
@@ -222,10 +221,10 @@ namespace Gardalor.GUI
         {
             var framePartLinkWithReqId = framePartWithReqIdVm.FramePart;
 
-            framePartLinkWithReqId.MotionObjectFrame = FrameLoader.GetFrame(framePartLinkWithReqId.Link, true);
+            framePartLinkWithReqId.MotionObjectFrame = FrameLoader.GetFrame(framePartLinkWithReqId.Link);
             // Если кадра нет в кэше, то получаем его с сервера.
             if (framePartLinkWithReqId.MotionObjectFrame == null)
-                framePartLinkWithReqId.MotionObjectFrame = FrameLoader.GetFrame(framePartLinkWithReqId.Link, false);
+                framePartLinkWithReqId.MotionObjectFrame = FrameLoader.GetFrame(framePartLinkWithReqId.Link);
 
             if (framePartLinkWithReqId.MotionObjectFrame != null)
             {

@@ -3,31 +3,30 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using Gardalor.Analysis;
+using System.Windows.Controls;
 using Gardalor.Archiving;
 using Gardalor.Archiving.InteractiveSearch;
 using Gardalor.Config;
 using Gardalor.GUI.ArchiveSearch;
+using Gardalor.GUI.FiltersConstructor;
+using CommonTools.Indexing;
 using GUISDK;
 using GUISDK.GuiEngine;
 
 namespace Gardalor.GUI
 {
     /// <summary>
-    /// Поиск объектов заданного класса в архиве выбранных камер, постранично.
+    /// Поиск объектов по фильтру (класс объекта, область, линия) в архиве выбранных камер, постранично.
     /// </summary>
     internal partial class UnifiedSearch : IDisposable, ICloseableContent
     {
         private const int ObjectsPerPage = 50;
 
-        private readonly IFrameDecodingService _frameDecodingService;
         private readonly ICommonConfigReader _commonConfigReader;
-        private readonly IMultiServerConfigReader _multiServerConfigReader;
         private readonly SearchResultVm _searchResultVm = new SearchResultVm();
-        private readonly LastObjectsPerPage _lastObjectsOfPage = new LastObjectsPerPage();
-        private readonly IndexVisualiser _indexVisualiser = new IndexVisualiser();
+        private readonly ArchiveGetFrameHelper _archiveGetFrameHelper;
+        private readonly InteractiveSearchLogic _searchLogic;
 
-        private InteractiveSearch _interactiveSearch;
         private int _pageNumber;
 
         public UnifiedSearch(
@@ -46,17 +45,20 @@ namespace Gardalor.GUI
             IWindowPresenter windowPresenter,
             ITimeZoneSettingsProvider timeZoneSettingsProvider)
         {
-            _frameDecodingService = frameDecodingService;
             _commonConfigReader = commonConfigReader ?? throw new ArgumentNullException(nameof(commonConfigReader));
-            _multiServerConfigReader = multiServerConfigReader ?? throw new ArgumentNullException(nameof(multiServerConfigReader));
+            _archiveGetFrameHelper = new ArchiveGetFrameHelper(frameDecodingService, archiveFramesReceiverFabric);
+            _searchLogic = new InteractiveSearchLogic(frameDecodingService, _archiveGetFrameHelper, new IndexVisualiser(),
+                new VideoFrameExtractor(), _searchResultVm, archiveFramesReceiverFabric, commonConfigReader, pluginClientToolSet);
+            _searchLogic.Init(_searchResultVm.RemoveElementWithMaxTime, new TimeSolver(), new SearchFilterSessionConfig(), null);
+            _searchLogic.StopSearchHandler = SearchFinished;
 
             InitializeComponent();
 
             ResultsList.ItemsSource = _searchResultVm.SearchResults;
-            ObjectClassComboBox.ItemsSource = new[] { PossibleClasses.Human, PossibleClasses.Vehicle, PossibleClasses.Motion };
-            ObjectClassComboBox.SelectedIndex = 0;
             StartDatePicker.SelectedDate = DateTime.Today.AddDays(-1);
             EndDatePicker.SelectedDate = DateTime.Today.AddDays(1);
+            FilterTypeComboBox.ItemsSource = _searchLogic.GetFilterTypes();
+            FilterTypeComboBox.SelectedIndex = 0;
         }
 
         public event Action Closed;
@@ -82,19 +84,33 @@ namespace Gardalor.GUI
 
         public bool TryClose()
         {
-            _interactiveSearch?.StopSearch();
+            _searchLogic.StopSearch();
             Closed?.Invoke();
             return true;
         }
 
         public void Dispose()
         {
-            _interactiveSearch?.StopSearch();
-            _interactiveSearch?.Dispose();
+            _searchLogic.Dispose();
             _searchResultVm.Clear();
         }
 
-        private void SearchButton_OnClick(object sender, RoutedEventArgs e)
+        /// <summary>
+        /// Показывает настройки выбранного фильтра; область и линию рисуют на кадре первой выбранной камеры.
+        /// </summary>
+        private void FilterTypeComboBox_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var filterType = (SearchFilterType)FilterTypeComboBox.SelectedItem;
+            _archiveGetFrameHelper.ChannelId = ChannelsList.SelectedItems.Cast<SecChannel>().Select(c => c.Id).FirstOrDefault();
+            _archiveGetFrameHelper.TimeUtc = (StartDatePicker.SelectedDate ?? DateTime.Today).ToUniversalTime();
+            var filter = _searchLogic.GetSearchFilter(filterType) ?? _searchLogic.CreateFilter(filterType);
+            FilterSettings.Content = filter?.SettingsUc;
+        }
+
+        /// <summary>
+        /// Ищет по выбранному фильтру и по настроенным общим фильтрам (область, линия).
+        /// </summary>
+        private async void SearchButton_OnClick(object sender, RoutedEventArgs e)
         {
             var channels = ChannelsList.SelectedItems.Cast<SecChannel>().Select(c => c.Id).ToList();
             if (channels.Count == 0 || StartDatePicker.SelectedDate == null || EndDatePicker.SelectedDate == null)
@@ -102,14 +118,10 @@ namespace Gardalor.GUI
                 return;
             }
 
-            _interactiveSearch?.StopSearch();
-            _interactiveSearch?.Dispose();
+            _searchLogic.StopSearch();
+            _searchLogic.ClearLogic();
             _searchResultVm.Clear();
-            _lastObjectsOfPage.Clear();
             _pageNumber = 0;
-
-            _interactiveSearch = new InteractiveSearch(_frameDecodingService, VisualizeFramePart, SearchFinished,
-                _searchResultVm.RemoveElementWithMaxTime, new TimeSolver(), _commonConfigReader, _multiServerConfigReader);
 
             var searchParams = new InteractiveSearchParams
             {
@@ -118,10 +130,18 @@ namespace Gardalor.GUI
                 objectsNum = ObjectsPerPage,
                 IndexatorParams = new IndexatorSearchParams()
             };
-            searchParams.IndexatorParams.TypeOfObjects.Add((PossibleClasses)ObjectClassComboBox.SelectedItem);
+            var selectedType = (SearchFilterType)FilterTypeComboBox.SelectedItem;
+            foreach (var filterType in _searchLogic.GetFilterTypes())
+            {
+                if (_searchLogic.GetSearchFilter(filterType) is SearchFilterBase filter)
+                {
+                    filter.IsActive = filterType == selectedType || (filter is SharedSearchFilterBase && filter.IsReady);
+                    await filter.ApplyFilterToSearchParamsAsync(searchParams);
+                }
+            }
 
             SetSearching(true);
-            _interactiveSearch.BeginDownload(channels, searchParams);
+            _searchLogic.StartSearch(channels, searchParams);
         }
 
         private void NextPageButton_OnClick(object sender, RoutedEventArgs e)
@@ -129,32 +149,20 @@ namespace Gardalor.GUI
             _pageNumber++;
             _searchResultVm.Clear();
             SetSearching(true);
-            _interactiveSearch.BeginDownload(_lastObjectsOfPage.GetLastObjects(_pageNumber), _pageNumber);
+            _searchLogic.StartSearch(_pageNumber);
         }
 
         private void StopButton_OnClick(object sender, RoutedEventArgs e)
         {
-            _interactiveSearch?.StopSearch();
+            _searchLogic.StopSearch();
         }
 
-        private bool VisualizeFramePart(FramePartWithReqId framePart)
+        private void SearchFinished(bool nextPageAvailable, int pageNumber)
         {
-            var channel = _commonConfigReader.GetCommonConfig().ChannelsConfig.GetChannel(((FrameLink)framePart.Link).srcid);
-            _searchResultVm.AddElement(new FramePartWithReqIdVm(framePart, channel, _indexVisualiser));
-            return true;
-        }
-
-        private void SearchFinished(bool isCanceled, bool noMoreResults, Dictionary<Guid, FramePartLink> channelsLastMap, int pageNumber)
-        {
-            if (channelsLastMap != null && !isCanceled && (pageNumber == -1 || pageNumber >= _lastObjectsOfPage.PagesCount))
-            {
-                _lastObjectsOfPage.Add(channelsLastMap);
-            }
-
             Dispatcher.BeginInvoke(new Action(() =>
             {
                 SetSearching(false);
-                NextPageButton.IsEnabled = !isCanceled && !noMoreResults && _pageNumber < _lastObjectsOfPage.PagesCount;
+                NextPageButton.IsEnabled = nextPageAvailable;
                 StatusText.Text = _searchResultVm.SearchResults.Count.ToString();
             }));
         }

@@ -1,12 +1,15 @@
 // Stand-in for the server's object index used by the interactive archive search: the objects
 // that the configuration lists inside its archive records (<Record><Object id time class
-// category /></Record>, times in UTC). A search answers, per requested channel and interval, the
-// objects of the requested classes and vehicle categories inside the channel's records, after the
-// start object, in time order and at most the requested count.
+// category track /></Record>, times in UTC; the track lists the object's positions as "x,y" parts
+// of the frame's width and height). A search answers, per requested channel and interval, the
+// objects of the requested classes and vehicle categories inside the channel's records whose track
+// enters each requested zone and crosses each requested line, after the start object, in time
+// order and at most the requested count.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Windows;
 using System.Xml.Linq;
 using Gardalor.Analysis;
 using Gardalor.Archiving;
@@ -31,7 +34,11 @@ namespace Server
                     ObjectClass = (PossibleClasses)Enum.Parse(typeof(PossibleClasses), (string)o.Attribute("class")),
                     Category = (string)o.Attribute("category") == null
                         ? (VehicleCategories?)null
-                        : (VehicleCategories)Enum.Parse(typeof(VehicleCategories), (string)o.Attribute("category"))
+                        : (VehicleCategories)Enum.Parse(typeof(VehicleCategories), (string)o.Attribute("category")),
+                    Track = ((string)o.Attribute("track") ?? string.Empty)
+                        .Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)
+                        .Select(p => p.Split(',')).Select(p => new Point(double.Parse(p[0], CultureInfo.InvariantCulture), double.Parse(p[1], CultureInfo.InvariantCulture)))
+                        .ToList()
                 })).OrderBy(o => o.Time).ToList();
         }
 
@@ -65,7 +72,22 @@ namespace Server
                 return false;
 
             var categories = indexatorParams.SubTypeOfObjects;
-            return categories.Count == 0 || (indexedObject.Category.HasValue && categories.Contains((int)indexedObject.Category.Value));
+            if (categories.Count > 0 && !(indexedObject.Category.HasValue && categories.Contains((int)indexedObject.Category.Value)))
+                return false;
+
+            var track = indexedObject.Track;
+            return indexatorParams.Zones.All(zone => track.Any(zone.Contains))
+                && indexatorParams.Lines.All(line => track.Zip(track.Skip(1), (a, b) => Crosses(a, b, line[0], line[1])).Any(c => c));
+        }
+
+        private static bool Crosses(Point a, Point b, Point c, Point d)
+        {
+            return Side(c, d, a) * Side(c, d, b) < 0 && Side(a, b, c) * Side(a, b, d) < 0;
+        }
+
+        private static double Side(Point from, Point to, Point point)
+        {
+            return (to.X - from.X) * (point.Y - from.Y) - (to.Y - from.Y) * (point.X - from.X);
         }
 
         private static DateTime ParseUtc(string text)
@@ -85,6 +107,8 @@ namespace Server
             public PossibleClasses ObjectClass { get; set; }
 
             public VehicleCategories? Category { get; set; }
+
+            public List<Point> Track { get; set; }
         }
     }
 }

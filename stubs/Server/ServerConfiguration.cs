@@ -145,6 +145,7 @@ namespace Server
                     Ip = (string)c.Attribute("ip"),
                     DevTypeId = (Guid?)c.Attribute("devType") ?? Guid.Empty,
                     IsProxyEnabled = (bool?)c.Attribute("proxy") ?? false,
+                    IsIndexatorEnabled = (bool?)c.Attribute("indexator") ?? false,
                     ServerId = (Guid?)c.Attribute("server") ?? CommonConfig.Servers[0].Id,
                     AttachedAnalysts = c.Elements("Analyst").Select(a => (Guid)a.Attribute("id")).ToList()
                 };

@@ -9,6 +9,9 @@ namespace Gardalor.Analysis
         Vehicle = 2,
         Car = Vehicle,
         Motion = 3,
-        Prohibited = 4
+        Prohibited = 4,
+        Face = 5,
+        Bag = 6,
+        Animal = 7
     }
 }

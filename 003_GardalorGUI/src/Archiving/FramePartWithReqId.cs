@@ -1,5 +1,6 @@
 using System;
 using Gardalor.Archiving.InteractiveSearch;
+using MacroscopSDK;
 
 namespace Gardalor.Archiving
 {
@@ -8,6 +9,8 @@ namespace Gardalor.Archiving
         public FramePartLink Link { get; set; }
 
         public InteractiveSearchStatus SearchStatus { get; set; }
+
+        public IDecodedVideoFrame MotionObjectFrame { get; set; }
 
         public void Dispose()
         {

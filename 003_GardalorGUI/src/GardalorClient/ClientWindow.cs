@@ -353,6 +353,7 @@ namespace Gardalor.GUI.GardalorClient
                 _fullScreenController, _archiveFramesReceiverFabric, _analyseSystemFabric, _viewerTitleParameters, _archiveEventsReader,
                 _productTypeServicesProvider, _clientConfigsPath, _userAuthenticationService);
             _gridsController.GridPlaced += grid => _gridArea.Content = grid;
+            _gridsController.GridPlaced += SubscribeInteractiveSearch;
             _gridsController.ViewConfigChanged += RaiseChannelsConfigChanged;
 
             _archiveExportService = new ArchiveExportService(_archiveIntervalsProvider, _channelsConfigReader, _multiServerConfigReader,
@@ -371,6 +372,20 @@ namespace Gardalor.GUI.GardalorClient
             _gridsController.Initialize(_guardController.GuardChannels, new MissedAlarmController(), _multiMonitorsController,
                 new CrossCameraTrackingInGridController(_crossCameraTrackingService), _commonConfigReader, _rtChannelsProvider,
                 new AutoSwitcherViewsController(_gridsController, _gridsController), null, _gridsProvider);
+        }
+
+        private void SubscribeInteractiveSearch(IChannelsGrid grid)
+        {
+            if (grid is ISurveillanceGridEx surveillanceGrid)
+            {
+                surveillanceGrid.InteractiveSearchPatternSelected -= OnInteractiveSearchPatternSelected;
+                surveillanceGrid.InteractiveSearchPatternSelected += OnInteractiveSearchPatternSelected;
+            }
+        }
+
+        private void OnInteractiveSearchPatternSelected(int placeIndex, Guid channelId)
+        {
+            _toolPanelController?.OpenUnifiedSearch();
         }
 
         private void OpenVideowallController()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Windows;
 using Gardalor.Analysis;
 
 namespace Gardalor.Archiving.InteractiveSearch
@@ -14,5 +15,9 @@ namespace Gardalor.Archiving.InteractiveSearch
         public List<IndexatorPattern> ObjectPatterns { get; } = new List<IndexatorPattern>();
 
         public List<IndexatorPattern> ObjectPatternsInterCameraSearchOfLastSearch { get; set; }
+
+        public List<Rect> Zones { get; } = new List<Rect>();
+
+        public List<Point[]> Lines { get; } = new List<Point[]>();
     }
 }

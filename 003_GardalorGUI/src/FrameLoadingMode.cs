@@ -1,0 +1,7 @@
+namespace Gardalor.GUI
+{
+    public enum FrameLoadingMode
+    {
+        Default
+    }
+}
