@@ -9,7 +9,6 @@ using Gardalor.Archiving.InteractiveSearch;
 using Gardalor.Config;
 using Gardalor.GUI.ArchiveSearch;
 using Gardalor.GUI.FiltersConstructor;
-using CommonTools.Indexing;
 using GUISDK;
 using GUISDK.GuiEngine;
 
@@ -57,8 +56,8 @@ namespace Gardalor.GUI
             ResultsList.ItemsSource = _searchResultVm.SearchResults;
             StartDatePicker.SelectedDate = DateTime.Today.AddDays(-1);
             EndDatePicker.SelectedDate = DateTime.Today.AddDays(1);
-            FilterTypeComboBox.ItemsSource = _searchLogic.GetFilterTypes();
-            FilterTypeComboBox.SelectedIndex = 0;
+            FilterComboBox.ItemsSource = _searchLogic.GetFilterTypes().Select(_searchLogic.CreateFilter).ToList();
+            FilterComboBox.SelectedIndex = 0;
         }
 
         public event Action Closed;
@@ -98,13 +97,11 @@ namespace Gardalor.GUI
         /// <summary>
         /// Показывает настройки выбранного фильтра; область и линию рисуют на кадре первой выбранной камеры.
         /// </summary>
-        private void FilterTypeComboBox_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void FilterComboBox_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var filterType = (SearchFilterType)FilterTypeComboBox.SelectedItem;
             _archiveGetFrameHelper.ChannelId = ChannelsList.SelectedItems.Cast<SecChannel>().Select(c => c.Id).FirstOrDefault();
             _archiveGetFrameHelper.TimeUtc = (StartDatePicker.SelectedDate ?? DateTime.Today).ToUniversalTime();
-            var filter = _searchLogic.GetSearchFilter(filterType) ?? _searchLogic.CreateFilter(filterType);
-            FilterSettings.Content = filter?.SettingsUc;
+            FilterSettings.Content = ((SearchFilterBase)FilterComboBox.SelectedItem).SettingsUc;
         }
 
         /// <summary>
@@ -130,14 +127,10 @@ namespace Gardalor.GUI
                 objectsNum = ObjectsPerPage,
                 IndexatorParams = new IndexatorSearchParams()
             };
-            var selectedType = (SearchFilterType)FilterTypeComboBox.SelectedItem;
-            foreach (var filterType in _searchLogic.GetFilterTypes())
+            foreach (SearchFilterBase filter in FilterComboBox.Items)
             {
-                if (_searchLogic.GetSearchFilter(filterType) is SearchFilterBase filter)
-                {
-                    filter.IsActive = filterType == selectedType || (filter is SharedSearchFilterBase && filter.IsReady);
-                    await filter.ApplyFilterToSearchParamsAsync(searchParams);
-                }
+                filter.IsActive = filter == FilterComboBox.SelectedItem || (filter is SharedSearchFilterBase && filter.IsReady);
+                await filter.ApplyFilterToSearchParamsAsync(searchParams);
             }
 
             SetSearching(true);
