@@ -151,6 +151,7 @@ namespace Server
                     DevTypeId = (Guid?)c.Attribute("devType") ?? Guid.Empty,
                     IsProxyEnabled = (bool?)c.Attribute("proxy") ?? false,
                     IsSoundOn = c.Attribute("sound") != null,
+                    IsIndexatorEnabled = (bool?)c.Attribute("indexator") ?? false,
                     ServerId = (Guid?)c.Attribute("server") ?? CommonConfig.Servers[0].Id,
                     AttachedAnalysts = c.Elements("Analyst").Select(a => (Guid)a.Attribute("id")).ToList()
                 };

@@ -368,6 +368,7 @@ namespace Gardalor.GUI.GardalorClient
                 _fullScreenController, _archiveFramesReceiverFabric, _analyseSystemFabric, _viewerTitleParameters, _archiveEventsReader,
                 _productTypeServicesProvider, _clientConfigsPath, _userAuthenticationService);
             _gridsController.GridPlaced += grid => _gridArea.Content = grid;
+            _gridsController.GridPlaced += SubscribeInteractiveSearch;
             _gridsController.ViewConfigChanged += RaiseChannelsConfigChanged;
             _gridsController.GridModeChanged += ShowArchiveFragmentsModePanel;
 
@@ -429,6 +430,20 @@ namespace Gardalor.GUI.GardalorClient
                 _toolPanelController.OpenUnifiedLog(new UnifiedLogSearchParams());
             else
                 _userInteractiveService.ShowInfo(item.Description.FullText);
+        }
+
+        private void SubscribeInteractiveSearch(IChannelsGrid grid)
+        {
+            if (grid is ISurveillanceGridEx surveillanceGrid)
+            {
+                surveillanceGrid.InteractiveSearchPatternSelected -= OnInteractiveSearchPatternSelected;
+                surveillanceGrid.InteractiveSearchPatternSelected += OnInteractiveSearchPatternSelected;
+            }
+        }
+
+        private void OnInteractiveSearchPatternSelected(int placeIndex, Guid channelId)
+        {
+            _toolPanelController?.OpenUnifiedSearch();
         }
 
         private void OpenVideowallController()
