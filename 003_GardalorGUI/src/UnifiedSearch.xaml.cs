@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using CommonTools.Indexing;
 using Gardalor.Archiving;
 using Gardalor.Archiving.InteractiveSearch;
 using Gardalor.Config;
@@ -16,8 +17,9 @@ namespace Gardalor.GUI
 {
     /// <summary>
     /// Поиск объектов по фильтру (класс объекта, область, линия) в архиве выбранных камер, постранично.
+    /// Камеры, интервал и общие фильтры (область, линия) задаёт GeneralSettingsVm.
     /// </summary>
-    internal partial class UnifiedSearch : IDisposable, ICloseableContent
+    internal partial class UnifiedSearch : IDisposable, ICloseableContent, IUnifiedSearchFiltersManager
     {
         private const int ObjectsPerPage = 50;
 
@@ -25,6 +27,7 @@ namespace Gardalor.GUI
         private readonly SearchResultVm _searchResultVm = new SearchResultVm();
         private readonly ArchiveGetFrameHelper _archiveGetFrameHelper;
         private readonly InteractiveSearchLogic _searchLogic;
+        private readonly GeneralSettingsVm _generalSettingsVm;
 
         private int _pageNumber;
 
@@ -54,31 +57,74 @@ namespace Gardalor.GUI
             InitializeComponent();
 
             ResultsList.ItemsSource = _searchResultVm.SearchResults;
-            StartDatePicker.SelectedDate = DateTime.Today.AddDays(-1);
-            EndDatePicker.SelectedDate = DateTime.Today.AddDays(1);
-            FilterComboBox.ItemsSource = _searchLogic.GetFilterTypes().Select(_searchLogic.CreateFilter).ToList();
+            FilterComboBox.ItemsSource = _searchLogic.GetFilterTypes().Select(_searchLogic.CreateFilter).Where(f => !(f is SharedSearchFilterBase)).ToList();
             FilterComboBox.SelectedIndex = 0;
+
+            _generalSettingsVm = new GeneralSettingsVm(this, commonConfigReader, windowPresenter, ((SearchFilterBase)FilterComboBox.SelectedItem).GetFilterType());
+            _generalSettingsVm.FilterChanged += OnFilterChanged;
+            _generalSettingsVm.SetTime(DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1));
+            DataContext = _generalSettingsVm;
         }
 
         public event Action Closed;
 
-        /// <summary>
-        /// Камеры для поиска - все камеры конфигурации; выбраны те, что показаны в раскладке (если ни одной - все).
-        /// </summary>
+        public IInteractiveSearchLogic InteractiveSearchLogic => _searchLogic;
+
         public Task InitializeAsync(IToolPanelExternalData externalData)
         {
-            var channels = _commonConfigReader.ConfigExists
-                ? _commonConfigReader.GetCommonConfig().ChannelsConfig.SecChannels.ToList()
-                : new List<SecChannel>();
-            var channelsInView = externalData?.GetSelectedChannels() ?? new List<Guid>();
+            return _generalSettingsVm.InitializeChannelsTreeAsync(GeneralSettingsView.ChannelsTree);
+        }
 
-            ChannelsList.ItemsSource = channels;
-            foreach (var channel in channels.Where(c => channelsInView.Count == 0 || channelsInView.Contains(c.Id)))
+        /// <summary>
+        /// Искать можно по камерам, у которых включён индексатор.
+        /// </summary>
+        public Task<List<Guid>> GetAvailableChannelsAsync(SearchFilterType filterType)
+        {
+            return Task.FromResult(_commonConfigReader.ConfigExists
+                ? _commonConfigReader.GetCommonConfig().ChannelsConfig.SecChannels.Where(c => c.IsIndexatorEnabled).Select(c => c.Id).ToList()
+                : new List<Guid>());
+        }
+
+        /// <summary>
+        /// Область и линию рисуют на кадре первой выбранной камеры.
+        /// </summary>
+        public Task UpdateSharedSearchFilterAsync(List<Guid> channels)
+        {
+            _archiveGetFrameHelper.ChannelId = channels.FirstOrDefault();
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Параметры поиска по выбранному фильтру и по настроенным общим фильтрам (область, линия).
+        /// </summary>
+        public async Task<InteractiveSearchParams> GetCurrentInteractiveSearchParamsAsync(int totalWantVisualizePerPage, DateTime start, DateTime end, List<Guid> channels)
+        {
+            var searchParams = new InteractiveSearchParams
             {
-                ChannelsList.SelectedItems.Add(channel);
+                fromTime = start,
+                toTime = end,
+                objectsNum = totalWantVisualizePerPage,
+                IndexatorParams = new IndexatorSearchParams()
+            };
+            var filter = (SearchFilterBase)FilterComboBox.SelectedItem;
+            filter.IsActive = true;
+            await filter.ApplyFilterToSearchParamsAsync(searchParams);
+            foreach (var settings in _generalSettingsVm.SearchFiltersSettingsVm.SearchSettings)
+            {
+                var sharedFilter = (SearchFilterBase)_searchLogic.GetSearchFilter(settings.FilterType);
+                sharedFilter.IsActive = settings.IsSearchAvailable && settings.AreSettingsApplied;
+                await sharedFilter.ApplyFilterToSearchParamsAsync(searchParams);
             }
 
-            return Task.CompletedTask;
+            return searchParams;
+        }
+
+        /// <summary>
+        /// Линию, как и область, рисуют на кадре одной камеры.
+        /// </summary>
+        public async Task<bool> IsLineCrossSearchEnabled(List<Guid> channels, SearchFilterType filterType)
+        {
+            return channels.Count == 1 && (await GetAvailableChannelsAsync(filterType)).Contains(channels[0]);
         }
 
         public bool TryClose()
@@ -90,17 +136,19 @@ namespace Gardalor.GUI
 
         public void Dispose()
         {
+            _generalSettingsVm.FilterChanged -= OnFilterChanged;
+            _generalSettingsVm.Dispose();
             _searchLogic.Dispose();
             _searchResultVm.Clear();
         }
 
-        /// <summary>
-        /// Показывает настройки выбранного фильтра; область и линию рисуют на кадре первой выбранной камеры.
-        /// </summary>
+        private void OnFilterChanged()
+        {
+            _archiveGetFrameHelper.TimeUtc = _generalSettingsVm.TimeSelectorVm.StartDateTimeLocal.ToUniversalTime();
+        }
+
         private void FilterComboBox_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            _archiveGetFrameHelper.ChannelId = ChannelsList.SelectedItems.Cast<SecChannel>().Select(c => c.Id).FirstOrDefault();
-            _archiveGetFrameHelper.TimeUtc = (StartDatePicker.SelectedDate ?? DateTime.Today).ToUniversalTime();
             FilterSettings.Content = ((SearchFilterBase)FilterComboBox.SelectedItem).SettingsUc;
         }
 
@@ -109,8 +157,8 @@ namespace Gardalor.GUI
         /// </summary>
         private async void SearchButton_OnClick(object sender, RoutedEventArgs e)
         {
-            var channels = ChannelsList.SelectedItems.Cast<SecChannel>().Select(c => c.Id).ToList();
-            if (channels.Count == 0 || StartDatePicker.SelectedDate == null || EndDatePicker.SelectedDate == null)
+            var channels = _generalSettingsVm.SelectedChannels;
+            if (channels.Count == 0)
             {
                 return;
             }
@@ -120,19 +168,7 @@ namespace Gardalor.GUI
             _searchResultVm.Clear();
             _pageNumber = 0;
 
-            var searchParams = new InteractiveSearchParams
-            {
-                fromTime = StartDatePicker.SelectedDate.Value.ToUniversalTime(),
-                toTime = EndDatePicker.SelectedDate.Value.ToUniversalTime(),
-                objectsNum = ObjectsPerPage,
-                IndexatorParams = new IndexatorSearchParams()
-            };
-            foreach (SearchFilterBase filter in FilterComboBox.Items)
-            {
-                filter.IsActive = filter == FilterComboBox.SelectedItem || (filter is SharedSearchFilterBase && filter.IsReady);
-                await filter.ApplyFilterToSearchParamsAsync(searchParams);
-            }
-
+            var searchParams = await _generalSettingsVm.GetCurrentInteractiveSearchParamsAsync(ObjectsPerPage);
             SetSearching(true);
             _searchLogic.StartSearch(channels, searchParams);
         }

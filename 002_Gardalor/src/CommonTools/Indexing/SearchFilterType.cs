@@ -7,12 +7,12 @@ namespace CommonTools.Indexing
         Vehicle,
         VehicleSample,
         FaceFilter,
-        FootPath,
-        Line,
         LineCross,
-        LineDetect,
-        Zone,
         PositionFilter,
-        Other
+        Other,
+        FootPath = PositionFilter,
+        Zone = PositionFilter,
+        Line = LineCross,
+        LineDetect = LineCross
     }
 }
