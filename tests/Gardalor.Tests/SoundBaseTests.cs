@@ -36,10 +36,10 @@ namespace Gardalor.Tests
             var started = new ManualResetEventSlim();
             var thread = ThreadWrapper.Run(args =>
             {
-                started.Set();
                 while (args.IsNotCanceled)
                 {
                     Interlocked.Increment(ref loops);
+                    started.Set();
                     Thread.Sleep(1);
                 }
                 ended = true;
