@@ -10,11 +10,13 @@ using Gardalor.GUI;
 using Gardalor.GUI.Authentication;
 using Gardalor.GUI.Authentication.Cloud;
 using Gardalor.GUI.AutoUpdate;
+using Gardalor.GUI.Common.ClientConfig;
 using Gardalor.GUI.GardalorClient;
 using Gardalor.GUI.Security;
 using Gardalor.GUI.Security.DigitalSignature;
 using Gardalor.GUI.Themes;
 using Gardalor.Network;
+using Gardalor.SelfDiagnostics.Issues;
 using Gardalor.Services;
 using Gardalor.Support;
 using GUISDK;
@@ -34,6 +36,7 @@ namespace GardalorClient
         private GuardController _guardController;
         private ClientConfigsProvider _clientConfigsProvider;
         private PluginClientToolSet _pluginClientToolSet;
+        private ClientCommonConfigChangesDetector _commonConfigChangesDetector;
 
         protected override void OnStartup(StartupEventArgs e)
         {
@@ -61,6 +64,7 @@ namespace GardalorClient
 
         protected override void OnExit(ExitEventArgs e)
         {
+            _commonConfigChangesDetector?.Dispose();
             _guardController?.Dispose();
             _pluginClientToolSet?.Dispose();
             _multiMonitorsController?.Dispose();
@@ -172,6 +176,10 @@ namespace GardalorClient
             clientWindow.ClientLibServicesFabric = server.ClientLibServicesFabric;
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
+            server.ConfigController.ConfigChangedCritical += () => Dispatcher.BeginInvoke(new Action(clientTerminator.Reload));
+            _commonConfigChangesDetector = new ClientCommonConfigChangesDetector(server.ConfigController, new CloudSingleUserCommonConfigProvider(null),
+                server.ClientLibServicesFabric, server.UserAuthenticationController.GetUserCredentials());
+            _commonConfigChangesDetector.ConfigurationChanged += () => issueRaiser.RaiseIssue(new ClientIssue(IssueCode.ReloadApplicationRequired));
 
             var clientWindowHost = new ClientWindowHost(clientWindow, clientTerminator, appTerminator, Strings.Configurator.ConfigStorage.ClientName);
             clientWindowHost.SetWindowSizeVirtualDisplayPositionStyle(

@@ -882,6 +882,8 @@ namespace Localization
 
                 public static string PossibleProxyModeNotActivatedShort => LocalizationManager.Instance.Translate("GUI.SelfDiagnostics.PossibleProxyModeNotActivatedShort");
 
+                public static string ReloadApplicationRequired => LocalizationManager.Instance.Translate("GUI.SelfDiagnostics.ReloadApplicationRequired");
+
                 public static string SkippedAlarmFull => LocalizationManager.Instance.Translate("GUI.SelfDiagnostics.SkippedAlarmFull");
 
                 public static string SkippedAlarmShort => LocalizationManager.Instance.Translate("GUI.SelfDiagnostics.SkippedAlarmShort");

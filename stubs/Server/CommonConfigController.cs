@@ -1,5 +1,6 @@
 // Stand-in for the server's client library: holds the configuration the client received and
-// serves it to the client's readers.
+// serves it to the client's readers, and tells the client once when that configuration has been
+// changed so that the client must reload.
 using System;
 using Gardalor.Config;
 
@@ -9,6 +10,9 @@ namespace Server
     {
         private readonly object _locker = new object();
         private CommonConfig _commonConfig;
+        private bool _configChangedCritical;
+
+        public event Action ConfigChangedCritical;
 
         public bool ConfigExists
         {
@@ -40,11 +44,24 @@ namespace Server
             }
         }
 
-        /// <summary>
-        /// The stand-in takes no configuration changes from the client, so there is no changed state to drop.
-        /// </summary>
         public void ResetChangedConfigState()
         {
+            lock (_locker)
+            {
+                _configChangedCritical = false;
+            }
+        }
+
+        public void OnConfigChangedCritical()
+        {
+            lock (_locker)
+            {
+                if (_configChangedCritical)
+                    return;
+                _configChangedCritical = true;
+            }
+
+            ConfigChangedCritical?.Invoke();
         }
     }
 }

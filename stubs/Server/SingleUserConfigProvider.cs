@@ -1,5 +1,5 @@
 // Stand-in for the server's client library: fetches the configuration as one user sees it from
-// the in-process server, after checking the user's name and password hash.
+// the in-process server, after checking the user's name and password hash and that the user is not blocked.
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
@@ -29,6 +29,8 @@ namespace Server
             User user = _configuration.FindUser(_authInfo);
             if (user == null)
                 throw new ConfigProviderException(Strings.Common.MsgWrongAuthentificate);
+            if (user.IsBlocked)
+                throw new ConfigProviderUserBlockedException(Strings.ConfigStorage.Errors.UserBlocked);
 
             return _configuration.GetUserConfig(user);
         }

@@ -14,6 +14,8 @@ namespace Gardalor.Config
     {
         public Guid Id { get; set; }
 
+        public Guid RevId { get; set; }
+
         public string Name { get; set; }
 
         public int ServersCount { get; set; }

@@ -4,7 +4,7 @@ using Gardalor.Network;
 
 namespace Gardalor
 {
-    public class Credentials : ClientConnectionCredentialsBase, IGardalorClientServerCredentials
+    public class Credentials : ClientConnectionCredentialsBase, IGardalorClientServerCredentials, ICredentials
     {
         private readonly AuthInfo _authInfo;
         private NetworkProtocol _connectionProtocol;
@@ -81,6 +81,16 @@ namespace Gardalor
         public NetworkProtocol Connection => _connectionProtocol;
 
         public string GetUrl()
+        {
+            return GetServerUrls();
+        }
+
+        AuthInfo ICredentials.GetProfile()
+        {
+            return _authInfo;
+        }
+
+        string ICredentials.GetServerAddress()
         {
             return GetServerUrls();
         }

@@ -49,6 +49,11 @@ namespace Gardalor
             ClientLogger.LogWarning(message);
         }
 
+        public static void LogWarning(Exception exception, string message)
+        {
+            ClientLogger.LogWarning(message + ": " + exception);
+        }
+
         public static void LogInfo(Exception exception, string message)
         {
             ClientLogger.LogInfo(string.IsNullOrEmpty(message) ? exception.ToString() : message + ": " + exception);

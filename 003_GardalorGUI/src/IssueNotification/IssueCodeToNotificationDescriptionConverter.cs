@@ -93,6 +93,10 @@ namespace Gardalor.GUI.IssueNotification
             {
                 IssueCode.VidolAlarmFilesRemovingError,
                 new NotificationDescription("{0}", Strings.UnifiedLog.EventDescriptions.EpisodeSaveFailed)
+            },
+            {
+                IssueCode.ReloadApplicationRequired,
+                new NotificationDescription(string.Empty, Strings.GUI.SelfDiagnostics.ReloadApplicationRequired)
             }
         };
 

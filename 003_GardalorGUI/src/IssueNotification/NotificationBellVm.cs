@@ -124,7 +124,8 @@ namespace Gardalor.GUI.IssueNotification
             }
 
             var item = CreateNotification(issue.Code, description);
-            item.NotificationClosed += CloseNotification;
+            if (item is ClosableNotificationItemVm closable)
+                closable.NotificationClosed += CloseNotification;
             Notifications.Insert(0, item);
             if (IsListOpen)
                 return;
@@ -132,7 +133,7 @@ namespace Gardalor.GUI.IssueNotification
             _hidingController.BeginHidingNotification(item.Id);
         }
 
-        private ClosableNotificationItemVm CreateNotification(IssueCode code, NotificationDescription description)
+        private NotificationItemVm CreateNotification(IssueCode code, NotificationDescription description)
         {
             switch (code)
             {
@@ -148,6 +149,8 @@ namespace Gardalor.GUI.IssueNotification
                     var certificate = new UntrustedSslCertificateNotificationItemVm(description);
                     certificate.UntrustedSslCertificateNotificationOpened += OpenNotification;
                     return certificate;
+                case IssueCode.ReloadApplicationRequired:
+                    return new ReloadApplicationNotificationItemVm(code, description);
                 default:
                     var issue = new IssueNotificationItemVm(code, description);
                     issue.FullDescriptionOpened += OpenNotification;

@@ -20,6 +20,15 @@ namespace Gardalor.RealTimeFrameProviding
             }
         }
 
+        public static void SubscribeSystemEvent(Guid subscriberId, Type eventType, EventHandler<NewChannelEventEventArgs> handler)
+        {
+            SubscribeSystemEvent(subscriberId, (sender, args) =>
+            {
+                if (eventType.IsInstanceOfType((object)args.ChEvent.SystemEvent ?? args.ChEvent.RawEvent))
+                    handler(sender, args);
+            });
+        }
+
         public static void UnsubscribeSystemEvent(Guid subscriberId)
         {
             lock (Subscribers)

@@ -2,6 +2,7 @@ namespace Gardalor.ClientServer.ClientLib
 {
     public enum ClientsConfigPriority
     {
-        NetworkHighLocalLow
+        NetworkHighLocalLow,
+        Optimistic
     }
 }

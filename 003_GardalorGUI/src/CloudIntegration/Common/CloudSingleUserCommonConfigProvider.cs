@@ -1,9 +1,10 @@
 using System;
 using Gardalor.ClientServer;
+using Gardalor.GUI.Common.ClientConfig;
 
 namespace Gardalor.CloudIntegration.Common
 {
-    public class CloudSingleUserCommonConfigProvider
+    public class CloudSingleUserCommonConfigProvider : ICloudSingleUserCommonConfigProvider
     {
         private readonly ICloudCommonConfigReceiver _cloudCommonConfigReceiver;
 
@@ -26,6 +27,11 @@ namespace Gardalor.CloudIntegration.Common
             }
 
             return _cloudCommonConfigReceiver.ReceiveCommonConfig(credentials) ?? CloudConfigReceivingResult.NotNeedWork;
+        }
+
+        public CloudConfigReceivingResult GetSingleUserCommonConfig(ICredentials credentials)
+        {
+            return GetCommonConfig(credentials as ClientConnectionCredentialsBase);
         }
     }
 }

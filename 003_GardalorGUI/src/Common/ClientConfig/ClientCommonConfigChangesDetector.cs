@@ -1,5 +1,6 @@
 using System;
 using Gardalor.ClientServer;
+using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
 using Gardalor.RealTimeFrameProviding;
 using Gardalor.Util.TaskUtility;
@@ -29,7 +30,7 @@ namespace Gardalor.GUI.Common.ClientConfig
             _clientLibServicesFabric = clientLibServicesFabric;
             _credentials = credentials;
 
-            McAppContext.SubscribeSystemEvent(
+            EventProvider.SubscribeSystemEvent(
                 CommonConfigChangedEventSubscriberId,
                 typeof(CmnConfigChangedEvent),
                 OnNewCommonConfigChangedEvent);
@@ -37,7 +38,7 @@ namespace Gardalor.GUI.Common.ClientConfig
 
         public event Action ConfigurationChanged;
 
-        public void Dispose() => McAppContext.UnsubscribeSystemEvents(CommonConfigChangedEventSubscriberId);
+        public void Dispose() => EventProvider.UnsubscribeSystemEvent(CommonConfigChangedEventSubscriberId);
 
         private void OnNewCommonConfigChangedEvent(object sender, NewChannelEventEventArgs ea)
         {
@@ -73,7 +74,7 @@ namespace Gardalor.GUI.Common.ClientConfig
                             : _reloadModeProvider.GetReloadMode(singleUserCommonConfig))
                 {
                     case ReloadMode.Delayed:
-                        McLogFile.GetLogger().LogInfo(
+                        Logger.GetLogger().LogInfo(
                             "The configuration has been changed but the client reload has been configured to be delayed");
                         ConfigurationChanged?.Invoke();
                         break;
@@ -91,7 +92,7 @@ namespace Gardalor.GUI.Common.ClientConfig
             }
             catch (Exception e)
             {
-                McLogFile.LogWarning(e, "can't check new common config for critical changes");
+                Logger.LogWarning(e, "can't check new common config for critical changes");
             }
         }
 
@@ -113,7 +114,7 @@ namespace Gardalor.GUI.Common.ClientConfig
             }
             catch (ConfigProviderUserBlockedException)
             {
-                McLogFile.GetLogger().LogInfo("Current user has been blocked. Reload client.");
+                Logger.GetLogger().LogInfo("Current user has been blocked. Reload client.");
                 _commonConfigController.OnConfigChangedCritical();
             }
             catch (ConfigProviderException)

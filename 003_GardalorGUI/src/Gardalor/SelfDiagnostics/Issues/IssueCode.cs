@@ -24,6 +24,7 @@ namespace Gardalor.SelfDiagnostics.Issues
         VideoAnalyticsServerLostAnalyticsServicesConnection,
         FaceRecognitionServerRequiresUpdate,
         EpisodeSaveFailed,
-        VidolAlarmFilesRemovingError
+        VidolAlarmFilesRemovingError,
+        ReloadApplicationRequired
     }
 }

@@ -1,0 +1,9 @@
+using System;
+
+namespace Gardalor.GUI.Common.ClientConfig
+{
+    public interface ICommonConfigChangesDetector
+    {
+        event Action ConfigurationChanged;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Gardalor.GUI.Common.ClientConfig
+{
+    internal enum ReloadMode
+    {
+        NotNeeded,
+        Delayed,
+        Forced
+    }
+}

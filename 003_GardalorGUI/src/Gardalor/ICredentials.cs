@@ -1,0 +1,11 @@
+using Gardalor.ClientServer;
+
+namespace Gardalor
+{
+    public interface ICredentials
+    {
+        AuthInfo GetProfile();
+
+        string GetServerAddress();
+    }
+}
