@@ -3,26 +3,17 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using Gardalor.RealTimeFrameProviding;
 
 namespace Server
 {
-    public class FileFramesProvider : IRawFramesProvider
+    public class FileFramesProvider : PeriodicFramesProvider
     {
         private readonly List<byte[]> _frames;
 
         private readonly int _intervalMs;
 
-        private readonly object _locker = new object();
-
-        private Timer _timer;
-
         private int _nextFrameIndex;
-
-        private int _receiversCount;
-
-        public event NewRawFrameEventHandler NewRawFrame;
 
         public FileFramesProvider(string framesFilePath, int framesPerSecond)
         {
@@ -32,46 +23,21 @@ namespace Server
 
         public int FramesCount => _frames.Count;
 
-        /// <summary>
-        /// Each viewer of the channel starts the stream; it plays until the last of them stops it.
-        /// </summary>
-        public void Start()
-        {
-            lock (_locker)
-            {
-                _receiversCount++;
-                if (_timer != null || _frames.Count == 0)
-                {
-                    return;
-                }
-                _timer = new Timer(_ => SendNextFrame(), null, 0, _intervalMs);
-            }
-        }
+        protected override int IntervalMs => _intervalMs;
 
-        public void Stop()
-        {
-            lock (_locker)
-            {
-                if (_receiversCount == 0 || --_receiversCount > 0)
-                {
-                    return;
-                }
-                _timer?.Dispose();
-                _timer = null;
-            }
-        }
+        protected override bool CanSendFrames() => _frames.Count > 0;
 
-        internal void SendNextFrame()
+        protected override void SendNextFrame()
         {
             byte[] data;
-            lock (_locker)
+            lock (Locker)
             {
                 data = _frames[_nextFrameIndex];
                 _nextFrameIndex = (_nextFrameIndex + 1) % _frames.Count;
             }
 
             var frame = new RawMJPEGFrame(data) { TimeStamp = DateTime.UtcNow };
-            NewRawFrame?.Invoke(this, new NewRawFrameEventArgs(ChannelStreamTypes.MainVideo, frame));
+            RaiseNewRawFrame(new NewRawFrameEventArgs(ChannelStreamTypes.MainVideo, frame));
         }
 
         /// <summary>

@@ -4,20 +4,17 @@
 using System;
 using System.IO;
 using System.Text;
-using System.Threading;
 using Gardalor.RealTimeFrameProviding;
 
 namespace Server
 {
-    public class FileSoundFramesProvider : IRawFramesProvider
+    public class FileSoundFramesProvider : PeriodicFramesProvider
     {
         private const int FrameMs = 40;
 
         private readonly IRawFramesProvider _videoFramesProvider;
 
         private readonly string _soundFilePath;
-
-        private readonly object _locker = new object();
 
         private byte[] _samples;
 
@@ -29,58 +26,43 @@ namespace Server
 
         private int _offset;
 
-        private int _receiversCount;
-
-        private Timer _timer;
-
-        public event NewRawFrameEventHandler NewRawFrame;
-
         public FileSoundFramesProvider(IRawFramesProvider videoFramesProvider, string soundFilePath)
         {
             _videoFramesProvider = videoFramesProvider;
             _soundFilePath = soundFilePath;
             if (_videoFramesProvider != null)
             {
-                _videoFramesProvider.NewRawFrame += (sender, e) => NewRawFrame?.Invoke(this, e);
+                _videoFramesProvider.NewRawFrame += (sender, e) => RaiseNewRawFrame(e);
             }
         }
 
-        public void Start()
+        protected override int IntervalMs => FrameMs;
+
+        public override void Start()
         {
             _videoFramesProvider?.Start();
-            lock (_locker)
-            {
-                _receiversCount++;
-                if (_timer != null)
-                {
-                    return;
-                }
-                if (_samples == null)
-                {
-                    ReadWave(File.ReadAllBytes(_soundFilePath));
-                }
-                _timer = new Timer(_ => SendNextFrame(), null, 0, FrameMs);
-            }
+            base.Start();
         }
 
-        public void Stop()
+        public override void Stop()
         {
             _videoFramesProvider?.Stop();
-            lock (_locker)
-            {
-                if (_receiversCount == 0 || --_receiversCount > 0)
-                {
-                    return;
-                }
-                _timer?.Dispose();
-                _timer = null;
-            }
+            base.Stop();
         }
 
-        private void SendNextFrame()
+        protected override bool CanSendFrames()
+        {
+            if (_samples == null)
+            {
+                ReadWave(File.ReadAllBytes(_soundFilePath));
+            }
+            return true;
+        }
+
+        protected override void SendNextFrame()
         {
             byte[] data;
-            lock (_locker)
+            lock (Locker)
             {
                 int frameSize = _sampleRate * FrameMs / 1000 * _channels * _bitsPerSample / 8;
                 data = new byte[Math.Min(frameSize, _samples.Length - _offset)];
@@ -89,7 +71,7 @@ namespace Server
             }
 
             var frame = new RawPCMFrame(data, _sampleRate, _bitsPerSample, _channels) { TimeStamp = DateTime.UtcNow };
-            NewRawFrame?.Invoke(this, new NewRawFrameEventArgs(ChannelStreamTypes.MainSound, frame));
+            RaiseNewRawFrame(new NewRawFrameEventArgs(ChannelStreamTypes.MainSound, frame));
         }
 
         /// <summary>
