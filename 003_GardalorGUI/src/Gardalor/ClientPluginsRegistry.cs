@@ -14,21 +14,7 @@ namespace Gardalor
         public ClientPluginsRegistry(string pluginsFolder)
         {
             MenuItems = new Dictionary<Guid, ClientPluginDescriptions.MenuItemDescription>();
-            if (!Directory.Exists(pluginsFolder))
-                return;
-
-            foreach (var file in Directory.GetFiles(pluginsFolder, "*.dll"))
-            {
-                try
-                {
-                    foreach (var type in Assembly.LoadFrom(file).GetExportedTypes())
-                        TryAddMenuItem(type);
-                }
-                catch (Exception ex)
-                {
-                    ex.LogAsWarn("Failed to load the client plug-in " + file);
-                }
-            }
+            ForEachMenuItemType(pluginsFolder, typeof(IClientPluginMenuItem), AddMenuItem);
         }
 
         public Dictionary<Guid, ClientPluginDescriptions.MenuItemDescription> MenuItems { get; }
@@ -42,11 +28,34 @@ namespace Gardalor
             }
         }
 
-        private void TryAddMenuItem(Type type)
+        /// <summary>
+        /// Hands each creatable type of the folder's libraries that is a menu item of the given kind to addMenuItem;
+        /// a library that fails to load or to add its items is logged and skipped.
+        /// </summary>
+        internal static void ForEachMenuItemType(string pluginsFolder, Type menuItemType, Action<Type> addMenuItem)
         {
-            if (type.IsAbstract || !typeof(IClientPluginMenuItem).IsAssignableFrom(type) || type.GetConstructor(Type.EmptyTypes) == null)
+            if (!Directory.Exists(pluginsFolder))
                 return;
 
+            foreach (var file in Directory.GetFiles(pluginsFolder, "*.dll"))
+            {
+                try
+                {
+                    foreach (var type in Assembly.LoadFrom(file).GetExportedTypes())
+                    {
+                        if (!type.IsAbstract && menuItemType.IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+                            addMenuItem(type);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    ex.LogAsWarn("Failed to load the client plug-in " + file);
+                }
+            }
+        }
+
+        private void AddMenuItem(Type type)
+        {
             var item = (IClientPluginMenuItem)Activator.CreateInstance(type);
             MenuItems[type.GUID] = new ClientPluginDescriptions.MenuItemDescription(type, item.AttachedPluginIds?.ToList());
         }

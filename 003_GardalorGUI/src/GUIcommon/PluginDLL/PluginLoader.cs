@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Gardalor;
@@ -28,30 +27,11 @@ namespace GUIcommon.PluginDLL
         public PluginLoader(string pluginsFolder)
         {
             MenuItems = new Dictionary<Guid, MenuItemInfo>();
-            if (!Directory.Exists(pluginsFolder))
+            ClientPluginsRegistry.ForEachMenuItemType(pluginsFolder, typeof(ClientMenuItem), type =>
             {
-                return;
-            }
-
-            foreach (var file in Directory.GetFiles(pluginsFolder, "*.dll"))
-            {
-                try
-                {
-                    var assembly = Assembly.LoadFrom(file);
-                    var moduleId = assembly.GetCustomAttribute<GuidAttribute>();
-                    foreach (var type in assembly.GetExportedTypes())
-                    {
-                        if (!type.IsAbstract && typeof(ClientMenuItem).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
-                        {
-                            MenuItems[type.GUID] = new MenuItemInfo(type, moduleId == null ? null : new List<Guid> { new Guid(moduleId.Value) });
-                        }
-                    }
-                }
-                catch (Exception ex)
-                {
-                    ex.LogAsWarn("Failed to load the modules of " + file);
-                }
-            }
+                var moduleId = type.Assembly.GetCustomAttribute<GuidAttribute>();
+                MenuItems[type.GUID] = new MenuItemInfo(type, moduleId == null ? null : new List<Guid> { new Guid(moduleId.Value) });
+            });
         }
 
         public Dictionary<Guid, MenuItemInfo> MenuItems { get; }
