@@ -46,44 +46,25 @@ namespace Gardalor.RealTimeFrameProviding
         /// </summary>
         public event Action<RawChannelEvent> PtzEventReceived;
 
-        public bool SendPtzCommand(PtzCommand command)
-        {
-            var ptzCommandSink = PtzCommandSink;
-            if (ptzCommandSink == null)
-            {
-                return false;
-            }
-
-            ptzCommandSink(command);
-            return true;
-        }
+        public bool SendPtzCommand(PtzCommand command) => Send(PtzCommandSink, command);
 
         public void OnPtzEvent(RawChannelEvent ptzEvent)
         {
             PtzEventReceived?.Invoke(ptzEvent);
         }
 
-        public bool SendCommand(RawCameraCommand command)
+        public bool SendCommand(RawCameraCommand command) => Send(CommandSink, command);
+
+        public bool SendSound(RawSoundFrame soundFrame) => Send(SoundSink, soundFrame);
+
+        private static bool Send<T>(Action<T> sink, T item)
         {
-            var commandSink = CommandSink;
-            if (commandSink == null)
+            if (sink == null)
             {
                 return false;
             }
 
-            commandSink(command);
-            return true;
-        }
-
-        public bool SendSound(RawSoundFrame soundFrame)
-        {
-            var soundSink = SoundSink;
-            if (soundSink == null)
-            {
-                return false;
-            }
-
-            soundSink(soundFrame);
+            sink(item);
             return true;
         }
 
