@@ -30,6 +30,9 @@ namespace Gardalor.GUI
             if (!IsActive)
                 return;
 
+            if (searchFramePartParams.IndexatorParams == null)
+                searchFramePartParams.IndexatorParams = new IndexatorSearchParams();
+
             await ApplyFilterToSearchParamsInternalAsync(searchFramePartParams);
         }
 

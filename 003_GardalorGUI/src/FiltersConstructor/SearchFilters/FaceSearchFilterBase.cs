@@ -33,11 +33,6 @@ namespace Gardalor.GUI.FiltersConstructor.SearchFilters
 
         protected override Task ApplyFilterToSearchParamsInternalAsync(InteractiveSearchParams searchFramePartParams)
         {
-            if (searchFramePartParams.IndexatorParams == null)
-            {
-                searchFramePartParams.IndexatorParams = new IndexatorSearchParams();
-            }
-
             searchFramePartParams.IndexatorParams.TypeOfObjects.Add(PossibleClasses.Face);
             return Task.CompletedTask;
         }

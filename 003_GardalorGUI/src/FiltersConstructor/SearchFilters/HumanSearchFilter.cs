@@ -55,11 +55,6 @@ namespace Gardalor.GUI.FiltersConstructor.SearchFilters
 
         protected override async Task ApplyFilterToSearchParamsInternalAsync(InteractiveSearchParams searchFramePartParams)
         {
-            if (searchFramePartParams.IndexatorParams == null)
-            {
-                searchFramePartParams.IndexatorParams = new IndexatorSearchParams();
-            }
-
             searchFramePartParams.IndexatorParams.TypeOfObjects.Add(PossibleClasses.Human);
 
             var pattern = _getSamplePattern == null ? null : await _getSamplePattern();

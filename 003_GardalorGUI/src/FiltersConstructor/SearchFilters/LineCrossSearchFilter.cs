@@ -45,11 +45,6 @@ namespace Gardalor.GUI.FiltersConstructor.SearchFilters
 
         protected override Task ApplyFilterToSearchParamsInternalAsync(InteractiveSearchParams searchFramePartParams)
         {
-            if (searchFramePartParams.IndexatorParams == null)
-            {
-                searchFramePartParams.IndexatorParams = new IndexatorSearchParams();
-            }
-
             if (_searchFilterSettings.IsReady)
             {
                 searchFramePartParams.IndexatorParams.Lines.Add(new[] { _searchFilterSettings.Start, _searchFilterSettings.End });

@@ -54,11 +54,6 @@ namespace Gardalor.GUI.FiltersConstructor.SearchFilters
 
         protected override Task ApplyFilterToSearchParamsInternalAsync(InteractiveSearchParams searchFramePartParams)
         {
-            if (searchFramePartParams.IndexatorParams == null)
-            {
-                searchFramePartParams.IndexatorParams = new IndexatorSearchParams();
-            }
-
             var types = searchFramePartParams.IndexatorParams.TypeOfObjects;
             if (_searchFilterSettings.SearchDanger)
             {
