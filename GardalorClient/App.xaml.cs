@@ -1,8 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 using Gardalor;
+using Gardalor.Archiving;
 using Gardalor.ClientServer;
 using Gardalor.CloudIntegration.Common;
 using Gardalor.Config;
@@ -31,7 +31,6 @@ namespace GardalorClient
         private const string ClientFolderName = "SurveillanceClient";
         private const string ServerConfigurationFileName = "ServerConfiguration.xml";
 
-        private readonly Dictionary<Type, object> _services = new Dictionary<Type, object>();
         private MultiMonitorsController _multiMonitorsController;
         private GuardController _guardController;
         private ClientConfigsProvider _clientConfigsProvider;
@@ -76,24 +75,30 @@ namespace GardalorClient
         {
             var clientFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), ClientFolderName);
 
-            var userInteractiveService = Register<IUserInteractiveService>(new UserInteractiveService());
+            var serviceLocator = ServiceLocator.GetInstance();
+            var userInteractiveService = new UserInteractiveService();
+            serviceLocator.RegisterService<IUserInteractiveService>(userInteractiveService);
             var userAuthenticationService = new UserAuthenticationService();
             AuthBase.Initialize(userAuthenticationService);
 
             var server = new ServerStandIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ServerConfigurationFileName), userAuthenticationService);
             ClientManager.Initialize(server.ConfigController, server.RtChannelsProvider);
-            ServiceLocator.GetInstance().RegisterService<IClientNetworkSystemFabric>(new ClientNetworkSystemFabric(server.ArchiveEventsReader));
+            serviceLocator.RegisterService<IClientNetworkSystemFabric>(new ClientNetworkSystemFabric(server.ArchiveEventsReader));
             CommandRequest.Executor = new CommandRequestExecutor();
-            var serversStorage = Register(new ServersStorage());
-            ServiceLocator.GetInstance().RegisterService(new PasswordHelper(serversStorage));
-            ServiceLocator.GetInstance().RegisterService<IServerConnection>(server.Connection);
-            InjectableFieldAttribute.ServiceResolver = Resolve;
+            var serversStorage = new ServersStorage();
+            serviceLocator.RegisterService(serversStorage);
+            serviceLocator.RegisterService(new PasswordHelper(serversStorage));
+            serviceLocator.RegisterService<IServerConnection>(server.Connection);
+            serviceLocator.RegisterService<ICommonConfigController>(server.ConfigController);
+            serviceLocator.RegisterService(new CloudSingleUserCommonConfigProvider(null));
+            InjectableFieldAttribute.ServiceResolver = serviceLocator.GetService;
+            new GuiModule().RegisterServices(serviceLocator, null);
 
             var clientConfigsPath = Path.Combine(clientFolder, "Configs");
             var clientConfigFilesProvider = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(clientConfigsPath));
             var autoUpdateRoutines = new AutoUpdateRoutines(userInteractiveService, new AutoUpdatePacketDownloader(), new ZipService());
             var autoUpdateService = new AutoUpdateService(autoUpdateRoutines, new AutoUpdateServiceOld(autoUpdateRoutines));
-            var clientCloudAuthenticator = new ClientCloudAuthenticator(server.ConfigController, new CloudSingleUserCommonConfigProvider(null), userInteractiveService);
+            var clientCloudAuthenticator = serviceLocator.GetService<IClientCloudAuthenticator>();
             var authenticationService = AuthenticationServiceFactory.Create();
             var issueRaiser = new IssueRaiser();
 
@@ -143,6 +148,14 @@ namespace GardalorClient
                 clientReloader,
                 server.UserAuthenticationController);
 
+            var timeZoneSettingsProvider = new TimeZoneSettingsProvider(server.ConfigController, _clientConfigsProvider.AlwaysUseClientTimeZone);
+            var multiServerConfigReader = new MultiServerConfigReader(server.ConfigController);
+            serviceLocator.RegisterService<ITimeZoneSettingsProvider>(timeZoneSettingsProvider);
+            serviceLocator.RegisterService<IArchiveFramesReceiverFabric>(server.ArchiveFramesReader);
+            serviceLocator.RegisterService(server.ChannelsConfigReader);
+            serviceLocator.RegisterService<IMultiServerConfigReader>(multiServerConfigReader);
+            serviceLocator.RegisterService<IArchiveIntervalsProvider>(new ArchiveIntervalsProvider(server.ArchiveRecordsReader));
+
             var clientWindow = new ClientWindow(
                 _clientConfigsProvider,
                 _guardController,
@@ -152,9 +165,9 @@ namespace GardalorClient
                 userInteractiveService,
                 new FrameDecodingService(),
                 server.ArchiveRecordsReader,
-                new TimeZoneSettingsProvider(server.ConfigController, _clientConfigsProvider.AlwaysUseClientTimeZone),
+                timeZoneSettingsProvider,
                 server.ChannelsConfigReader,
-                new MultiServerConfigReader(server.ConfigController),
+                multiServerConfigReader,
                 new DigitalSignatureService(_clientConfigsProvider, userInteractiveService),
                 new CertificateGuiService(userInteractiveService),
                 new WindowPresenter(),
@@ -191,17 +204,6 @@ namespace GardalorClient
             clientWindow.ClientRun();
             clientWindowHost.ActivateWindow();
             return true;
-        }
-
-        private T Register<T>(T service) where T : class
-        {
-            _services[typeof(T)] = service;
-            return service;
-        }
-
-        private object Resolve(Type type)
-        {
-            return _services.TryGetValue(type, out var service) ? service : null;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Gardalor.GUI
     /// <summary>
     /// Просмотрщик архива канала: показывает кадры архива, которые ему раздает сетка или проигрыватель.
     /// </summary>
-    public class ArchiveViewer : VideoViewer
+    public class ArchiveViewer : VideoViewer, IPluginArchiveViewer
     {
         private bool _needBlackBackground = true;
 

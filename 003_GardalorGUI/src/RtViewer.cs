@@ -18,7 +18,7 @@ namespace Gardalor.GUI
     /// <summary>
     /// Просмотрщик живого видео канала.
     /// </summary>
-    public class RtViewer : VideoViewer
+    public class RtViewer : VideoViewer, IPluginRtViewer
     {
         private readonly VideoFrameViewer _videoFrameViewer = new VideoFrameViewer { IsAutoDrawNoConnection = true };
 

@@ -1,3 +1,4 @@
+using Gardalor.Archiving;
 using Gardalor.Config;
 using GUISDK;
 using System;
@@ -35,8 +36,8 @@ namespace Gardalor.GUI
 		{
 			var resultArchiveViewer = new ArchiveViewer();
 
-			ArchiveViewerSettings settings = new ArchiveViewerSettings(new ArchiveFramesReceiverProvider(
-				_archiveFramesReceiverFabric, _channelsConfigReader, _multiServerConfigReader, null, null),
+			ArchiveViewerSettings settings = new ArchiveViewerSettings(new ArchiveViewerPresentationFabric(
+				_archiveFramesReceiverFabric, _channelsConfigReader, _multiServerConfigReader),
 				_archiveIntervalsProvider)
 			{ DisplayMode = ChannelDisplayModes.Freestyle, IsPrintBtnVisible = true, IsSaveBtnVisible=true, ShowPlugins = true, HoverSelectionIsEnabled = true };
 

@@ -11,7 +11,7 @@ namespace Gardalor.GUI.ArchiveMarks
     /// <summary>
     /// Creates the archive marks view with its view model, the marks finder over the archive events
     /// reader and the archive intervals for its calendar. The tool panel's utilities call it with
-    /// the readers they hold; the older marks button with the client configs and the records reader.
+    /// the readers they hold.
     /// </summary>
     internal static class ArchiveMarksCreator
     {
@@ -32,23 +32,6 @@ namespace Gardalor.GUI.ArchiveMarks
 
             var channelIds = channelsConfigReader.GetAllConfigs().Select(config => config.ChDef.Id);
             return Create(channelIds, channelNameProvider, archiveEventsReader, (ArchiveIntervalsProvider)archiveIntervalsProvider);
-        }
-
-        /// <param name="interactiveWindowsProvider">The older button's interactive windows; the marks view opens none.</param>
-        public static ArchiveMarksViewer Create(
-            IClientConfigsProvider clientConfigsProvider,
-            IChannelNameProvider channelNameProvider,
-            IArchiveEventsReader archiveEventsReader,
-            object interactiveWindowsProvider,
-            IArchiveRecordsReader archiveRecordsReader)
-        {
-            if (clientConfigsProvider == null)
-            {
-                throw new ArgumentNullException(nameof(clientConfigsProvider));
-            }
-
-            var channelIds = clientConfigsProvider.CommonConfig.ChannelsConfig.SecChannels.Select(channel => channel.Id);
-            return Create(channelIds, channelNameProvider, archiveEventsReader, new ArchiveIntervalsProvider(archiveRecordsReader));
         }
 
         private static ArchiveMarksViewer Create(

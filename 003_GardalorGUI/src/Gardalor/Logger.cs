@@ -24,6 +24,11 @@ namespace Gardalor
             return Get(channel);
         }
 
+        public static IMcLogger FromName(string channel)
+        {
+            return Get(channel);
+        }
+
         public static void Info(string message)
         {
             ClientLogger.LogInfo(message);

@@ -1,0 +1,6 @@
+namespace Gardalor.GUI
+{
+    public interface IPluginArchiveViewer
+    {
+    }
+}

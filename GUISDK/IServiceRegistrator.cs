@@ -1,0 +1,4 @@
+public interface IServiceRegistrator
+{
+    void Register<TService, TImplementation>() where TImplementation : class, TService;
+}
