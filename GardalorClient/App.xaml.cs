@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows;
 using Gardalor;
-using Gardalor.Archiving;
 using Gardalor.ClientServer;
 using Gardalor.CloudIntegration.Common;
 using Gardalor.Config;
@@ -90,7 +89,8 @@ namespace GardalorClient
             serviceLocator.RegisterService(new PasswordHelper(serversStorage));
             serviceLocator.RegisterService<IServerConnection>(server.Connection);
             serviceLocator.RegisterService<ICommonConfigController>(server.ConfigController);
-            serviceLocator.RegisterService(new CloudSingleUserCommonConfigProvider(null));
+            var cloudSingleUserCommonConfigProvider = new CloudSingleUserCommonConfigProvider(null);
+            serviceLocator.RegisterService(cloudSingleUserCommonConfigProvider);
             InjectableFieldAttribute.ServiceResolver = serviceLocator.GetService;
             new GuiModule().RegisterServices(serviceLocator, null);
 
@@ -154,7 +154,6 @@ namespace GardalorClient
             serviceLocator.RegisterService<IArchiveFramesReceiverFabric>(server.ArchiveFramesReader);
             serviceLocator.RegisterService(server.ChannelsConfigReader);
             serviceLocator.RegisterService<IMultiServerConfigReader>(multiServerConfigReader);
-            serviceLocator.RegisterService<IArchiveIntervalsProvider>(new ArchiveIntervalsProvider(server.ArchiveRecordsReader));
 
             var clientWindow = new ClientWindow(
                 _clientConfigsProvider,
@@ -182,6 +181,7 @@ namespace GardalorClient
                 server.DisabledFeaturesInfo,
                 server.CrossCameraTrackingService,
                 new ArchiveDigitalSignatureProvider());
+            serviceLocator.RegisterService(clientWindow.ArchiveIntervalsProvider);
             clientWindow.SetIssueSources(issueRaiser, server.RtChannelsController, server.RealTimeCameraChannelListener);
             _pluginClientToolSet = new PluginClientToolSet(ClientRuntime.GetInstance().GetHost(), server.ArchiveEventsReader, server.ConfigController,
                 server.RtChannelsProvider, new ImageResizer(), new SystemInfoProvider());
@@ -190,7 +190,7 @@ namespace GardalorClient
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
             server.ConfigController.ConfigChangedCritical += () => Dispatcher.BeginInvoke(new Action(clientTerminator.Reload));
-            _commonConfigChangesDetector = new ClientCommonConfigChangesDetector(server.ConfigController, new CloudSingleUserCommonConfigProvider(null),
+            _commonConfigChangesDetector = new ClientCommonConfigChangesDetector(server.ConfigController, cloudSingleUserCommonConfigProvider,
                 server.ClientLibServicesFabric, server.UserAuthenticationController.GetUserCredentials());
             _commonConfigChangesDetector.ConfigurationChanged += () => issueRaiser.RaiseIssue(new ClientIssue(IssueCode.ReloadApplicationRequired));
 
