@@ -53,7 +53,7 @@ namespace Gardalor.Tests
             }
         }
 
-        private static ClientConfigsProvider Start(IClientConfigFilesProvider files)
+        internal static ClientConfigsProvider Start(IClientConfigFilesProvider files)
         {
             var authentication = new UserAuthenticationService();
             var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, authentication);

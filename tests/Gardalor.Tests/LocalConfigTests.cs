@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Gardalor.Config;
 using Gardalor.GUI;
 using Xunit;
@@ -31,6 +32,25 @@ namespace Gardalor.Tests
             finally
             {
                 Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void LocalChannelsConfigKeepsTheServersTreeWithItsChannels()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            try
+            {
+                var provider = GuardControllerTests.Start(new ClientConfigFilesProvider(new ClientConfigRootPathProvider(folder)));
+
+                Assert.Equal(provider.CommonConfig.Id, provider.ChannelsConfig.RootSecObject.Id);
+                Assert.Equal(new[] { "Entrance", "Parking", "Server room" }, provider.ChannelsConfig.RootSecObject.channels.Select(c => c.Name));
+                Assert.Equal(3, provider.ChannelsConfig.SecChannels.Count);
+            }
+            finally
+            {
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
             }
         }
     }

@@ -149,7 +149,23 @@ namespace Gardalor.Config
 
         public ChannelsConfig ConstructLocalChannelsConfig(ChannelsConfig channelsConfig, bool realtimeAllowed, bool archiveAllowed)
         {
-            return new ChannelsConfig { SecChannels = new List<SecChannel>(channelsConfig.SecChannels) };
+            Func<SecChannel, bool> isAllowed = channel => realtimeAllowed || archiveAllowed && channel.ArchiveEnabled;
+            return new ChannelsConfig
+            {
+                SecChannels = channelsConfig.SecChannels.Where(isAllowed).ToList(),
+                RootSecObject = ConstructLocalSecObject(channelsConfig.RootSecObject, isAllowed)
+            };
+        }
+
+        private static SecObject ConstructLocalSecObject(SecObject secObject, Func<SecChannel, bool> isAllowed)
+        {
+            return new SecObject
+            {
+                Id = secObject.Id,
+                Name = secObject.Name,
+                channels = secObject.channels.Where(isAllowed).ToList(),
+                childObjects = secObject.childObjects.Select(child => ConstructLocalSecObject(child, isAllowed)).ToList()
+            };
         }
     }
 }
