@@ -120,7 +120,9 @@ namespace GardalorClient
                        server.ClientSystemInfoController,
                        server.UserAuthenticationController))
             {
-                if (!clientLaunchAuthenticator.Authenticate())
+                var translationLicenceError = false;
+                clientLaunchAuthenticator.TranslationLicenceError += () => translationLicenceError = true;
+                if (!clientLaunchAuthenticator.Authenticate() || translationLicenceError)
                     return false;
             }
 
