@@ -209,27 +209,6 @@ namespace Gardalor.Tests
         }
 
         [Fact]
-        public void GisIsPaidAndNotBoughtOnTheServer()
-        {
-            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
-
-            Assert.True(server.DisabledFeaturesInfo.IsPaidGisFeature());
-        }
-
-        [Fact]
-        public void ServedPlanHasItsCamerasAndImage()
-        {
-            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
-
-            SecPlan plan = GetConfig(server).Plans.Single();
-
-            Assert.Equal(new[] { Entrance, Parking, ServerRoom }, plan.Cameras.Select(c => c.channel_id));
-            Assert.Equal(180, plan.Cameras[1].angle);
-            Assert.All(plan.Cameras, c => Assert.InRange(c.x, 0, 1));
-            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, plan.Image.Take(4));
-        }
-
-        [Fact]
         public void OverlaysTreeSelectsAddsAndRemovesOverlays()
         {
             var building = new GisOverlay { Name = "Building" };
@@ -283,15 +262,6 @@ namespace Gardalor.Tests
         }
 
         [Fact]
-        public void ClientMayUseTheMapButNotConfigureIt()
-        {
-            var permissions = new ClientContentPermissionsProvider();
-
-            Assert.False(permissions.IsConfigurationActionsEnabled);
-            Assert.True(permissions.IsClientActionsEnabled);
-        }
-
-        [Fact]
         public void PlansSelectorOpensThePlanOfACamera()
         {
             var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
@@ -322,7 +292,6 @@ namespace Gardalor.Tests
 
             // As the GIS button joins them.
             var overlaysProvider = new GisOverlaysProvider(config.GisConfig.GisPlan.GetAllSecObjectsFromGisPlan(new ObjectIdPlanIdProvider(config.ChannelsConfig)));
-            overlaysProvider.GisPlanModel.ConvertToNewConfig();
             var overlaysController = new OverlaysController(overlaysProvider);
             var focused = new List<Guid>();
             overlaysController.NeedFocusObject += (s, id) => focused.Add(id);

@@ -26,6 +26,7 @@ namespace Gardalor.GUI.Gis.OverlaysProvider
 
             List<GisObject> objects = gisObjects.ToList();
             GisPlanModel = new GisPart(new GisPlan { Objects = objects });
+            GisPlanModel.ConvertToNewConfig();
 
             var rootOverlay = new GisOverlay { Name = Strings.GUI.GIS.GisFeatureHeader };
             GisOverlays = new[] { rootOverlay };

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using Gardalor.GUI.Gis.ContentPermissionsProvider;
 using Gardalor.GUI.Gis.Controllers;
@@ -29,6 +30,8 @@ namespace Gardalor.GUI.Gis.OverlaysSelector
             _treeSelector = new TreeSelectorViewModel(overlaysProvider.GisOverlays, contentPermissionsProvider);
             _treeSelector.SelectedOverlayIdChanged += OnSelectedOverlayIdChanged;
             _treeView.SelectedItemChanged += OnTreeViewSelectedItemChanged;
+            if (overlaysProvider.GisPlanModel.ObjectsModels.Any())
+                _overlaysController.ShowCurrentOverlay();
         }
 
         public ObservableCollection<TreeItemViewModel> Overlays => _treeSelector.Overlays;
