@@ -185,6 +185,7 @@ namespace GardalorClient
             clientWindow.SetIssueSources(issueRaiser, server.RtChannelsController, server.RealTimeCameraChannelListener);
             _pluginClientToolSet = new PluginClientToolSet(ClientRuntime.GetInstance().GetHost(), server.ArchiveEventsReader, server.ConfigController,
                 server.RtChannelsProvider, new ImageResizer(), new SystemInfoProvider());
+            _pluginClientToolSet.Initialize(clientWindow);
             clientWindow.PluginClientToolSet = _pluginClientToolSet;
             clientWindow.ClientLibServicesFabric = server.ClientLibServicesFabric;
             var dxHostWindow = new ClientDxHostWindow();

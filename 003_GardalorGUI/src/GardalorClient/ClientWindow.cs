@@ -34,7 +34,7 @@ using Macroscop;
 
 namespace Gardalor.GUI.GardalorClient
 {
-    public partial class ClientWindow : IClientWindowContent, AuthorizationChecker, IToolPanelExternalData, ICloudUrlHolder, IDisposable, IInteractiveWindowsProvider
+    public partial class ClientWindow : IClientWindowContent, AuthorizationChecker, IToolPanelExternalData, ICloudUrlHolder, IDisposable, IInteractiveWindowsProvider, IGuiScreensInteractionController
     {
         private const string ConfiguratorFileName = "Configurator.exe";
 
@@ -357,6 +357,8 @@ namespace Gardalor.GUI.GardalorClient
             _toolPanelController.InitializeToolPanel();
             _toolPanelController.CorrectToolPanelComponentsExternalData();
             _toolPanelController.AttachPlansToMainWindow();
+            _gridsProvider.GridViewerSelected += SelectCameraOnPlans;
+            _gridsProvider.GridViewerUnselected += _toolPanelController.UnSelectCamerasOnPlans;
             InitializeNotificationBell(centralArea);
 
             _clientWindowHost?.ActivateWindow();
@@ -420,6 +422,13 @@ namespace Gardalor.GUI.GardalorClient
             _gridsControllerEventsListener = new GridsControllerEventsListener(_gridsController, _gridsProvider,
                 new NotificationBellLocationController(_notificationBellVm, _gridsProvider, centralArea));
             _gridsControllerEventsListener.SubscribeToGridsControllerEvents();
+        }
+
+        private void SelectCameraOnPlans(int placeIndex)
+        {
+            _toolPanelController.UnSelectCamerasOnPlans();
+            if (_gridsController.TryGetChannelId(placeIndex, out Guid channelId))
+                _toolPanelController.SelectCamerasOnPlans(channelId);
         }
 
         private void OpenNotification(NotificationItemVm item)

@@ -55,6 +55,7 @@ namespace Gardalor.GUI.Plans
             {
                 _plansWindow = new PlansWindow(PlansBrowserViewModel);
                 _plansWindow.PlanViewer.MouseLeftButtonUp += OnPlanViewerMouseLeftButtonUp;
+                _plansWindow.PlanViewer.CameraDoubleClicked += OnPlanViewerCameraDoubleClicked;
             }
             return _plansWindow;
         }
@@ -79,6 +80,22 @@ namespace Gardalor.GUI.Plans
             var camera = AncestorHelper.FindAncestor<TitledCameraOnPlanUserControl>(e.OriginalSource as DependencyObject);
             if (camera != null)
                 CameraMouseButtonUp?.Invoke(this, camera.ChannelId);
+        }
+
+        private void OnPlanViewerCameraDoubleClicked(object sender, Guid channelId)
+        {
+            var viewer = PlansBrowserViewModel.PlanViewerViewModel.CreatePlanViewer(channelId);
+            var window = new Window
+            {
+                Title = _commonConfigReader.GetCommonConfig().ChannelsConfig.GetChannel(channelId)?.Name,
+                Content = viewer,
+                Width = 640,
+                Height = 480,
+                ShowInTaskbar = false,
+                Owner = AncestorHelper.FindActiveWindow()
+            };
+            window.Closed += (s, e) => viewer.Dispose();
+            window.Show();
         }
 
         public void Dispose()
