@@ -203,6 +203,36 @@ namespace Gardalor.Tests
             bell.Dispose();
         }
 
+        [Fact]
+        public void BellTellsOfAnUnauthorizedDeviceAndDropsTheLostConnectionNoticeOnceTheDeviceIsBack()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            var time = new SwitchableTimeComparer { TimeoutPassed = true };
+            var bell = new NotificationBellVm(new IssueCodeToNotificationDescriptionConverter(), new NotificationHidingController());
+            // As the main window joins them.
+            var lostConnection = new ClientLostConnectionIssueNotifier(server.ChannelsConfigReader, server.RtChannelsProvider,
+                server.RtChannelsController, server.RealTimeCameraChannelListener, time);
+            var unauthorized = new ClientUnauthorizedErrorIssueNotifier(server.ChannelsConfigReader, server.RtChannelsProvider,
+                server.RtChannelsController, server.RealTimeCameraChannelListener, time);
+            bell.Listen(lostConnection);
+            bell.Listen(unauthorized);
+            var devices = server.RealTimeCameraChannelListener;
+
+            devices.RaiseDeviceEvent(Parking, new DeviceUnauthorizedErrorEvent());
+            devices.RaiseDeviceEvent(Entrance, new DeviceNoDataConnectionEvent());
+            devices.RaiseDeviceEvent(Entrance, new DeviceNoDataConnectionEvent());
+
+            Assert.Equal(new[] { IssueCode.A_DEVICE_NO_CONNECTION, IssueCode.B_DEVICE_UNAUTHORIZED }, bell.Notifications.Select(n => n.Code).ToArray());
+            Assert.Equal("Parking, 127.0.0.1:8080", bell.Notifications[1].Description.Parameter);
+
+            devices.RaiseDeviceEvent(Entrance, new DeviceEstablishedDataConnectionEvent());
+
+            Assert.Equal(IssueCode.B_DEVICE_UNAUTHORIZED, Assert.Single(bell.Notifications).Code);
+            bell.Dispose();
+            lostConnection.Dispose();
+            unauthorized.Dispose();
+        }
+
         private static StreamState GetMainStreamState(ServerStandIn server, Guid channelId)
         {
             server.RtChannelsProvider.GetRealTimeCameraChannel(channelId).State

@@ -15,6 +15,7 @@ namespace Gardalor.GUI.IssueNotification
         private static readonly Dictionary<IssueCode, IssueCode> NoticeCodes = new Dictionary<IssueCode, IssueCode>
         {
             { IssueCode.A_DEVICE_NO_CONNECTION, IssueCode.DeviceConnectionLossRate },
+            { IssueCode.B_DEVICE_UNAUTHORIZED, IssueCode.DeviceConnectionLossRate },
             { IssueCode.D_NO_SERVER_CONNECTION, IssueCode.RecordingServerProxyModeRequired },
             { IssueCode.MissedAlarmsInLastSession, IssueCode.SkippedAlarmsDetected }
         };

@@ -46,5 +46,13 @@ namespace Gardalor.GUI.SelfDiagnostics.Notifiers
 
             IssueHasBeenDetected?.Invoke(issueInfo);
         }
+
+        protected void ResolveIssue(IssueInfo issueInfo)
+        {
+            if (issueInfo == null)
+                return;
+
+            IssueHasBeenResolvedItself?.Invoke(issueInfo);
+        }
     }
 }

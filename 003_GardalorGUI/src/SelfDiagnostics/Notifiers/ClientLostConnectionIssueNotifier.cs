@@ -144,7 +144,10 @@ namespace Gardalor.GUI.SelfDiagnostics.Notifiers
         private void ProcessEstablishedConnection(CoreEventModel coreEventModel)
         {
             DateTime val;
-            this._lostConnectionChannels.TryRemove(coreEventModel.ChannelId, out val);
+            if (this._lostConnectionChannels.TryRemove(coreEventModel.ChannelId, out val) && this._lostConnectionChannels.IsEmpty)
+            {
+                this.ResolveIssue(this.CreateIssue(coreEventModel.ChannelId));
+            }
             this._channelsThatHadConnectionEarlier.TryAdd(coreEventModel.ChannelId, DateTime.UtcNow);
         }
 
