@@ -78,10 +78,30 @@ namespace Gardalor.Tests
             Assert.False(call.AreWeTryingToAnswer);
             call.AnswerCommand.Execute(null);
             Assert.Equal(3, heard.Count);
-
-            call.RemoveCommand.Execute(log);
-            Assert.Empty(log.Events);
             Assert.Equal(1, newCalls);
+            model.Dispose();
+        }
+
+        [Fact]
+        public void RemovingACallRowRemovesThatRow()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            var doorphones = server.Configuration.CommonConfig.ChannelsConfig.SecChannels.Where(c => c.Id == Entrance);
+            var model = new DoorphoneLogModel(server.RtChannelsProvider, doorphones);
+            var log = new DoorphoneLogViewModel(server.ArchiveFramesReader, server.ChannelsConfigReader, null);
+            model.EventReceived += (s, e) => log.PushEvent(new DoorphoneCallViewModel(server.RtChannelsProvider, model.Id, e.Value, "Entrance"));
+            var removed = 0;
+            log.SelectedCallRemoved += () => removed++;
+            server.RealTimeCameraChannelListener.RaiseDeviceEvent(Entrance, new DeviceDoorphoneCallEvent());
+            server.RealTimeCameraChannelListener.RaiseDeviceEvent(Entrance, new DeviceDoorphoneCallEvent());
+            DoorphoneCallViewModel older = log.Events[1];
+            log.SelectFirstEvent();
+            DoorphoneCallViewModel newer = log.SelectedEvent;
+
+            older.RemoveCommand.Execute(log);
+
+            Assert.Same(newer, Assert.Single(log.Events));
+            Assert.Equal(1, removed);
             model.Dispose();
         }
     }

@@ -11,8 +11,11 @@ namespace Gardalor.GUI.Doorphone.ViewModels
 
         private void RemoveCommandClick(object o)
         {
-            var model = o as DoorphoneLogViewModel;
-            model?.RemoveSelectedEventViewModel();
+            if (!(o is DoorphoneLogViewModel model))
+                return;
+
+            model.SelectedEvent = this as DoorphoneCallViewModel;
+            model.RemoveSelectedEventViewModel();
         }
     }
 }
