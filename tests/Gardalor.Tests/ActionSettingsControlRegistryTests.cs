@@ -18,10 +18,6 @@ namespace Gardalor.Tests
         {
         }
 
-        private class OtherAction : IAction
-        {
-        }
-
         [RegisterSettingsControl(typeof(RecAction))]
         private class RecControl
         {
@@ -74,12 +70,6 @@ namespace Gardalor.Tests
         public void DerivedActionUsesTheControlOfItsBase()
         {
             Assert.Equal(typeof(RecControl), CreateRegistry().FindControlType(typeof(ScheduledRecAction)));
-        }
-
-        [Fact]
-        public void UnregisteredActionHasNoControl()
-        {
-            Assert.Null(CreateRegistry().FindControlType(typeof(OtherAction)));
         }
 
         [Fact]

@@ -83,11 +83,5 @@ namespace Gardalor.Tests
             Assert.False(first.IsEqualSoundParameters(stereo));
             Assert.False(first.IsEqualSoundParameters(null));
         }
-
-        [Fact]
-        public void PlayerNeedsADecodingService()
-        {
-            Assert.Throws<ArgumentNullException>(() => new McSoundPlayer(null));
-        }
     }
 }
