@@ -11,6 +11,7 @@ using Gardalor.GUI.Authentication.Cloud;
 using Gardalor.GUI.AutoUpdate;
 using Gardalor.GUI.Common.ClientConfig;
 using Gardalor.GUI.GardalorClient;
+using Gardalor.GUI.Messenger;
 using Gardalor.GUI.Security;
 using Gardalor.GUI.Security.DigitalSignature;
 using Gardalor.GUI.Themes;
@@ -187,6 +188,7 @@ namespace GardalorClient
                 server.RtChannelsProvider, new ImageResizer(), new SystemInfoProvider());
             clientWindow.PluginClientToolSet = _pluginClientToolSet;
             clientWindow.ClientLibServicesFabric = server.ClientLibServicesFabric;
+            clientWindow.MessengerClient = ConnectMessenger(server.MessengerHub, userAuthenticationService.CurrentUser);
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
             server.ConfigController.ConfigChangedCritical += () => Dispatcher.BeginInvoke(new Action(clientTerminator.Reload));
@@ -204,6 +206,15 @@ namespace GardalorClient
             clientWindow.ClientRun();
             clientWindowHost.ActivateWindow();
             return true;
+        }
+
+        private MessengerClient ConnectMessenger(MessengerHub messengerHub, User user)
+        {
+            var connection = messengerHub.Connect(new ConnectedClientInfo { ClientId = Guid.NewGuid(), UserName = user.Name, ComputerName = Environment.MachineName });
+            var messengerClient = new MessengerClient(connection, connection, connection.Client);
+            connection.MessageReceived += (sender, e) => Dispatcher.BeginInvoke(new Action(() => messengerClient.ReceiveMessage(e.Message)));
+            connection.ConfirmationReceived += (sender, e) => Dispatcher.BeginInvoke(new Action(() => messengerClient.ReceiveConfirmation(e.MessageId, e.ReceiverId)));
+            return messengerClient;
         }
     }
 }

@@ -919,7 +919,11 @@ namespace Localization
             {
                 public static string AllPortsAvailable => LocalizationManager.Instance.Translate("GUI.SetupNetworkPorts.AllPortsAvailable");
 
+                public static string CheckPorts => LocalizationManager.Instance.Translate("GUI.SetupNetworkPorts.CheckPorts");
+
                 public static string CheckPortsAvailibilityTitle => LocalizationManager.Instance.Translate("GUI.SetupNetworkPorts.CheckPortsAvailibilityTitle");
+
+                public static string Save => LocalizationManager.Instance.Translate("GUI.SetupNetworkPorts.Save");
 
                 public static string SomePortsClosed => LocalizationManager.Instance.Translate("GUI.SetupNetworkPorts.SomePortsClosed");
             }
@@ -981,6 +985,8 @@ namespace Localization
                 public static string LocalConfigButton => LocalizationManager.Instance.Translate("GUI.ToolPanel.LocalConfigButton");
 
                 public static string Messenger => LocalizationManager.Instance.Translate("GUI.ToolPanel.Messenger");
+
+                public static string MessengerSend => LocalizationManager.Instance.Translate("GUI.ToolPanel.MessengerSend");
 
                 public static string Modules => LocalizationManager.Instance.Translate("GUI.ToolPanel.Modules");
 

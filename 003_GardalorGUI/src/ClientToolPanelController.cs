@@ -21,6 +21,7 @@ using Gardalor.GUI.GIS.MapProvider;
 using Gardalor.GUI.GIS.MapProvider.MapsViewController;
 using Gardalor.GUI.GIS.UIServices;
 using Gardalor.GUI.LocalViews;
+using Gardalor.GUI.Messenger;
 using Gardalor.GUI.Reports;
 using GUISDK;
 using GUISDK.SidePanel;
@@ -38,7 +39,7 @@ using Gardalor.RealTimeFrameProviding;
 
 namespace Gardalor.GUI
 {
-    class ClientToolPanelController
+    class ClientToolPanelController : IMessenger
     {
         private readonly ToolPanel _toolPanel;
         private readonly GridsController _gridsController;

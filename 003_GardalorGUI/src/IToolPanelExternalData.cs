@@ -4,6 +4,7 @@ using Gardalor.Archiving.Sequences;
 using Gardalor.ClientServer;
 using Gardalor.Config;
 using Gardalor.GUI.LocalViews;
+using Gardalor.GUI.Messenger;
 using Gardalor.Gis.Primitives.Serializable;
 
 namespace Gardalor.GUI
@@ -31,6 +32,8 @@ namespace Gardalor.GUI
         DecodedVideoProvider DecodedVideoProvider { get; }
 
         IPluginClientToolSet PluginClientToolSet { get; }
+
+        MessengerClient MessengerClient { get; }
 
         CloudUserConnectionInformationProvider CloudUserConnectionInformationProvider { get; }
 

@@ -59,15 +59,51 @@ namespace Gardalor.GUI
                 return;
             }
 
+            var messengerClient = _externalData.MessengerClient;
+            var receivers = new ListBox
+            {
+                SelectionMode = SelectionMode.Multiple,
+                DisplayMemberPath = nameof(ConnectedClientInfo.UserName),
+                Height = 80,
+                ItemsSource = messengerClient.ConnectedClientsManager.GetConnectedClinetsInfos()
+            };
+            var text = new TextBox();
+            var send = new Button { Content = Strings.GUI.ToolPanel.MessengerSend };
+            send.Click += (sender, args) =>
+            {
+                var receiverIds = receivers.SelectedItems.Cast<ConnectedClientInfo>().Select(c => c.ClientId).ToList();
+                if (receiverIds.Count == 0 || string.IsNullOrWhiteSpace(text.Text))
+                    return;
+                messengerClient.SendMessage(text.Text, receiverIds);
+                text.Clear();
+            };
+            Action<List<ConnectedClientInfo>> updateReceivers = clients => receivers.Dispatcher.BeginInvoke(new Action(() => receivers.ItemsSource = clients));
+            messengerClient.ConnectedClientsManager.UpdateConnectedClients += updateReceivers;
+
+            var input = new DockPanel();
+            DockPanel.SetDock(send, Dock.Right);
+            input.Children.Add(send);
+            input.Children.Add(text);
+            var layout = new DockPanel();
+            DockPanel.SetDock(receivers, Dock.Top);
+            DockPanel.SetDock(input, Dock.Bottom);
+            layout.Children.Add(receivers);
+            layout.Children.Add(input);
+            layout.Children.Add(new ListBox { ItemsSource = _lines });
+
             _window = new McStyledWindow
             {
                 Title = Strings.GUI.ToolPanel.Messenger,
                 Width = 480,
                 Height = 360,
-                Content = new ListBox { ItemsSource = _lines },
+                Content = layout,
                 Owner = AncestorHelper.FindActiveWindow()
             };
-            _window.Closed += (sender, args) => _window = null;
+            _window.Closed += (sender, args) =>
+            {
+                messengerClient.ConnectedClientsManager.UpdateConnectedClients -= updateReceivers;
+                _window = null;
+            };
             _window.Show();
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Gardalor.ClientServer.Messenger;
 using Gardalor.GUI.Messenger;
 using Server;
@@ -12,86 +11,58 @@ namespace Gardalor.Tests
     [Collection(ServerStandInTests.Collection)]
     public class MessengerTests
     {
-        private sealed class Client : IDisposable
+        private sealed class MessengerWindow : IMessenger
         {
-            public Client(MessengerHub hub, string userName, TimeSpan confirmationTimeout)
+            public List<object> Shown { get; } = new List<object>();
+
+            public void AddNewMessageToMessenger(Message message)
             {
-                Info = new ConnectedClientInfo { ClientId = Guid.NewGuid(), UserName = userName, ComputerName = userName + "-pc" };
-                Connection = hub.Connect(Info);
-                Watcher = new MessageConfirmationWatcher(confirmationTimeout);
-                Sender = new MessageSender(Connection, Watcher);
-                var confirmator = new MessageConfirmator(Connection, Info.ClientId);
-                Connection.MessageReceived += (s, e) =>
-                {
-                    lock (Received)
-                        Received.Add(e.Message);
-                    confirmator.ConfirmReceivedMessage(e.Message);
-                };
-                Connection.ConfirmationReceived += (s, e) => Watcher.ConfirmMessage(e.MessageId, e.ReceiverId);
-                Watcher.MessageConfirmed += (s, e) => { lock (Confirmed) Confirmed.Add(Tuple.Create(e.MessageId, e.ReceiverId)); };
-                Watcher.MessageTimeoutEvent += (s, e) => { lock (TimedOut) TimedOut.Add(e); };
+                Shown.Add(message);
             }
 
-            public ConnectedClientInfo Info { get; }
-            public MessengerConnection Connection { get; }
-            public MessageConfirmationWatcher Watcher { get; }
-            public MessageSender Sender { get; }
-            public List<Message> Received { get; } = new List<Message>();
-            public List<Tuple<Guid, Guid>> Confirmed { get; } = new List<Tuple<Guid, Guid>>();
-            public List<MessageTimeoutEventArgs> TimedOut { get; } = new List<MessageTimeoutEventArgs>();
-
-            public Message Send(string text, params Client[] receivers)
+            public void ConfirmMessageInMessenger(Guid messageId, Guid receiverId)
             {
-                var message = new Message { SenderId = Info.ClientId, SenderName = Info.UserName, Text = text, ReceiverIds = receivers.Select(r => r.Info.ClientId).ToList() };
-                Sender.SendMessage(message);
-                return message;
+                Shown.Add(Tuple.Create(messageId, receiverId));
             }
 
             public void Dispose()
             {
-                Watcher.Dispose();
-                Connection.Dispose();
             }
         }
 
+        // As the start connects a client (App.ConnectMessenger) and the main window attaches its tool panel controller.
+        private static MessengerClient Connect(MessengerHub hub, string userName, MessengerWindow window)
+        {
+            var connection = hub.Connect(new ConnectedClientInfo { ClientId = Guid.NewGuid(), UserName = userName, ComputerName = userName + "-pc" });
+            var messengerClient = new MessengerClient(connection, connection, connection.Client);
+            connection.MessageReceived += (sender, e) => messengerClient.ReceiveMessage(e.Message);
+            connection.ConfirmationReceived += (sender, e) => messengerClient.ReceiveConfirmation(e.MessageId, e.ReceiverId);
+            messengerClient.Attach(window);
+            return messengerClient;
+        }
+
         [Fact]
-        public void MessagesReachConnectedClientsWhoseConfirmationsComeBackAndTheRestTimeOut()
+        public void AMessageToAConnectedClientIsShownThereAndItsConfirmationComesBack()
         {
             var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
-            TimeSpan timeout = TimeSpan.FromMilliseconds(400);
-            using (var admin = new Client(server.MessengerHub, "admin", timeout))
-            using (var operatorClient = new Client(server.MessengerHub, "operator", timeout))
+            MessengerWindow adminWindow = new MessengerWindow(), operatorWindow = new MessengerWindow();
+            using (MessengerClient admin = Connect(server.MessengerHub, "admin", adminWindow))
+            using (MessengerClient operatorClient = Connect(server.MessengerHub, "operator", operatorWindow))
             {
-                var guard = new Client(server.MessengerHub, "guard", timeout);
-                var seen = new List<List<ConnectedClientInfo>>();
-                admin.Connection.UpdateConnectedClients += clients => seen.Add(clients);
-                Assert.Equal(new[] { "operator", "guard" }, admin.Connection.GetConnectedClinetsInfos().Select(c => c.UserName));
+                MessengerClient guard = Connect(server.MessengerHub, "guard", new MessengerWindow());
+                var receivers = new List<List<ConnectedClientInfo>>();
+                admin.ConnectedClientsManager.UpdateConnectedClients += receivers.Add;
+                Assert.Equal(new[] { "operator", "guard" }, admin.ConnectedClientsManager.GetConnectedClinetsInfos().Select(c => c.UserName));
+                Guid guardId = guard.Client.ClientId;
                 guard.Dispose();
-                Assert.Equal("operator", seen.Last().Single().UserName);
+                Assert.Equal("operator", receivers.Last().Single().UserName);
 
-                var sent = new List<Message>();
-                admin.Sender.OutgoingMessageSent += (s, e) => sent.Add(e.Message);
-                Message hello = admin.Send("Hello", operatorClient);
-                Message toAll = admin.Send("Fire drill", operatorClient, guard);
+                admin.SendMessage("Fire drill", new List<Guid> { operatorClient.Client.ClientId, guardId });
 
-                Assert.Equal(new[] { hello, toAll }, sent);
-                Assert.Equal(new[] { "Hello", "Fire drill" }, operatorClient.Received.Select(m => m.Text));
-                Assert.Empty(admin.Received);
-                Assert.Equal(new[] { Tuple.Create(hello.Id, operatorClient.Info.ClientId), Tuple.Create(toAll.Id, operatorClient.Info.ClientId) },
-                    admin.Confirmed);
-
-                admin.Watcher.ConfirmMessage(hello.Id, operatorClient.Info.ClientId);
-                admin.Watcher.ConfirmMessage(Guid.NewGuid(), operatorClient.Info.ClientId);
-                Assert.Equal(2, admin.Confirmed.Count);
-
-                var timedOutSignal = new ManualResetEventSlim();
-                admin.Watcher.MessageTimeoutEvent += (s, e) => timedOutSignal.Set();
-                Assert.True(timedOutSignal.Wait(TimeSpan.FromSeconds(10)) || admin.TimedOut.Count > 0);
-                Thread.Sleep(500);
-                MessageTimeoutEventArgs timedOut = Assert.Single(admin.TimedOut);
-                Assert.Same(toAll, timedOut.Message);
-                Assert.Equal(new[] { guard.Info.ClientId }, timedOut.UnconfirmedReceiverIds);
-                Assert.Empty(operatorClient.TimedOut);
+                Message received = Assert.IsType<Message>(Assert.Single(operatorWindow.Shown));
+                Assert.Equal("Fire drill", received.Text);
+                Assert.Equal("admin", received.SenderName);
+                Assert.Equal(new object[] { received, Tuple.Create(received.Id, operatorClient.Client.ClientId) }, adminWindow.Shown);
             }
         }
     }

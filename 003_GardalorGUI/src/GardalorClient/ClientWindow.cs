@@ -17,6 +17,7 @@ using Gardalor.GUI.Common.ClientConfig;
 using Gardalor.GUI.HelpScreen;
 using Gardalor.GUI.IssueNotification;
 using Gardalor.GUI.LocalViews;
+using Gardalor.GUI.Messenger;
 using Gardalor.Gis.Primitives.Serializable;
 using Gardalor.IpDevices.Registration;
 using Gardalor.RealTimeFrameProviding;
@@ -165,6 +166,8 @@ namespace Gardalor.GUI.GardalorClient
         public IArchiveRecordsReader SequencesArchiveDaysProvider => _archiveRecordsReader;
 
         public IPluginClientToolSet PluginClientToolSet { get; set; }
+
+        public MessengerClient MessengerClient { get; set; }
 
         public DecodedVideoProvider DecodedVideoProvider { get; }
 
@@ -355,6 +358,7 @@ namespace Gardalor.GUI.GardalorClient
             _toolPanelController.VideowallControllerOpened += OpenVideowallController;
             _toolPanelController.LocalViewEditorButtonSelected += OpenViewsEditor;
             _toolPanelController.InitializeToolPanel();
+            MessengerClient?.Attach(_toolPanelController);
             _toolPanelController.CorrectToolPanelComponentsExternalData();
             _toolPanelController.AttachPlansToMainWindow();
             InitializeNotificationBell(centralArea);
@@ -530,6 +534,7 @@ namespace Gardalor.GUI.GardalorClient
             _notificationBellVm?.Dispose();
             _issueNotifiers.ForEach(notifier => notifier.Dispose());
             _toolPanelController?.Dispose();
+            MessengerClient?.Dispose();
             _gridsController?.Dispose();
             _gridsProvider?.Dispose();
             _lPanel?.Dispose();

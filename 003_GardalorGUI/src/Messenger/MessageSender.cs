@@ -23,8 +23,8 @@ namespace Gardalor.GUI.Messenger
 
             message.SentTimeUtc = DateTime.UtcNow;
             _confirmationWatcher.AddMessage(message);
-            _serverCommunication.ExecuteCommand(new MessageExchangeRequest(message));
             OutgoingMessageSent?.Invoke(this, new NewMessageEventArgs(message));
+            _serverCommunication.ExecuteCommand(new MessageExchangeRequest(message));
         }
     }
 }
