@@ -294,6 +294,7 @@ namespace Gardalor.GUI
             _guardian.SetMissedAlarmLog(missedAlarmController);
             _guardian.ChannelAdded += (s, e) => monitorsEventSender.SendEvent(new GuardChannelAddedNotify(e.Value));
             _guardian.ChannelRemoved += (s, e) => monitorsEventSender.SendEvent(new GuardChannelRemovedNotify(e.Value));   
+            _guardController.GuardStateChanged += () => SetGuardChannels(_guardController.GuardChannels);
             if (!string.IsNullOrEmpty(_guardController.ClientConfigsProvider.LocalConfig.AlarmSoundFilePath))
             {
                 _guardian.SetAlarmSound(_guardController.ClientConfigsProvider.LocalConfig.AlarmSoundFilePath);

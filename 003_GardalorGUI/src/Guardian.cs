@@ -27,6 +27,8 @@ namespace Gardalor.GUI
 
         private readonly HashSet<Guid> _guardChannels = new HashSet<Guid>();
         private readonly List<Timer> _autoAcceptTimers = new List<Timer>();
+        private readonly Guid _subscriberId = Guid.NewGuid();
+        private readonly DataQueue<CoreEvent> _channelEvents = new DataQueue<CoreEvent>(1000);
 
         private IMonitoringGrid _monitoringGrid;
         private IAlarmGrid _alarmGrid;
@@ -53,6 +55,7 @@ namespace Gardalor.GUI
             _autoAccept = autoAccept;
             _closeAfterSecs = closeAfterSecs;
             _showMonitoringAlarmCell = showMonitoringAlarmCell;
+            _channelEvents.SetNotifyData(SynchronizationContext.Current, state => ProcessChannelEvents(), false);
         }
 
         public IReadOnlyCollection<Guid> GuardChannels
@@ -105,6 +108,7 @@ namespace Gardalor.GUI
 
             foreach (Guid channelId in added)
             {
+                _rtChannelsProvider.GetRealTimeCameraChannel(channelId)?.AttachEventQueue(_subscriberId, _channelEvents, null, ChannelEventTypes.NewEvent);
                 _monitoringGrid?.ShowGuardIndicator(channelId, true);
                 if (needGenerateEvent)
                 {
@@ -114,6 +118,7 @@ namespace Gardalor.GUI
 
             foreach (Guid channelId in removed)
             {
+                _rtChannelsProvider.GetRealTimeCameraChannel(channelId)?.DetachEventQueue(_subscriberId);
                 _monitoringGrid?.ShowGuardIndicator(channelId, false);
                 if (needGenerateEvent)
                 {
@@ -211,6 +216,15 @@ namespace Gardalor.GUI
             timer.Change(TimeSpan.FromSeconds(_closeAfterSecs), Timeout.InfiniteTimeSpan);
         }
 
+        private void ProcessChannelEvents()
+        {
+            CoreEvent coreEvent;
+            while ((coreEvent = _channelEvents.Dequeue()) != null)
+            {
+                ProcessEvent(coreEvent);
+            }
+        }
+
         private static bool IsAlarmEvent(RawEvent rawEvent)
         {
             return rawEvent.GetType().GetCustomAttribute<EventGeneratesAlarmByDefaultAttribute>(true) != null;
@@ -218,6 +232,10 @@ namespace Gardalor.GUI
 
         public void Dispose()
         {
+            foreach (Guid channelId in GuardChannels)
+            {
+                _rtChannelsProvider.GetRealTimeCameraChannel(channelId)?.DetachEventQueue(_subscriberId);
+            }
             lock (_locker)
             {
                 foreach (Timer timer in _autoAcceptTimers)

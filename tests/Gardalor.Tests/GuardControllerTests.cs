@@ -32,12 +32,15 @@ namespace Gardalor.Tests
                 LocalConfigSerializer.SaveLocalConfig(localConfig, files.GetLocalConfigFilePath(config.Id));
                 var provider = Start(files);
                 var guard = new GuardController(provider);
+                var changes = new List<List<Guid>>();
+                guard.GuardStateChanged += () => changes.Add(new List<Guid>(guard.GuardChannels));
                 guard.SetGuardChannels(new List<Guid> { manual });
                 guard.UpdateChannelsBySheduler();
                 guard.WriteGuardConfigOnDrive();
                 guard.Dispose();
 
                 Assert.Equal(new[] { manual, scheduled }, guard.GuardChannels);
+                Assert.Equal(new[] { new List<Guid> { manual }, new List<Guid> { manual, scheduled } }, changes);
                 Assert.False(provider.LocalConfig.GuardSheduledChannels.ContainsKey(removed));
                 Assert.Equal(files.GetGuardConfigFilePath(config.Id), provider.GuardConfigFilePath);
 

@@ -6,6 +6,7 @@ namespace Gardalor.RealTimeFrameProviding
     [Serializable]
     [GardalorSerializable]
     [System.Runtime.InteropServices.Guid("00000000-0000-0000-0000-000000000033")]
+    [EventGeneratesAlarmByDefault]
     public class MotionDetectionEvent : RawEvent
     {
         public Rect[] MorionObjectsRects { get; set; }
