@@ -186,6 +186,7 @@ namespace GardalorClient
             _pluginClientToolSet = new PluginClientToolSet(ClientRuntime.GetInstance().GetHost(), server.ArchiveEventsReader, server.ConfigController,
                 server.RtChannelsProvider, new ImageResizer(), new SystemInfoProvider());
             clientWindow.PluginClientToolSet = _pluginClientToolSet;
+            clientWindow.InputControllerServices = server.InputControllerServices;
             clientWindow.ClientLibServicesFabric = server.ClientLibServicesFabric;
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);

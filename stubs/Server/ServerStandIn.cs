@@ -46,6 +46,7 @@ namespace Server
             ArchiveFramesReader = new ArchiveFramesReader(Configuration, ArchiveRecordsReader);
             ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath, ArchiveFramesReader);
             CrossCameraTrackingService = new CrossCameraTrackingService(configurationFilePath);
+            InputControllerServices = InputControllerService.Read(configurationFilePath);
 
             if (_connected == null)
                 CoreEventController.CoreEventGenerated += coreEvent => _connected.SendEventToClients(coreEvent);
@@ -99,5 +100,7 @@ namespace Server
         public CrossCameraTrackingService CrossCameraTrackingService { get; }
 
         public MessengerHub MessengerHub { get; } = new MessengerHub();
+
+        public IReadOnlyList<InputControllerService> InputControllerServices { get; }
     }
 }

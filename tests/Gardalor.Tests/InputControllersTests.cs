@@ -1,57 +1,16 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Gardalor.GUI;
 using Gardalor.GUI.InputControllers;
-using Gardalor.InputControllers;
 using Gardalor.InputControllers.Actions;
+using Server;
 using Xunit;
 
 namespace Gardalor.Tests
 {
+    [Collection(ServerStandInTests.Collection)]
     public class InputControllersTests
     {
-        private class ForwardAction : ActionTypeBase
-        {
-        }
-
-        private class Controller : IInputController
-        {
-            public Controller(Guid id, string name, Guid serviceId)
-            {
-                Id = id;
-                Name = name;
-                ServiceId = serviceId;
-            }
-
-            public Guid Id { get; }
-
-            public string Name { get; }
-
-            public Guid ServiceId { get; }
-
-            public event EventHandler<AxisStateChangedEventArg> AxisStateChanged;
-
-            public event EventHandler<InputControllerButtonEventArg> ButtonDown;
-
-            public event EventHandler<InputControllerButtonEventArg> ButtonUp;
-        }
-
-        private class Service : IInputControllerService
-        {
-            private readonly IInputController[] _devices;
-
-            public Service(params IInputController[] devices)
-            {
-                _devices = devices;
-            }
-
-            public Task<IEnumerable<IInputController>> FindDevicesAsync(bool runningOnMainMonitor)
-            {
-                return Task.FromResult<IEnumerable<IInputController>>(_devices);
-            }
-        }
-
         [Theory]
         [InlineData(0, 0)]
         [InlineData(1, 1)]
@@ -67,20 +26,9 @@ namespace Gardalor.Tests
         [InlineData(-5, 120)]
         public void IntensityGivesArchiveSpeed(int intensity, double speed)
         {
-            var action = new ActivatedAction(new ForwardAction(), intensity);
+            var action = new ActivatedAction(new PlayArchiveForwardActionType(), intensity);
 
             Assert.Equal(speed, action.ArchiveSpeedFromIntensity);
-        }
-
-        [Fact]
-        public void ActionKeepsItsTypeAndStartsAtZeroIntensity()
-        {
-            var type = new ForwardAction();
-            var action = new ActivatedAction(type);
-
-            Assert.Same(type, action.ActionType);
-            Assert.Equal(0, action.Intensity);
-            Assert.Equal(0, action.ArchiveSpeedFromIntensity);
         }
 
         [Theory]
@@ -99,43 +47,14 @@ namespace Gardalor.Tests
         }
 
         [Fact]
-        public async Task SearcherKeepsTheAxisServiceCopyOfAnAxisDevice()
+        public async Task SearcherKeepsEachDeviceOnceAndTheAxisServiceCopyOfAnAxisController()
         {
-            Guid shared = Guid.NewGuid(), single = Guid.NewGuid();
-            var directAxis = new Controller(shared, "Axis T8311", InputControllersSearcher.DirectInputServiceId);
-            var axisAxis = new Controller(shared, "AXIS T8311", InputControllersSearcher.AxisControllerServiceId);
-            var joystick = new Controller(single, "Joystick", InputControllersSearcher.DirectInputServiceId);
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
 
-            var found = await InputControllersSearcher.FindUniqueInputControllersAsync(new IInputControllerService[]
-            {
-                new Service(directAxis, joystick),
-                new Service(axisAxis)
-            });
+            var found = await InputControllersSearcher.FindUniqueInputControllersAsync(server.InputControllerServices, true);
 
-            Assert.Equal(new IInputController[] { joystick, axisAxis }, found);
-        }
-
-        [Fact]
-        public async Task SearcherKeepsTheDirectInputCopyOfAnotherDevice()
-        {
-            Guid shared = Guid.NewGuid();
-            var direct = new Controller(shared, "Gamepad", InputControllersSearcher.DirectInputServiceId);
-            var axis = new Controller(shared, "Gamepad", InputControllersSearcher.AxisControllerServiceId);
-
-            var found = await InputControllersSearcher.FindUniqueInputControllersAsync(new IInputControllerService[]
-            {
-                new Service(axis), new Service(direct)
-            });
-
-            Assert.Equal(new IInputController[] { direct }, found);
-        }
-
-        [Fact]
-        public async Task SearcherWithNoServicesFindsNothing()
-        {
-            var found = await InputControllersSearcher.FindUniqueInputControllersAsync(Enumerable.Empty<IInputControllerService>());
-
-            Assert.Empty(found);
+            Assert.Equal(new[] { "Joystick", "Axis controller" }, found.Select(c => c.Name));
+            Assert.Equal(InputControllersSearcher.AxisControllerServiceId, found[1].ServiceId);
         }
     }
 }

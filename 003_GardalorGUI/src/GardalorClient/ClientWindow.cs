@@ -15,9 +15,11 @@ using Gardalor.GUI.CrossCameraTracking;
 using Gardalor.GUI.Grids;
 using Gardalor.GUI.Common.ClientConfig;
 using Gardalor.GUI.HelpScreen;
+using Gardalor.GUI.InputControllers;
 using Gardalor.GUI.IssueNotification;
 using Gardalor.GUI.LocalViews;
 using Gardalor.Gis.Primitives.Serializable;
+using Gardalor.InputControllers;
 using Gardalor.IpDevices.Registration;
 using Gardalor.RealTimeFrameProviding;
 using Gardalor.GUI.Security.DigitalSignature;
@@ -80,6 +82,7 @@ namespace Gardalor.GUI.GardalorClient
         private IRealTimeCameraChannelListener _realTimeCameraChannelListener;
         private NotificationBellVm _notificationBellVm;
         private GridsControllerEventsListener _gridsControllerEventsListener;
+        private readonly List<IInputController> _inputControllers = new List<IInputController>();
 
         public ClientWindow(
             ClientConfigsProvider clientConfigsProvider,
@@ -165,6 +168,8 @@ namespace Gardalor.GUI.GardalorClient
         public IArchiveRecordsReader SequencesArchiveDaysProvider => _archiveRecordsReader;
 
         public IPluginClientToolSet PluginClientToolSet { get; set; }
+
+        public IEnumerable<IInputControllerService> InputControllerServices { get; set; }
 
         public DecodedVideoProvider DecodedVideoProvider { get; }
 
@@ -343,6 +348,7 @@ namespace Gardalor.GUI.GardalorClient
             Content.Content = layout;
 
             InitializeGrids();
+            ConnectInputControllers();
 
             var toolPanelButtonFactory = new ToolPanelButtonFactory(this, _timeZoneSettingsProvider, _channelsConfigReader, _multiServerConfigReader,
                 _digitalSignatureService, _certificateGuiService, _userInteractiveService, _windowPresenter, _archiveFramesReceiverFabric,
@@ -389,6 +395,18 @@ namespace Gardalor.GUI.GardalorClient
             _gridsController.Initialize(_guardController.GuardChannels, _missedAlarmController, _multiMonitorsController,
                 CreateCrossCameraTrackingInGridController(), _commonConfigReader, _rtChannelsProvider,
                 new AutoSwitcherViewsController(_gridsController, _gridsController), null, _gridsProvider);
+        }
+
+        private async void ConnectInputControllers()
+        {
+            if (InputControllerServices == null)
+                return;
+            foreach (IInputController controller in await InputControllersSearcher.FindUniqueInputControllersAsync(InputControllerServices,
+                         _multiMonitorsController.IsRunOnMainMonitor))
+            {
+                controller.ActionsActivated += _gridsController.OnInputControllerActions;
+                _inputControllers.Add(controller);
+            }
         }
 
         public void SetIssueSources(IssueRaiser issueRaiser, IRtChannelsController rtChannelsController, IRealTimeCameraChannelListener realTimeCameraChannelListener)
@@ -526,6 +544,7 @@ namespace Gardalor.GUI.GardalorClient
                 foreach (var button in _toolPanel.SidePanel.Buttons)
                     button.Dispose();
             }
+            _inputControllers.ForEach(controller => controller.ActionsActivated -= _gridsController.OnInputControllerActions);
             _gridsControllerEventsListener?.UnsubscribeFromGridsControllerEvents();
             _notificationBellVm?.Dispose();
             _issueNotifiers.ForEach(notifier => notifier.Dispose());

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Gardalor.GUI.InputControllers;
 
 namespace Gardalor.InputControllers
 {
@@ -15,5 +17,7 @@ namespace Gardalor.InputControllers
         event EventHandler<InputControllerButtonEventArg> ButtonDown;
 
         event EventHandler<InputControllerButtonEventArg> ButtonUp;
+
+        event EventHandler<EventArg<List<ActivatedAction>>> ActionsActivated;
     }
 }
