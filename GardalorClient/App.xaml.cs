@@ -190,6 +190,7 @@ namespace GardalorClient
                 server.RtChannelsProvider, new ImageResizer(), new SystemInfoProvider());
             _pluginClientToolSet.Initialize(clientWindow);
             clientWindow.PluginClientToolSet = _pluginClientToolSet;
+            clientWindow.InputControllerServices = server.InputControllerServices;
             clientWindow.ClientLibServicesFabric = server.ClientLibServicesFabric;
             clientWindow.MessengerClient = ConnectMessenger(server.MessengerHub, userAuthenticationService.CurrentUser);
             var dxHostWindow = new ClientDxHostWindow();
