@@ -153,6 +153,7 @@ namespace GardalorClient
             serviceLocator.RegisterService<ITimeZoneSettingsProvider>(timeZoneSettingsProvider);
             serviceLocator.RegisterService<IArchiveFramesReceiverFabric>(server.ArchiveFramesReader);
             serviceLocator.RegisterService(server.ChannelsConfigReader);
+            serviceLocator.RegisterService(server.ServerForChannelResolver);
             serviceLocator.RegisterService<IMultiServerConfigReader>(multiServerConfigReader);
 
             var clientWindow = new ClientWindow(

@@ -822,6 +822,8 @@ namespace Localization
 
                 public static string ArchiveRecording6hoursItem => LocalizationManager.Instance.Translate("GUI.RTVideoViewer.ArchiveRecording6hoursItem");
 
+                public static string DigitalZoomItem => LocalizationManager.Instance.Translate("GUI.RTVideoViewer.DigitalZoomItem");
+
                 public static string DrawMotionRectsItem => LocalizationManager.Instance.Translate("GUI.RTVideoViewer.DrawMotionRectsItem");
 
                 public static string ManualRecordMenuAction => LocalizationManager.Instance.Translate("GUI.RTVideoViewer.ManualRecordMenuAction");

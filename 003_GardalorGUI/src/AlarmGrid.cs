@@ -32,6 +32,8 @@ namespace Gardalor.GUI
 
         public IRtChannelsProvider RtChannelsProvider { get; set; }
 
+        public Func<IChannelDescription, RealTimeCameraChannel, RtViewerInitParams> RtViewerInitParamsCreator { get; set; }
+
         public void ProcessAlarmInfo(AlarmInfo alarmInfo, out bool isNewAlarm, bool forceSetAlarm = false)
         {
             KeyValuePair<int, AlarmInfo> shown = _alarmsByPlace.FirstOrDefault(a => a.Value.ChannelId == alarmInfo.ChannelId);
@@ -87,7 +89,9 @@ namespace Gardalor.GUI
             var viewer = new RtViewer();
             if (!GridConfigsProvider.IsRealtimeForbidden(channelDescription.Id))
             {
-                viewer.StartChannel(RtChannelsProvider?.GetRealTimeCameraChannel(channelDescription.Id));
+                RealTimeCameraChannel channel = RtChannelsProvider?.GetRealTimeCameraChannel(channelDescription.Id);
+                viewer.Initialize(RtViewerInitParamsCreator(channelDescription, channel));
+                viewer.StartChannel(channel);
             }
             viewer.ApplyState(new VideoViewerState { Config = gridCellConfig });
             viewer.ToolTip = channelDescription.Name;

@@ -158,6 +158,7 @@ namespace Gardalor.GUI
             {
                 Point to = Mouse.GetPosition(_params.VideoViewer);
                 UpdateDigitalZoomRectangle(to);
+                e.Handled = true;
             }
         }
 

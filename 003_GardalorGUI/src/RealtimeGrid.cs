@@ -17,7 +17,6 @@ namespace Gardalor.GUI
     {
         private readonly HashSet<Guid> _guardChannels = new HashSet<Guid>();
         private readonly Dictionary<Guid, AlarmInfo> _alarms = new Dictionary<Guid, AlarmInfo>();
-        private readonly ITimeZoneSettingsProvider _timeZoneSettingsProvider;
 
         public RealtimeGrid(
             IGridConfigsProvider gridConfigsProvider,
@@ -35,13 +34,17 @@ namespace Gardalor.GUI
             IUserAuthenticationService userAuthenticationService)
             : base(gridConfigsProvider, archiveExportService, archiveEpisodesGuiService)
         {
-            _timeZoneSettingsProvider = timeZoneSettingsProvider;
         }
 
         /// <summary>
         /// Каналы живого видео.
         /// </summary>
         public IRtChannelsProvider RtChannelsProvider { get; set; }
+
+        /// <summary>
+        /// Параметры просмотрщика живого видео канала.
+        /// </summary>
+        public Func<IChannelDescription, RealTimeCameraChannel, RtViewerInitParams> RtViewerInitParamsCreator { get; set; }
 
         protected override VideoViewer CreateViewer(GridCellConfig gridCellConfig, IChannelDescription channelDescription)
         {
@@ -52,14 +55,7 @@ namespace Gardalor.GUI
                 if (!GridConfigsProvider.IsRealtimeForbidden(channelDescription.Id))
                 {
                     RealTimeCameraChannel channel = RtChannelsProvider?.GetRealTimeCameraChannel(channelDescription.Id);
-                    rtViewer.Initialize(new RtViewerInitParams(_timeZoneSettingsProvider)
-                    {
-                        ChannelId = channelDescription.Id,
-                        ChannelName = channelDescription.Name,
-                        RealTimeCameraChannel = channel,
-                        IsSoundReceivingEnabled = GridConfigsProvider.IsSoundReceivingEnabled(channelDescription.Id),
-                        IsPtzEnabled = (channelDescription as SecChannel)?.DeviceSupportsCapability(DevType_Capabilities.SupportsPtz) == true
-                    });
+                    rtViewer.Initialize(RtViewerInitParamsCreator(channelDescription, channel));
                     rtViewer.StartChannel(channel);
                 }
                 viewer = rtViewer;

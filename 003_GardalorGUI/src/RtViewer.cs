@@ -10,6 +10,7 @@ using Gardalor.DecoderService;
 using Gardalor.Frames.Sound;
 using Gardalor.GUI.Archive.Report.Export;
 using Gardalor.GUI.Archive.Report.Export.Services;
+using Gardalor.GUI.Sound;
 using Gardalor.IpDevices;
 using Gardalor.RealTimeFrameProviding;
 
@@ -30,6 +31,8 @@ namespace Gardalor.GUI
 
         private readonly DigitalZoomLogic _digitalZoomLogic;
 
+        private readonly MenuAction _digitalZoomMenuAction = new MenuAction { IsCheckable = true };
+
         private readonly PtzLogic _ptzLogic = new PtzLogic(new PtzState());
 
         private PTZControlPanel _ptzControlPanel;
@@ -46,13 +49,17 @@ namespace Gardalor.GUI
 
         private IRawFramesProvider _soundFramesProvider;
 
+        private OutputSoundTransmitter _outputSoundTransmitter;
+
         public RtViewer()
         {
             SetFrameCell(new Viewbox { Stretch = Stretch.Uniform, Child = _videoFrameViewer });
             _videoFrameViewer.FrameRendered += OnCellFrameRendered;
             _videoFrameViewer.ViewerTextHolder.TextChanged += OnCellTextChanged;
             SizeChanged += (sender, args) => _videoFrameViewer.ProcessPlaceSizeChanged(ActualWidth, ActualHeight);
-            _digitalZoomLogic = new DigitalZoomLogic(new DigitalZoomParams(this, _videoFrameViewer, RootElements, new MenuAction { IsCheckable = true }));
+            _digitalZoomLogic = new DigitalZoomLogic(new DigitalZoomParams(this, _videoFrameViewer, RootElements, _digitalZoomMenuAction));
+            _digitalZoomMenuAction.Header = Localization.Strings.GUI.RTVideoViewer.DigitalZoomItem;
+            _digitalZoomMenuAction.Command = new RelayCommand(_ => _digitalZoomLogic.ChangeDigitalZoomStatus());
             _digitalZoomLogic.NewDigitalZoomRect = OnNewDigitalZoomRect;
             _videoFrameViewer.OriginalFrameSizeChanged += size =>
             {
@@ -135,6 +142,7 @@ namespace Gardalor.GUI
             }
 
             ChannelId = realTimeCameraChannel.ChDef.Id;
+            _outputSoundTransmitter = (InitParams as RtViewerInitParams)?.StartSoundTransmission();
             _rawFramesProvider = realTimeCameraChannel.RawFramesProvider;
             if (_rawFramesProvider == null)
             {
@@ -152,6 +160,8 @@ namespace Gardalor.GUI
         {
             ClosePtzControl();
             StopSound();
+            _outputSoundTransmitter?.StopTransmitSound();
+            _outputSoundTransmitter = null;
             if (_rawFramesProvider != null)
             {
                 _videoFrameViewer.StopReceiveFrames();
@@ -165,7 +175,7 @@ namespace Gardalor.GUI
         }
 
         /// <summary>
-        /// К пунктам сетки добавляются пункты вьюера: звук, снимок кадра, управление PTZ.
+        /// К пунктам сетки добавляются пункты вьюера: звук, снимок кадра, цифровое увеличение, управление PTZ, сценарии пользователя.
         /// </summary>
         public override void ApplySettings(VideoViewerSettings settings)
         {
@@ -182,11 +192,19 @@ namespace Gardalor.GUI
             }
 
             settings.MenuActions.Add(RtViewerContextMenuCreator.GetScreenshotMenuAction(new RelayCommand(_ => SaveScreenshot())));
+            settings.MenuActions.Add(_digitalZoomMenuAction);
             if (InitParams?.IsPtzEnabled == true)
             {
                 var ptzMenuAction = new MenuAction { IsChecked = _ptzControlPanel != null };
                 RtViewerContextMenuCreator.FillPtzControlMenuAction(new RelayCommand(_ => SwitchPtzControl()), ptzMenuAction);
                 settings.MenuActions.Add(ptzMenuAction);
+            }
+            if (InitParams is RtViewerInitParams rtViewerInitParams && rtViewerInitParams.UserScenarios.Count > 0)
+            {
+                var scenariosMenuAction = new MenuAction();
+                RtViewerContextMenuCreator.GetUserScenariosActions(new RelayCommand(_ => scenariosMenuAction.Popup.IsOpen = true),
+                    new RelayCommand(rtViewerInitParams.RunUserScenario), scenariosMenuAction, rtViewerInitParams.UserScenarios);
+                settings.MenuActions.Add(scenariosMenuAction);
             }
             base.ApplySettings(settings);
         }

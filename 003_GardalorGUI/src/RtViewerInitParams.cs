@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Gardalor.ClientServer;
 using Gardalor.Config;
+using Gardalor.Config.ConfigProviding;
+using Gardalor.GUI.Sound;
 using Gardalor.RealTimeFrameProviding;
 using Gardalor.Scenario;
 
@@ -86,6 +89,39 @@ namespace Gardalor.GUI
         public virtual bool IsPreviewImagesEnabled { get; set; }
 
         public virtual bool IsUseH264GpuDecoding { get; set; }
+
+        public virtual IServerForChannelResolver ServerForChannelResolver { get; set; }
+
+        public virtual IRtChannelsProvider RtChannelsProvider { get; set; }
+
+        /// <summary>
+        /// Запускает сценарий пользователя, выбранный в панели сценариев (или единственный), в канале просмотрщика:
+        /// запрос уходит серверу событием сценария.
+        /// </summary>
+        public void RunUserScenario(object selectedScenario)
+        {
+            UserScenario scenario = UserScenarios.FirstOrDefault(s => s.Id == (selectedScenario as UserScenarioVm)?.Id) ?? UserScenarios.First();
+            CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateChannelEvent(ChannelId, new UserScenariosEvent(scenario),
+                Support.InitiatorProvider.GetInitiator()));
+        }
+
+        /// <summary>
+        /// Если параметры разрешают передачу звука, звук микрофона передаётся на устройство канала, пока передатчик не остановят.
+        /// </summary>
+        public OutputSoundTransmitter StartSoundTransmission()
+        {
+            SecChannel channel = ClientManager.Config?.ChannelsConfig.GetChannel(ChannelId);
+            if (!IsSoundTransmissionEnabled || channel == null)
+            {
+                return null;
+            }
+
+            OutputSoundTransmitter transmitter = OutputSoundTransmitter.CreateOutputSoundTransmitter(ChannelId,
+                FrameDecodingService as FrameDecodingService ?? new FrameDecodingService(), ServerForChannelResolver, RtChannelsProvider);
+            transmitter.Reintialize(channel, RealTimeCameraChannel, useAsyncReinitialization: false);
+            transmitter.StartTransmitSound();
+            return transmitter;
+        }
 
         /// <summary>
         /// Формат потока не известен, пока наследник не знает платформу камеры.

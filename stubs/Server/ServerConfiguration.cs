@@ -1,5 +1,6 @@
 // Stand-in for the video-surveillance server: the configuration it serves, read from a local XML
-// file (servers, channels, plans, users and groups with password hashes, the licensed language).
+// file (servers, channels, plans, users and groups with password hashes and the users' scenarios, the licensed
+// language).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,6 +14,7 @@ using Gardalor.Config;
 using Gardalor.Network;
 using Gardalor.OutputSound;
 using Gardalor.RealTimeFrameProviding;
+using Gardalor.Scenario;
 
 namespace Server
 {
@@ -122,7 +124,13 @@ namespace Server
                     DisplayName = (string)u.Attribute("name"),
                     UserType = UserType.ServerUser,
                     Group = groups[(Guid)u.Attribute("group")],
-                    PasswordHash = (string)u.Attribute("passwordHash")
+                    PasswordHash = (string)u.Attribute("passwordHash"),
+                    UserScenarios = u.Elements("Scenario").Select(c => new UserScenario
+                    {
+                        Id = (Guid)c.Attribute("id"),
+                        Name = (string)c.Attribute("name"),
+                        NeedConfirmation = (bool?)c.Attribute("needConfirmation") ?? false
+                    }).ToList()
                 });
             }
 

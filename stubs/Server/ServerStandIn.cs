@@ -2,8 +2,9 @@
 // configuration file in-process through the client-library interfaces the client calls.
 // The events the client sends to the server come back to the client live, as the server
 // sends every client the events it journals: a system event to the system-event subscribers,
-// a channel event to the subscribers of its channel. The client is connected to the
-// stand-in started last.
+// a channel event to the subscribers of its channel. It runs no scenario engine: a user's
+// request to start a scenario (its scenario event) is logged and journaled like any channel
+// event. The client is connected to the stand-in started last.
 using Gardalor;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
@@ -57,7 +58,11 @@ namespace Server
             if (coreEvent.SystemEvent != null)
                 EventProvider.RaiseSystemEvent(coreEvent);
             else
+            {
+                if (coreEvent.RawEvent is UserScenariosEvent scenarioEvent)
+                    Logger.Get("Server").LogInfo($"Start of the scenario {scenarioEvent.UserScenario.Name} requested in channel {coreEvent.ChannelId}; no scenario engine runs it.");
                 RtChannelsProvider.GetRealTimeCameraChannel(coreEvent.ChannelId)?.OnNewEvent(coreEvent);
+            }
         }
 
         public ServerConfiguration Configuration { get; }

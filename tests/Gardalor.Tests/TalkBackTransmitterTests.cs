@@ -6,6 +6,7 @@ using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
 using Gardalor.GUI;
+using Gardalor.GUI.Doorphone;
 using Gardalor.GUI.Sound;
 using Gardalor.Network;
 using Gardalor.RealTimeFrameProviding;
@@ -21,7 +22,7 @@ namespace Gardalor.Tests
         private static readonly Guid Entrance = new Guid("04456930-cb02-4b12-9e0f-7f15c7b89d8e");
 
         [Fact]
-        public void TheMicrophoneIsPlayedOnTheDoorphoneInTheCodecTheServerLearntFromIt()
+        public void TheDoorphoneViewersParametersPlayTheMicrophoneOnTheDoorphoneInTheCodecTheServerLearntFromIt()
         {
             var authentication = new UserAuthenticationService();
             Support.AuthBase.Initialize(authentication);
@@ -33,11 +34,15 @@ namespace Gardalor.Tests
                 .GetSingleUserConfig(ClientsConfigPriority.NetworkHighLocalLow));
             server.UserAuthenticationController.SaveUserPreferencesSettings(credentials);
             ClientContext.StartupInfo = new StartupInfo(new CommandLineArgs { UserConnectionProtocol = NetworkProtocol.Unencrypted });
-            SecChannel entrance = server.ConfigController.GetCommonConfig().ChannelsConfig.SecChannels.Single(c => c.Id == Entrance);
+            ClientManager.Initialize(server.ConfigController, server.RtChannelsProvider);
 
-            var transmitter = OutputSoundTransmitter.CreateOutputSoundTransmitter(Entrance, new FrameDecodingService(), server.ServerForChannelResolver, server.RtChannelsProvider);
-            transmitter.Reintialize(entrance, useSoundCodecCaching: false, useAsyncReinitialization: false);
-            transmitter.StartTransmitSound();
+            OutputSoundTransmitter transmitter = new DoorphoneRtViewerInitParams(null)
+            {
+                ChannelId = Entrance,
+                RealTimeCameraChannel = server.RtChannelsProvider.GetRealTimeCameraChannel(Entrance),
+                ServerForChannelResolver = server.ServerForChannelResolver,
+                RtChannelsProvider = server.RtChannelsProvider
+            }.StartSoundTransmission();
             var watch = Stopwatch.StartNew();
             while (server.RealTimeCameraChannelListener.GetPlayedSound(Entrance).Count == 0 && watch.Elapsed < TimeSpan.FromSeconds(5))
                 Thread.Sleep(20);

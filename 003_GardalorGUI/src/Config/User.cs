@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Gardalor.Scenario;
 using Gardalor.Util;
 
 namespace Gardalor.Config
@@ -24,6 +26,11 @@ namespace Gardalor.Config
         public string DisplayName { get; set; }
 
         public string PasswordHash { get; set; }
+
+        /// <summary>
+        /// Сценарии, которые пользователь запускает из меню живого видео.
+        /// </summary>
+        public List<UserScenario> UserScenarios { get; set; } = new List<UserScenario>();
 
         public bool IsExternal => UserType == UserType.External
             || UserType == UserType.ActiveDirectoryUnencrypted

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using Gardalor.Config;
+using Gardalor.Config.ConfigProviding;
 using Gardalor.GUI.Doorphone.Models;
 using Gardalor.GUI.Doorphone.ViewModels;
 using Gardalor.GUI.Doorphone.Views;
@@ -45,6 +46,7 @@ namespace Gardalor.GUI.Doorphone
 				if (a.Value.RawEvent is DeviceDoorphoneEndOfCallEvent)
 				{
 					doorphoneLogViewModel.SetAllEventsOutOfDate(a.Value.ChannelId);
+					doorphoneLogView.Dispatcher.BeginInvoke(new Action(() => StopCallLiveVideo(doorphoneLogView, a.Value.ChannelId)));
 					return;
 				}
 
@@ -72,6 +74,11 @@ namespace Gardalor.GUI.Doorphone
 						}
 
 					}
+					else
+					{
+						doorphoneLogView.Dispatcher.BeginInvoke(new Action(() =>
+							StartCallLiveVideo(doorphoneLogView, a.Value.ChannelId, channelsConfig, rtChannelsProvider)));
+					}
 					return;
 				}
 
@@ -87,6 +94,35 @@ namespace Gardalor.GUI.Doorphone
 			};
 
 			return result;
+		}
+
+		/// <summary>
+		/// Живое видео отвеченного звонка с двусторонним звуком: звук микрофона уходит на домофон.
+		/// </summary>
+		private static void StartCallLiveVideo(DoorphoneLogView doorphoneLogView, Guid channelId, ChannelsConfig channelsConfig,
+			IRtChannelsProvider rtChannelsProvider)
+		{
+			ServiceLocator serviceLocator = ServiceLocator.GetInstance();
+			RealTimeCameraChannel channel = rtChannelsProvider.GetRealTimeCameraChannel(channelId);
+			doorphoneLogView.RtViewer.Initialize(new DoorphoneRtViewerInitParams(serviceLocator.GetService<ITimeZoneSettingsProvider>())
+			{
+				ChannelId = channelId,
+				ChannelName = channelsConfig.GetChannel(channelId).Name,
+				RealTimeCameraChannel = channel,
+				ServerForChannelResolver = serviceLocator.GetService<IServerForChannelResolver>(),
+				RtChannelsProvider = rtChannelsProvider
+			});
+			doorphoneLogView.ArcViewer.Visibility = Visibility.Collapsed;
+			doorphoneLogView.RtViewer.StartChannel(channel);
+		}
+
+		private static void StopCallLiveVideo(DoorphoneLogView doorphoneLogView, Guid channelId)
+		{
+			if (doorphoneLogView.RtViewer.ChannelId != channelId)
+				return;
+
+			doorphoneLogView.RtViewer.StopChannel();
+			doorphoneLogView.ArcViewer.Visibility = Visibility.Visible;
 		}
 
 	

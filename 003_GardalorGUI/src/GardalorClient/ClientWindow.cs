@@ -384,7 +384,8 @@ namespace Gardalor.GUI.GardalorClient
                 GridsController = _gridsController,
                 AnalyseSystemFabric = _analyseSystemFabric,
                 PluginClientToolSet = PluginClientToolSet,
-                DisabledFeaturesInfo = _disabledFeaturesInfo
+                DisabledFeaturesInfo = _disabledFeaturesInfo,
+                FrameDecodingService = _frameDecodingService
             };
             _gridsController.Initialize(_guardController.GuardChannels, _missedAlarmController, _multiMonitorsController,
                 CreateCrossCameraTrackingInGridController(), _commonConfigReader, _rtChannelsProvider,

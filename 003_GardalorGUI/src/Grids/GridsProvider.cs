@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using Gardalor.Archiving;
+using Gardalor.ClientServer;
 using Gardalor.Config;
+using Gardalor.IpDevices.Registration;
+using Gardalor.Scenario;
 using Gardalor.GUI.Security.DigitalSignature;
 using Gardalor.RealTimeFrameProviding;
 
@@ -26,6 +30,8 @@ namespace Gardalor.GUI.Grids
         private readonly IUserAuthenticationService _userAuthenticationService;
         private readonly IRtChannelsProvider _rtChannelsProvider;
         private readonly AlarmGridParameters _alarmGridParameters;
+        private readonly ICameraStreamSettingsProvider _cameraStreamSettingsProvider;
+        private readonly ICameraStreamsInfoService _cameraStreamsInfoService = new DefaultCameraStreamsInfoService();
 
         private IChannelsGrid _grid;
         private GridTypes _gridType = GridTypes.Grid1X1;
@@ -68,6 +74,7 @@ namespace Gardalor.GUI.Grids
             _userAuthenticationService = userAuthenticationService;
             _rtChannelsProvider = rtChannelsProvider;
             _alarmGridParameters = alarmGridParameters;
+            _cameraStreamSettingsProvider = new CameraStreamSettingsProvider(channelsConfigReader);
         }
 
         public GridModes CurrentGridMode { get; set; } = GridModes.Surveillance;
@@ -85,6 +92,8 @@ namespace Gardalor.GUI.Grids
         public IDisabledFeaturesInfo DisabledFeaturesInfo { get; set; }
 
         public IPluginClientToolSet PluginClientToolSet { get; set; }
+
+        public IFrameDecodingService FrameDecodingService { get; set; }
 
         public bool IsChannelsGridInitialized => _grid != null;
 
@@ -123,7 +132,8 @@ namespace Gardalor.GUI.Grids
                         _multiServerConfigReader, _commonConfigReader, _clientConfigsProvider, _archiveEventsReader, _digitalSignatureService,
                         _timeZoneSettingsProvider, _archiveEpisodesGuiService, _archiveIntervalsProvider, _userAuthenticationService)
                     {
-                        RtChannelsProvider = _rtChannelsProvider
+                        RtChannelsProvider = _rtChannelsProvider,
+                        RtViewerInitParamsCreator = CreateRtViewerInitParams
                     };
                     break;
                 case GridModes.RemoteClientMain:
@@ -132,7 +142,8 @@ namespace Gardalor.GUI.Grids
                         _multiServerConfigReader, _commonConfigReader, _clientConfigsProvider, _archiveEventsReader, _digitalSignatureService,
                         _timeZoneSettingsProvider, _archiveEpisodesGuiService, _archiveIntervalsProvider, _userAuthenticationService)
                     {
-                        RtChannelsProvider = _rtChannelsProvider
+                        RtChannelsProvider = _rtChannelsProvider,
+                        RtViewerInitParamsCreator = CreateRtViewerInitParams
                     };
                     break;
                 case GridModes.Archive:
@@ -144,7 +155,8 @@ namespace Gardalor.GUI.Grids
                 case GridModes.Alarm:
                     grid = new AlarmGrid(_gridConfigsProvider, _archiveExportService, _archiveEpisodesGuiService, _alarmGridParameters)
                     {
-                        RtChannelsProvider = _rtChannelsProvider
+                        RtChannelsProvider = _rtChannelsProvider,
+                        RtViewerInitParamsCreator = CreateRtViewerInitParams
                     };
                     break;
                 case GridModes.ArchiveFragments:
@@ -163,6 +175,26 @@ namespace Gardalor.GUI.Grids
             Subscribe(grid);
             _grid = grid;
             return grid;
+        }
+
+        /// <summary>
+        /// Параметры просмотрщика живого видео канала в сетке: службы показа и декодирования окна, звук, PTZ и сценарии пользователя.
+        /// </summary>
+        internal RtViewerInitParams CreateRtViewerInitParams(IChannelDescription channelDescription, RealTimeCameraChannel channel)
+        {
+            return new RtViewerInitParams(_timeZoneSettingsProvider)
+            {
+                ChannelId = channelDescription.Id,
+                ChannelName = channelDescription.Name,
+                RealTimeCameraChannel = channel,
+                IsSoundReceivingEnabled = _gridConfigsProvider.IsSoundReceivingEnabled(channelDescription.Id),
+                IsPtzEnabled = (channelDescription as SecChannel)?.DeviceSupportsCapability(DevType_Capabilities.SupportsPtz) == true,
+                GlobalRenderService = GUISDK.ServiceLocator.GetInstance().GetService<IGlobalRenderService>(),
+                FrameDecodingService = FrameDecodingService,
+                CameraStreamSettingsProvider = _cameraStreamSettingsProvider,
+                CameraStreamsInfoService = _cameraStreamsInfoService,
+                UserScenarios = _userAuthenticationService.CurrentUser?.UserScenarios ?? new List<UserScenario>()
+            };
         }
 
         private IGridContextMenuCreator CreateGridContextMenuCreator(SurveillanceGrid grid)
