@@ -290,6 +290,7 @@ namespace Gardalor.GUI
                 autoAcceptant, 
                 closeAfter,
                 showMonitoringAlarmCell, toStringConverter);
+            _guardian.ChannelEventReceived += ProcessGuardianEvent;
             _guardian.SetGuardChannels(guardChannels, true);
             _guardian.SetMissedAlarmLog(missedAlarmController);
             _guardian.ChannelAdded += (s, e) => monitorsEventSender.SendEvent(new GuardChannelAddedNotify(e.Value));

@@ -58,6 +58,8 @@ namespace Gardalor.GUI
             _channelEvents.SetNotifyData(SynchronizationContext.Current, state => ProcessChannelEvents(), false);
         }
 
+        public event Action<CoreEvent> ChannelEventReceived;
+
         public IReadOnlyCollection<Guid> GuardChannels
         {
             get
@@ -221,7 +223,7 @@ namespace Gardalor.GUI
             CoreEvent coreEvent;
             while ((coreEvent = _channelEvents.Dequeue()) != null)
             {
-                ProcessEvent(coreEvent);
+                ChannelEventReceived?.Invoke(coreEvent);
             }
         }
 

@@ -32,6 +32,7 @@ namespace Gardalor.Tests
             missedAlarmController.OnMissedAlarmReceived += () => Interlocked.Increment(ref missed);
             var alarms = new BlockingCollection<AlarmInfo>();
             var guardian = new Guardian(null, new ChannelsConfigReader(server.ConfigController), server.RtChannelsProvider, false, false, 0, false, null);
+            guardian.ChannelEventReceived += guardian.ProcessEvent;
             guardian.SetGuardChannels(new List<Guid> { Entrance }, true);
             guardian.SetMissedAlarmLog(missedAlarmController);
             guardian.IncomingAlarmEvent += (s, a) => alarms.Add(a);

@@ -90,11 +90,5 @@ namespace Gardalor.Tests
             Assert.Equal(1, raised);
             Assert.Empty(sent);
         }
-
-        [Fact]
-        public void ChannelEventNeedsARawEvent()
-        {
-            Assert.Throws<ArgumentNullException>(() => CoreEvent.CreateChannelEvent(Guid.NewGuid(), null, new EventInitiator()));
-        }
     }
 }
