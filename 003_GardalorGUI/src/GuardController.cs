@@ -74,6 +74,11 @@ namespace Gardalor.GUI
             }
         }
 
+        public void StopGuardTimer()
+        {
+            _guardTimer.Stop();
+        }
+
         public bool IsGuardChannel(Guid channelId)
         {
             return _guardChannels.Contains(channelId);

@@ -27,6 +27,7 @@ namespace Gardalor.GUI
 
         private readonly HashSet<Guid> _guardChannels = new HashSet<Guid>();
         private readonly List<Timer> _autoAcceptTimers = new List<Timer>();
+        private readonly Dictionary<Guid, AlarmInfo> _alarms = new Dictionary<Guid, AlarmInfo>();
         private readonly Guid _subscriberId = Guid.NewGuid();
         private readonly DataQueue<CoreEvent> _channelEvents = new DataQueue<CoreEvent>(1000);
 
@@ -67,6 +68,17 @@ namespace Gardalor.GUI
                 lock (_locker)
                 {
                     return _guardChannels.ToList();
+                }
+            }
+        }
+
+        internal IReadOnlyCollection<AlarmInfo> Alarms
+        {
+            get
+            {
+                lock (_locker)
+                {
+                    return _alarms.Values.ToList();
                 }
             }
         }
@@ -158,13 +170,29 @@ namespace Gardalor.GUI
 
         public void AcceptAlarm(AlarmInfo alarmInfo)
         {
+            lock (_locker)
+            {
+                _alarms.Remove(alarmInfo.ChannelId);
+            }
             _monitoringGrid?.AcceptAlarmInfoForGuardian(alarmInfo);
             _alarmGrid?.AcceptAlarmInfoForGuardian(alarmInfo);
             _alarmSoundPlayer?.Stop();
         }
 
+        public void AcceptAlarms()
+        {
+            foreach (AlarmInfo alarmInfo in Alarms)
+            {
+                AcceptAlarm(alarmInfo);
+            }
+        }
+
         private void RaiseAlarm(AlarmInfo alarmInfo)
         {
+            lock (_locker)
+            {
+                _alarms[alarmInfo.ChannelId] = alarmInfo;
+            }
             bool shouldAddToLostAlarmLog = false;
             bool shown = _monitoringGrid != null && _monitoringGrid.ProcessAlarmInfoForGuardian(alarmInfo, ref shouldAddToLostAlarmLog);
 

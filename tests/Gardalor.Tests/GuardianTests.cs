@@ -56,5 +56,32 @@ namespace Gardalor.Tests
                 guardian.Dispose();
             }
         }
+
+        [Fact]
+        public void AcceptingTheAlarmsOnLeavingEndsEveryRaisedAlarm()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            server.ConfigController.SetCommonConfig(server.Configuration.CommonConfig);
+            var alarms = new BlockingCollection<AlarmInfo>();
+            var guardian = new Guardian(null, new ChannelsConfigReader(server.ConfigController), server.RtChannelsProvider, false, false, 0, false, null);
+            guardian.ChannelEventReceived += guardian.ProcessEvent;
+            guardian.SetGuardChannels(new List<Guid> { Entrance, Parking }, true);
+            guardian.IncomingAlarmEvent += (s, a) => alarms.Add(a);
+            try
+            {
+                SendMotionToServer(Entrance);
+                SendMotionToServer(Parking);
+                Assert.True(alarms.TryTake(out _, 5000) && alarms.TryTake(out _, 5000));
+                Assert.Equal(2, guardian.Alarms.Count);
+
+                guardian.AcceptAlarms();
+
+                Assert.Empty(guardian.Alarms);
+            }
+            finally
+            {
+                guardian.Dispose();
+            }
+        }
     }
 }

@@ -70,6 +70,7 @@ namespace Gardalor.GUI.GardalorClient
         private readonly ContentControl _gridArea = new ContentControl();
         private GridsController _gridsController;
         private GridsProvider _gridsProvider;
+        private AutoSwitcherViewsController _autoSwitcherViewsController;
         private ArchiveExportService _archiveExportService;
         private ClientToolPanelController _toolPanelController;
         private IClientWindowHost _clientWindowHost;
@@ -401,7 +402,7 @@ namespace Gardalor.GUI.GardalorClient
             };
             _gridsController.Initialize(_guardController.GuardChannels, _missedAlarmController, _multiMonitorsController,
                 CreateCrossCameraTrackingInGridController(), _commonConfigReader, _rtChannelsProvider,
-                new AutoSwitcherViewsController(_gridsController, _gridsController), null, _gridsProvider);
+                _autoSwitcherViewsController = new AutoSwitcherViewsController(_gridsController, _gridsController), null, _gridsProvider);
         }
 
         private async void ConnectInputControllers()
@@ -543,10 +544,13 @@ namespace Gardalor.GUI.GardalorClient
 
         public void CancelUserAlarm()
         {
+            (_gridsController?.Guardian as Guardian)?.AcceptAlarms();
         }
 
         public void StopSessionTimers()
         {
+            _autoSwitcherViewsController?.Dispose();
+            _guardController.StopGuardTimer();
         }
 
         public void Dispose()
