@@ -11,7 +11,6 @@ namespace GardalorClient
         private readonly IClientWindowContent _content;
         private readonly IClientTerminator _clientTerminator;
         private readonly AppTerminator _appTerminator;
-        private ClientWindowOptionsProvider _clientWindowOptionsProvider;
         private bool _windowedMode = true;
 
         public ClientWindowHost(IClientWindowContent content, IClientTerminator clientTerminator, AppTerminator appTerminator, string title)
@@ -30,11 +29,7 @@ namespace GardalorClient
                 OnBoundsChanged();
                 _content.OnHostSizeChanged(e.NewSize, new Point(Left, Top), WindowState);
             };
-            StateChanged += (s, e) =>
-            {
-                _clientWindowOptionsProvider?.UpdateWindowMaximized(WindowState == WindowState.Maximized);
-                _content.OnHostStateChanged(RestoreBounds, WindowState);
-            };
+            StateChanged += (s, e) => _content.OnHostStateChanged(RestoreBounds, WindowState);
             PreviewKeyDown += (s, e) => _content.OnHostPreviewKeyDown(e);
             PreviewKeyUp += (s, e) => _content.OnHostPreviewKeyUp(e);
             LostKeyboardFocus += (s, e) => _content.OnHostLostKeyboardFocus(e);
@@ -51,7 +46,6 @@ namespace GardalorClient
 
         public void SetWindowSizeVirtualDisplayPositionStyle(int clientCreatedOnMonitor, bool multiMonitoringMode, bool windowedMode, ClientWindowOptionsProvider clientWindowOptionsProvider)
         {
-            _clientWindowOptionsProvider = clientWindowOptionsProvider;
             _windowedMode = windowedMode && !multiMonitoringMode;
             WindowStartupLocation = WindowStartupLocation.Manual;
 
@@ -114,13 +108,8 @@ namespace GardalorClient
 
         private void OnBoundsChanged()
         {
-            if (!IsLoaded)
-                return;
-
-            if (_windowedMode && WindowState == WindowState.Normal)
-                _clientWindowOptionsProvider?.UpdateWindowBounds(RestoreBounds);
-
-            _content.OnHostLocationChanged(RestoreBounds, WindowState);
+            if (IsLoaded && _windowedMode)
+                _content.OnHostLocationChanged(RestoreBounds, WindowState);
         }
     }
 }

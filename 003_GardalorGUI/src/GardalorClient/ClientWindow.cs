@@ -519,6 +519,8 @@ namespace Gardalor.GUI.GardalorClient
 
         public void OnHostLocationChanged(Rect windowBounds, WindowState windowState)
         {
+            if (windowState == WindowState.Normal)
+                _clientConfigsProvider.SessionSaveWindowBounds(windowBounds);
         }
 
         public void OnHostSizeChanged(Size windowSize, Point windowLocation, WindowState windowState)
@@ -528,6 +530,7 @@ namespace Gardalor.GUI.GardalorClient
 
         public void OnHostStateChanged(Rect windowBounds, WindowState windowState)
         {
+            _clientConfigsProvider.SessionSaveWindowMaximizedState(windowState);
         }
 
         public void OnHostPreviewKeyDown(KeyEventArgs keyEventArgs)
