@@ -44,29 +44,53 @@ namespace Gardalor.GUI
 
         public void InitChannelsTree(ExtendedTabedTree tree)
         {
-            var channelsConfig = _commonConfigReader.GetCommonConfig().ChannelsConfig;
-            ChannelsTreeBuilder.BuildChannelsTree(tree.Tree, channelsConfig.RootSecObject,
-                channelsConfig.SecChannels.Select(channel => channel.Id).ToList(), true);
-            InitTab(tree, ChannelsTreeVm, ChannelsTreeBuilder.TopVisibleNode);
+            InitTab(tree, BuildChannelsTree(tree.Tree));
         }
 
         public void InitCategoriesTree(ExtendedTabedTree tree)
         {
-            InitTab(tree, CategoriesTreeVm, CreateTree(CategoriesTreeVm.Name, Enum.GetValues(typeof(EventCategories)).Cast<EventCategories>()
-                .Select(category => CreateNode(category.ToString(), new EventCategoryTreeModelContent { EventCategory = category }))));
+            InitTab(tree, BuildCategoriesTree());
         }
 
         public void InitEventsTree(ExtendedTabedTree tree)
         {
-            var eventTypes = _archiveEventsReader.GetEventTypes(true, true);
-            InitTab(tree, EventsTreeVm, CreateTree(EventsTreeVm.Name, eventTypes
-                .Select(eventType => CreateNode(GetEventTypeName(eventType.Id), new EventTreeModelContent { EventId = eventType.Id }))));
+            InitTab(tree, BuildEventsTree());
         }
 
         public void InitInitiatorsTree(ExtendedTabedTree tree)
         {
-            InitTab(tree, InitiatorsTreeVm, CreateTree(InitiatorsTreeVm.Name, Enum.GetValues(typeof(EventInitiatorTypes)).Cast<EventInitiatorTypes>()
-                .Select(type => CreateNode(type.ToString(), new EventInitiatorTreeModelContent { EventInitiatorType = type }))));
+            InitTab(tree, BuildInitiatorsTree());
+        }
+
+        public UnifiedLogFilterTreeVm BuildChannelsTree(IExtendedTree tree)
+        {
+            var channelsConfig = _commonConfigReader.GetCommonConfig().ChannelsConfig;
+            ChannelsTreeBuilder.BuildChannelsTree(tree, channelsConfig.RootSecObject,
+                channelsConfig.SecChannels.Select(channel => channel.Id).ToList(), true);
+            ChannelsTreeVm.TopNode = ChannelsTreeBuilder.TopVisibleNode;
+            return ChannelsTreeVm;
+        }
+
+        public UnifiedLogFilterTreeVm BuildCategoriesTree()
+        {
+            CategoriesTreeVm.TopNode = CreateTree(CategoriesTreeVm.Name, Enum.GetValues(typeof(EventCategories)).Cast<EventCategories>()
+                .Select(category => CreateNode(category.ToString(), new EventCategoryTreeModelContent { EventCategory = category })));
+            return CategoriesTreeVm;
+        }
+
+        public UnifiedLogFilterTreeVm BuildEventsTree()
+        {
+            var eventTypes = _archiveEventsReader.GetEventTypes(true, true);
+            EventsTreeVm.TopNode = CreateTree(EventsTreeVm.Name, eventTypes
+                .Select(eventType => CreateNode(GetEventTypeName(eventType.Id), new EventTreeModelContent { EventId = eventType.Id })));
+            return EventsTreeVm;
+        }
+
+        public UnifiedLogFilterTreeVm BuildInitiatorsTree()
+        {
+            InitiatorsTreeVm.TopNode = CreateTree(InitiatorsTreeVm.Name, Enum.GetValues(typeof(EventInitiatorTypes)).Cast<EventInitiatorTypes>()
+                .Select(type => CreateNode(type.ToString(), new EventInitiatorTreeModelContent { EventInitiatorType = type })));
+            return InitiatorsTreeVm;
         }
 
         public SelectedItemsStrict<Guid> GrubChannels()
@@ -137,13 +161,14 @@ namespace Gardalor.GUI
 
         private static string GetEventTypeName(Guid eventTypeId)
         {
-            var eventType = typeof(RawEvent).Assembly.GetTypes().FirstOrDefault(type => type.GUID == eventTypeId);
+            var eventType = new[] { typeof(RawEvent).Assembly, typeof(SystemEventBase).Assembly }
+                .SelectMany(Action_.ActionSettingsControlRegistry.LoadableTypes).FirstOrDefault(type => type.GUID == eventTypeId);
             return eventType?.Name ?? eventTypeId.ToString();
         }
 
-        private static void InitTab(ExtendedTabedTree tree, UnifiedLogFilterTreeVm treeVm, CheckableTreeViewModel topNode)
+        private static void InitTab(ExtendedTabedTree tree, UnifiedLogFilterTreeVm treeVm)
         {
-            treeVm.TopNode = topNode;
+            var topNode = treeVm.TopNode;
             tree.Header = treeVm.Name;
             tree.Tree.TopVisibleNode = topNode;
             tree.Tree.AfterInitializeTree();

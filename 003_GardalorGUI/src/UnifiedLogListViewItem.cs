@@ -40,6 +40,17 @@ namespace Gardalor.GUI
             return DateTime;
         }
 
+        public override bool Equals(object obj)
+        {
+            return obj is UnifiedLogListViewItem other && other.ChannelId == ChannelId && other.DateTime == DateTime
+                && other.EventTypeId == EventTypeId;
+        }
+
+        public override int GetHashCode()
+        {
+            return DateTime.GetHashCode() ^ ChannelId.GetHashCode();
+        }
+
         public int CompareTo(object obj)
         {
             var other = obj as IScrollableListViewItem;

@@ -10,7 +10,7 @@ namespace Gardalor.Tests
 {
     public class ChannelTreeTests
     {
-        private class Tree : IExtendedTree
+        internal class Tree : IExtendedTree
         {
             public TreeViewModel TopVisibleNode { get; set; }
 
