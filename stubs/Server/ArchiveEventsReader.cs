@@ -2,9 +2,11 @@
 // configuration lists (<Events><Event channel time category alarm /></Events>, times in UTC; an
 // event with a mark attribute is an archive mark with its id, info, user and priority, one with
 // motion="true" a motion-detection result),
-// selected by each unified-log or special-events query's channels, categories, event types and interval, ordered,
-// then cut by its offset and limit; its event types are those of the listed events (channel
-// events, with no event sources); its channels are the configured channels that have events.
+// selected by each unified-log or special-events query's channels, categories, event types and interval
+// (the listed events name no initiator, so a unified-log query must take every initiator type and
+// initiator), ordered, then cut by its offset and limit; its event types are the channel and system
+// event types of the client library, which the client can receive (with no event sources); its
+// channels are all the configured channels, whose live events the journal listens to.
 // The video frame nearest to a time is the archive frame (of the frames receiver) closest to it
 // within a second, handed as 24-bit BGR rows.
 using System;
@@ -19,6 +21,7 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using Gardalor;
 using Gardalor.Archiving;
+using Gardalor.GUI.Action_;
 using Gardalor.RealTimeFrameProviding;
 
 namespace Server
@@ -78,7 +81,8 @@ namespace Server
                 .Where(e => IsSelected(searchParams.SelectedChannels, e.ChannelId))
                 .Where(e => searchParams.StartTime == null || e.RawEvent.EventTime >= searchParams.StartTime)
                 .Where(e => searchParams.FinishTime == null || e.RawEvent.EventTime <= searchParams.FinishTime)
-                .Where(e => IsOfSelectedTypeAndCategory(searchParams, e));
+                .Where(e => IsOfSelectedTypeAndCategory(searchParams, e))
+                .Where(e => TakesEveryInitiator(searchParams));
 
             selected = searchParams.IsSearchFromBegin
                 ? selected.OrderBy(e => e.RawEvent.EventTime)
@@ -132,14 +136,17 @@ namespace Server
 
         public List<ArchiveEventType> GetEventTypes(bool includeChannelEvents, bool includeSystemEvents)
         {
-            return _events.Select(e => e.RawEvent.GetType()).Distinct()
-                .Where(t => includeChannelEvents)
-                .Select(t => new ArchiveEventType(t.GUID, new List<Guid>())).ToList();
+            return new[] { typeof(RawEvent).Assembly, typeof(SystemEventBase).Assembly }
+                .SelectMany(ActionSettingsControlRegistry.LoadableTypes).Where(t => !t.IsAbstract)
+                .Where(t => includeChannelEvents && (t == typeof(RawEvent) || t.IsSubclassOf(typeof(RawEvent)))
+                    || includeSystemEvents && t.IsSubclassOf(typeof(SystemEventBase)))
+                .Select(t => t.GUID).Distinct()
+                .Select(id => new ArchiveEventType(id, new List<Guid>())).ToList();
         }
 
         public List<RawChannelInfo> GetChannels()
         {
-            return _configuredChannels.Where(c => _events.Any(e => e.ChannelId == c.Id)).ToList();
+            return _configuredChannels;
         }
 
         public bool FindVideoFrameNearest(Guid channelId, DateTime timeUtc, out int codec, out int width, out int height, out int frameOffsetInChunk,
@@ -180,6 +187,13 @@ namespace Server
             return searchParams.TypeAndCategoryComparisonType == ComparisonType.Or
                 ? categorySelected || typeSelected
                 : categorySelected && typeSelected;
+        }
+
+        // The listed events name no initiator, so only a query that takes every initiator type and initiator finds them.
+        private static bool TakesEveryInitiator(UnifiedLogEventsSearchParams searchParams)
+        {
+            return searchParams.SelectedInitiators.All && (searchParams.SelectedInitiatorTypes.All
+                || Enum.GetValues(typeof(EventInitiatorTypes)).Cast<EventInitiatorTypes>().All(searchParams.SelectedInitiatorTypes.Items.Contains));
         }
 
         private static bool IsSelected<T>(SelectedItems<T> selectedItems, T item)

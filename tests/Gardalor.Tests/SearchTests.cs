@@ -187,17 +187,6 @@ namespace Gardalor.Tests
             Assert.False(helper.DoesPreviewExist(Guid.NewGuid(), new DateTime(2026, 12, 1, 9, 15, 0, DateTimeKind.Utc).ToLocalTime()));
         }
 
-        [Fact]
-        public void UnifiedLogListensToTheConfiguredChannelsThatHaveEvents()
-        {
-            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
-
-            // The journal attaches its live event queue to each channel the events reader lists.
-            var channels = server.ArchiveEventsReader.GetChannels();
-
-            Assert.Equal(new[] { "Entrance", "Parking" }, channels.Select(c => c.Name).OrderBy(n => n));
-        }
-
         private sealed class SerialSynchronizationContext : SynchronizationContext, IDisposable
         {
             private readonly System.Collections.Concurrent.BlockingCollection<Action> _work = new System.Collections.Concurrent.BlockingCollection<Action>();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Gardalor.Archiving;
 using Gardalor.GUI;
 using Gardalor.RealTimeFrameProviding;
@@ -11,44 +12,51 @@ namespace Gardalor.Tests
     public class UnifiedLogLiveEventsTests
     {
         [Fact]
-        public void JournalGetsTheEventsSentToTheServerLiveAndKeepsOnlyTheSelectedChannels()
+        public void JournalAsUnifiedLogSetsItUpListsALiveSystemEventAndALostAlarm()
         {
             var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
             server.ConfigController.SetCommonConfig(server.Configuration.CommonConfig);
-            var entrance = Guid.Parse("04456930-cb02-4b12-9e0f-7f15c7b89d8e");
-            var parking = Guid.Parse("4a9f0377-5231-4493-b9d1-10dc77e4dcd1");
+            var serverRoom = Guid.Parse("5db8890d-ad15-4578-a70d-07d12efb56eb");
             var helper = new UnifiedLogHelper(null, null, server.ConfigController, server.ArchiveEventsReader, null, null, null);
+            helper.BuildChannelsTree(new ChannelTreeTests.Tree());
+            helper.BuildEventsTree();
+            helper.BuildInitiatorsTree();
+            helper.BuildCategoriesTree();
+            var options = new UnifiedLogEventsSearchParams(helper.GrubChannels(), helper.GrubEventCategories(), helper.GrubEvents(),
+                null, null, helper.GrubInitiatorTypes(), helper.GrubEventInitiatorIds(), false);
             var subscriberId = Guid.NewGuid();
-            var channelEvents = new DataQueue<CoreEvent>(200);
-            var systemEvents = new List<CoreEvent>();
-            foreach (var channelId in new[] { entrance, parking })
-                server.RtChannelsProvider.GetRealTimeCameraChannel(channelId).AttachEventQueue(subscriberId, channelEvents, null, ChannelEventTypes.NewEvent);
-            EventProvider.SubscribeSystemEvent(subscriberId, (sender, args) => systemEvents.Add(args.ChEvent));
+            var liveEvents = new DataQueue<CoreEvent>(200);
+            var channels = server.ArchiveEventsReader.GetChannels();
+            EventProvider.SubscribeSystemEvent(subscriberId, (sender, args) =>
+            {
+                if (helper.IsCorrectEventForRealTime(options, args.ChEvent))
+                    liveEvents.Enqueue(args.ChEvent);
+            });
+            foreach (var channel in channels)
+                server.RtChannelsProvider.GetRealTimeCameraChannel(channel.Id).AttachEventQueue(subscriberId, liveEvents, null, ChannelEventTypes.NewEvent);
             try
             {
-                CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateChannelEvent(parking, new RawEvent { EventTime = DateTime.UtcNow },
-                    Support.InitiatorProvider.GetInitiator(), EventCategories.Common));
-                CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(new EnterUnifiedLogEvent(), Support.InitiatorProvider.GetInitiator()));
+                CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(new EnterUnifiedLogEvent(),
+                    Support.InitiatorProvider.GetInitiator(), EventCategories.ApplicationUI));
+                new MissedAlarmController().AddAlarm(new AlarmInfo(serverRoom,
+                    CoreEvent.CreateChannelEvent(serverRoom, new RawEvent { EventTime = DateTime.UtcNow }, new EventInitiator()), "Motion", true));
             }
             finally
             {
                 EventProvider.UnsubscribeSystemEvent(subscriberId);
-                foreach (var channelId in new[] { entrance, parking })
-                    server.RtChannelsProvider.GetRealTimeCameraChannel(channelId).DetachEventQueue(subscriberId);
+                foreach (var channel in channels)
+                    server.RtChannelsProvider.GetRealTimeCameraChannel(channel.Id).DetachEventQueue(subscriberId);
             }
 
-            var entranceOnly = new UnifiedLogEventsSearchParams(
-                SelectedItemsStrict<Guid>.CreateStrictSelective(new[] { entrance }),
-                SelectedItems<EventCategories>.CreateAll(), SelectedItemsStrict<Guid>.CreateStrictSelective(new Guid[0]),
-                null, null, SelectedItems<EventInitiatorTypes>.CreateAll(), SelectedItems<Guid>.CreateAll(), false, 0, 100,
-                typeAndCategoryComparisonType: ComparisonType.Or);
-            var channelEvent = channelEvents.Dequeue(0);
-            Assert.Equal(parking, channelEvent.ChannelId);
-            Assert.Null(channelEvents.Dequeue(0));
-            Assert.False(helper.IsCorrectEventForRealTime(entranceOnly, channelEvent));
-            var systemEvent = Assert.Single(systemEvents);
-            Assert.IsType<EnterUnifiedLogEvent>(systemEvent.SystemEvent);
-            Assert.True(helper.IsCorrectEventForRealTime(entranceOnly, systemEvent));
+            var rows = new List<UnifiedLogListViewItem>();
+            for (var coreEvent = liveEvents.Dequeue(0); coreEvent != null; coreEvent = liveEvents.Dequeue(0))
+            {
+                if (helper.IsCorrectEventForRealTime(options, coreEvent))
+                    rows.Add(helper.GetUnifiedLogItem(coreEvent));
+            }
+
+            Assert.Equal(new[] { "EnterUnifiedLogEvent", "LostAlarmEvent" }, rows.Select(row => row.EventName).ToArray());
+            Assert.Equal("Server room", rows[1].ChannelName);
         }
     }
 }
