@@ -13,7 +13,7 @@ namespace GUISDK
     public class ScrollableListView : UserControl, IDisposable
     {
         private readonly ObservableCollection<IScrollableListViewItem> _items = new ObservableCollection<IScrollableListViewItem>();
-        private readonly ListBox _listBox = new ListBox();
+        private readonly ListView _listBox = new ListView();
         private IScrollableListViewArchiveProvider _archiveProvider;
         private IScrollableListViewRealTimeProvider _realTimeProvider;
         private bool _isRequesting;
@@ -42,6 +42,12 @@ namespace GUISDK
         public bool SortDesc { get; set; }
 
         public IScrollableListViewItem SelectedItem => _listBox.SelectedItem as IScrollableListViewItem;
+
+        public ViewBase View
+        {
+            get { return _listBox.View; }
+            set { _listBox.View = value; }
+        }
 
         public IScrollableListViewRealTimeProvider ScrollableListViewRealTimeProvider
         {
