@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace GUISDK
@@ -29,11 +30,21 @@ namespace GUISDK
                     SelectionChanged?.Invoke(item);
                 }
             };
+            _listBox.MouseDoubleClick += (sender, args) =>
+            {
+                var container = ItemsControl.ContainerFromElement(_listBox, args.OriginalSource as DependencyObject);
+                if (container != null && _listBox.ItemContainerGenerator.ItemFromContainer(container) is IScrollableListViewItem item)
+                {
+                    ItemDoubleClick?.Invoke(item);
+                }
+            };
             _listBox.AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler(OnScrollChanged));
             Content = _listBox;
         }
 
         public event Action<IScrollableListViewItem> SelectionChanged;
+
+        public event Action<IScrollableListViewItem> ItemDoubleClick;
 
         public event Action EndingRequest;
 

@@ -170,16 +170,18 @@ namespace Gardalor.GUI
 
         private void OpenedContentOnClosed()
         {
-            CloseContent();
+            CloseContent(false);
             SidePanel.UnselectButton();
         }
 
-        private void CloseContent()
+        private void CloseContent(bool tryClose = true)
         {
             if (_openedContent != null)
             {
                 _openedContent.Closed -= OpenedContentOnClosed;
                 _openedContent.Undocked -= OpenedContentOnClosed;
+                if (tryClose)
+                    _openedContent.TryClose();
             }
             _openedContent = null;
             _contentHost.Content = null;

@@ -434,6 +434,7 @@ namespace Gardalor.GUI
                         this,
                         _cloudUserConnectionInformationProvider,
                         _timeZoneSettingsProvider);
+                    ScrollableListView.ItemDoubleClick += _unifiedLogHelper.OpenEventInFullScreen;
 
                     InitializeTrees();
                     SetSearchOptions();

@@ -236,6 +236,11 @@ namespace Gardalor.GUI
             return selectedItems.All || selectedItems.Items.Contains(item);
         }
 
+        public void OpenEventInFullScreen(IScrollableListViewItem item)
+        {
+            _openEventInFullScreen?.Invoke(item as UnifiedLogListViewItem);
+        }
+
         public void Dispose()
         {
             ChannelsTreeBuilder.Dispose();
