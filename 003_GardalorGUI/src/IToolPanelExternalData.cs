@@ -8,7 +8,7 @@ using Gardalor.Gis.Primitives.Serializable;
 
 namespace Gardalor.GUI
 {
-    public interface IToolPanelExternalData : IChannelsInViewController, IPanelLogoExternalData, IDoorphoneExternalData, IExitButtonExternalData
+    public interface IToolPanelExternalData : IChannelsInViewController, IPanelLogoExternalData, IDoorphoneExternalData, IExitButtonExternalData, IInteractiveWindowsProvider
     {
         ChannelsConfig ChannelsConfig { get; }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using CommonTools.Indexing;
 using Gardalor.Archiving;
 using Gardalor.Archiving.InteractiveSearch;
@@ -30,6 +31,7 @@ namespace Gardalor.GUI
         private readonly GeneralSettingsVm _generalSettingsVm;
 
         private int _pageNumber;
+        private IInteractiveWindowsProvider _interactiveWindowsProvider;
 
         public UnifiedSearch(
             IFrameDecodingService frameDecodingService,
@@ -72,6 +74,7 @@ namespace Gardalor.GUI
 
         public Task InitializeAsync(IToolPanelExternalData externalData)
         {
+            _interactiveWindowsProvider = externalData;
             return _generalSettingsVm.InitializeChannelsTreeAsync(GeneralSettingsView.ChannelsTree);
         }
 
@@ -158,8 +161,12 @@ namespace Gardalor.GUI
         private async void SearchButton_OnClick(object sender, RoutedEventArgs e)
         {
             var channels = _generalSettingsVm.SelectedChannels;
-            if (channels.Count == 0)
+            var filter = (SearchFilterBase)FilterComboBox.SelectedItem;
+            if (channels.Count == 0 || !filter.IsReady)
             {
+                StatusText.Text = channels.Count == 0
+                    ? string.Format(Localization.Strings.GUI.EventsWindow.NothingSelectedInFilter, Localization.Strings.GUI.EventsWindow.ChannelsFilter)
+                    : filter.NonReadyMessage;
                 return;
             }
 
@@ -171,6 +178,14 @@ namespace Gardalor.GUI
             var searchParams = await _generalSettingsVm.GetCurrentInteractiveSearchParamsAsync(ObjectsPerPage);
             SetSearching(true);
             _searchLogic.StartSearch(channels, searchParams);
+        }
+
+        private void ResultsList_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            if (ResultsList.SelectedItem is FramePartWithReqIdVm result)
+            {
+                _interactiveWindowsProvider?.ShowInteractiveSearchResult(result.FramePart);
+            }
         }
 
         private void NextPageButton_OnClick(object sender, RoutedEventArgs e)
