@@ -4,7 +4,8 @@
 // of the frame's width and height). A search answers, per requested channel and interval, the
 // objects of the requested classes and vehicle categories inside the channel's records whose track
 // enters each requested zone and crosses each requested line, after the start object, in time
-// order and at most the requested count.
+// order and at most the requested count; each found object carries its index (its class, in the
+// form a motion-object index is serialized, with no colours).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -56,7 +57,10 @@ namespace Server
                 found.AddRange(channelObjects
                     .Skip(startIndex + 1)
                     .Where(o => IsRequested(searchParams.IndexatorParams, o))
-                    .Select(o => new FramePartLink { id = o.Id, srcid = o.ChannelId, ChannelId = o.ChannelId, timestmp = o.Time }));
+                    .Select(o => new FramePartLink
+                    {
+                        id = o.Id, srcid = o.ChannelId, ChannelId = o.ChannelId, timestmp = o.Time, index = BitConverter.GetBytes((int)o.ObjectClass)
+                    }));
             }
 
             return found.OrderBy(l => l.timestmp).Take(request.ObjectsCount).ToList();

@@ -5,6 +5,7 @@
 // a channel event to the subscribers of its channel. The client is connected to the
 // stand-in started last.
 using Gardalor;
+using Gardalor.Analysis;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
@@ -34,6 +35,7 @@ namespace Server
             UserAuthenticationController = new UserAuthenticationController(Configuration, ConfigController, userAuthenticationService);
             ClientSystemInfoController = new ClientSystemInfoController();
             ServerRequest.Handler = new ServerRequestHandler(Configuration, new InteractiveSearchIndex(configurationFilePath));
+            SerializableImageProcessorParams.IndexSerializer = new IndexSerializer();
             ChannelsConfigReader = new ChannelsConfigReader(Configuration);
             Connection = new ServerConnection(Configuration);
             ServerForChannelResolver = new ServerForChannelResolver(Configuration);
