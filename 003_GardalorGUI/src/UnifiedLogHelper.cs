@@ -65,8 +65,9 @@ namespace Gardalor.GUI
         public UnifiedLogFilterTreeVm BuildChannelsTree(IExtendedTree tree)
         {
             var channelsConfig = _commonConfigReader.GetCommonConfig().ChannelsConfig;
-            ChannelsTreeBuilder.BuildChannelsTree(tree, channelsConfig.RootSecObject,
-                channelsConfig.SecChannels.Select(channel => channel.Id).ToList(), true);
+            var group = Support.AuthBase.CurrentUser?.Group;
+            ChannelsTreeBuilder.BuildChannelsTree(tree, channelsConfig.RootSecObject, new ChannelsConfigReader(_commonConfigReader).GetAllConfigs()
+                .Where(config => !config.Bindings.IsArchiveForbidden(group)).Select(config => config.ChDef.Id).ToList(), true);
             ChannelsTreeVm.TopNode = ChannelsTreeBuilder.TopVisibleNode;
             return ChannelsTreeVm;
         }

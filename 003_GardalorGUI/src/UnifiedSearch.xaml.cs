@@ -25,6 +25,7 @@ namespace Gardalor.GUI
         private const int ObjectsPerPage = 50;
 
         private readonly ICommonConfigReader _commonConfigReader;
+        private readonly IGridConfigsProvider _gridConfigsProvider;
         private readonly SearchResultVm _searchResultVm = new SearchResultVm();
         private readonly ArchiveGetFrameHelper _archiveGetFrameHelper;
         private readonly InteractiveSearchLogic _searchLogic;
@@ -50,6 +51,7 @@ namespace Gardalor.GUI
             ITimeZoneSettingsProvider timeZoneSettingsProvider)
         {
             _commonConfigReader = commonConfigReader ?? throw new ArgumentNullException(nameof(commonConfigReader));
+            _gridConfigsProvider = gridConfigsProvider;
             _archiveGetFrameHelper = new ArchiveGetFrameHelper(frameDecodingService, archiveFramesReceiverFabric);
             _searchLogic = new InteractiveSearchLogic(frameDecodingService, _archiveGetFrameHelper, new IndexVisualiser(),
                 new VideoFrameExtractor(), _searchResultVm, archiveFramesReceiverFabric, commonConfigReader, pluginClientToolSet);
@@ -79,12 +81,13 @@ namespace Gardalor.GUI
         }
 
         /// <summary>
-        /// Искать можно по камерам, у которых включён индексатор.
+        /// Искать можно по камерам, у которых включён индексатор и архив которых пользователю не запрещён.
         /// </summary>
         public Task<List<Guid>> GetAvailableChannelsAsync(SearchFilterType filterType)
         {
             return Task.FromResult(_commonConfigReader.ConfigExists
-                ? _commonConfigReader.GetCommonConfig().ChannelsConfig.SecChannels.Where(c => c.IsIndexatorEnabled).Select(c => c.Id).ToList()
+                ? _commonConfigReader.GetCommonConfig().ChannelsConfig.SecChannels
+                    .Where(c => c.IsIndexatorEnabled && !_gridConfigsProvider.IsArchiveForbidden(c.Id)).Select(c => c.Id).ToList()
                 : new List<Guid>());
         }
 

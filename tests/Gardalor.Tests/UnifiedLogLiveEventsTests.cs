@@ -9,6 +9,7 @@ using Xunit;
 
 namespace Gardalor.Tests
 {
+    [Collection(ServerStandInTests.Collection)]
     public class UnifiedLogLiveEventsTests
     {
         [Fact]

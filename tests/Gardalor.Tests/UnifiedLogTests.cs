@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Gardalor.Archiving;
+using Gardalor.Config;
 using Gardalor.GUI;
 using GUISDK;
 using Server;
@@ -9,7 +10,8 @@ using Xunit;
 
 namespace Gardalor.Tests
 {
-    public class UnifiedLogPagingTests
+    [Collection(ServerStandInTests.Collection)]
+    public class UnifiedLogTests
     {
         [Fact]
         public void TheNextPageFromTheLastRowListsTheBoundaryEventOnce()
@@ -36,6 +38,30 @@ namespace Gardalor.Tests
             Assert.Equal(new[] { StatusOfArchiveRequest.ItemsRetrievedSuccessfully, StatusOfArchiveRequest.NotEnoughItems }, statuses.ToArray());
             Assert.Equal(9, rows.Count);
             Assert.Single(rows, row => row.DateTime == new DateTime(2026, 12, 1, 9, 15, 0, DateTimeKind.Utc).ToLocalTime());
+        }
+
+        [Fact]
+        public void TheOperatorsChannelsTreeOffersNoChannelWhoseArchiveIsForbiddenToIt()
+        {
+            var authentication = new UserAuthenticationService();
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, authentication);
+            server.ConfigController.SetCommonConfig(server.Configuration.CommonConfig);
+            authentication.SetAuthenticated(new ConnectionData { User = server.Configuration.Users.Single(u => u.Name == "operator") },
+                AuthenticationMode.LocalServer);
+            Support.AuthBase.Initialize(authentication);
+            try
+            {
+                var helper = new UnifiedLogHelper(null, null, server.ConfigController, server.ArchiveEventsReader, null, null, null);
+                helper.BuildChannelsTree(new ChannelTreeTests.Tree());
+
+                // Parking's archive is forbidden to the operators; the server room's live video only.
+                Assert.Equal(new[] { "Entrance", "Server room" },
+                    helper.GrubChannels().Items.Select(id => server.Configuration.CommonConfig.ChannelsConfig.GetChannel(id).Name).OrderBy(n => n));
+            }
+            finally
+            {
+                Support.AuthBase.Initialize(new UserAuthenticationService());
+            }
         }
     }
 }
