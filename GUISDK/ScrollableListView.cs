@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace GUISDK
@@ -13,7 +14,7 @@ namespace GUISDK
     public class ScrollableListView : UserControl, IDisposable
     {
         private readonly ObservableCollection<IScrollableListViewItem> _items = new ObservableCollection<IScrollableListViewItem>();
-        private readonly ListBox _listBox = new ListBox();
+        private readonly ListView _listBox = new ListView();
         private IScrollableListViewArchiveProvider _archiveProvider;
         private IScrollableListViewRealTimeProvider _realTimeProvider;
         private bool _isRequesting;
@@ -29,11 +30,21 @@ namespace GUISDK
                     SelectionChanged?.Invoke(item);
                 }
             };
+            _listBox.MouseDoubleClick += (sender, args) =>
+            {
+                var container = ItemsControl.ContainerFromElement(_listBox, args.OriginalSource as DependencyObject);
+                if (container != null && _listBox.ItemContainerGenerator.ItemFromContainer(container) is IScrollableListViewItem item)
+                {
+                    ItemDoubleClick?.Invoke(item);
+                }
+            };
             _listBox.AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler(OnScrollChanged));
             Content = _listBox;
         }
 
         public event Action<IScrollableListViewItem> SelectionChanged;
+
+        public event Action<IScrollableListViewItem> ItemDoubleClick;
 
         public event Action EndingRequest;
 
@@ -42,6 +53,12 @@ namespace GUISDK
         public bool SortDesc { get; set; }
 
         public IScrollableListViewItem SelectedItem => _listBox.SelectedItem as IScrollableListViewItem;
+
+        public ViewBase View
+        {
+            get { return _listBox.View; }
+            set { _listBox.View = value; }
+        }
 
         public IScrollableListViewRealTimeProvider ScrollableListViewRealTimeProvider
         {

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using CommonTools.Indexing;
 using Gardalor.Archiving;
 using Gardalor.Archiving.InteractiveSearch;
@@ -24,12 +25,14 @@ namespace Gardalor.GUI
         private const int ObjectsPerPage = 50;
 
         private readonly ICommonConfigReader _commonConfigReader;
+        private readonly IGridConfigsProvider _gridConfigsProvider;
         private readonly SearchResultVm _searchResultVm = new SearchResultVm();
         private readonly ArchiveGetFrameHelper _archiveGetFrameHelper;
         private readonly InteractiveSearchLogic _searchLogic;
         private readonly GeneralSettingsVm _generalSettingsVm;
 
         private int _pageNumber;
+        private IInteractiveWindowsProvider _interactiveWindowsProvider;
 
         public UnifiedSearch(
             IFrameDecodingService frameDecodingService,
@@ -48,6 +51,7 @@ namespace Gardalor.GUI
             ITimeZoneSettingsProvider timeZoneSettingsProvider)
         {
             _commonConfigReader = commonConfigReader ?? throw new ArgumentNullException(nameof(commonConfigReader));
+            _gridConfigsProvider = gridConfigsProvider;
             _archiveGetFrameHelper = new ArchiveGetFrameHelper(frameDecodingService, archiveFramesReceiverFabric);
             _searchLogic = new InteractiveSearchLogic(frameDecodingService, _archiveGetFrameHelper, new IndexVisualiser(),
                 new VideoFrameExtractor(), _searchResultVm, archiveFramesReceiverFabric, commonConfigReader, pluginClientToolSet);
@@ -72,16 +76,18 @@ namespace Gardalor.GUI
 
         public Task InitializeAsync(IToolPanelExternalData externalData)
         {
+            _interactiveWindowsProvider = externalData;
             return _generalSettingsVm.InitializeChannelsTreeAsync(GeneralSettingsView.ChannelsTree);
         }
 
         /// <summary>
-        /// Искать можно по камерам, у которых включён индексатор.
+        /// Искать можно по камерам, у которых включён индексатор и архив которых пользователю не запрещён.
         /// </summary>
         public Task<List<Guid>> GetAvailableChannelsAsync(SearchFilterType filterType)
         {
             return Task.FromResult(_commonConfigReader.ConfigExists
-                ? _commonConfigReader.GetCommonConfig().ChannelsConfig.SecChannels.Where(c => c.IsIndexatorEnabled).Select(c => c.Id).ToList()
+                ? _commonConfigReader.GetCommonConfig().ChannelsConfig.SecChannels
+                    .Where(c => c.IsIndexatorEnabled && !_gridConfigsProvider.IsArchiveForbidden(c.Id)).Select(c => c.Id).ToList()
                 : new List<Guid>());
         }
 
@@ -158,8 +164,12 @@ namespace Gardalor.GUI
         private async void SearchButton_OnClick(object sender, RoutedEventArgs e)
         {
             var channels = _generalSettingsVm.SelectedChannels;
-            if (channels.Count == 0)
+            var filter = (SearchFilterBase)FilterComboBox.SelectedItem;
+            if (channels.Count == 0 || !filter.IsReady)
             {
+                StatusText.Text = channels.Count == 0
+                    ? string.Format(Localization.Strings.GUI.EventsWindow.NothingSelectedInFilter, Localization.Strings.GUI.EventsWindow.ChannelsFilter)
+                    : filter.NonReadyMessage;
                 return;
             }
 
@@ -171,6 +181,14 @@ namespace Gardalor.GUI
             var searchParams = await _generalSettingsVm.GetCurrentInteractiveSearchParamsAsync(ObjectsPerPage);
             SetSearching(true);
             _searchLogic.StartSearch(channels, searchParams);
+        }
+
+        private void ResultsList_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            if (ResultsList.SelectedItem is FramePartWithReqIdVm result)
+            {
+                _interactiveWindowsProvider?.ShowInteractiveSearchResult(result.FramePart);
+            }
         }
 
         private void NextPageButton_OnClick(object sender, RoutedEventArgs e)

@@ -6,6 +6,7 @@
 // request to start a scenario (its scenario event) is logged and journaled like any channel
 // event. The client is connected to the stand-in started last.
 using Gardalor;
+using Gardalor.Analysis;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
@@ -35,6 +36,7 @@ namespace Server
             UserAuthenticationController = new UserAuthenticationController(Configuration, ConfigController, userAuthenticationService);
             ClientSystemInfoController = new ClientSystemInfoController();
             ServerRequest.Handler = new ServerRequestHandler(Configuration, new InteractiveSearchIndex(configurationFilePath));
+            SerializableImageProcessorParams.IndexSerializer = new IndexSerializer();
             ChannelsConfigReader = new ChannelsConfigReader(Configuration);
             Connection = new ServerConnection(Configuration);
             ServerForChannelResolver = new ServerForChannelResolver(Configuration);
