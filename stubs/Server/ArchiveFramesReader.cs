@@ -1,9 +1,11 @@
 // Stand-in for the client library's archive frames receiver: the archive of a channel whose
 // configuration names a file of frames is that file played over and over at the channel's rate
-// through each archive record the configuration lists; other channels have no archive frames.
+// through the archive intervals of the records the configuration lists (overlapping records merged);
+// other channels have no archive frames.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Gardalor.Archiving;
 using Gardalor.RealTimeFrameProviding;
 
@@ -32,12 +34,13 @@ namespace Server
             }
 
             var frameDuration = TimeSpan.FromSeconds(1.0 / Math.Max(1, _configuration.FramesPerSecond[channelId]));
-            foreach (SequenceArchiveDays record in _archiveRecordsReader.GetRecords(new[] { channelId }, fromUtcTime, toUtcTime))
+            var intervals = new ArchiveIntervalsProvider(_archiveRecordsReader).GetArchiveIntervals(new[] { channelId }, DateTime.MinValue, DateTime.MaxValue);
+            foreach (ArchiveDateTimeInterval record in intervals.Where(i => i.EndArchiveDateTime >= fromUtcTime && i.StartArchiveDateTime <= toUtcTime))
             {
-                var start = record.StartDateTime > fromUtcTime ? record.StartDateTime : fromUtcTime;
-                var end = record.EndDateTime < toUtcTime ? record.EndDateTime : toUtcTime;
-                var index = (long)Math.Ceiling((start - record.StartDateTime).Ticks / (double)frameDuration.Ticks);
-                for (var time = record.StartDateTime + TimeSpan.FromTicks(frameDuration.Ticks * index); time <= end; time += frameDuration, index++)
+                var start = record.StartArchiveDateTime > fromUtcTime ? record.StartArchiveDateTime : fromUtcTime;
+                var end = record.EndArchiveDateTime < toUtcTime ? record.EndArchiveDateTime : toUtcTime;
+                var index = (long)Math.Ceiling((start - record.StartArchiveDateTime).Ticks / (double)frameDuration.Ticks);
+                for (var time = record.StartArchiveDateTime + TimeSpan.FromTicks(frameDuration.Ticks * index); time <= end; time += frameDuration, index++)
                 {
                     yield return new RawMJPEGFrame(images[(int)(index % images.Count)]) { TimeStamp = time };
                 }

@@ -74,5 +74,17 @@ namespace Gardalor.Tests
                 Assert.Empty(fragments[1]);
             }
         }
+
+        [Fact]
+        public void OverlappingRecordsPlayEachFrameOnceInTimeOrder()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            var fabric = new ArchiveViewerPresentationFabric(server.ArchiveFramesReader, server.ChannelsConfigReader, null);
+
+            // The Entrance records of 12-01..12-03 18:00 and 12-03 17:00..12-04 overlap.
+            var end = new DateTime(2026, 12, 3, 18, 0, 0, DateTimeKind.Utc);
+            var times = fabric.ReadArchiveFrames(Entrance, end.AddSeconds(-1), end.AddSeconds(1)).Select(f => f.TimeStamp).ToList();
+            Assert.Equal(Enumerable.Range(0, 21).Select(i => end.AddSeconds(-1).AddMilliseconds(100 * i)), times);
+        }
     }
 }
