@@ -658,7 +658,11 @@ namespace Localization
 
                 public static string FullScreenItem => LocalizationManager.Instance.Translate("GUI.GridContextMenu.FullScreenItem");
 
+                public static string CreateMarkItem => LocalizationManager.Instance.Translate("GUI.GridContextMenu.CreateMarkItem");
+
                 public static string HideItem => LocalizationManager.Instance.Translate("GUI.GridContextMenu.HideItem");
+
+                public static string NewMarkName => LocalizationManager.Instance.Translate("GUI.GridContextMenu.NewMarkName");
 
                 public static string SearchItem => LocalizationManager.Instance.Translate("GUI.GridContextMenu.SearchItem");
             }

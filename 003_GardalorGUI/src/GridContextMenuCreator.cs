@@ -6,6 +6,7 @@ using Gardalor.Config;
 using Gardalor.GUI.ArchiveMarks;
 using Gardalor.GUI.GIS;
 using Gardalor.GUI.Grids.ContextMenu;
+using Gardalor.RealTimeFrameProviding;
 
 namespace Gardalor.GUI
 {
@@ -15,6 +16,8 @@ namespace Gardalor.GUI
     public class GridContextMenuCreator : IGridContextMenuCreator
     {
         public event EventHandler<ArchiveMarkCreatedEventArgs> ArchiveMarkCreated;
+
+        private readonly string _userName;
 
         public GridContextMenuCreator(ISurveillanceGrid surveillanceGrid,
             IGridConfigsProvider gridConfigsProvider,
@@ -26,6 +29,7 @@ namespace Gardalor.GUI
             SurveillanceGrid = surveillanceGrid;
             GridConfigsProvider = gridConfigsProvider;
             GridsController = gridsController;
+            _userName = userName;
         }
 
         protected ISurveillanceGrid SurveillanceGrid { get; }
@@ -67,7 +71,33 @@ namespace Gardalor.GUI
                 Command = new RelayCommand(_ => GridsController.StartCrossCameraTracking(behavior.GetPlaceIndex()))
             });
 
+            CalendarVm markTimeProvider = gridMenuActionsInitParams?.ArchiveMarkTimeProvider;
+            if (markTimeProvider != null)
+            {
+                result.Add(new MenuAction(2, 5, behavior)
+                {
+                    Header = Localization.Strings.GUI.GridContextMenu.CreateMarkItem,
+                    Command = new RelayCommand(_ => CreateArchiveMark(channelId, markTimeProvider.DateTimeUtcPickerValue))
+                });
+            }
+
             return result;
+        }
+
+        /// <summary>
+        /// Создает архивную метку канала на время, отправляет ее серверу и оповещает сетку.
+        /// </summary>
+        public void CreateArchiveMark(Guid channelId, DateTime timeUtc)
+        {
+            var mark = new ArchiveMarkEvent
+            {
+                Id = Guid.NewGuid(),
+                EventTime = timeUtc,
+                Name = Localization.Strings.GUI.GridContextMenu.NewMarkName,
+                UserName = _userName
+            };
+            CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateChannelEvent(channelId, mark, Support.InitiatorProvider.GetInitiator(), EventCategories.Unknown));
+            ArchiveMarkCreated?.Invoke(this, new ArchiveMarkCreatedEventArgs(mark, channelId));
         }
 
         public List<MenuAction> GetGridCellStubMenuActions(IPlaceFinder placeFinder)

@@ -1,7 +1,7 @@
 // Stand-in for the client library's archive events reader: the events that the served
 // configuration lists (<Events><Event channel time category alarm /></Events>, times in UTC; an
 // event with a mark attribute is an archive mark with its id, info, user and priority, one with
-// motion="true" a motion-detection result),
+// motion="true" a motion-detection result), and the archive marks the client sends it,
 // selected by each unified-log or special-events query's channels, categories, event types and interval, ordered,
 // then cut by its offset and limit; its event types are those of the listed events (channel
 // events, with no event sources); its channels are the configured channels that have events.
@@ -25,7 +25,7 @@ namespace Server
 {
     public class ArchiveEventsReader : IArchiveEventsReader
     {
-        private readonly List<ArchiveEventWithInitiator> _events;
+        private List<ArchiveEventWithInitiator> _events;
         private static readonly TimeSpan NearestFrameWindow = TimeSpan.FromSeconds(1);
 
         private readonly List<RawChannelInfo> _configuredChannels;
@@ -69,6 +69,14 @@ namespace Server
                 Info = (string)e.Attribute("info"),
                 UserName = (string)e.Attribute("user"),
                 Priority = (ArchiveMarkPriority)Enum.Parse(typeof(ArchiveMarkPriority), (string)e.Attribute("priority") ?? "Normal")
+            };
+        }
+
+        public void Keep(CoreEvent coreEvent)
+        {
+            _events = new List<ArchiveEventWithInitiator>(_events)
+            {
+                new ArchiveEventWithInitiator(coreEvent.ChannelId, coreEvent.RawEvent, coreEvent.Category, false)
             };
         }
 

@@ -3,7 +3,7 @@
 // The events the client sends to the server come back to the client live, as the server
 // sends every client the events it journals: a system event to the system-event subscribers,
 // a channel event to the subscribers of its channel. The client is connected to the
-// stand-in started last.
+// stand-in started last. The archive marks it is sent its events reader keeps.
 using Gardalor;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
@@ -54,6 +54,8 @@ namespace Server
 
         private void SendEventToClients(CoreEvent coreEvent)
         {
+            if (coreEvent.RawEvent is ArchiveMarkEvent)
+                ArchiveEventsReader.Keep(coreEvent);
             if (coreEvent.SystemEvent != null)
                 EventProvider.RaiseSystemEvent(coreEvent);
             else

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Gardalor.Config;
 using Gardalor.GUI;
 using Gardalor.GUI.ArchiveMarks;
 using Gardalor.Archiving;
@@ -47,6 +49,29 @@ namespace Gardalor.Tests
 
             viewModel.UseBackwardOrder = true;
             Assert.Equal(new[] { "Delivery", "Parking check" }, FindMarkNames(viewModel));
+        }
+
+        [Fact]
+        public void MarkCreatedInAnArchiveCellIsFoundByTheMarksSearch()
+        {
+            var authentication = new UserAuthenticationService();
+            authentication.SetAuthenticated(new ConnectionData { User = new User { Name = "admin" } }, AuthenticationMode.LocalServer);
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, authentication);
+            var menuCreator = new ArchiveGridContextMenuCreator(null, null, null, null, authentication, null, null, null);
+            var created = new List<ArchiveMarkCreatedEventArgs>();
+            menuCreator.ArchiveMarkCreated += (sender, args) => created.Add(args);
+            var parking = Guid.Parse("4a9f0377-5231-4493-b9d1-10dc77e4dcd1");
+            var time = new DateTime(2026, 12, 5, 14, 0, 0, DateTimeKind.Utc);
+
+            menuCreator.CreateArchiveMark(parking, time);
+
+            var finder = new ArchiveMarksFinder(server.ArchiveEventsReader, server.ChannelsConfigReader.GetAllConfigs().Select(c => c.ChDef.Id),
+                new ChannelNameProvider(server.Configuration.CommonConfig.ChannelsConfig));
+            var mark = Assert.Single(finder.FindArchiveMarksAsync(time.AddHours(-1), time.AddHours(1)).Result);
+            Assert.Equal(parking, mark.ChannelId);
+            Assert.Equal(time, mark.MarkUtcTime);
+            Assert.Equal("admin", mark.Username);
+            Assert.Equal(parking, Assert.Single(created).CameraId);
         }
 
         private static string[] FindMarkNames(ArchiveMarksViewerViewModel viewModel)
