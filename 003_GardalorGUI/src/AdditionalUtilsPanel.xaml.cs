@@ -439,7 +439,8 @@ namespace Gardalor.GUI
 				channelNameProvider, 
 				_archiveEventsReader,
 				_externalData.ArchiveIntervalsProvider,
-				_timeZoneSettingsProvider))
+				_timeZoneSettingsProvider,
+				(channelId, time) => (_gridsController as GridsController)?.ShowInteractiveSearchResult(channelId, time, new Rect())))
 			{
 				_windowPresenter.ShowCloseableContentDialog(
 					creator, 

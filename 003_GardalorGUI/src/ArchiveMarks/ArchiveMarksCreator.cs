@@ -23,7 +23,8 @@ namespace Gardalor.GUI.ArchiveMarks
             IChannelNameProvider channelNameProvider,
             IArchiveEventsReader archiveEventsReader,
             IArchiveIntervalsProvider archiveIntervalsProvider,
-            ITimeZoneSettingsProvider timeZoneSettingsProvider)
+            ITimeZoneSettingsProvider timeZoneSettingsProvider,
+            Action<Guid, DateTime> goToArchive)
         {
             if (channelsConfigReader == null)
             {
@@ -31,18 +32,26 @@ namespace Gardalor.GUI.ArchiveMarks
             }
 
             var channelIds = channelsConfigReader.GetAllConfigs().Select(config => config.ChDef.Id);
-            return Create(channelIds, channelNameProvider, archiveEventsReader, (ArchiveIntervalsProvider)archiveIntervalsProvider);
+            var settings = new ArchiveViewerSettings(
+                new ArchiveViewerPresentationFabric(archiveFramesReceiverFabric, channelsConfigReader, multiServerConfigReader), archiveIntervalsProvider);
+            return Create(channelIds, channelNameProvider, archiveEventsReader, (ArchiveIntervalsProvider)archiveIntervalsProvider, settings, goToArchive);
         }
 
         private static ArchiveMarksViewer Create(
             IEnumerable<Guid> channelIds,
             IChannelNameProvider channelNameProvider,
             IArchiveEventsReader archiveEventsReader,
-            ArchiveIntervalsProvider archiveIntervalsProvider)
+            ArchiveIntervalsProvider archiveIntervalsProvider,
+            ArchiveViewerSettings archiveViewerSettings,
+            Action<Guid, DateTime> goToArchive)
         {
             var finder = new ArchiveMarksFinder(archiveEventsReader, channelIds, channelNameProvider);
-            return new ArchiveMarksViewer(channelIds, (viewerGuiProvider, channelsProvider) =>
-                new ArchiveMarksViewerViewModel(finder, viewerGuiProvider, archiveIntervalsProvider, channelsProvider));
+            return new ArchiveMarksViewer(channelIds, archiveViewerSettings, (viewerGuiProvider, channelsProvider) =>
+            {
+                var viewModel = new ArchiveMarksViewerViewModel(finder, viewerGuiProvider, archiveIntervalsProvider, channelsProvider);
+                viewModel.GoToArchiveEvent += goToArchive;
+                return viewModel;
+            });
         }
     }
 }

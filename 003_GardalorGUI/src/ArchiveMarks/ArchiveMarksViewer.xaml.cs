@@ -15,11 +15,14 @@ namespace Gardalor.GUI.ArchiveMarks
         private readonly ArchiveMarksViewerViewModel _viewModel;
 
         /// <param name="channelIds">The channels whose marks are shown, and whose archive the calendar marks.</param>
-        public ArchiveMarksViewer(IEnumerable<Guid> channelIds, Func<IArchiveVideoViewerGuiProvider, IChannelsProvider, ArchiveMarksViewerViewModel> createViewModel)
+        public ArchiveMarksViewer(IEnumerable<Guid> channelIds, ArchiveViewerSettings archiveViewerSettings,
+            Func<IArchiveVideoViewerGuiProvider, IChannelsProvider, ArchiveMarksViewerViewModel> createViewModel)
         {
             InitializeComponent();
             _channelIds = channelIds;
+            ArchiveViewer.ApplySettings(archiveViewerSettings);
             _viewModel = createViewModel(new ArchiveVideoViewerGuiProvider(ArchiveViewer), this);
+            _viewModel.GoToArchiveEvent += (channelId, time) => Closed?.Invoke();
             DataContext = _viewModel;
             _viewModel.FindArchiveMarks();
         }
