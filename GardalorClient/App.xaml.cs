@@ -187,6 +187,7 @@ namespace GardalorClient
                 server.RtChannelsProvider, new ImageResizer(), new SystemInfoProvider());
             clientWindow.PluginClientToolSet = _pluginClientToolSet;
             clientWindow.ClientLibServicesFabric = server.ClientLibServicesFabric;
+            clientWindow.ArchiveEpisodesService = server.ArchiveEpisodesService;
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
             server.ConfigController.ConfigChangedCritical += () => Dispatcher.BeginInvoke(new Action(clientTerminator.Reload));

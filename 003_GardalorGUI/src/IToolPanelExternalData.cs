@@ -26,6 +26,8 @@ namespace Gardalor.GUI
 
         IArchiveIntervalsProvider ArchiveIntervalsProvider { get; }
 
+        IArchiveEpisodesGuiService ArchiveEpisodesGuiService { get; }
+
         IArchiveRecordsReader SequencesArchiveDaysProvider { get; }
 
         DecodedVideoProvider DecodedVideoProvider { get; }

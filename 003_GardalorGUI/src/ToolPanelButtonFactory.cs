@@ -118,7 +118,7 @@ namespace Gardalor.GUI
             return new AdditionalUtilsPanelButton(_externalData, _archiveFramesReceiverFabric, _frameDecodingService, _channelsConfigReader,
                 _multiServerConfigReader, _archiveEventsReader, _rtChannelsProvider, _externalData.PluginClientToolSet, _externalData.GuardController.ClientConfigsProvider.MonitorConfigProvider,
                 true, _timeZoneSettingsProvider, _archiveExportService,
-                _gridStateProvider, _gridsController, _windowPresenter, null, null);
+                _gridStateProvider, _gridsController, _windowPresenter, null, _externalData.ArchiveEpisodesGuiService);
         }
 
         public ReportsButton CreateReportsButton()

@@ -64,7 +64,8 @@ namespace Server
                 SecondaryPort = (int)server.Attribute("port"),
                 ProtocolType = (NetworkProtocol)Enum.Parse(typeof(NetworkProtocol), (string)server.Attribute("protocol")),
                 ServersCount = root.Elements("Server").Count(),
-                AllowedLanguage = ReadLicensedLanguage(root.Element("Licence"))
+                AllowedLanguage = ReadLicensedLanguage(root.Element("Licence")),
+                ArchiveServiceSettings = new ArchiveServiceSettings { IsArchiveServiceEnabled = (bool?)root.Element("ArchiveService")?.Attribute("enabled") ?? false }
             };
 
             foreach (XElement s in root.Elements("Server"))
@@ -107,6 +108,7 @@ namespace Server
                 CanCreateViews = (bool?)g.Attribute("canCreateViews") ?? false,
                 CanAccessArchiveMarks = (bool?)g.Attribute("canAccessArchiveMarks") ?? false,
                 CanAccessArchiveEpisodes = (bool?)g.Attribute("canAccessArchiveEpisodes") ?? false,
+                ArchiveEpisodesAccessLevel = (ArchiveEpisodesAccessLevel)Enum.Parse(typeof(ArchiveEpisodesAccessLevel), (string)g.Attribute("archiveEpisodesAccessLevel") ?? "NoAccess"),
                 CanAccessUnifiedLog = (bool?)g.Attribute("canAccessUnifiedLog") ?? false,
                 CanAccessSearch = (bool?)g.Attribute("canAccessSearch") ?? false,
                 CanAccessGis = (bool?)g.Attribute("canAccessGis") ?? false,

@@ -45,6 +45,7 @@ namespace Server
             ArchiveRecordsReader = new ArchiveRecordsReader(configurationFilePath, Configuration.CommonConfig.Servers[0].Id);
             ArchiveFramesReader = new ArchiveFramesReader(Configuration, ArchiveRecordsReader);
             ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath, ArchiveFramesReader);
+            ArchiveEpisodesService = new ArchiveEpisodesService(ArchiveRecordsReader);
             CrossCameraTrackingService = new CrossCameraTrackingService(configurationFilePath);
 
             if (_connected == null)
@@ -97,6 +98,8 @@ namespace Server
         public ArchiveEventsReader ArchiveEventsReader { get; }
 
         public ArchiveFramesReader ArchiveFramesReader { get; }
+
+        public ArchiveEpisodesService ArchiveEpisodesService { get; }
 
         public CrossCameraTrackingService CrossCameraTrackingService { get; }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Gardalor.GUI.ReusableControls;
 using GUISDK.Helpers;
@@ -15,7 +16,7 @@ namespace Gardalor.GUI.ArchiveEpisodes
         {
             _archiveViewerVmFactory = archiveViewerVmFactory;
             _archiveEpisodesGuiService = archiveEpisodesGuiService;
-            Episodes = new ObservableCollection<ArchiveEpisode>();
+            Episodes = new ObservableCollection<ArchiveEpisode>(archiveEpisodesGuiService?.GetArchiveEpisodes() ?? new List<ArchiveEpisode>());
         }
 
         public ObservableCollection<ArchiveEpisode> Episodes { get; }

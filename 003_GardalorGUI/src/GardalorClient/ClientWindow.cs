@@ -164,6 +164,10 @@ namespace Gardalor.GUI.GardalorClient
 
         public IArchiveRecordsReader SequencesArchiveDaysProvider => _archiveRecordsReader;
 
+        public IArchiveEpisodesGuiService ArchiveEpisodesGuiService { get; private set; }
+
+        public IArchiveEpisodesService ArchiveEpisodesService { get; set; }
+
         public IPluginClientToolSet PluginClientToolSet { get; set; }
 
         public DecodedVideoProvider DecodedVideoProvider { get; }
@@ -374,9 +378,10 @@ namespace Gardalor.GUI.GardalorClient
 
             _archiveExportService = new ArchiveExportService(_archiveIntervalsProvider, _channelsConfigReader, _multiServerConfigReader,
                 _digitalSignatureService, _userInteractiveService, _timeZoneSettingsProvider, _archiveFramesReceiverFabric, _frameDecodingService, _windowPresenter);
+            ArchiveEpisodesGuiService = new ArchiveEpisodesGuiService(ArchiveEpisodesService, this);
             _gridsProvider = new GridsProvider(_gridsController.GridConfigsProvider, _archiveExportService, _archiveFramesReceiverFabric,
                 _channelsConfigReader, _multiServerConfigReader, _commonConfigReader, _clientConfigsProvider, _archiveEventsReader,
-                _digitalSignatureService, _timeZoneSettingsProvider, null, _archiveIntervalsProvider, _userAuthenticationService,
+                _digitalSignatureService, _timeZoneSettingsProvider, ArchiveEpisodesGuiService, _archiveIntervalsProvider, _userAuthenticationService,
                 _rtChannelsProvider, new AlarmGridParameters { GridTypesController = _gridsController })
             {
                 FullScreenController = _fullScreenController,
