@@ -3,6 +3,7 @@ using Gardalor.Archiving;
 using Gardalor.Archiving.Sequences;
 using Gardalor.Config;
 using Gardalor.GUI.Archive.Report;
+using Gardalor.GUI.ReusableControls;
 using Gardalor.GUI.Security.DigitalSignature;
 using Gardalor.GUI.ToolPanelReports;
 using Gardalor.RealTimeFrameProviding;
@@ -118,7 +119,8 @@ namespace Gardalor.GUI
             return new AdditionalUtilsPanelButton(_externalData, _archiveFramesReceiverFabric, _frameDecodingService, _channelsConfigReader,
                 _multiServerConfigReader, _archiveEventsReader, _rtChannelsProvider, _externalData.PluginClientToolSet, _externalData.GuardController.ClientConfigsProvider.MonitorConfigProvider,
                 true, _timeZoneSettingsProvider, _archiveExportService,
-                _gridStateProvider, _gridsController, _windowPresenter, null, _externalData.ArchiveEpisodesGuiService);
+                _gridStateProvider, _gridsController, _windowPresenter,
+                new ArchiveViewerVmFactory(ServiceLocator.GetInstance().GetService<ISdkGuiFabric>()), _externalData.ArchiveEpisodesGuiService);
         }
 
         public ReportsButton CreateReportsButton()

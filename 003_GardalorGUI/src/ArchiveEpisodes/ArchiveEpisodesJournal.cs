@@ -14,13 +14,17 @@ namespace Gardalor.GUI.ArchiveEpisodes
             error.SetBinding(TextBlock.TextProperty, new Binding(nameof(ArchiveEpisodeJournalVm.ErrorText)));
             DockPanel.SetDock(error, Dock.Top);
 
-            var episodes = new ListView { DisplayMemberPath = nameof(ArchiveEpisode.StartTimeUtc) };
+            var episodes = new ListView { DisplayMemberPath = nameof(ArchiveEpisode.StartTimeUtc), Width = 300 };
+            DockPanel.SetDock(episodes, Dock.Left);
             episodes.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(nameof(ArchiveEpisodeJournalVm.Episodes)));
             episodes.SetBinding(Selector.SelectedItemProperty, new Binding(nameof(ArchiveEpisodeJournalVm.SelectedEpisode)) { Mode = BindingMode.TwoWay });
 
             var panel = new DockPanel();
             panel.Children.Add(error);
             panel.Children.Add(episodes);
+            var viewer = new ContentControl();
+            viewer.SetBinding(ContentProperty, new Binding("Viewer.Viewer"));
+            panel.Children.Add(viewer);
             Content = panel;
         }
 
