@@ -471,7 +471,8 @@ namespace Gardalor.GUI.GardalorClient
             var isFragmentsPanelAttached = _lPanel.GetCurrentContentOrNull()?.LeftControl is ArchiveFragmentsModeLeftPanel;
             if (_gridsController.CurrentGridMode == GridModes.ArchiveFragments && !isFragmentsPanelAttached)
             {
-                _lPanel.AttachContent(new LPanelContent(Strings.GUI.FragmentsMode.FragmentsModeTitle, new ArchiveFragmentsModeLeftPanel()));
+                _lPanel.AttachContent(new LPanelContent(Strings.GUI.FragmentsMode.FragmentsModeTitle,
+                    new ArchiveFragmentsModeLeftPanel { DataContext = _gridArea.Content }));
             }
             else if (_gridsController.CurrentGridMode != GridModes.ArchiveFragments && isFragmentsPanelAttached)
             {

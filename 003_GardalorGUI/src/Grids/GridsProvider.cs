@@ -148,7 +148,9 @@ namespace Gardalor.GUI.Grids
                     };
                     break;
                 case GridModes.ArchiveFragments:
-                    grid = new ArchiveFragmentsModeGrid(_gridConfigsProvider, _archiveExportService, _archiveEpisodesGuiService);
+                    grid = new ArchiveFragmentsModeGrid(_gridConfigsProvider, _archiveExportService, _archiveEpisodesGuiService,
+                        new ArchiveViewerPresentationFabric(_archiveFramesReceiverFabric, _channelsConfigReader, _multiServerConfigReader),
+                        _archiveIntervalsProvider);
                     break;
                 default:
                     throw new NotSupportedException($"No grid is built for the {CurrentGridMode} mode (left: {oldGridMode}).");
