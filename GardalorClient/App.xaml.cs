@@ -180,7 +180,7 @@ namespace GardalorClient
                 clientConfigsPath,
                 server.DisabledFeaturesInfo,
                 server.CrossCameraTrackingService,
-                new ArchiveDigitalSignatureProvider());
+                server.ArchiveDigitalSignatureProvider);
             serviceLocator.RegisterService(clientWindow.ArchiveIntervalsProvider);
             clientWindow.SetIssueSources(issueRaiser, server.RtChannelsController, server.RealTimeCameraChannelListener);
             _pluginClientToolSet = new PluginClientToolSet(ClientRuntime.GetInstance().GetHost(), server.ArchiveEventsReader, server.ConfigController,

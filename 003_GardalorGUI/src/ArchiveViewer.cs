@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
@@ -24,6 +25,21 @@ namespace Gardalor.GUI
         private ImageSource _watermark;
 
         private Tuple<Guid, DateTime> _eventAwaitingFrame;
+
+        public ArchiveViewer()
+        {
+            var signatureButton = new Button
+            {
+                HorizontalAlignment = HorizontalAlignment.Right,
+                VerticalAlignment = VerticalAlignment.Top,
+                Margin = new Thickness(4),
+                DataContext = DigitalSignatureStatusPanelVm,
+                Command = DigitalSignatureStatusPanelVm.ViewSignatureCommand
+            };
+            signatureButton.SetBinding(ContentProperty, new Binding(nameof(DigitalSignatureStatusPanelVm.Status)));
+            signatureButton.SetBinding(VisibilityProperty, new Binding(nameof(DigitalSignatureStatusPanelVm.IsSigned)) { Converter = new BooleanToVisibilityConverter() });
+            RootElements.Add(signatureButton);
+        }
 
         public bool NeedBlackBackground
         {

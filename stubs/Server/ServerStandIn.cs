@@ -46,6 +46,7 @@ namespace Server
             ArchiveFramesReader = new ArchiveFramesReader(Configuration, ArchiveRecordsReader);
             ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath, ArchiveFramesReader);
             ArchiveEpisodesService = new ArchiveEpisodesService(ArchiveRecordsReader);
+            ArchiveDigitalSignatureProvider = new ArchiveDigitalSignatureProvider(configurationFilePath, Configuration);
             CrossCameraTrackingService = new CrossCameraTrackingService(configurationFilePath);
 
             if (_connected == null)
@@ -100,6 +101,8 @@ namespace Server
         public ArchiveFramesReader ArchiveFramesReader { get; }
 
         public ArchiveEpisodesService ArchiveEpisodesService { get; }
+
+        public ArchiveDigitalSignatureProvider ArchiveDigitalSignatureProvider { get; }
 
         public CrossCameraTrackingService CrossCameraTrackingService { get; }
 

@@ -2,9 +2,12 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
+using System.Xml.Linq;
 using Gardalor.Config;
+using Gardalor.GUI;
 using Gardalor.GUI.Common.ClientConfig;
 using Gardalor.GUI.Security.DigitalSignature;
+using Server;
 using Xunit;
 
 namespace Gardalor.Tests
@@ -18,6 +21,17 @@ namespace Gardalor.Tests
             public bool IsDigitalSignatureEnabled { get; set; }
             public string DigitalSignatureCertificateThumbprint { get; set; }
             public bool ShowSelfDiagnosticsNotifications => false;
+        }
+
+        private class RecordingSignatureViewer : IDigitalSignatureViewer
+        {
+            public DigitalSignatureInfo Viewed;
+
+            public void View(DigitalSignatureInfo signatureInfo) => Viewed = signatureInfo;
+
+            public void View(string signatureFilePath) => throw new NotSupportedException();
+
+            public void View() => throw new NotSupportedException();
         }
 
         private static X509Certificate2 CreateTestCertificate()
@@ -74,6 +88,63 @@ namespace Gardalor.Tests
             {
                 Directory.Delete(folder, true);
             }
+        }
+
+        [Fact]
+        public void SignedArchiveRecordOpensTheViewersVerificationValidAndInvalidOnceTheArchiveIsModified()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            try
+            {
+                foreach (string file in new[] { "Entrance.mjpeg", "GroundFloor.png", "ServerRoom.wav" })
+                {
+                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(folder, file));
+                }
+                XDocument configuration = XDocument.Load(ServerStandInTests.ConfigurationPath);
+                configuration.Root.Element("Archive").Element("Record").SetAttributeValue("signature", "Entrance.msig");
+                configuration.Save(Path.Combine(folder, "ServerConfiguration.xml"));
+                string frames = Path.Combine(folder, "Entrance.mjpeg");
+
+                using (var certificate = CreateTestCertificate())
+                using (var trusted = new X509Certificate2(certificate.RawData))
+                using (var store = new X509Store(DigitalSignatureConstants.CertificateStoreName, DigitalSignatureConstants.CertificateStoreLocation))
+                {
+                    new FileSigner(certificate).SignFile(frames, Path.Combine(folder, "Entrance.msig"));
+                    store.Open(OpenFlags.ReadWrite);
+                    store.Add(trusted);
+                    try
+                    {
+                        var server = new ServerStandIn(Path.Combine(folder, "ServerConfiguration.xml"), new UserAuthenticationService());
+                        Assert.Equal(DigitalSignatureStatus.Valid, OpenSignatureViewer(server).Status);
+
+                        using (var stream = File.OpenWrite(frames))
+                        {
+                            stream.WriteByte(0);
+                        }
+                        Assert.Equal(DigitalSignatureStatus.InvalidHash, OpenSignatureViewer(server).Status);
+                        Assert.Null(server.ArchiveDigitalSignatureProvider.FindSignatureForChannel(Guid.Parse("4a9f0377-5231-4493-b9d1-10dc77e4dcd1")));
+                    }
+                    finally
+                    {
+                        store.Remove(trusted);
+                    }
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static DigitalSignatureInfo OpenSignatureViewer(ServerStandIn server)
+        {
+            var viewer = new RecordingSignatureViewer();
+            var panel = new DigitalSignatureStatusPanelVm();
+            panel.Initialize(server.ArchiveDigitalSignatureProvider.FindSignatureForChannel(Guid.Parse("04456930-cb02-4b12-9e0f-7f15c7b89d8e")), viewer);
+            Assert.True(panel.IsSigned);
+            panel.ViewSignatureCommand.Execute(null);
+            return viewer.Viewed;
         }
 
         [Fact]
