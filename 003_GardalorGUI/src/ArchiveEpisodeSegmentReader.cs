@@ -1,13 +1,11 @@
 /*
- * Reads the archive episode segments for the archive timeline. The client has no way to read
- * archive episodes back from a server: the only episodes service it holds
- * (IArchiveEpisodesGuiService) saves an episode and lists none, and no reader of episodes exists
- * in the client or its server connection. So this reader gives no segments; it keeps the common
- * config and the current user's authentication, which a reading request to each camera's server
- * would need.
+ * Reads the archive episode segments for the archive timeline: the episodes the episodes service
+ * lists for the selected cameras within the interval. It keeps the common config and the current
+ * user's authentication, which a reading request to each camera's server would need.
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 using Gardalor.Config;
@@ -20,10 +18,14 @@ namespace Gardalor.GUI
 
         private readonly IUserAuthenticationService _userAuthenticationService;
 
-        public ArchiveEpisodeSegmentReader(ICommonConfigReader commonConfigReader, IUserAuthenticationService userAuthenticationService)
+        private readonly IArchiveEpisodesGuiService _archiveEpisodesGuiService;
+
+        public ArchiveEpisodeSegmentReader(ICommonConfigReader commonConfigReader, IUserAuthenticationService userAuthenticationService,
+            IArchiveEpisodesGuiService archiveEpisodesGuiService)
         {
             _commonConfigReader = commonConfigReader;
             _userAuthenticationService = userAuthenticationService;
+            _archiveEpisodesGuiService = archiveEpisodesGuiService;
             AllowedIntervalTimeSpan = TimeSpan.FromDays(4);
         }
 
@@ -40,7 +42,9 @@ namespace Gardalor.GUI
             DateTime fromUtcTime,
             DateTime toUtcTime)
         {
-            return Task.FromResult(new List<TimelineArchiveEpisodeSegment>());
+            return Task.FromResult((_archiveEpisodesGuiService?.GetArchiveEpisodes() ?? new List<ArchiveEpisodes.ArchiveEpisode>())
+                .Where(e => selectedCameras.Contains(e.CameraId) && e.EndTimeUtc >= fromUtcTime && e.StartTimeUtc <= toUtcTime)
+                .Select(e => new TimelineArchiveEpisodeSegment(e)).ToList());
         }
     }
 }

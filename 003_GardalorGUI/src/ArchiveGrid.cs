@@ -451,7 +451,7 @@ namespace Gardalor.GUI
                 };
             var episodeSegmentReaders = new List<IArchiveElementReader<TimelineArchiveEpisodeSegment>>
                 {
-                    new ArchiveEpisodeSegmentReader(this._commonConfigReader, userAuthenticationService)
+                    new ArchiveEpisodeSegmentReader(this._commonConfigReader, userAuthenticationService, this._archiveEpisodesGuiService)
                 };
 
             // Создаем новые контроллеры и начинаем пполучать новые data сущности.

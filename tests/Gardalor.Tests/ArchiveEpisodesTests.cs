@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Gardalor.GUI;
 using Gardalor.GUI.ArchiveEpisodes;
 using Server;
@@ -9,7 +10,7 @@ namespace Gardalor.Tests
     public class ArchiveEpisodesTests
     {
         [Fact]
-        public void SavedEpisodeIsListedByTheJournalAndATimeWithoutArchiveIsRefused()
+        public void SavedEpisodeIsListedByTheJournalAndTheTimelineAndATimeWithoutArchiveIsRefused()
         {
             var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
             var episodesService = new ArchiveEpisodesGuiService(server.ArchiveEpisodesService, null);
@@ -25,6 +26,10 @@ namespace Gardalor.Tests
             Assert.Equal(entrance, episode.CameraId);
             Assert.Equal(recordStart, episode.StartTimeUtc);
             Assert.Equal(recordStart.AddSeconds(40), episode.EndTimeUtc);
+
+            var timelineSegments = new ArchiveEpisodeSegmentReader(null, null, episodesService)
+                .ReceiveAsync(null, null, new List<Guid> { entrance }, recordStart.AddHours(-1), recordStart.AddHours(1)).Result;
+            Assert.Equal(recordStart, Assert.Single(timelineSegments).StartUtcTime);
         }
     }
 }
