@@ -184,7 +184,7 @@ namespace GardalorClient
                 clientConfigsPath,
                 server.DisabledFeaturesInfo,
                 server.CrossCameraTrackingService,
-                new ArchiveDigitalSignatureProvider());
+                server.ArchiveDigitalSignatureProvider);
             serviceLocator.RegisterService(clientWindow.ArchiveIntervalsProvider);
             clientWindow.SetIssueSources(issueRaiser, server.RtChannelsController, server.RealTimeCameraChannelListener);
             _pluginClientToolSet = new PluginClientToolSet(ClientRuntime.GetInstance().GetHost(), server.ArchiveEventsReader, server.ConfigController,
@@ -194,6 +194,7 @@ namespace GardalorClient
             clientWindow.InputControllerServices = server.InputControllerServices;
             clientWindow.ClientLibServicesFabric = server.ClientLibServicesFabric;
             clientWindow.MessengerClient = ConnectMessenger(server.MessengerHub, userAuthenticationService.CurrentUser);
+            clientWindow.ArchiveEpisodesService = server.ArchiveEpisodesService;
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
             server.ConfigController.ConfigChangedCritical += () => Dispatcher.BeginInvoke(new Action(clientTerminator.Reload));

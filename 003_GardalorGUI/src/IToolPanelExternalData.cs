@@ -27,6 +27,8 @@ namespace Gardalor.GUI
 
         IArchiveIntervalsProvider ArchiveIntervalsProvider { get; }
 
+        IArchiveEpisodesGuiService ArchiveEpisodesGuiService { get; }
+
         IArchiveRecordsReader SequencesArchiveDaysProvider { get; }
 
         DecodedVideoProvider DecodedVideoProvider { get; }

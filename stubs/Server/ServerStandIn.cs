@@ -4,7 +4,8 @@
 // sends every client the events it journals: a system event to the system-event subscribers,
 // a channel event to the subscribers of its channel. It runs no scenario engine: a user's
 // request to start a scenario (its scenario event) is logged and journaled like any channel
-// event. The client is connected to the stand-in started last.
+// event. The client is connected to the stand-in started last. The archive marks it is sent
+// its events reader keeps.
 using Gardalor;
 using Gardalor.Analysis;
 using Gardalor.ClientServer;
@@ -48,6 +49,8 @@ namespace Server
             ArchiveRecordsReader = new ArchiveRecordsReader(configurationFilePath, Configuration.CommonConfig.Servers[0].Id);
             ArchiveFramesReader = new ArchiveFramesReader(Configuration, ArchiveRecordsReader);
             ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath, ArchiveFramesReader);
+            ArchiveEpisodesService = new ArchiveEpisodesService(ArchiveRecordsReader);
+            ArchiveDigitalSignatureProvider = new ArchiveDigitalSignatureProvider(configurationFilePath, Configuration);
             CrossCameraTrackingService = new CrossCameraTrackingService(configurationFilePath);
             InputControllerServices = InputControllerService.Read(configurationFilePath);
 
@@ -58,6 +61,8 @@ namespace Server
 
         private void SendEventToClients(CoreEvent coreEvent)
         {
+            if (coreEvent.RawEvent is ArchiveMarkEvent)
+                ArchiveEventsReader.Keep(coreEvent);
             if (coreEvent.SystemEvent != null)
                 EventProvider.RaiseSystemEvent(coreEvent);
             else
@@ -103,6 +108,10 @@ namespace Server
         public ArchiveEventsReader ArchiveEventsReader { get; }
 
         public ArchiveFramesReader ArchiveFramesReader { get; }
+
+        public ArchiveEpisodesService ArchiveEpisodesService { get; }
+
+        public ArchiveDigitalSignatureProvider ArchiveDigitalSignatureProvider { get; }
 
         public CrossCameraTrackingService CrossCameraTrackingService { get; }
 

@@ -169,6 +169,10 @@ namespace Gardalor.GUI.GardalorClient
 
         public IArchiveRecordsReader SequencesArchiveDaysProvider => _archiveRecordsReader;
 
+        public IArchiveEpisodesGuiService ArchiveEpisodesGuiService { get; private set; }
+
+        public IArchiveEpisodesService ArchiveEpisodesService { get; set; }
+
         public IPluginClientToolSet PluginClientToolSet { get; set; }
 
         public MessengerClient MessengerClient { get; set; }
@@ -387,9 +391,10 @@ namespace Gardalor.GUI.GardalorClient
 
             _archiveExportService = new ArchiveExportService(_archiveIntervalsProvider, _channelsConfigReader, _multiServerConfigReader,
                 _digitalSignatureService, _userInteractiveService, _timeZoneSettingsProvider, _archiveFramesReceiverFabric, _frameDecodingService, _windowPresenter);
+            ArchiveEpisodesGuiService = new ArchiveEpisodesGuiService(ArchiveEpisodesService, this);
             _gridsProvider = new GridsProvider(_gridsController.GridConfigsProvider, _archiveExportService, _archiveFramesReceiverFabric,
                 _channelsConfigReader, _multiServerConfigReader, _commonConfigReader, _clientConfigsProvider, _archiveEventsReader,
-                _digitalSignatureService, _timeZoneSettingsProvider, null, _archiveIntervalsProvider, _userAuthenticationService,
+                _digitalSignatureService, _timeZoneSettingsProvider, ArchiveEpisodesGuiService, _archiveIntervalsProvider, _userAuthenticationService,
                 _rtChannelsProvider, new AlarmGridParameters { GridTypesController = _gridsController })
             {
                 FullScreenController = _fullScreenController,
@@ -499,7 +504,8 @@ namespace Gardalor.GUI.GardalorClient
             var isFragmentsPanelAttached = _lPanel.GetCurrentContentOrNull()?.LeftControl is ArchiveFragmentsModeLeftPanel;
             if (_gridsController.CurrentGridMode == GridModes.ArchiveFragments && !isFragmentsPanelAttached)
             {
-                _lPanel.AttachContent(new LPanelContent(Strings.GUI.FragmentsMode.FragmentsModeTitle, new ArchiveFragmentsModeLeftPanel()));
+                _lPanel.AttachContent(new LPanelContent(Strings.GUI.FragmentsMode.FragmentsModeTitle,
+                    new ArchiveFragmentsModeLeftPanel { DataContext = _gridArea.Content }));
             }
             else if (_gridsController.CurrentGridMode != GridModes.ArchiveFragments && isFragmentsPanelAttached)
             {
