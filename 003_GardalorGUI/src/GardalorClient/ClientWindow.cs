@@ -386,6 +386,7 @@ namespace Gardalor.GUI.GardalorClient
                 PluginClientToolSet = PluginClientToolSet,
                 DisabledFeaturesInfo = _disabledFeaturesInfo
             };
+            _toolPanel.GetChildControlFromBottom<ViewsSelector>().LocalViewsInteractor = _gridsController;
             _gridsController.Initialize(_guardController.GuardChannels, _missedAlarmController, _multiMonitorsController,
                 CreateCrossCameraTrackingInGridController(), _commonConfigReader, _rtChannelsProvider,
                 new AutoSwitcherViewsController(_gridsController, _gridsController), null, _gridsProvider);
