@@ -387,6 +387,7 @@ namespace Gardalor.GUI.GardalorClient
                 DisabledFeaturesInfo = _disabledFeaturesInfo
             };
             _toolPanel.GetChildControlFromBottom<ViewsSelector>().LocalViewsInteractor = _gridsController;
+            _toolPanel.GetChildControlFromBottom<GridTypeSelector>().GridTypesController = _gridsController;
             _gridsController.Initialize(_guardController.GuardChannels, _missedAlarmController, _multiMonitorsController,
                 CreateCrossCameraTrackingInGridController(), _commonConfigReader, _rtChannelsProvider,
                 new AutoSwitcherViewsController(_gridsController, _gridsController), null, _gridsProvider);
