@@ -127,7 +127,7 @@ namespace Gardalor.GUI.CrossCameraTracking
 			_groupTrackingStepProcessor = groupTrackingStepProcessor;
 			_trajectoryBuilder = trajectoryBuilder;
 			_archiveIntervalsComposer = new CrossCameraArchiveIntervalsComposer(crossCameraTrackingService);
-			_channelsFilter = new CrossCameraTrackingChannelsFilter(rootSecObjectDescription, GetChannelsWithIndexator(), (FrameDecodingService)frameDecodingService);
+			_channelsFilter = new CrossCameraTrackingChannelsFilter(rootSecObjectDescription, GetChannelsWithIndexator(commonConfig), (FrameDecodingService)frameDecodingService);
 			_channelsFilter.ChannelsConfigChanged += ChannelsFilterOnChannelsConfigChanged;
 
 			_firstStepForward = firstStepForward;
@@ -462,9 +462,11 @@ namespace Gardalor.GUI.CrossCameraTracking
 				handler();
 		}
 
-		private List<Guid> GetChannelsWithIndexator()
+		private List<Guid> GetChannelsWithIndexator(CommonConfig commonConfig)
 		{
-			return _groupTrackingStepProcessor.GetChannelsWithIndexator();
+			return _groupTrackingStepProcessor.GetChannelsWithIndexator()
+				.Where(channelId => commonConfig.ChannelsBindings.TryGetValue(channelId, out var binding) && !binding.IsArchiveForbidden(Support.AuthBase.CurrentUser?.Group))
+				.ToList();
 		}
 
 		private void RaisePatternSelected(Pattern pattern)
