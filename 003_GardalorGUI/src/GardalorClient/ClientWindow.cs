@@ -458,9 +458,13 @@ namespace Gardalor.GUI.GardalorClient
         private void OpenViewsEditor()
         {
             _toolPanel.Close();
-            var viewsEditorVm = new ViewsEditorMainControlVm(this, new CheckableChannelTreeBuilder(), _gridsController);
-            _lPanel.AttachContent(new LPanelContent(Strings.GUI.ToolPanel.ClientViewsEditor,
-                new ViewsEditorLeftPanel { DataContext = viewsEditorVm }, viewsEditorVm.Dispose));
+            var channelsBuilder = new CheckableChannelTreeBuilder();
+            var viewsEditorVm = new ViewsEditorMainControlVm(this, channelsBuilder, _gridsController);
+            var viewsEditor = new ViewsEditorLeftPanel { DataContext = viewsEditorVm };
+            channelsBuilder.BuildChannelsTree(viewsEditor.ChannelsTree, RootSecObject, GetAllowedChannels(), false);
+            viewsEditor.Views.ItemsSource = _gridsController.CurrentViewsController.ViewVms;
+            viewsEditorVm.CurrentViewVm = _gridsController.CurrentLocalViewVm;
+            _lPanel.AttachContent(new LPanelContent(Strings.GUI.ToolPanel.ClientViewsEditor, viewsEditor, viewsEditorVm.Dispose));
         }
 
         private void ShowArchiveFragmentsModePanel()
