@@ -181,6 +181,13 @@ namespace Server
 
             PlanContentReader.Read(root.Element("Plans"), CommonConfig.Plans, Path.GetDirectoryName(Path.GetFullPath(filePath)));
             CommonConfig.GisConfig = GisConfigReader.Read(root.Element("Gis"));
+            CommonConfig.SecMapsSwitchers.AddRange(root.Element("MapsSwitchers")?.Elements("MapsSwitcher").Select(switcher => new SecMapsSwitcher
+            {
+                Id = (Guid)switcher.Attribute("id"),
+                Name = (string)switcher.Attribute("name"),
+                Interval = (int?)switcher.Attribute("interval") ?? 1,
+                Maps = switcher.Elements("Map").Select(m => new SecMap { Id = (Guid)m.Attribute("id") }).ToList()
+            }) ?? Enumerable.Empty<SecMapsSwitcher>());
         }
 
         public User FindUser(string userName, string passwordHash)

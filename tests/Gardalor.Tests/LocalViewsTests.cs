@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Windows.Threading;
 using Gardalor.Config;
 using Gardalor.GUI;
 using Gardalor.GUI.LocalViews;
@@ -41,19 +42,24 @@ namespace Gardalor.Tests
             return new LocalViewsProvider(null, path, session, null, new MonitorConfigProvider(new LocalConfig()));
         }
 
+        private static string NewViewsFile()
+        {
+            // The session's grid cells need WPF types, so the views file is there from the start.
+            var path = Path.Combine(Path.GetTempPath(), "views-" + Guid.NewGuid() + ".dat");
+            using (var stream = new MemoryStream())
+            {
+                BinarySerializer.Serialize(stream, new ViewsSession());
+                File.WriteAllBytes(path, stream.ToArray());
+            }
+            return path;
+        }
+
         [Fact]
         public void ViewsAreSavedAndReadBack()
         {
-            var path = Path.Combine(Path.GetTempPath(), "views-" + Guid.NewGuid() + ".dat");
+            var path = NewViewsFile();
             try
             {
-                // The session's grid cells need WPF types, so the views file is there from the start.
-                using (var stream = new MemoryStream())
-                {
-                    BinarySerializer.Serialize(stream, new ViewsSession());
-                    File.WriteAllBytes(path, stream.ToArray());
-                }
-
                 var provider = NewProvider(path);
                 var controller = provider.GetLocalViewsController();
                 Assert.Same(controller, provider.GetLocalViewsController());
@@ -225,23 +231,75 @@ namespace Gardalor.Tests
             Assert.Same(views[2], interactor.CurrentViewsController.CurrentLocalViewVm);
         }
 
-        [Fact]
-        public void AutoSwitchableViewHoldsTheViewsOfItsMapsThatExist()
+        private class ConfigReader : ICommonConfigReader
         {
-            var views = new[] { View("a"), View("b") };
-            var switcher = new SecMapsSwitcher
+            public CommonConfig Config { get; } = new CommonConfig();
+            public bool ConfigExists => true;
+            public CommonConfig GetCommonConfig() => Config;
+        }
+
+        private class Modes : IGridModesController
+        {
+#pragma warning disable 67
+            public event Action GridModeChanged;
+            public event Action<GridModeChangingEventArgs> GridModeChanging;
+#pragma warning restore 67
+            public Config.GridModes CurrentGridMode => Config.GridModes.Surveillance;
+            public void SetGridMode(Config.GridModes gridMode) { }
+            public void SetGridMode(Config.GridModes gridMode, Guid selectedCameraId) { }
+        }
+
+        [Fact]
+        public void AutoSwitchingViewFromTheConfigSwitchesItsViewsOnItsTimer()
+        {
+            var path = NewViewsFile();
+            try
             {
-                Id = Guid.NewGuid(),
-                Name = "tour",
-                Interval = 5,
-                Maps = new List<SecMap> { new SecMap { Id = views[1].Id }, new SecMap { Id = Guid.NewGuid() }, new SecMap { Id = views[0].Id } }
-            };
+                var views = new[] { View("a"), View("b"), View("c") };
+                var saved = NewProvider(path);
+                foreach (var view in views)
+                    saved.GetLocalViewsController().AddCreatedViewUnderPinned(view);
+                saved.SaveViewsOnDisk();
+                var configReader = new ConfigReader();
+                var tour = new SecMapsSwitcher
+                {
+                    Id = Guid.NewGuid(),
+                    Name = "tour",
+                    Interval = 1,
+                    Maps = new List<SecMap> { new SecMap { Id = views[2].Id }, new SecMap { Id = Guid.NewGuid() }, new SecMap { Id = views[0].Id } }
+                };
+                configReader.Config.SecMapsSwitchers.Add(tour);
 
-            var vm = new AutoSwitchableViewVm(switcher, views);
+                var controller = new LocalViewsProvider(configReader, path, null, null, new MonitorConfigProvider(new LocalConfig())).GetLocalViewsController();
+                var interactor = new Interactor { CurrentViewsController = controller };
+                var switcher = SwitcherWithoutTimer(interactor);
+                var fields = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                typeof(AutoSwitcherViewsController).GetField("_gridModesController", fields).SetValue(switcher, new Modes());
+                // The dispatcher of this thread stands for the application's one that the constructor takes.
+                var tick = (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), switcher, "OnSetNextLocalViewFromSwitchableView");
+                typeof(AutoSwitcherViewsController).GetField("_timer", fields).SetValue(switcher,
+                    new DispatcherTimer(TimeSpan.FromMilliseconds(1), DispatcherPriority.Normal, tick, Dispatcher.CurrentDispatcher));
 
-            Assert.Equal(switcher.Id, vm.Id);
-            Assert.Equal(5, vm.SwitchIntervalInSec);
-            Assert.Equal(new[] { views[1], views[0] }, vm.LocalViewVms);
+                Assert.Equal(new[] { "c", "b", "a", "tour" }, controller.ViewVms.Select(v => v.Name).ToArray());
+                switcher.SetAutoSwitchableView(tour.Id);
+                Assert.Equal(tour.Id, interactor.LastViewsSwitcherId);
+                Assert.Equal(new[] { views[2].Id }, interactor.SetViews);
+
+                // Mono's dispatcher runs no timers: the test checks that the timer runs at the switcher's interval
+                // and then ticks it.
+                var timer = (DispatcherTimer)typeof(AutoSwitcherViewsController).GetField("_timer", fields).GetValue(switcher);
+                Assert.True(timer.IsEnabled);
+                Assert.Equal(TimeSpan.FromSeconds(1), timer.Interval);
+                tick(timer, EventArgs.Empty);
+                tick(timer, EventArgs.Empty);
+
+                Assert.Equal(new[] { views[2].Id, views[0].Id, views[2].Id }, interactor.SetViews);
+                switcher.StopAutoSwitchableView();
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
     
         [Fact]

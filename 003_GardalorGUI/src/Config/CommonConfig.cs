@@ -30,6 +30,8 @@ namespace Gardalor.Config
 
         public List<SecMap> SecMaps { get; set; } = new List<SecMap>();
 
+        public List<SecMapsSwitcher> SecMapsSwitchers { get; set; } = new List<SecMapsSwitcher>();
+
         public ArchiveServiceSettings ArchiveServiceSettings { get; set; } = new ArchiveServiceSettings();
 
         public Dictionary<Guid, ChannelBinding> ChannelsBindings { get; set; } = new Dictionary<Guid, ChannelBinding>();

@@ -463,6 +463,16 @@ namespace Gardalor.GUI.GardalorClient
             var viewsEditor = new ViewsEditorLeftPanel { DataContext = viewsEditorVm };
             channelsBuilder.BuildChannelsTree(viewsEditor.ChannelsTree, RootSecObject, GetAllowedChannels(), false);
             viewsEditor.Views.ItemsSource = _gridsController.CurrentViewsController.ViewVms;
+            viewsEditor.Views.SelectionChanged += (sender, args) =>
+            {
+                if (viewsEditor.Views.SelectedItem is AutoSwitchableViewVm switchableViewVm)
+                {
+                    viewsEditor.DataContext = new AutoSwitcherEditorVm(_gridsController) { CurrentViewVm = switchableViewVm };
+                    return;
+                }
+                viewsEditorVm.CurrentViewVm = viewsEditor.Views.SelectedItem as LocalViewVm;
+                viewsEditor.DataContext = viewsEditorVm;
+            };
             viewsEditorVm.CurrentViewVm = _gridsController.CurrentLocalViewVm;
             _lPanel.AttachContent(new LPanelContent(Strings.GUI.ToolPanel.ClientViewsEditor, viewsEditor, viewsEditorVm.Dispose));
         }

@@ -9,6 +9,7 @@ namespace Gardalor.GUI.LocalViews
 {
     public class LocalViewsProvider : ILocalViewsProvider
     {
+        private readonly ICommonConfigReader _commonConfigReader;
         private readonly string _viewsFilePath;
         private readonly object _locker = new object();
         private ViewsSession _viewsSession;
@@ -17,6 +18,7 @@ namespace Gardalor.GUI.LocalViews
         public LocalViewsProvider(ICommonConfigReader commonConfigReader, string viewsFilePath, Session session,
             IUserInteractiveService userInteractiveService, IMonitorConfigProvider monitorConfigProvider)
         {
+            _commonConfigReader = commonConfigReader;
             _viewsFilePath = viewsFilePath;
             _viewsSession = TryReadViewsFromFile(userInteractiveService)
                 ?? new ViewsSession(monitorConfigProvider.FindCurrentMonitorStartingViewId(), new List<Guid>(),
@@ -59,15 +61,17 @@ namespace Gardalor.GUI.LocalViews
             }
         }
 
-        private static LocalViewsController CreateController(ViewsSession session)
+        private LocalViewsController CreateController(ViewsSession session)
         {
-            var viewVms = session.LocalViews.Select(view => (BaseViewVm)new LocalViewVm(view.Id, view.Name, view.GridType,
+            var viewVms = session.LocalViews.Select(view => new LocalViewVm(view.Id, view.Name, view.GridType,
                 view.Cells.Select(cell => new ViewCellConfig(cell.CellPositionInGrid, cell.CellConfig)).ToList(), view.ViewType)
             {
                 AlarmPlaces = session.AlarmPlacesForViews.TryGetValue(view.Id, out var places) ? new List<int>(places) : new List<int>()
-            });
+            }).ToList();
+            var switchers = _commonConfigReader?.GetCommonConfig()?.SecMapsSwitchers ?? new List<SecMapsSwitcher>();
 
-            return new LocalViewsController(viewVms, session.PinnedViewIds, session.CurrentViewId);
+            return new LocalViewsController(viewVms.Concat<BaseViewVm>(switchers.Select(switcher => new AutoSwitchableViewVm(switcher, viewVms))),
+                session.PinnedViewIds, session.CurrentViewId);
         }
 
         private ViewsSession ToSession(LocalViewsController controller)
