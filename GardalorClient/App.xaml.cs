@@ -187,6 +187,12 @@ namespace GardalorClient
                 server.RtChannelsProvider, new ImageResizer(), new SystemInfoProvider());
             clientWindow.PluginClientToolSet = _pluginClientToolSet;
             clientWindow.ClientLibServicesFabric = server.ClientLibServicesFabric;
+            clientWindow.ConnectedMonitorsManager = server.MessengerHub.Connect(new ConnectedClientInfo
+            {
+                ClientId = Guid.NewGuid(),
+                UserName = userAuthenticationService.CurrentUser?.Name,
+                ComputerName = Environment.MachineName
+            }, clientWindow);
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
             server.ConfigController.ConfigChangedCritical += () => Dispatcher.BeginInvoke(new Action(clientTerminator.Reload));

@@ -11,11 +11,12 @@ namespace Gardalor.GUI
     {
         private readonly Action _disposing;
 
-        public LPanelContent(string name, IFrameworkInputElement leftControl, Action disposing = null)
+        public LPanelContent(string name, IFrameworkInputElement leftControl, Action disposing = null, IFrameworkInputElement bottomControl = null)
         {
             Name = name;
             LeftControl = leftControl ?? throw new ArgumentNullException(nameof(leftControl));
             _disposing = disposing;
+            NullableBottomControl = bottomControl;
         }
 
         public event Action AttachedCentralContent;
@@ -28,7 +29,7 @@ namespace Gardalor.GUI
 
         public IFrameworkInputElement LeftControl { get; }
 
-        public IFrameworkInputElement NullableBottomControl => null;
+        public IFrameworkInputElement NullableBottomControl { get; }
 
         public ICloseableContent NullableCentralContent => null;
 
@@ -51,6 +52,7 @@ namespace Gardalor.GUI
             AttachedCentralContent = null;
             DetachedCentralContent = null;
             (LeftControl as IDisposable)?.Dispose();
+            (NullableBottomControl as IDisposable)?.Dispose();
             _disposing?.Invoke();
         }
     }

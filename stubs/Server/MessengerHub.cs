@@ -1,9 +1,12 @@
 // Stand-in for the server's messenger: keeps the connected clients, delivers each message to the
-// connected receivers and passes their confirmations back to the sender.
+// connected receivers and passes their confirmations back to the sender; serves the monitors of the
+// connected clients (each client's monitor is the one it connects with).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Gardalor;
+using Gardalor.ClientServer.Videowall;
+using Gardalor.GUI.Videowall;
 
 namespace Server
 {
@@ -13,10 +16,15 @@ namespace Server
 
         public MessengerConnection Connect(ConnectedClientInfo client)
         {
+            return Connect(client, null);
+        }
+
+        internal MessengerConnection Connect(ConnectedClientInfo client, IVideowallLocalViewManipulator monitor)
+        {
             if (client == null)
                 throw new ArgumentNullException(nameof(client));
 
-            var connection = new MessengerConnection(this, client);
+            var connection = new MessengerConnection(this, client) { Monitor = monitor };
             lock (_connections)
                 _connections[client.ClientId] = connection;
             NotifyClientsChanged();
@@ -38,6 +46,14 @@ namespace Server
         {
             lock (_connections)
                 return _connections.Values.Where(c => c.Client.ClientId != clientId).Select(c => c.Client).ToList();
+        }
+
+        internal List<VideowallMonitor> GetMonitorsExcept(Guid clientId)
+        {
+            List<MessengerConnection> connections;
+            lock (_connections)
+                connections = _connections.Values.Where(c => c.Client.ClientId != clientId && c.Monitor != null).ToList();
+            return connections.Select(c => new VideowallMonitor { MonitorId = c.Client.ClientId, NullableMonitorInfo = c.Monitor.GetMonitorInfo() }).ToList();
         }
 
         internal MessengerConnection Find(Guid clientId)

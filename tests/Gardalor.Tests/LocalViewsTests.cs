@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Windows.Threading;
+using Gardalor.ClientServer.RemoteClientControl;
 using Gardalor.Config;
 using Gardalor.GUI;
 using Gardalor.GUI.LocalViews;
@@ -141,35 +142,53 @@ namespace Gardalor.Tests
             Assert.All(interactor.SetViews, id => Assert.Equal(view.Id, id));
         }
 
+        private class Monitor : Gardalor.GUI.Videowall.IVideowallLocalViewManipulator
+        {
+            public MonitorInfo Info = new MonitorInfo();
+            public ViewInfo Changed;
+            public MonitorInfo GetMonitorInfo() => Info;
+            public ViewInfo GetViewInfo() => Info.ViewInfos.FirstOrDefault();
+            public void ChangeLocalView(ViewInfo viewInfo) { Changed = viewInfo; }
+            public void ApplyMonitorInfo(MonitorInfo monitorInfo) { }
+        }
+
         [Fact]
-        public void RemoteMonitorViewsAreListedWithTheCurrentOneSelected()
+        public void VideowallControllerListsTheViewsOfAnotherConnectedClientsMonitorAndSetsItsView()
         {
             var camera = Guid.NewGuid();
             var current = View("current");
-            var interactor = new Interactor { CurrentViewsController = new LocalViewsController(new BaseViewVm[] { current }, new Guid[0], current.Id) };
-            var panel = new Gardalor.GUI.Videowall.Controller.VideowallControllerLeftPanelVm(interactor);
-            LocalViewVm updated = null;
-            panel.ViewsUpdated += view => updated = view;
-
-            var monitor = new Gardalor.ClientServer.RemoteClientControl.MonitorInfo();
-            monitor.ViewInfos.Add(new Gardalor.ClientServer.RemoteClientControl.ViewInfo { ViewInfoId = Guid.NewGuid(), ViewName = "other", GridType = GridTypes.Grid1X4 });
-            monitor.ViewInfos.Add(new Gardalor.ClientServer.RemoteClientControl.ViewInfo
+            var other = new ViewInfo { ViewInfoId = Guid.NewGuid(), ViewName = "other", GridType = GridTypes.Grid1X4 };
+            var remote = new Monitor();
+            remote.Info.ViewInfos.Add(other);
+            remote.Info.ViewInfos.Add(new ViewInfo
             {
                 ViewInfoId = current.Id,
                 ViewName = "current",
                 GridType = GridTypes.Grid1X4,
-                GridCells = { new Gardalor.ClientServer.RemoteClientControl.GridCellParameters { CellIndex = 2, ChannelId = camera } }
+                GridCells = { new GridCellParameters { CellIndex = 2, ChannelId = camera } }
             });
-            panel.UpdateRemoteViews(monitor);
+            var hub = new Server.MessengerHub();
+            var here = hub.Connect(new Gardalor.ConnectedClientInfo { ClientId = Guid.NewGuid() }, new Monitor());
+            var monitorsChanged = 0;
+            here.MonitorsConfigChanged += () => monitorsChanged++;
+            var there = hub.Connect(new Gardalor.ConnectedClientInfo { ClientId = Guid.NewGuid() }, remote);
+            var interactor = new Interactor { CurrentViewsController = new LocalViewsController(new BaseViewVm[] { current }, new Guid[0], current.Id) };
+            var panel = new Gardalor.GUI.Videowall.Controller.VideowallControllerLeftPanelVm(interactor);
 
+            var monitor = here.GetConnectedMonitors().Single();
+            panel.UpdateRemoteViews(monitor.NullableMonitorInfo);
+
+            Assert.Equal(1, monitorsChanged);
+            Assert.Equal(there.Client.ClientId, monitor.MonitorId);
             Assert.Equal(new[] { "other", "current" }, panel.RemoteViews.Select(v => v.Name).ToArray());
-            Assert.Same(panel.RemoteViews[1], updated);
-            Assert.Same(updated, panel.SelectedView);
-            Assert.Equal(camera, updated.ViewCellConfigs.Single(c => c.CellPositionInGrid == 2).CellConfig.ChannelGuid);
+            Assert.Same(panel.RemoteViews[1], panel.SelectedView);
+            Assert.Equal(camera, panel.SelectedView.ViewCellConfigs.Single(c => c.CellPositionInGrid == 2).CellConfig.ChannelGuid);
 
-            panel.UpdateRemoteViews(new Gardalor.ClientServer.RemoteClientControl.MonitorInfo());
-            Assert.Empty(panel.RemoteViews);
-            Assert.Null(updated);
+            here.SetViewInfoOnConnectedMonitor(monitor.MonitorId, other);
+            Assert.Same(other, remote.Changed);
+
+            there.Dispose();
+            Assert.Empty(here.GetConnectedMonitors());
         }
 
         private class Interactor : ILocalViewsInteractor

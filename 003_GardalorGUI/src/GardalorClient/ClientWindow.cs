@@ -448,13 +448,6 @@ namespace Gardalor.GUI.GardalorClient
             _toolPanelController?.OpenUnifiedSearch();
         }
 
-        private void OpenVideowallController()
-        {
-            _toolPanel.Close();
-            _lPanel.AttachContent(new LPanelContent(Strings.GUI.Videowall.Controller,
-                new VideowallControllerLeft(_gridsController, GetAllowedChannels(), RootSecObject)));
-        }
-
         private void OpenViewsEditor()
         {
             _toolPanel.Close();
