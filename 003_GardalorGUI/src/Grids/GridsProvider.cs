@@ -173,6 +173,12 @@ namespace Gardalor.GUI.Grids
                     _userAuthenticationService, DisabledFeaturesInfo, null, GridsController);
             }
 
+            if (grid is RemoteClientGrid remoteClientGrid)
+            {
+                return new RemoteClientGridContextMenuCreator(remoteClientGrid, _gridConfigsProvider, GridsController,
+                    _userAuthenticationService.CurrentUser?.Name, DisabledFeaturesInfo, null);
+            }
+
             return new GridContextMenuCreator(grid, _gridConfigsProvider, GridsController, _userAuthenticationService.CurrentUser?.Name,
                 DisabledFeaturesInfo, null);
         }
