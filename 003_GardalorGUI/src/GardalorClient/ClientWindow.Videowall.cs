@@ -9,9 +9,6 @@ using Localization;
 
 namespace Gardalor.GUI.GardalorClient
 {
-    /// <summary>
-    /// Контроллер видеостены: мониторы других подключённых клиентов, их раскладки и передача отредактированной раскладки на выбранный монитор.
-    /// </summary>
     public partial class ClientWindow : IVideowallLocalViewManipulator
     {
         internal IConnectedMonitorsManager ConnectedMonitorsManager { get; set; }
