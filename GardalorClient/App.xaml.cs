@@ -193,7 +193,14 @@ namespace GardalorClient
             clientWindow.PluginClientToolSet = _pluginClientToolSet;
             clientWindow.InputControllerServices = server.InputControllerServices;
             clientWindow.ClientLibServicesFabric = server.ClientLibServicesFabric;
-            clientWindow.MessengerClient = ConnectMessenger(server.MessengerHub, userAuthenticationService.CurrentUser);
+            var messengerConnection = server.MessengerHub.Connect(new ConnectedClientInfo
+            {
+                ClientId = Guid.NewGuid(),
+                UserName = userAuthenticationService.CurrentUser?.Name,
+                ComputerName = Environment.MachineName
+            }, clientWindow);
+            clientWindow.MessengerClient = ConnectMessenger(messengerConnection);
+            clientWindow.ConnectedMonitorsManager = messengerConnection;
             clientWindow.ArchiveEpisodesService = server.ArchiveEpisodesService;
             var dxHostWindow = new ClientDxHostWindow();
             clientTerminator.Initialize(clientWindow, dxHostWindow);
@@ -214,9 +221,8 @@ namespace GardalorClient
             return true;
         }
 
-        private MessengerClient ConnectMessenger(MessengerHub messengerHub, User user)
+        private MessengerClient ConnectMessenger(MessengerConnection connection)
         {
-            var connection = messengerHub.Connect(new ConnectedClientInfo { ClientId = Guid.NewGuid(), UserName = user.Name, ComputerName = Environment.MachineName });
             var messengerClient = new MessengerClient(connection, connection, connection.Client);
             connection.MessageReceived += (sender, e) => Dispatcher.BeginInvoke(new Action(() => messengerClient.ReceiveMessage(e.Message)));
             connection.ConfirmationReceived += (sender, e) => Dispatcher.BeginInvoke(new Action(() => messengerClient.ReceiveConfirmation(e.MessageId, e.ReceiverId)));

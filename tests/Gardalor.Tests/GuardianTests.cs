@@ -31,7 +31,7 @@ namespace Gardalor.Tests
             int missed = 0;
             missedAlarmController.OnMissedAlarmReceived += () => Interlocked.Increment(ref missed);
             var alarms = new BlockingCollection<AlarmInfo>();
-            var guardian = new Guardian(null, new ChannelsConfigReader(server.ConfigController), server.RtChannelsProvider, false, false, 0, false, null);
+            var guardian = new Guardian(null, new Gardalor.Config.ChannelsConfigReader(server.ConfigController), server.RtChannelsProvider, false, false, 0, false, null);
             guardian.ChannelEventReceived += guardian.ProcessEvent;
             guardian.SetGuardChannels(new List<Guid> { Entrance }, true);
             guardian.SetMissedAlarmLog(missedAlarmController);
@@ -63,7 +63,7 @@ namespace Gardalor.Tests
             var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
             server.ConfigController.SetCommonConfig(server.Configuration.CommonConfig);
             var alarms = new BlockingCollection<AlarmInfo>();
-            var guardian = new Guardian(null, new ChannelsConfigReader(server.ConfigController), server.RtChannelsProvider, false, false, 0, false, null);
+            var guardian = new Guardian(null, new Gardalor.Config.ChannelsConfigReader(server.ConfigController), server.RtChannelsProvider, false, false, 0, false, null);
             guardian.ChannelEventReceived += guardian.ProcessEvent;
             guardian.SetGuardChannels(new List<Guid> { Entrance, Parking }, true);
             guardian.IncomingAlarmEvent += (s, a) => alarms.Add(a);

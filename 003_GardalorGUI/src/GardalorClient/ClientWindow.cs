@@ -405,6 +405,8 @@ namespace Gardalor.GUI.GardalorClient
                 DisabledFeaturesInfo = _disabledFeaturesInfo,
                 FrameDecodingService = _frameDecodingService
             };
+            _toolPanel.GetChildControlFromBottom<ViewsSelector>().LocalViewsInteractor = _gridsController;
+            _toolPanel.GetChildControlFromBottom<GridTypeSelector>().GridTypesController = _gridsController;
             _gridsController.Initialize(_guardController.GuardChannels, _missedAlarmController, _multiMonitorsController,
                 CreateCrossCameraTrackingInGridController(), _commonConfigReader, _rtChannelsProvider,
                 _autoSwitcherViewsController = new AutoSwitcherViewsController(_gridsController, _gridsController), null, _gridsProvider);
@@ -484,19 +486,26 @@ namespace Gardalor.GUI.GardalorClient
             _toolPanelController?.OpenUnifiedSearch();
         }
 
-        private void OpenVideowallController()
-        {
-            _toolPanel.Close();
-            _lPanel.AttachContent(new LPanelContent(Strings.GUI.Videowall.Controller,
-                new VideowallControllerLeft(_gridsController, GetAllowedChannels(), RootSecObject)));
-        }
-
         private void OpenViewsEditor()
         {
             _toolPanel.Close();
-            var viewsEditorVm = new ViewsEditorMainControlVm(this, new CheckableChannelTreeBuilder(), _gridsController);
-            _lPanel.AttachContent(new LPanelContent(Strings.GUI.ToolPanel.ClientViewsEditor,
-                new ViewsEditorLeftPanel { DataContext = viewsEditorVm }, viewsEditorVm.Dispose));
+            var channelsBuilder = new CheckableChannelTreeBuilder();
+            var viewsEditorVm = new ViewsEditorMainControlVm(this, channelsBuilder, _gridsController);
+            var viewsEditor = new ViewsEditorLeftPanel { DataContext = viewsEditorVm };
+            channelsBuilder.BuildChannelsTree(viewsEditor.ChannelsTree, RootSecObject, GetAllowedChannels(), false);
+            viewsEditor.Views.ItemsSource = _gridsController.CurrentViewsController.ViewVms;
+            viewsEditor.Views.SelectionChanged += (sender, args) =>
+            {
+                if (viewsEditor.Views.SelectedItem is AutoSwitchableViewVm switchableViewVm)
+                {
+                    viewsEditor.DataContext = new AutoSwitcherEditorVm(_gridsController) { CurrentViewVm = switchableViewVm };
+                    return;
+                }
+                viewsEditorVm.CurrentViewVm = viewsEditor.Views.SelectedItem as LocalViewVm;
+                viewsEditor.DataContext = viewsEditorVm;
+            };
+            viewsEditorVm.CurrentViewVm = _gridsController.CurrentLocalViewVm;
+            _lPanel.AttachContent(new LPanelContent(Strings.GUI.ToolPanel.ClientViewsEditor, viewsEditor, viewsEditorVm.Dispose));
         }
 
         private void ShowArchiveFragmentsModePanel()
