@@ -35,7 +35,7 @@ namespace Gardalor
                 // A slot flagged in use refuses the fill and returns false.
                 if (_isUsed) return false;
                 _data.Fill(filledData);
-                return true;
+                return _isUsed = true;
             }
         }
 

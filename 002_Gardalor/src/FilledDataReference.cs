@@ -17,9 +17,9 @@ namespace Gardalor
     public class FilledDataReference<T, TInfo> : IReusable<T, TInfo>, IDataReference<T>
         where T : class, IFillable<TInfo>, IDisposable, new()
     {
-        private readonly DataReference<FilledData<T, TInfo>> _dataReference;
+        private readonly IDataReference<FilledData<T, TInfo>> _dataReference;
 
-        private FilledDataReference(DataReference<FilledData<T, TInfo>> dataReference)
+        private FilledDataReference(IDataReference<FilledData<T, TInfo>> dataReference)
         {
             _dataReference = dataReference;
         }
@@ -42,7 +42,7 @@ namespace Gardalor
 
         public IDataReference<T> CreateReferencedCopy()
         {
-            return new FilledDataReference<T, TInfo>(_dataReference);
+            return new FilledDataReference<T, TInfo>(_dataReference.CreateReferencedCopy());
         }
 
         public T GetData()

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using Gardalor.Archiving;
 using Gardalor.RealTimeFrameProviding;
 using Xunit;
@@ -44,8 +46,11 @@ namespace Gardalor.Tests
             Assert.Throws<ArgumentException>(() =>
                 RawQueryOptionsHelper.AddMultiItemComparison(options, 1, ArchiveDbDataComparisonTypes.Equal, categories));
             RawQueryOptionsHelper.AddMultiItemComparison(options, 1, ArchiveDbDataComparisonTypes.In, categories);
+            var stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, options);
+            stream.Position = 0;
 
-            RawQueryOptionsItem item = Assert.Single(options.GetComparison(0));
+            RawQueryOptionsItem item = Assert.Single(((RawQueryOptions)new BinaryFormatter().Deserialize(stream)).GetComparison(0));
             Assert.Equal(new object[] { EventCategories.Common, EventCategories.Info }, ((IEnumerable<object>)item.Data).ToArray());
         }
 

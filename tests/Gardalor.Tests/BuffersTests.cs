@@ -31,6 +31,59 @@ namespace Gardalor.Tests
             }
         }
 
+        private class Slot : IReusable<Slot, int>, IFillable<int>
+        {
+            public int Value;
+
+            public int DisposeCount;
+
+            public void Fill(int filledData)
+            {
+                Value = filledData;
+            }
+
+            public bool TryFill(int filledData)
+            {
+                Fill(filledData);
+                return true;
+            }
+
+            public Slot GetData()
+            {
+                return this;
+            }
+
+            public void Dispose()
+            {
+                DisposeCount++;
+            }
+        }
+
+        [Fact]
+        public void DistributorGivesEachConsumerItsOwnSlot()
+        {
+            var distributor = new DataDistributor<Slot, int>(2);
+
+            IDataReference<Slot> first = distributor.GetNewDataRef(100);
+            IDataReference<Slot> second = distributor.GetNewDataRef(200);
+
+            Assert.Equal(100, first.GetData().Value);
+            Assert.Equal(200, second.GetData().Value);
+        }
+
+        [Fact]
+        public void DisposingACopyOfAFilledDataReferenceKeepsTheOriginalsData()
+        {
+            var reference = new FilledDataReference<Slot, int>();
+            reference.TryFill(100);
+
+            reference.CreateReferencedCopy().Dispose();
+            Assert.Equal(0, reference.GetData().DisposeCount);
+
+            reference.Dispose();
+            Assert.Equal(1, reference.GetData().DisposeCount);
+        }
+
         [Fact]
         public void ReusableArrayGoesBackToItsStorageWhenTheLastConsumerLeaves()
         {

@@ -66,7 +66,7 @@ namespace Gardalor.Tests
         [Fact]
         public void ReturnsTheBodyOfASuccessfulResponseWithItsContentType()
         {
-            string body = Get("HTTP/1.1 200 OK\r\nContent-Type: image/jpeg\r\nContent-Length: 5\r\n\r\nhello",
+            string body = Get("HTTP/1.1 200 OK\r\nContent-Length: 5\r\nContent-Type: image/jpeg\r\n\r\nhello",
                 port => new McHttpWebRequest($"http://127.0.0.1:{port}/snapshot", McHttpWebRequest.AuthorizationType.Basic, "admin", "secret"),
                 out string request, out string contentType);
 

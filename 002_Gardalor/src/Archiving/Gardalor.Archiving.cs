@@ -595,7 +595,7 @@ namespace Gardalor.Archiving
                 throw new ArgumentException("Only 'IN' and 'NOT IN' comparisons are supported!", nameof(comparisonType));
             }
 
-            List<object> valueIndexes = new List<object> { selectedItems.Items.Cast<object>() };
+            List<object> valueIndexes = new List<object> { selectedItems.Items.Cast<object>().ToList() };
             List<int> columnIndexes = new List<int> { columnIndex };
             List<ArchiveDbDataComparisonTypes> comparisonTypes = new List<ArchiveDbDataComparisonTypes> { comparisonType };
 

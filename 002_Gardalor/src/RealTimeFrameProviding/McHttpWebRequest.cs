@@ -219,7 +219,7 @@ namespace Gardalor.RealTimeFrameProviding
             int indexOfSplitter = convert.IndexOf("\r\n\r\n");
             if (indexOfSplitter >= 0)
             {
-              string httpResp = convert.Substring(0, convert.Length - 4);
+              string httpResp = convert.Substring(0, convert.Length - 2);
               int httpStartIdx = httpResp.ToLowerInvariant().IndexOf("http");
               if (httpStartIdx >= 0 && httpStartIdx < httpResp.Length - 2)
               {
