@@ -191,7 +191,7 @@ namespace Gardalor.GUI
             using (var ms = new MemoryStream())
             {
                 SessionSerializer.WriteToStream(ms, _session);
-                File.WriteAllBytes(_sessionFilePath, ms.ToArray());
+                FileUtils.WriteAllBinaryData(_sessionFilePath, ms.ToArray());
             }
 
             LocalViewsProvider.SaveViewsOnDisk();

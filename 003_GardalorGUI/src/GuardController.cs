@@ -151,7 +151,7 @@ namespace Gardalor.GUI
                     using (var ms = new MemoryStream())
                     {
                         ms.SerializeToStream(_guardChannels);
-                        File.WriteAllBytes(this._clientConfigsProvider.GuardConfigFilePath, ms.ToArray());
+                        FileUtils.WriteAllBinaryData(this._clientConfigsProvider.GuardConfigFilePath, ms.ToArray());
                     }
                 }
                 catch (Exception ex)

@@ -53,6 +53,28 @@ namespace Gardalor.Tests
             }
         }
 
+        [Fact]
+        public void GuardChannelsAreSavedOnAFreshFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "Configs");
+            var files = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(folder));
+            try
+            {
+                var provider = Start(files);
+                var guard = new GuardController(provider);
+                guard.SetGuardChannels(new List<Guid> { provider.CommonConfig.ChannelsConfig.SecChannels[0].Id });
+                guard.WriteGuardConfigOnDrive();
+                guard.Dispose();
+
+                Assert.True(File.Exists(provider.GuardConfigFilePath));
+            }
+            finally
+            {
+                if (Directory.Exists(folder))
+                    Directory.Delete(Path.GetDirectoryName(folder), true);
+            }
+        }
+
         private static ClientConfigsProvider Start(IClientConfigFilesProvider files)
         {
             var authentication = new UserAuthenticationService();
