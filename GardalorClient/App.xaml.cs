@@ -125,6 +125,7 @@ namespace GardalorClient
             }
 
             _clientConfigsProvider = new ClientConfigsProvider(server.ConfigController, new VideoRenderParams(), clientConfigFilesProvider, userAuthenticationService);
+            _clientConfigsProvider.ThrowInfo += userInteractiveService.ShowInfo;
             _clientConfigsProvider.InitializeLocalConfig();
 
             var ipcExchangePathProvider = new IpcExchangePathProvider(Path.Combine(clientFolder, "Exchange"));
