@@ -343,6 +343,7 @@ namespace Gardalor.GUI.GardalorClient
             Content.Content = layout;
 
             InitializeGrids();
+            _multiMonitorsController.MonitorEventReceived += OnMonitorEventReceived;
 
             var toolPanelButtonFactory = new ToolPanelButtonFactory(this, _timeZoneSettingsProvider, _channelsConfigReader, _multiServerConfigReader,
                 _digitalSignatureService, _certificateGuiService, _userInteractiveService, _windowPresenter, _archiveFramesReceiverFabric,
@@ -360,6 +361,37 @@ namespace Gardalor.GUI.GardalorClient
             InitializeNotificationBell(centralArea);
 
             _clientWindowHost?.ActivateWindow();
+        }
+
+        private void OnMonitorEventReceived(object sender, EventArg<InterprocessEventBase> e)
+        {
+            var thisMonitor = MultiMonitorsController.CurrentClientCreatedOnMonitor;
+            switch (e.Value)
+            {
+                case InterClientEventQuit _:
+                    _clientTerminator.Terminate();
+                    break;
+                case InterClientEventStart _:
+                    _clientWindowHost?.ActivateWindow();
+                    break;
+                case InterClientEventSelectMonitor select when select.ActiveMonitorNum == thisMonitor:
+                    _multiMonitorsController.IsInputControllerActiveOnCurrentMonitor = true;
+                    _clientWindowHost?.ActivateWindow();
+                    if (select.SelectType == ViewerSelectType.SelectFirst)
+                        _gridsController.SelectFirstViewer();
+                    else
+                        _gridsController.SelectLastViewer();
+                    break;
+                case InterClientEventOpenChannelInObservedMonitor open when open.MonitorNumber == thisMonitor:
+                    _gridsController.TryPlaceOverviewCell(open.CellConfig);
+                    break;
+                case GuardChannelAddedNotify added:
+                    _guardController.AddGuardChannel(added.ChannelId);
+                    break;
+                case GuardChannelRemovedNotify removed:
+                    _guardController.RemoveGuardChannel(removed.ChannelId);
+                    break;
+            }
         }
 
         private void InitializeGrids()
@@ -526,6 +558,7 @@ namespace Gardalor.GUI.GardalorClient
                 foreach (var button in _toolPanel.SidePanel.Buttons)
                     button.Dispose();
             }
+            _multiMonitorsController.MonitorEventReceived -= OnMonitorEventReceived;
             _gridsControllerEventsListener?.UnsubscribeFromGridsControllerEvents();
             _notificationBellVm?.Dispose();
             _issueNotifiers.ForEach(notifier => notifier.Dispose());
