@@ -82,6 +82,7 @@ namespace GardalorClient
 
             var server = new ServerStandIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ServerConfigurationFileName), userAuthenticationService);
             ClientManager.Initialize(server.ConfigController, server.RtChannelsProvider);
+            serviceLocator.RegisterService(server.ClientLibServicesFabric);
             serviceLocator.RegisterService<IClientNetworkSystemFabric>(new ClientNetworkSystemFabric(server.ArchiveEventsReader));
             CommandRequest.Executor = new CommandRequestExecutor();
             var serversStorage = new ServersStorage();

@@ -30,6 +30,13 @@ namespace Gardalor.GUI
                 _triedToReload = true;
             }
 
+            Process.Start(Gardalor.Util.GardalorDirectorySystem.GetPathToClientExecutableFile(), BuildCommandLine(reloadOnAllMonitors));
+
+            ClientShutdown.Exit(0);
+        }
+
+        internal string BuildCommandLine(bool reloadOnAllMonitors)
+        {
             var startupInfo = ClientContext.StartupInfo;
             var commandLineArgs = startupInfo.CommandLineArgs;
             // A single sign-on user who has a display name is relaunched as a standard user. This
@@ -76,9 +83,7 @@ namespace Gardalor.GUI
                 reloadCmds += " -nosplash";
             }
 
-            Process.Start(Gardalor.Util.GardalorDirectorySystem.GetPathToClientExecutableFile(), reloadCmds);
-
-            ClientShutdown.Exit(0);
+            return reloadCmds;
         }
 
         private static string EscapeQuotes(string value)

@@ -1,9 +1,11 @@
 // Stand-in for the server's client library: keeps the user the server authenticated and hands it
-// to the client's authentication service, so the whole client sees one current user.
+// to the client's authentication service, so the whole client sees one current user. The
+// credentials saved on a change of user are the startup info the client reloads with.
 using System;
 using Gardalor;
 using Gardalor.ClientServer;
 using Gardalor.Config;
+using Gardalor.GUI;
 using Gardalor.RealTimeFrameProviding;
 using Localization;
 
@@ -72,6 +74,17 @@ namespace Server
         public void SaveCredentials(UserCredentials credentials)
         {
             SaveUserPreferencesSettings(credentials);
+            AuthInfo authInfo = credentials.GetAuthInfo();
+            ClientContext.StartupInfo = new StartupInfo(new CommandLineArgs
+            {
+                ServerIp = credentials.Host,
+                ServerPort = credentials.Port,
+                ServerSslPort = credentials.Port,
+                UserConnectionProtocol = credentials.GetConnectionProtocol(),
+                UserName = authInfo.UserName,
+                PassHash = authInfo.Password,
+                UserType = authInfo.UserType
+            });
         }
 
         public EventInitiator GetInitiator()

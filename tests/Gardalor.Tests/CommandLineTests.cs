@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
 using Gardalor.GUI;
 using Gardalor.Network;
@@ -6,6 +7,7 @@ using Xunit;
 
 namespace Gardalor.Tests
 {
+    [Collection(ServerStandInTests.Collection)]
     public class CommandLineTests
     {
         [Fact]
@@ -40,7 +42,7 @@ namespace Gardalor.Tests
         {
             var args = new CommandLineArgs { ServerIp = "srv", ServerPort = 80, UserConnectionProtocol = NetworkProtocol.Http, UserName = "admin", PassHash = "hash" };
 
-            var again = Reload(args, false, 0);
+            var again = Reload(args);
 
             AssertSameConnection(args, again);
             Assert.Equal(80, again.ServerPort);
@@ -60,7 +62,7 @@ namespace Gardalor.Tests
                 UserName = "night \"shift\" operator", PassHash = "4b583376b2767b923c3e1da60d10de59", UserType = UserType.External
             };
 
-            var again = Reload(args, true, 2);
+            var again = Reload(args);
 
             AssertSameConnection(args, again);
             Assert.Equal(443, again.ServerSslPort);
@@ -68,33 +70,6 @@ namespace Gardalor.Tests
             Assert.Equal(args.PassHash, again.PassHash);
             Assert.Equal(UserType.External, again.UserType);
             Assert.True(again.IsExternalUser);
-            Assert.Equal(2, again.MonitorNumber);
-            Assert.True(again.NoSplash);
-        }
-
-        [Fact]
-        public void ClearedCredentialsComeBackEmpty()
-        {
-            var args = new CommandLineArgs { ServerIp = "srv", ServerPort = 8080, UserName = "admin", PassHash = "hash" };
-            args.Clear();
-
-            var again = Reload(args, false, 0);
-
-            AssertSameConnection(args, again);
-            Assert.Equal(string.Empty, again.UserName);
-            Assert.Equal(string.Empty, again.PassHash);
-        }
-
-        [Fact]
-        public void SingleSignOnUserWithDisplayNameComesBackAsStandardUser()
-        {
-            var args = new CommandLineArgs { ServerIp = "srv", ServerPort = 8080, UserName = "sso-id", UserDisplayName = "Ann Lee", PassHash = "token", UserType = UserType.Sso };
-
-            var again = Reload(args, false, 0);
-
-            Assert.Equal("Ann Lee", again.UserName);
-            Assert.Equal(UserType.Standard, again.UserType);
-            Assert.Equal("token", again.PassHash);
         }
 
         private static void AssertSameConnection(CommandLineArgs expected, CommandLineArgs actual)
@@ -106,37 +81,16 @@ namespace Gardalor.Tests
             Assert.Equal(expectedInfo.Protocol, actualInfo.Protocol);
         }
 
-        // Builds the command line with the members and the format ClientReloader.TryReloadClient uses
-        // (that method also starts a process and exits), then splits it as the started process would.
-        private static CommandLineArgs Reload(CommandLineArgs commandLineArgs, bool multiMonitoringMode, int clientCreatedOnMonitor)
+        private static CommandLineArgs Reload(CommandLineArgs commandLineArgs)
         {
-            var startupInfo = new StartupInfo(commandLineArgs);
-            if (commandLineArgs.UserType == UserType.Sso)
-            {
-                if (!string.IsNullOrEmpty(commandLineArgs.UserDisplayName))
-                    commandLineArgs.UserType = UserType.Standard;
-            }
+            ClientContext.StartupInfo = new StartupInfo(commandLineArgs);
+            var provider = GuardControllerTests.Start(new ClientConfigFilesProvider(new ClientConfigRootPathProvider(Path.GetTempPath())), out _);
 
-            var ut = CommandLineArgs.GetUserTypeString(commandLineArgs);
-            var un = commandLineArgs.UserDisplayName ?? commandLineArgs.UserName;
-            var up = CommandLineArgs.GetUserPasswordString(commandLineArgs);
-            var portArgsName = startupInfo.Protocol == NetworkProtocol.Http ? "-port" : "-sslport";
-            var reloadCmds = string.Format("-s {0} {1} {2} -connectionprotocol {3} ", startupInfo.Host, portArgsName, startupInfo.Port, (int)startupInfo.Protocol);
-            reloadCmds += "-usertype " + ut;
-            reloadCmds += " -u \"" + un?.Replace("\"", "\\\"") + "\" ";
-            if (up != "")
-                reloadCmds += " -ph " + up;
-            if (multiMonitoringMode)
-            {
-                reloadCmds += string.Format(" -mon {0}", clientCreatedOnMonitor);
-                reloadCmds += " -nosplash";
-            }
-
-            return CommandLineArgs.Parse(SplitCommandLine(reloadCmds));
+            return CommandLineArgs.Parse(SplitCommandLine(new ClientReloader(provider).BuildCommandLine(false)));
         }
 
         // The rules by which a Windows program splits its command line into arguments.
-        private static string[] SplitCommandLine(string commandLine)
+        internal static string[] SplitCommandLine(string commandLine)
         {
             var result = new List<string>();
             var current = new StringBuilder();

@@ -77,8 +77,13 @@ namespace Gardalor.Tests
 
         private static ClientConfigsProvider Start(IClientConfigFilesProvider files)
         {
+            return Start(files, out _);
+        }
+
+        internal static ClientConfigsProvider Start(IClientConfigFilesProvider files, out ServerStandIn server)
+        {
             var authentication = new UserAuthenticationService();
-            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, authentication);
+            server = new ServerStandIn(ServerStandInTests.ConfigurationPath, authentication);
             var credentials = new Credentials("127.0.0.1", 8080, NetworkProtocol.Unencrypted, "admin", MD5Helper.MD5HashWithCheckEmpty("admin"),
                 UserType.ServerUser, AuthenticationMode.LocalServer);
             server.ConfigController.SetCommonConfig(server.ClientLibServicesFabric

@@ -4,13 +4,19 @@ using System.IO;
 using System.Linq;
 using Gardalor.ClientServer;
 using Gardalor.CloudIntegration.Common;
+using Gardalor.GUI;
 using Gardalor.GUI.Authentication;
 using Gardalor.Network;
 using Gardalor.Util;
+using GUISDK;
+using GUISDK.Controls;
+using Localization;
+using Server;
 using Xunit;
 
 namespace Gardalor.Tests
 {
+    [Collection(ServerStandInTests.Collection)]
     public class LoginTests
     {
         [Fact]
@@ -75,6 +81,47 @@ namespace Gardalor.Tests
 
             Assert.True(provider.GetCommonConfig(serverCredentials).IsNotNeedWork);
             Assert.Throws<ServerConnectionException>(() => provider.GetCommonConfig(cloudCredentials));
+        }
+
+        private class RecordingUserInteractiveService : IUserInteractiveService
+        {
+            public readonly List<string> Shown = new List<string>();
+
+            public void ShowInfo(string message) => Shown.Add(message);
+
+            public void ShowInfo(string format, params object[] args) => Shown.Add(string.Format(format, args));
+
+            public void ShowError(string message) => Shown.Add(message);
+
+            public bool TryShowWaitInfo(string text, Func<IWaitDialogProgress, object> action) => throw new NotSupportedException();
+
+            public bool GetUserConfirmation(string message) => throw new NotSupportedException();
+
+            public bool GetAutoClosedUserConfirmation(string message, int timeoutSeconds) => throw new NotSupportedException();
+
+            public void ShowAutoClosedInfo(string message, int timeoutSeconds, string buttonText) => Shown.Add(message);
+        }
+
+        [Fact]
+        public void ChangeOfUserRefusesAWrongPasswordAndReloadsAsTheNewUser()
+        {
+            ClientConfigsProvider provider = GuardControllerTests.Start(new ClientConfigFilesProvider(new ClientConfigRootPathProvider(Path.GetTempPath())), out ServerStandIn server);
+            var shown = new RecordingUserInteractiveService();
+            ServiceLocator.GetInstance().RegisterService(server.ClientLibServicesFabric);
+            ServiceLocator.GetInstance().RegisterService<IUserInteractiveService>(shown);
+            ClientContext.StartupInfo = new StartupInfo(new CommandLineArgs { ServerIp = "127.0.0.1", ServerPort = 8080, UserName = "admin", PassHash = "hash" });
+            UserCredentials Operator(string password) => new UserCredentials("127.0.0.1", 8080, NetworkProtocol.Unencrypted, "operator",
+                MD5Helper.MD5HashWithCheckEmpty(password), UserType.ServerUser, AuthenticationMode.LocalServer);
+
+            Assert.False(AuthenticationService.TryAuthorize(null, Operator("admin")));
+            Assert.Equal(new[] { Strings.Common.MsgWrongAuthentificate }, shown.Shown);
+
+            Assert.True(AuthenticationService.TryAuthorize(null, Operator("operator")));
+            server.UserAuthenticationController.SaveCredentials(Operator("operator"));
+            CommandLineArgs reloaded = CommandLineArgs.Parse(CommandLineTests.SplitCommandLine(new ClientReloader(provider).BuildCommandLine(true)));
+
+            Assert.Equal("operator", reloaded.UserName);
+            Assert.Equal(MD5Helper.MD5HashWithCheckEmpty("operator"), reloaded.PassHash);
         }
 
         [Fact]

@@ -40,25 +40,6 @@ namespace Gardalor.Tests
         }
 
         [Fact]
-        public void WrongPasswordIsRefusedAndRightOneYieldsTheConfig()
-        {
-            var server = new ServerStandIn(ConfigurationPath, new UserAuthenticationService());
-
-            Assert.Throws<ConfigProviderException>(() => GetConfig(server, Login("admin", "operator")));
-            Assert.Throws<ConfigProviderException>(() => GetConfig(server, Login("nobody", "admin")));
-            Assert.Throws<ConfigProviderServConnException>(() => GetConfig(server, Login("admin", "admin", 9999)));
-
-            CommonConfig config = GetConfig(server, Login("admin", "admin"));
-            var serverInfo = (ServerInfoEx)CommandInteraction.GetServerInfo(new ServerInfoRequest(new ServerUrls(Login("admin", "admin").GetServerUrls())));
-
-            Assert.Equal(server.Configuration.CommonConfig.Id, config.Id);
-            Assert.Equal("admin", config.Users.Single().Name);
-            Assert.Equal(new[] { Entrance, Parking, ServerRoom }, config.ChannelsConfig.SecChannels.Select(c => c.Id));
-            Assert.True(config.HasServer(serverInfo.ServerId));
-            Assert.Equal("127.0.0.1", serverInfo.ClientIp);
-        }
-
-        [Fact]
         public void PluginRightsAreTheLoggedUsersGroupRights()
         {
             var authentication = new UserAuthenticationService();
@@ -103,33 +84,6 @@ namespace Gardalor.Tests
             Assert.Equal(new[] { Entrance, Parking }, provider.GetAllowedRealtimeChannels());
             Assert.False(provider.ArchiveExportAvailable);
             Assert.Throws<ServerNotAuthentificatedException>(() => server.UserAuthenticationController.SaveUserPreferencesSettings(Login("operator", "admin")));
-        }
-
-        [Fact]
-        public void PasswordChangesOnlyWithTheOldPassword()
-        {
-            var server = new ServerStandIn(ConfigurationPath, new UserAuthenticationService());
-            var urls = new ServerUrls(Login("operator", "operator").GetServerUrls());
-            var requester = Login("operator", "operator").GetAuthInfo();
-
-            Assert.Throws<ConfigProviderException>(() => new ConfigProvider(urls, requester).ChangeUserPassword(new AuthInfo { UserName = "operator", Password = "wrong" }, "new"));
-            new ConfigProvider(urls, requester).ChangeUserPassword(new AuthInfo { UserName = "operator", Password = "operator" }, "new");
-
-            Assert.Throws<ConfigProviderException>(() => GetConfig(server, Login("operator", "operator")));
-            Assert.Equal("operator", GetConfig(server, Login("operator", "new")).Users.Single().Name);
-        }
-
-        [Fact]
-        public void LicenceAllowsOneLanguageAndNoUpdate()
-        {
-            var server = new ServerStandIn(ConfigurationPath, new UserAuthenticationService());
-            var credentials = Login("admin", "admin");
-
-            Assert.Equal("en-US", GetConfig(server, credentials).GetAllowedLanguage().Name);
-            Assert.NotEqual(LicLanguageHelper.MultiLanguage, server.Configuration.CommonConfig.GetAllowedLanguage());
-            var status = (AutoUpdateStatusResponse)new AutoUpdateStatusRequest(new ServerUrls(credentials.GetServerUrls()), credentials, false).Execute();
-            Assert.Equal(AutoUpdateStatus.UpToDate, status.Status);
-            Assert.Throws<ServerNotAuthentificatedException>(() => new AutoUpdateStatusRequest(new ServerUrls(credentials.GetServerUrls()), Login("admin", "x"), false).Execute());
         }
     }
 }

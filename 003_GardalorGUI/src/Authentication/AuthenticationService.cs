@@ -1,7 +1,10 @@
 using System;
 using Gardalor.ClientServer;
+using Gardalor.ClientServer.ClientLib;
+using Gardalor.Config;
 using Gardalor.Network;
 using Gardalor.Util;
+using GUISDK;
 using Macroscop;
 
 namespace Gardalor.GUI.Authentication
@@ -58,7 +61,7 @@ namespace Gardalor.GUI.Authentication
             }
         }
 
-        private static bool TryAuthorize(AuthorizationChecker authorizationChecker, UserCredentials credentials)
+        internal static bool TryAuthorize(AuthorizationChecker authorizationChecker, UserCredentials credentials)
         {
             if (string.IsNullOrEmpty(credentials.Host) || credentials.Port == 0 || string.IsNullOrEmpty(credentials.GetAuthInfo().UserName))
                 return false;
@@ -66,7 +69,19 @@ namespace Gardalor.GUI.Authentication
             if (authorizationChecker is IClientLaunchAuthenticator launchAuthenticator)
                 return launchAuthenticator.TryAuthorize(credentials);
 
-            return true;
+            var serviceLocator = ServiceLocator.GetInstance();
+            try
+            {
+                serviceLocator.GetService<IClientLibServicesFabric>()
+                    .CreateSingleUserConfigProvider(new ServerUrls(credentials.GetServerUrls()), credentials.GetAuthInfo())
+                    .GetSingleUserConfig(ClientsConfigPriority.NetworkHighLocalLow);
+                return true;
+            }
+            catch (ConfigProviderException ex)
+            {
+                serviceLocator.GetService<IUserInteractiveService>().ShowInfo(ex.Message);
+                return false;
+            }
         }
     }
 }
