@@ -201,7 +201,13 @@ namespace Localization
                 {
                     public static string ChangePassHeader => LocalizationManager.Instance.Translate("Configurator.PermissionsEditor.ChangePassword.ChangePassHeader");
 
+                    public static string ConfirmPassword => LocalizationManager.Instance.Translate("Configurator.PermissionsEditor.ChangePassword.ConfirmPassword");
+
                     public static string ErrorChangePass => LocalizationManager.Instance.Translate("Configurator.PermissionsEditor.ChangePassword.ErrorChangePass");
+
+                    public static string NewPassword => LocalizationManager.Instance.Translate("Configurator.PermissionsEditor.ChangePassword.NewPassword");
+
+                    public static string OldPassword => LocalizationManager.Instance.Translate("Configurator.PermissionsEditor.ChangePassword.OldPassword");
 
                     public static string PassSuccessChanged => LocalizationManager.Instance.Translate("Configurator.PermissionsEditor.ChangePassword.PassSuccessChanged");
                 }

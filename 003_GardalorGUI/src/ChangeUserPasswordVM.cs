@@ -76,7 +76,8 @@ namespace Gardalor.GUI
             var connectionData = AuthG.GetConnectionData();
             AuthG.SetCurrentCredentialsAndUser(new ConnectionCredentials(connectionData.ServerIp, connectionData.ServerPort,
                     connectionData.GetLoginName(), connectionData.GetUser().UserName, MD5Helper.MD5HashWithCheckEmpty(UserPasswordNoHash),
-                    connectionData.GetUser().UserType, AuthenticationMode.None), _newUser);
+                    connectionData.GetUser().UserType, AuthG.GetAuthenticationMode()), _newUser);
+            ClientContext.StartupInfo.CommandLineArgs.PassHash = MD5Helper.MD5HashWithCheckEmpty(UserPasswordNoHash);
             _userInteractiveService.ShowInfo(Strings.Configurator.PermissionsEditor.ChangePassword.PassSuccessChanged);
             OnSuccess?.Invoke();
         }

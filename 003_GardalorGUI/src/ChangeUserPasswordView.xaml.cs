@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 
 namespace Gardalor.GUI
@@ -11,5 +12,11 @@ namespace Gardalor.GUI
         {
             InitializeComponent();
         }
+
+        private void OnOldPasswordChanged(object sender, RoutedEventArgs e) => ((ChangeUserPasswordVm)DataContext).OldPasswordNoHash = ((PasswordBox)sender).Password;
+
+        private void OnNewPasswordChanged(object sender, RoutedEventArgs e) => ((ChangeUserPasswordVm)DataContext).UserPasswordNoHash = ((PasswordBox)sender).Password;
+
+        private void OnConfirmPasswordChanged(object sender, RoutedEventArgs e) => ((ChangeUserPasswordVm)DataContext).UserPasswordConfirmNoHash = ((PasswordBox)sender).Password;
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the video-surveillance server: the configuration it serves, read from a local XML
 // file (servers, channels, plans, users and groups with password hashes, the licensed language).
+// A user's password change is written back to the file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,6 +20,7 @@ namespace Server
     public class ServerConfiguration
     {
         private readonly object _locker = new object();
+        private readonly string _filePath;
         private readonly Dictionary<Guid, ServerInfoEx> _serverInfos = new Dictionary<Guid, ServerInfoEx>();
 
         public CommonConfig CommonConfig { get; }
@@ -54,6 +56,7 @@ namespace Server
 
         public ServerConfiguration(string filePath)
         {
+            _filePath = filePath;
             XElement root = XDocument.Load(filePath).Root;
             XElement server = root.Element("Server");
             CommonConfig = new CommonConfig
@@ -214,6 +217,9 @@ namespace Server
                     return false;
                 }
                 user.PasswordHash = newPasswordHash;
+                XDocument document = XDocument.Load(_filePath);
+                document.Root.Element("Users").Elements("User").First(u => (Guid)u.Attribute("id") == user.Id).SetAttributeValue("passwordHash", newPasswordHash);
+                document.Save(_filePath);
                 return true;
             }
         }

@@ -3,10 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Gardalor.ClientServer;
+using Gardalor.ClientServer.ClientLib;
+using Gardalor.Config;
 using Gardalor.CloudIntegration.Common;
 using Gardalor.GUI;
 using Gardalor.GUI.Authentication;
 using Gardalor.Network;
+using Gardalor.Support;
 using Gardalor.Util;
 using GUISDK;
 using GUISDK.Controls;
@@ -93,7 +96,11 @@ namespace Gardalor.Tests
 
             public void ShowError(string message) => Shown.Add(message);
 
-            public bool TryShowWaitInfo(string text, Func<IWaitDialogProgress, object> action) => throw new NotSupportedException();
+            public bool TryShowWaitInfo(string text, Func<IWaitDialogProgress, object> action)
+            {
+                action(null);
+                return true;
+            }
 
             public bool GetUserConfirmation(string message) => throw new NotSupportedException();
 
@@ -122,6 +129,56 @@ namespace Gardalor.Tests
 
             Assert.Equal("operator", reloaded.UserName);
             Assert.Equal(MD5Helper.MD5HashWithCheckEmpty("operator"), reloaded.PassHash);
+        }
+
+        [Fact]
+        public void ChangedPasswordWorksAfterAReload()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            foreach (string file in new[] { "ServerConfiguration.xml", "GroundFloor.png", "Entrance.mjpeg", "ServerRoom.wav" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(folder, file));
+            string configuration = Path.Combine(folder, "ServerConfiguration.xml");
+            var authentication = new UserAuthenticationService();
+            AuthBase.Initialize(authentication);
+            Func<Type, object> resolver = InjectableFieldAttribute.ServiceResolver;
+            try
+            {
+                var server = new ServerStandIn(configuration, authentication);
+                var credentials = new Credentials("127.0.0.1", 8080, NetworkProtocol.Unencrypted, "operator", MD5Helper.MD5HashWithCheckEmpty("operator"),
+                    UserType.ServerUser, AuthenticationMode.LocalServer);
+                server.ConfigController.SetCommonConfig(server.ClientLibServicesFabric
+                    .CreateSingleUserConfigProvider(new ServerUrls(credentials.GetServerUrls()), credentials.GetAuthInfo())
+                    .GetSingleUserConfig(ClientsConfigPriority.NetworkHighLocalLow));
+                server.UserAuthenticationController.SaveUserPreferencesSettings(credentials);
+                var provider = new ClientConfigsProvider(server.ConfigController, new VideoRenderParams(),
+                    new ClientConfigFilesProvider(new ClientConfigRootPathProvider(folder)), authentication);
+                provider.InitializeLocalConfig();
+                var servers = new ServersStorage();
+                servers.SetFirstConnectedServer(new ServerUrls(credentials.GetServerUrls()));
+                var locator = new ServiceLocator();
+                locator.RegisterService<IUserInteractiveService>(new RecordingUserInteractiveService());
+                locator.RegisterService(servers);
+                InjectableFieldAttribute.ServiceResolver = locator.GetService;
+                ClientContext.StartupInfo = new StartupInfo(new CommandLineArgs { ServerIp = "127.0.0.1", ServerPort = 8080, UserName = "operator",
+                    PassHash = credentials.GetAuthInfo().Password });
+
+                new ChangeUserPasswordVm { OldPasswordNoHash = "operator", UserPasswordNoHash = "new", UserPasswordConfirmNoHash = "new" }
+                    .ChangePasswordCommand.Execute(null);
+                CommandLineArgs reloaded = CommandLineArgs.Parse(CommandLineTests.SplitCommandLine(new ClientReloader(provider).BuildCommandLine(true)));
+                var restarted = new ServerStandIn(configuration, new UserAuthenticationService());
+
+                Assert.Equal(AuthenticationMode.LocalServer, AuthBase.GetAuthenticationMode());
+                Assert.Equal("operator", restarted.ClientLibServicesFabric
+                    .CreateSingleUserConfigProvider(new ServerUrls(credentials.GetServerUrls()), new AuthInfo { UserName = reloaded.UserName, Password = reloaded.PassHash })
+                    .GetSingleUserConfig(ClientsConfigPriority.NetworkHighLocalLow).Users.Single().Name);
+            }
+            finally
+            {
+                AuthBase.Initialize(new UserAuthenticationService());
+                InjectableFieldAttribute.ServiceResolver = resolver;
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]
