@@ -80,11 +80,12 @@ namespace Gardalor.Tests
             return Start(files, out _);
         }
 
-        internal static ClientConfigsProvider Start(IClientConfigFilesProvider files, out ServerStandIn server)
+        internal static ClientConfigsProvider Start(IClientConfigFilesProvider files, out ServerStandIn server, string user = "admin",
+            string configuration = null, UserAuthenticationService authentication = null)
         {
-            var authentication = new UserAuthenticationService();
-            server = new ServerStandIn(ServerStandInTests.ConfigurationPath, authentication);
-            var credentials = new Credentials("127.0.0.1", 8080, NetworkProtocol.Unencrypted, "admin", MD5Helper.MD5HashWithCheckEmpty("admin"),
+            authentication = authentication ?? new UserAuthenticationService();
+            server = new ServerStandIn(configuration ?? ServerStandInTests.ConfigurationPath, authentication);
+            var credentials = new Credentials("127.0.0.1", 8080, NetworkProtocol.Unencrypted, user, MD5Helper.MD5HashWithCheckEmpty(user),
                 UserType.ServerUser, AuthenticationMode.LocalServer);
             server.ConfigController.SetCommonConfig(server.ClientLibServicesFabric
                 .CreateSingleUserConfigProvider(new ServerUrls(credentials.GetServerUrls()), credentials.GetAuthInfo())

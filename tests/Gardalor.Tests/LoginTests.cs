@@ -144,16 +144,10 @@ namespace Gardalor.Tests
             Func<Type, object> resolver = InjectableFieldAttribute.ServiceResolver;
             try
             {
-                var server = new ServerStandIn(configuration, authentication);
+                ClientConfigsProvider provider = GuardControllerTests.Start(new ClientConfigFilesProvider(new ClientConfigRootPathProvider(folder)),
+                    out _, "operator", configuration, authentication);
                 var credentials = new Credentials("127.0.0.1", 8080, NetworkProtocol.Unencrypted, "operator", MD5Helper.MD5HashWithCheckEmpty("operator"),
                     UserType.ServerUser, AuthenticationMode.LocalServer);
-                server.ConfigController.SetCommonConfig(server.ClientLibServicesFabric
-                    .CreateSingleUserConfigProvider(new ServerUrls(credentials.GetServerUrls()), credentials.GetAuthInfo())
-                    .GetSingleUserConfig(ClientsConfigPriority.NetworkHighLocalLow));
-                server.UserAuthenticationController.SaveUserPreferencesSettings(credentials);
-                var provider = new ClientConfigsProvider(server.ConfigController, new VideoRenderParams(),
-                    new ClientConfigFilesProvider(new ClientConfigRootPathProvider(folder)), authentication);
-                provider.InitializeLocalConfig();
                 var servers = new ServersStorage();
                 servers.SetFirstConnectedServer(new ServerUrls(credentials.GetServerUrls()));
                 var locator = new ServiceLocator();
