@@ -48,6 +48,13 @@ namespace Server
         public List<DevType_RegInfo> DeviceTypes { get; } = new List<DevType_RegInfo>();
 
         /// <summary>
+        /// The client version the server offers (<c>&lt;Update version&gt;</c>), and the update packet it serves, if it names one.
+        /// </summary>
+        public Version UpdateVersion { get; }
+
+        public string UpdatePacketPath { get; }
+
+        /// <summary>
         /// The server's analytics modules by id: name, and whether the server finds their events in the archive.
         /// </summary>
         public Dictionary<Guid, string> AnalyticsNames { get; } = new Dictionary<Guid, string>();
@@ -183,6 +190,10 @@ namespace Server
             }) ?? Enumerable.Empty<SecPlan>());
 
             PlanContentReader.Read(root.Element("Plans"), CommonConfig.Plans, Path.GetDirectoryName(Path.GetFullPath(filePath)));
+            XElement update = root.Element("Update");
+            UpdateVersion = new Version((string)update?.Attribute("version") ?? "0.0");
+            if (update?.Attribute("packet") != null)
+                UpdatePacketPath = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(filePath)), (string)update.Attribute("packet"));
             CommonConfig.GisConfig = GisConfigReader.Read(root.Element("Gis"));
         }
 

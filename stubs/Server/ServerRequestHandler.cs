@@ -37,7 +37,8 @@ namespace Server
                     return NetworkAdapters.GetAll();
                 case AutoUpdateStatusRequest autoUpdateRequest:
                     Authenticate(autoUpdateRequest.Credentials.GetAuthenticationToken());
-                    return new AutoUpdateStatusResponse { Status = AutoUpdateStatus.UpToDate };
+                    return new AutoUpdateStatusResponse { Status = _configuration.UpdateVersion > typeof(AutoUpdateStatusRequest).Assembly.GetName().Version
+                        ? AutoUpdateStatus.DownloadRequired : AutoUpdateStatus.UpToDate };
                 case SAUAddressRequest _:
                     throw new ServerRequestErrorException($"The server {server.Name} names no update server.");
                 case ChangeUserPasswordRequest passwordRequest:

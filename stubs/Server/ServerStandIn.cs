@@ -34,6 +34,7 @@ namespace Server
             UserAuthenticationController = new UserAuthenticationController(Configuration, ConfigController, userAuthenticationService);
             ClientSystemInfoController = new ClientSystemInfoController();
             ServerRequest.Handler = new ServerRequestHandler(Configuration, new InteractiveSearchIndex(configurationFilePath));
+            UpdatePacketServer.Serve(Configuration);
             ChannelsConfigReader = new ChannelsConfigReader(Configuration);
             Connection = new ServerConnection(Configuration);
             ServerForChannelResolver = new ServerForChannelResolver(Configuration);

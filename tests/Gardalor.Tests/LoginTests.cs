@@ -135,10 +135,7 @@ namespace Gardalor.Tests
         public void ChangedPasswordWorksAfterAReload()
         {
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            Directory.CreateDirectory(folder);
-            foreach (string file in new[] { "ServerConfiguration.xml", "GroundFloor.png", "Entrance.mjpeg", "ServerRoom.wav" })
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(folder, file));
-            string configuration = Path.Combine(folder, "ServerConfiguration.xml");
+            string configuration = ServerStandInTests.CopyConfiguration(folder);
             var authentication = new UserAuthenticationService();
             AuthBase.Initialize(authentication);
             Func<Type, object> resolver = InjectableFieldAttribute.ServiceResolver;

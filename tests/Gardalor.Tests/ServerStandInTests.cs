@@ -26,6 +26,14 @@ namespace Gardalor.Tests
         private static readonly Guid Parking = new Guid("4a9f0377-5231-4493-b9d1-10dc77e4dcd1");
         private static readonly Guid ServerRoom = new Guid("5db8890d-ad15-4578-a70d-07d12efb56eb");
 
+        internal static string CopyConfiguration(string folder)
+        {
+            Directory.CreateDirectory(folder);
+            foreach (string file in new[] { "ServerConfiguration.xml", "GroundFloor.png", "Entrance.mjpeg", "ServerRoom.wav" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(folder, file));
+            return Path.Combine(folder, "ServerConfiguration.xml");
+        }
+
         private static Credentials Login(string user, string password, int port = 8080)
         {
             return new Credentials("127.0.0.1", port, NetworkProtocol.Unencrypted, user, MD5Helper.MD5HashWithCheckEmpty(password),
