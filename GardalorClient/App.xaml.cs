@@ -90,7 +90,7 @@ namespace GardalorClient
             serviceLocator.RegisterService(new PasswordHelper(serversStorage));
             serviceLocator.RegisterService<IServerConnection>(server.Connection);
             serviceLocator.RegisterService<ICommonConfigController>(server.ConfigController);
-            var cloudSingleUserCommonConfigProvider = new CloudSingleUserCommonConfigProvider(null);
+            var cloudSingleUserCommonConfigProvider = new CloudSingleUserCommonConfigProvider(server.CloudCommonConfigReceiver);
             serviceLocator.RegisterService(cloudSingleUserCommonConfigProvider);
             InjectableFieldAttribute.ServiceResolver = serviceLocator.GetService;
             new GuiModule().RegisterServices(serviceLocator, null);

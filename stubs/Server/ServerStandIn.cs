@@ -7,6 +7,7 @@
 using Gardalor;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
+using Gardalor.CloudIntegration.Common;
 using Gardalor.Config;
 using Gardalor.GUI;
 using Gardalor.Config.ConfigProviding;
@@ -29,6 +30,7 @@ namespace Server
                 PluginRegistryContainer.Container.DevTypes[deviceType.DeviceTypeGuid] = deviceType;
             ConfigController = new CommonConfigController();
             ClientLibServicesFabric = new ClientLibServicesFabric(Configuration);
+            CloudCommonConfigReceiver = new CloudCommonConfigReceiver(Configuration);
             PlanImagesProvider = new PlanImagesProvider();
             PlatformServicesProvider = new PlatformServicesProvider();
             UserAuthenticationController = new UserAuthenticationController(Configuration, ConfigController, userAuthenticationService);
@@ -66,6 +68,8 @@ namespace Server
         public ICommonConfigController ConfigController { get; }
 
         public IClientLibServicesFabric ClientLibServicesFabric { get; }
+
+        public ICloudCommonConfigReceiver CloudCommonConfigReceiver { get; }
 
         public IPlanImagesProvider PlanImagesProvider { get; }
 
