@@ -27,6 +27,7 @@ namespace Server
         {
             SecServer server = _configuration.FindServer(request.ServerUrls)
                 ?? throw new ServerConnectionException($"No server answers at {request.ServerUrls}.");
+            SslCertificateServer.CheckAccepted(server, request.ServerUrls, message => new SslServerConnectionException(message));
 
             switch (request)
             {

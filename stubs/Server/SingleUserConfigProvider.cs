@@ -23,8 +23,9 @@ namespace Server
 
         public CommonConfig GetSingleUserConfig(ClientsConfigPriority priority)
         {
-            if (_configuration.FindServer(_serverUrls) == null)
-                throw new ConfigProviderServConnException($"No server answers at {_serverUrls}.");
+            SecServer server = _configuration.FindServer(_serverUrls)
+                ?? throw new ConfigProviderServConnException($"No server answers at {_serverUrls}.");
+            SslCertificateServer.CheckAccepted(server, _serverUrls, message => new ConfigProviderSslServConnException(message));
 
             User user = _configuration.FindUser(_authInfo);
             if (user == null)
