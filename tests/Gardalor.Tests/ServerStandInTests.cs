@@ -1,10 +1,8 @@
 using System;
 using System.IO;
-using System.Linq;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
-using Gardalor.ConfigProviding;
 using Gardalor.GUI;
 using Gardalor.Network;
 using Gardalor.Util;
