@@ -83,6 +83,7 @@ namespace GardalorClient
 
             var server = new ServerStandIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ServerConfigurationFileName), userAuthenticationService);
             ClientManager.Initialize(server.ConfigController, server.RtChannelsProvider);
+            serviceLocator.RegisterService(server.ClientLibServicesFabric);
             serviceLocator.RegisterService<IClientNetworkSystemFabric>(new ClientNetworkSystemFabric(server.ArchiveEventsReader));
             CommandRequest.Executor = new CommandRequestExecutor();
             var serversStorage = new ServersStorage();
@@ -90,7 +91,7 @@ namespace GardalorClient
             serviceLocator.RegisterService(new PasswordHelper(serversStorage));
             serviceLocator.RegisterService<IServerConnection>(server.Connection);
             serviceLocator.RegisterService<ICommonConfigController>(server.ConfigController);
-            var cloudSingleUserCommonConfigProvider = new CloudSingleUserCommonConfigProvider(null);
+            var cloudSingleUserCommonConfigProvider = new CloudSingleUserCommonConfigProvider(server.CloudCommonConfigReceiver);
             serviceLocator.RegisterService(cloudSingleUserCommonConfigProvider);
             InjectableFieldAttribute.ServiceResolver = serviceLocator.GetService;
             new GuiModule().RegisterServices(serviceLocator, null);
@@ -128,6 +129,7 @@ namespace GardalorClient
             }
 
             _clientConfigsProvider = new ClientConfigsProvider(server.ConfigController, new VideoRenderParams(), clientConfigFilesProvider, userAuthenticationService);
+            _clientConfigsProvider.ThrowInfo += userInteractiveService.ShowInfo;
             _clientConfigsProvider.InitializeLocalConfig();
 
             var ipcExchangePathProvider = new IpcExchangePathProvider(Path.Combine(clientFolder, "Exchange"));

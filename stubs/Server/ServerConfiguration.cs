@@ -1,6 +1,6 @@
 // Stand-in for the video-surveillance server: the configuration it serves, read from a local XML
 // file (servers, channels, plans, users and groups with password hashes and the users' scenarios, the licensed
-// language).
+// language). A user's password change is written back to the file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,6 +21,7 @@ namespace Server
     public class ServerConfiguration
     {
         private readonly object _locker = new object();
+        private readonly string _filePath;
         private readonly Dictionary<Guid, ServerInfoEx> _serverInfos = new Dictionary<Guid, ServerInfoEx>();
 
         public CommonConfig CommonConfig { get; }
@@ -48,6 +49,13 @@ namespace Server
         public List<DevType_RegInfo> DeviceTypes { get; } = new List<DevType_RegInfo>();
 
         /// <summary>
+        /// The client version the server offers (<c>&lt;Update version&gt;</c>), and the update packet it serves, if it names one.
+        /// </summary>
+        public Version UpdateVersion { get; }
+
+        public string UpdatePacketPath { get; }
+
+        /// <summary>
         /// The server's analytics modules by id: name, and whether the server finds their events in the archive.
         /// </summary>
         public Dictionary<Guid, string> AnalyticsNames { get; } = new Dictionary<Guid, string>();
@@ -56,6 +64,7 @@ namespace Server
 
         public ServerConfiguration(string filePath)
         {
+            _filePath = filePath;
             XElement root = XDocument.Load(filePath).Root;
             XElement server = root.Element("Server");
             CommonConfig = new CommonConfig
@@ -190,6 +199,10 @@ namespace Server
             }) ?? Enumerable.Empty<SecPlan>());
 
             PlanContentReader.Read(root.Element("Plans"), CommonConfig.Plans, Path.GetDirectoryName(Path.GetFullPath(filePath)));
+            XElement update = root.Element("Update");
+            UpdateVersion = new Version((string)update?.Attribute("version") ?? "0.0");
+            if (update?.Attribute("packet") != null)
+                UpdatePacketPath = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(filePath)), (string)update.Attribute("packet"));
             CommonConfig.GisConfig = GisConfigReader.Read(root.Element("Gis"));
             CommonConfig.SecMapsSwitchers.AddRange(root.Element("MapsSwitchers")?.Elements("MapsSwitcher").Select(switcher => new SecMapsSwitcher
             {
@@ -231,6 +244,9 @@ namespace Server
                     return false;
                 }
                 user.PasswordHash = newPasswordHash;
+                XDocument document = XDocument.Load(_filePath);
+                document.Root.Element("Users").Elements("User").First(u => (Guid)u.Attribute("id") == user.Id).SetAttributeValue("passwordHash", newPasswordHash);
+                document.Save(_filePath);
                 return true;
             }
         }

@@ -27,6 +27,7 @@ namespace Server
         {
             SecServer server = _configuration.FindServer(request.ServerUrls)
                 ?? throw new ServerConnectionException($"No server answers at {request.ServerUrls}.");
+            SslCertificateServer.CheckAccepted(server, request.ServerUrls, message => new SslServerConnectionException(message));
 
             switch (request)
             {
@@ -37,7 +38,8 @@ namespace Server
                     return NetworkAdapters.GetAll();
                 case AutoUpdateStatusRequest autoUpdateRequest:
                     Authenticate(autoUpdateRequest.Credentials.GetAuthenticationToken());
-                    return new AutoUpdateStatusResponse { Status = AutoUpdateStatus.UpToDate };
+                    return new AutoUpdateStatusResponse { Status = _configuration.UpdateVersion > typeof(AutoUpdateStatusRequest).Assembly.GetName().Version
+                        ? AutoUpdateStatus.DownloadRequired : AutoUpdateStatus.UpToDate };
                 case SAUAddressRequest _:
                     throw new ServerRequestErrorException($"The server {server.Name} names no update server.");
                 case ChangeUserPasswordRequest passwordRequest:

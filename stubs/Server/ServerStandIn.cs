@@ -10,6 +10,7 @@ using Gardalor;
 using Gardalor.Analysis;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
+using Gardalor.CloudIntegration.Common;
 using Gardalor.Config;
 using Gardalor.GUI;
 using Gardalor.Config.ConfigProviding;
@@ -32,12 +33,14 @@ namespace Server
                 PluginRegistryContainer.Container.DevTypes[deviceType.DeviceTypeGuid] = deviceType;
             ConfigController = new CommonConfigController();
             ClientLibServicesFabric = new ClientLibServicesFabric(Configuration);
+            CloudCommonConfigReceiver = new CloudCommonConfigReceiver(Configuration);
             PlanImagesProvider = new PlanImagesProvider();
             PlatformServicesProvider = new PlatformServicesProvider();
             UserAuthenticationController = new UserAuthenticationController(Configuration, ConfigController, userAuthenticationService);
             ClientSystemInfoController = new ClientSystemInfoController();
             ServerRequest.Handler = new ServerRequestHandler(Configuration, new InteractiveSearchIndex(configurationFilePath));
             SerializableImageProcessorParams.IndexSerializer = new IndexSerializer();
+            UpdatePacketServer.Serve(Configuration);
             ChannelsConfigReader = new ChannelsConfigReader(Configuration);
             Connection = new ServerConnection(Configuration);
             ServerForChannelResolver = new ServerForChannelResolver(Configuration);
@@ -78,6 +81,8 @@ namespace Server
         public ICommonConfigController ConfigController { get; }
 
         public IClientLibServicesFabric ClientLibServicesFabric { get; }
+
+        public ICloudCommonConfigReceiver CloudCommonConfigReceiver { get; }
 
         public IPlanImagesProvider PlanImagesProvider { get; }
 

@@ -56,11 +56,39 @@ namespace Gardalor.Tests
             }
         }
 
+        [Fact]
+        public void GuardChannelsAreSavedOnAFreshFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "Configs");
+            var files = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(folder));
+            try
+            {
+                var provider = Start(files);
+                var guard = new GuardController(provider);
+                guard.SetGuardChannels(new List<Guid> { provider.CommonConfig.ChannelsConfig.SecChannels[0].Id });
+                guard.WriteGuardConfigOnDrive();
+                guard.Dispose();
+
+                Assert.True(File.Exists(provider.GuardConfigFilePath));
+            }
+            finally
+            {
+                if (Directory.Exists(folder))
+                    Directory.Delete(Path.GetDirectoryName(folder), true);
+            }
+        }
+
         internal static ClientConfigsProvider Start(IClientConfigFilesProvider files)
         {
-            var authentication = new UserAuthenticationService();
-            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, authentication);
-            var credentials = new Credentials("127.0.0.1", 8080, NetworkProtocol.Unencrypted, "admin", MD5Helper.MD5HashWithCheckEmpty("admin"),
+            return Start(files, out _);
+        }
+
+        internal static ClientConfigsProvider Start(IClientConfigFilesProvider files, out ServerStandIn server, string user = "admin",
+            string configuration = null, UserAuthenticationService authentication = null)
+        {
+            authentication = authentication ?? new UserAuthenticationService();
+            server = new ServerStandIn(configuration ?? ServerStandInTests.ConfigurationPath, authentication);
+            var credentials = new Credentials("127.0.0.1", 8080, NetworkProtocol.Unencrypted, user, MD5Helper.MD5HashWithCheckEmpty(user),
                 UserType.ServerUser, AuthenticationMode.LocalServer);
             server.ConfigController.SetCommonConfig(server.ClientLibServicesFabric
                 .CreateSingleUserConfigProvider(new ServerUrls(credentials.GetServerUrls()), credentials.GetAuthInfo())

@@ -1,10 +1,8 @@
 using System;
 using System.IO;
-using System.Linq;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
-using Gardalor.ConfigProviding;
 using Gardalor.GUI;
 using Gardalor.Network;
 using Gardalor.Util;
@@ -26,6 +24,14 @@ namespace Gardalor.Tests
         private static readonly Guid Parking = new Guid("4a9f0377-5231-4493-b9d1-10dc77e4dcd1");
         private static readonly Guid ServerRoom = new Guid("5db8890d-ad15-4578-a70d-07d12efb56eb");
 
+        internal static string CopyConfiguration(string folder)
+        {
+            Directory.CreateDirectory(folder);
+            foreach (string file in new[] { "ServerConfiguration.xml", "GroundFloor.png", "Entrance.mjpeg", "ServerRoom.wav" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(folder, file));
+            return Path.Combine(folder, "ServerConfiguration.xml");
+        }
+
         private static Credentials Login(string user, string password, int port = 8080)
         {
             return new Credentials("127.0.0.1", port, NetworkProtocol.Unencrypted, user, MD5Helper.MD5HashWithCheckEmpty(password),
@@ -37,25 +43,6 @@ namespace Gardalor.Tests
             return server.ClientLibServicesFabric
                 .CreateSingleUserConfigProvider(new ServerUrls(credentials.GetServerUrls()), credentials.GetAuthInfo())
                 .GetSingleUserConfig(ClientsConfigPriority.NetworkHighLocalLow);
-        }
-
-        [Fact]
-        public void WrongPasswordIsRefusedAndRightOneYieldsTheConfig()
-        {
-            var server = new ServerStandIn(ConfigurationPath, new UserAuthenticationService());
-
-            Assert.Throws<ConfigProviderException>(() => GetConfig(server, Login("admin", "operator")));
-            Assert.Throws<ConfigProviderException>(() => GetConfig(server, Login("nobody", "admin")));
-            Assert.Throws<ConfigProviderServConnException>(() => GetConfig(server, Login("admin", "admin", 9999)));
-
-            CommonConfig config = GetConfig(server, Login("admin", "admin"));
-            var serverInfo = (ServerInfoEx)CommandInteraction.GetServerInfo(new ServerInfoRequest(new ServerUrls(Login("admin", "admin").GetServerUrls())));
-
-            Assert.Equal(server.Configuration.CommonConfig.Id, config.Id);
-            Assert.Equal("admin", config.Users.Single().Name);
-            Assert.Equal(new[] { Entrance, Parking, ServerRoom }, config.ChannelsConfig.SecChannels.Select(c => c.Id));
-            Assert.True(config.HasServer(serverInfo.ServerId));
-            Assert.Equal("127.0.0.1", serverInfo.ClientIp);
         }
 
         [Fact]
@@ -103,33 +90,6 @@ namespace Gardalor.Tests
             Assert.Equal(new[] { Entrance, Parking }, provider.GetAllowedRealtimeChannels());
             Assert.False(provider.ArchiveExportAvailable);
             Assert.Throws<ServerNotAuthentificatedException>(() => server.UserAuthenticationController.SaveUserPreferencesSettings(Login("operator", "admin")));
-        }
-
-        [Fact]
-        public void PasswordChangesOnlyWithTheOldPassword()
-        {
-            var server = new ServerStandIn(ConfigurationPath, new UserAuthenticationService());
-            var urls = new ServerUrls(Login("operator", "operator").GetServerUrls());
-            var requester = Login("operator", "operator").GetAuthInfo();
-
-            Assert.Throws<ConfigProviderException>(() => new ConfigProvider(urls, requester).ChangeUserPassword(new AuthInfo { UserName = "operator", Password = "wrong" }, "new"));
-            new ConfigProvider(urls, requester).ChangeUserPassword(new AuthInfo { UserName = "operator", Password = "operator" }, "new");
-
-            Assert.Throws<ConfigProviderException>(() => GetConfig(server, Login("operator", "operator")));
-            Assert.Equal("operator", GetConfig(server, Login("operator", "new")).Users.Single().Name);
-        }
-
-        [Fact]
-        public void LicenceAllowsOneLanguageAndNoUpdate()
-        {
-            var server = new ServerStandIn(ConfigurationPath, new UserAuthenticationService());
-            var credentials = Login("admin", "admin");
-
-            Assert.Equal("en-US", GetConfig(server, credentials).GetAllowedLanguage().Name);
-            Assert.NotEqual(LicLanguageHelper.MultiLanguage, server.Configuration.CommonConfig.GetAllowedLanguage());
-            var status = (AutoUpdateStatusResponse)new AutoUpdateStatusRequest(new ServerUrls(credentials.GetServerUrls()), credentials, false).Execute();
-            Assert.Equal(AutoUpdateStatus.UpToDate, status.Status);
-            Assert.Throws<ServerNotAuthentificatedException>(() => new AutoUpdateStatusRequest(new ServerUrls(credentials.GetServerUrls()), Login("admin", "x"), false).Execute());
         }
     }
 }
