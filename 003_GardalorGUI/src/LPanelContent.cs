@@ -41,6 +41,7 @@ namespace Gardalor.GUI
 
         public void Detach()
         {
+            Dispose();
         }
 
         public void OnHidenStateChanged(bool isHiden)
