@@ -65,7 +65,7 @@ namespace Gardalor.GUI.GardalorClient
         {
             _toolPanel.Close();
             var commonConfig = _clientConfigsProvider.CommonConfig;
-            _lPanel.AttachContent(new CrossCameraTrackingPanel(_crossCameraTrackingService, groupTrackingStepProcessor, trajBuilder, _analyseSystemFabric,
+            AttachLPanelContent(new CrossCameraTrackingPanel(_crossCameraTrackingService, groupTrackingStepProcessor, trajBuilder, _analyseSystemFabric,
                 new ChannelNameProvider(ChannelsConfig), _channelsConfigReader, _multiServerConfigReader, new HelpConstructor(), _lPanel,
                 _frameDecodingService, _archiveFramesReceiverFabric, ClientLibServicesFabric, _archiveEventsReader, commonConfig, RootSecObject,
                 isPlansAvaliable: commonConfig.Plans.Any()));

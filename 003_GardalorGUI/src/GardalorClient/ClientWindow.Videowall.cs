@@ -67,7 +67,7 @@ namespace Gardalor.GUI.GardalorClient
             ConnectedMonitorsManager.MonitorsConfigChanged += updateMonitors;
             updateMonitors();
             watcher.Start();
-            _lPanel.AttachContent(new LPanelContent(Strings.GUI.Videowall.Controller, left, () =>
+            AttachLPanelContent(new LPanelContent(Strings.GUI.Videowall.Controller, left, () =>
             {
                 ConnectedMonitorsManager.MonitorsConfigChanged -= updateMonitors;
                 watcher.Dispose();

@@ -537,7 +537,14 @@ namespace Gardalor.GUI.GardalorClient
                 viewsEditor.DataContext = viewsEditorVm;
             };
             viewsEditorVm.CurrentViewVm = _gridsController.CurrentLocalViewVm;
-            _lPanel.AttachContent(new LPanelContent(Strings.GUI.ToolPanel.ClientViewsEditor, viewsEditor, viewsEditorVm.Dispose));
+            AttachLPanelContent(new LPanelContent(Strings.GUI.ToolPanel.ClientViewsEditor, viewsEditor, viewsEditorVm.Dispose));
+        }
+
+        private void AttachLPanelContent(ILPanelContent content)
+        {
+            if (_lPanel.IsContentAttached)
+                _lPanel.DetachContent();
+            _lPanel.AttachContent(content);
         }
 
         private void ShowArchiveFragmentsModePanel()
@@ -545,7 +552,7 @@ namespace Gardalor.GUI.GardalorClient
             var isFragmentsPanelAttached = _lPanel.GetCurrentContentOrNull()?.LeftControl is ArchiveFragmentsModeLeftPanel;
             if (_gridsController.CurrentGridMode == GridModes.ArchiveFragments && !isFragmentsPanelAttached)
             {
-                _lPanel.AttachContent(new LPanelContent(Strings.GUI.FragmentsMode.FragmentsModeTitle,
+                AttachLPanelContent(new LPanelContent(Strings.GUI.FragmentsMode.FragmentsModeTitle,
                     new ArchiveFragmentsModeLeftPanel { DataContext = _gridArea.Content }));
             }
             else if (_gridsController.CurrentGridMode != GridModes.ArchiveFragments && isFragmentsPanelAttached)
