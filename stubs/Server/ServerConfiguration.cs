@@ -243,10 +243,10 @@ namespace Server
                 {
                     return false;
                 }
-                user.PasswordHash = newPasswordHash;
                 XDocument document = XDocument.Load(_filePath);
                 document.Root.Element("Users").Elements("User").First(u => (Guid)u.Attribute("id") == user.Id).SetAttributeValue("passwordHash", newPasswordHash);
                 document.Save(_filePath);
+                user.PasswordHash = newPasswordHash;
                 return true;
             }
         }

@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Gardalor.Tests
 {
+    [Collection(ServerStandInTests.Collection)]
     public class ArchiveEpisodesTests
     {
         [Fact]

@@ -11,6 +11,7 @@ using Xunit;
 
 namespace Gardalor.Tests
 {
+    [Collection(ServerStandInTests.Collection)]
     public class ArchiveMarksTests
     {
         [Fact]

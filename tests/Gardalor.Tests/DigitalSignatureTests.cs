@@ -12,6 +12,7 @@ using Xunit;
 
 namespace Gardalor.Tests
 {
+    [Collection(ServerStandInTests.Collection)]
     public class DigitalSignatureTests
     {
         private class SigningConfig : IClientConfigsProvider
