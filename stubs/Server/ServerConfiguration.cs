@@ -1,6 +1,7 @@
 // Stand-in for the video-surveillance server: the configuration it serves, read from a local XML
-// file (servers, channels, plans, users and groups with password hashes and the users' scenarios, the licensed
-// language). A user's password change is written back to the file.
+// file (servers, channels, plans, the server's views and the groups that may see them, views auto-switchers, users
+// and groups with password hashes and the users' scenarios, the licensed language). A user's password change is
+// written back to the file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -204,6 +205,21 @@ namespace Server
             if (update?.Attribute("packet") != null)
                 UpdatePacketPath = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(filePath)), (string)update.Attribute("packet"));
             CommonConfig.GisConfig = GisConfigReader.Read(root.Element("Gis"));
+            foreach (XElement m in root.Element("Maps")?.Elements("Map") ?? Enumerable.Empty<XElement>())
+            {
+                var map = new SecMap
+                {
+                    Id = (Guid)m.Attribute("id"),
+                    Name = (string)m.Attribute("name"),
+                    GridType = (GridTypes)Enum.Parse(typeof(GridTypes), (string)m.Attribute("grid")),
+                    Channels = m.Elements("Channel").Select(c => (Guid)c.Attribute("id")).ToList()
+                };
+                CommonConfig.SecMaps.Add(map);
+                foreach (XElement allowed in m.Elements("Allowed"))
+                {
+                    CommonConfig.AllowSecMap((Guid)allowed.Attribute("group"), map);
+                }
+            }
             CommonConfig.SecMapsSwitchers.AddRange(root.Element("MapsSwitchers")?.Elements("MapsSwitcher").Select(switcher => new SecMapsSwitcher
             {
                 Id = (Guid)switcher.Attribute("id"),

@@ -12,6 +12,7 @@ using Xunit;
 
 namespace Gardalor.Tests
 {
+    [Collection(ServerStandInTests.Collection)]
     public class LocalViewsTests
     {
         private static LocalViewVm View(string name, GridTypes gridType = GridTypes.Grid4X2)
@@ -55,6 +56,52 @@ namespace Gardalor.Tests
             return path;
         }
 
+        private static LocalViewsController FreshWorkplaceViews(string user)
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            var files = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(folder));
+            var authentication = new UserAuthenticationService();
+            Support.AuthBase.Initialize(authentication);
+            try
+            {
+                var provider = GuardControllerTests.Start(files, out var server, user, null, authentication);
+                // A new session's grids have no cells (its constructor needs WPF types).
+                var session = (Session)FormatterServices.GetUninitializedObject(typeof(Session));
+                session.GridConfig = new GridConfig();
+                var viewsFile = files.GetViewsFilePath(provider.CommonConfig.Id, authentication.CurrentUser.Id, provider.MonitorConfigProvider.ClientCreatedOnMonitor);
+                return new LocalViewsProvider(server.ConfigController, viewsFile, session, null, provider.MonitorConfigProvider).GetLocalViewsController();
+            }
+            finally
+            {
+                Support.AuthBase.Initialize(new UserAuthenticationService());
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void AFreshWorkplacesViewsControllerHasACurrentView()
+        {
+            // The operator's group may see none of the server's views.
+            var views = FreshWorkplaceViews("operator");
+
+            Assert.Same(views.LocalViewVms.Single(), views.CurrentLocalViewVm);
+            Assert.Equal(ViewType.Client, views.CurrentLocalViewVm.ViewType);
+        }
+
+        [Fact]
+        public void TheSamplesSwitcherHasTheViewsItNames()
+        {
+            var views = FreshWorkplaceViews("admin");
+
+            var tour = views.AutoSwitchableViewVms.Single();
+            Assert.Equal("Tour", tour.Name);
+            Assert.Equal(new[] { "Entrance and parking", "Server room" }, tour.LocalViewVms.Select(v => v.Name).ToArray());
+            Assert.All(tour.LocalViewVms, v => Assert.Equal(ViewType.Server, v.ViewType));
+            Assert.Equal(2, tour.LocalViewVms[0].ViewCellConfigs.Count);
+            Assert.Same(tour.LocalViewVms[0], views.CurrentLocalViewVm);
+        }
+
         [Fact]
         public void ViewsAreSavedAndReadBack()
         {
@@ -76,11 +123,11 @@ namespace Gardalor.Tests
 
                 var copy = provider.GetCopyLocalViewsController();
                 Assert.NotSame(controller, copy);
-                Assert.Equal(2, copy.LocalViewVms.Count);
+                Assert.Equal(3, copy.LocalViewVms.Count);
 
                 var readBack = NewProvider(path).GetLocalViewsController();
 
-                Assert.Equal(new[] { "first", "second" }, readBack.LocalViewVms.Select(v => v.Name).ToArray());
+                Assert.Equal(new[] { "first", "second", "My view 1" }, readBack.LocalViewVms.Select(v => v.Name).ToArray());
                 Assert.Equal(GridTypes.Grid4X4, readBack.LocalViewVms[0].GridType);
                 Assert.True(readBack.LocalViewVms[0].IsPinned);
                 Assert.Equal(new[] { 3 }, readBack.LocalViewVms[0].AlarmPlaces);
@@ -299,7 +346,7 @@ namespace Gardalor.Tests
                 typeof(AutoSwitcherViewsController).GetField("_timer", fields).SetValue(switcher,
                     new DispatcherTimer(TimeSpan.FromMilliseconds(1), DispatcherPriority.Normal, tick, Dispatcher.CurrentDispatcher));
 
-                Assert.Equal(new[] { "c", "b", "a", "tour" }, controller.ViewVms.Select(v => v.Name).ToArray());
+                Assert.Equal(new[] { "c", "b", "a", "My view 1", "tour" }, controller.ViewVms.Select(v => v.Name).ToArray());
                 switcher.SetAutoSwitchableView(tour.Id);
                 Assert.Equal(tour.Id, interactor.LastViewsSwitcherId);
                 Assert.Equal(new[] { views[2].Id }, interactor.SetViews);

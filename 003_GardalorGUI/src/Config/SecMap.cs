@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Gardalor.Config
 {
@@ -7,5 +8,11 @@ namespace Gardalor.Config
     public class SecMap
     {
         public Guid Id { get; set; }
+
+        public string Name { get; set; }
+
+        public GridTypes GridType { get; set; }
+
+        public List<Guid> Channels { get; set; } = new List<Guid>();
     }
 }

@@ -63,12 +63,20 @@ namespace Gardalor.GUI.LocalViews
 
         private LocalViewsController CreateController(ViewsSession session)
         {
-            var viewVms = session.LocalViews.Select(view => new LocalViewVm(view.Id, view.Name, view.GridType,
-                view.Cells.Select(cell => new ViewCellConfig(cell.CellPositionInGrid, cell.CellConfig)).ToList(), view.ViewType)
-            {
-                AlarmPlaces = session.AlarmPlacesForViews.TryGetValue(view.Id, out var places) ? new List<int>(places) : new List<int>()
-            }).ToList();
-            var switchers = _commonConfigReader?.GetCommonConfig()?.SecMapsSwitchers ?? new List<SecMapsSwitcher>();
+            var config = _commonConfigReader?.GetCommonConfig();
+            var group = Support.AuthBase.CurrentUser?.Group;
+            var serverViews = (config?.SecMaps ?? new List<SecMap>()).Where(map => group != null && config.UserGroupHasSecMap(group.Id, map))
+                .Select(map => new LocalView(map.Id, map.Name, map.GridType,
+                    map.Channels.Select((channel, place) => new ViewCellConfig(place, new GridCellConfig { ChannelGuid = channel })).ToList(), ViewType.Server));
+            var viewVms = session.LocalViews.Where(view => view.ViewType == ViewType.Client).Concat(serverViews)
+                .Select(view => new LocalViewVm(view.Id, view.Name, view.GridType,
+                    view.Cells.Select(cell => new ViewCellConfig(cell.CellPositionInGrid, cell.CellConfig)).ToList(), view.ViewType)
+                {
+                    AlarmPlaces = session.AlarmPlacesForViews.TryGetValue(view.Id, out var places) ? new List<int>(places) : new List<int>()
+                }).ToList();
+            if (viewVms.Count == 0)
+                viewVms.Add(new LocalViewVm(Guid.NewGuid(), Localization.Strings.GUI.ClientViews.MyLocalView + " 1", GridTypes.Grid2x3, ViewType.Client));
+            var switchers = config?.SecMapsSwitchers ?? new List<SecMapsSwitcher>();
 
             return new LocalViewsController(viewVms.Concat<BaseViewVm>(switchers.Select(switcher => new AutoSwitchableViewVm(switcher, viewVms))),
                 session.PinnedViewIds, session.CurrentViewId);
