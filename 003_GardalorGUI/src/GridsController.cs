@@ -551,6 +551,7 @@ namespace Gardalor.GUI
                     _autoSwitcherViewsController.StopAutoSwitchableView();
                 }
                 CurrentViewsController.CurrentLocalViewVm = localViewVm;     
+                CurrentLocalViewChanged?.Invoke();
 
                 var surveillanceGridEx = TryGetSurveillanceGrid();
                 if (surveillanceGridEx == null)
