@@ -447,7 +447,7 @@ namespace Gardalor.GUI
                 };
             var motionDetectorReaders = new List<IArchiveElementReader<TimelineMotionDetectorSegment>>
                 {
-                    new ArchiveMotionDetectorEventsReader(this._archiveEventsReader, this._commonConfigReader)
+                    new ArchiveMotionDetectorEventsReader(this._commonConfigReader)
                 };
             var episodeSegmentReaders = new List<IArchiveElementReader<TimelineArchiveEpisodeSegment>>
                 {

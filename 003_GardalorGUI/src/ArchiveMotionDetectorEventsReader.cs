@@ -3,16 +3,17 @@
  * motion filter is selected: it finds each distinct server that owns one of the requested cameras,
  * asks each server in turn for fragments in the time range, wraps them as timeline segments and
  * sorts them by start time. Per-server failures are logged and contribute nothing, so one
- * unreachable server does not stop the others. Each server's motion-detection results for its own
- * cameras come from the archive events reader, one fragment per result.
+ * unreachable server does not stop the others. A request URL is built for both the local and the
+ * external address of a server, and the send helper receives both.
  */
-using Gardalor.Archiving;
+using Gardalor.ClientServer;
 using Gardalor.ClientServer.RawProcessors.MotionFragments;
 using Gardalor.Config;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Gardalor.RealTimeFrameProviding;
+using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Gardalor.GUI
@@ -21,13 +22,11 @@ namespace Gardalor.GUI
     {
         #region Fields
         private readonly ICommonConfigReader _commonConfigReader;
-        private readonly IArchiveEventsReader _archiveEventsReader;
         #endregion
 
         #region Constructors
-        public ArchiveMotionDetectorEventsReader(IArchiveEventsReader archiveEventsReader, ICommonConfigReader commonConfigReader)
+        public ArchiveMotionDetectorEventsReader(ICommonConfigReader commonConfigReader)
         {
-            _archiveEventsReader = archiveEventsReader;
             _commonConfigReader = commonConfigReader;
             // The timeline receiver refuses to load visible ranges longer than this span for this
             // reader.
@@ -59,10 +58,11 @@ namespace Gardalor.GUI
             try
             {
                 var commonConfig = _commonConfigReader.GetCommonConfig();
+                var authInfo = AuthInfo.GetCurrent();
                 var serversIds = GetServerIdsContainingSelectedChannels(selectedCameras, commonConfig);
                 foreach (var serverId in serversIds)
                 {
-                    var fragments = await GetFragmentsFromServerAsync(commonConfig, serverId, fromUtcTime, toUtcTime, selectedCameras, EventsCountLimit);
+                    var fragments = await GetFragmentsFromServerAsync(commonConfig, serverId, authInfo, fromUtcTime, toUtcTime, selectedCameras, EventsCountLimit);
                     segments.AddRange(fragments.Select(f => new TimelineMotionDetectorSegment(f)));
                 }
                 // Servers are queried one after another, so this sort merges their results into a
@@ -76,21 +76,41 @@ namespace Gardalor.GUI
             return segments;
         }
 
-        private async Task<List<MotionFragment>> GetFragmentsFromServerAsync(CommonConfig commonConfig, Guid serverId, DateTime fromTimeUtc, DateTime toTimeUtc, List<Guid> camerasIds, int eventsReadLimit)
+        private async Task<List<MotionFragment>> GetFragmentsFromServerAsync(CommonConfig commonConfig, Guid serverId, AuthInfo authInfo, DateTime fromTimeUtc, DateTime toTimeUtc, List<Guid> camerasIds, int eventsReadLimit)
         {
             var motionFragments = new List<MotionFragment>();
             try
             {
-                // The server's motion-detection results in the range, for its own cameras; each result
-                // is one frame's detection, so it gives a fragment of that instant.
-                var serverCameras = camerasIds.Where(c => commonConfig.GetServerByChannel(c).Id == serverId).ToList();
-                var searchParams = new SpecialEventsSearchParams(SelectedItemsStrict<Guid>.CreateStrictSelective(serverCameras), typeof(MotionDetectionEvent).GUID,
-                    SelectedItems<EventCategories>.CreateAll(), fromTimeUtc, toTimeUtc, true, 0, eventsReadLimit, null, null);
-                var findResult = await _archiveEventsReader.FindSpecialEventsAndGroupsAsync(searchParams);
-                if (findResult == null)
+                var server = commonConfig.GetServer(serverId);
+                var serverUrls = server.GetServerUrls();
+                var requestForConnectNotification = new ServerRequest();
+                RequestHelper.AddAuthInfo(requestForConnectNotification, authInfo);
+
+                // With routing enabled and the routed destination being the server itself, the
+                // server's own addresses go along as additional data while the request is sent to
+                // the destination addresses.
+                if (ServerRouting.IsRoutingEnabled())
+                {
+                    var destinationServerUrl = ServerRouting.GetDestinationServerUrls(serverId);
+                    if (destinationServerUrl.DestinationServerId.Equals(serverId))
+                    {
+                        requestForConnectNotification.GetAdditionalData().Add("targetserverurl", serverUrls.LocalUrl);
+                        requestForConnectNotification.GetAdditionalData().Add("targetexternalserverurl", serverUrls.ExternalUrl);
+                        serverUrls = destinationServerUrl;
+                    }
+                }
+
+                var localUrl = ConstructRequestUrl(serverUrls.LocalUrl, fromTimeUtc, toTimeUtc, camerasIds, eventsReadLimit);
+                var externalUrl = ConstructRequestUrl(serverUrls.ExternalUrl, fromTimeUtc, toTimeUtc, camerasIds, eventsReadLimit);
+                var requestDestination = new ServerUrls(localUrl, externalUrl);
+
+                var response = await RequestHelper.SendAsync(requestForConnectNotification, requestDestination, CancellationToken.None);
+                // A non-success status yields an empty list rather than an error.
+                if (!response.IsSuccessStatusCode)
                     return motionFragments;
 
-                motionFragments = findResult.Events.Select(e => new MotionFragment { ChannelId = e.ChannelId, StartTimeUtc = e.RawEvent.EventTime, EndTimeUtc = e.RawEvent.EventTime }).ToList();
+                var content = await response.Content.ReadAsStringAsync();
+                motionFragments = JsonHelper.Deserialize<List<MotionFragment>>(content);
             }
             catch (Exception ex)
             {
@@ -114,6 +134,23 @@ namespace Gardalor.GUI
                     serverIds.Add(server.Id);
             }
             return serverIds;
+        }
+        private string ConstructRequestUrl(string serverUrl, DateTime fromTimeUtc, DateTime toTimeUtc, List<Guid> selectedChannelsIds, int eventsReadLimit)
+        {
+            // An address that is not set produces an empty URL.
+            if (string.IsNullOrEmpty(serverUrl))
+                return string.Empty;
+            var fromTimeStamp = JsonHelper.Serialize(fromTimeUtc);
+            var toTimeStamp = JsonHelper.Serialize(toTimeUtc);
+            var timeQuery = "?" + $"fromtime={fromTimeStamp}&totime={toTimeStamp}&" +
+                            $"limit={eventsReadLimit}&responsetype=json";
+            // Camera identifiers are joined with '+'. Example: cameras A and B give
+            // "&camerasids=A+B"; with no cameras the parameter is left empty.
+            var channelsQuery = "&camerasids=";
+            foreach (var channelId in selectedChannelsIds)
+                channelsQuery += $"{channelId}+";
+            channelsQuery = channelsQuery.TrimEnd('+');
+            return $"{serverUrl}/motionfragments{timeQuery}{channelsQuery}";
         }
 
         #endregion

@@ -52,6 +52,7 @@ namespace Server
             ArchiveRecordsReader = new ArchiveRecordsReader(configurationFilePath, Configuration.CommonConfig.Servers[0].Id);
             ArchiveFramesReader = new ArchiveFramesReader(Configuration, ArchiveRecordsReader);
             ArchiveEventsReader = new ArchiveEventsReader(configurationFilePath, ArchiveFramesReader);
+            RequestHelper.MessageHandler = new MotionFragmentsServer(Configuration, ArchiveEventsReader);
             ArchiveEpisodesService = new ArchiveEpisodesService(ArchiveRecordsReader);
             ArchiveDigitalSignatureProvider = new ArchiveDigitalSignatureProvider(configurationFilePath, Configuration);
             CrossCameraTrackingService = new CrossCameraTrackingService(configurationFilePath);

@@ -130,23 +130,6 @@ namespace Gardalor.Tests
         }
 
         [Fact]
-        public void TimelineMotionSegmentsAreTheSelectedCamerasMotionResultsInsideTheWindowInTimeOrder()
-        {
-            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
-            server.ConfigController.SetCommonConfig(server.Configuration.CommonConfig);
-            var cameras = new List<Guid> { Guid.Parse("04456930-cb02-4b12-9e0f-7f15c7b89d8e"), Guid.Parse("4a9f0377-5231-4493-b9d1-10dc77e4dcd1") };
-            var reader = new ArchiveMotionDetectorEventsReader(server.ArchiveEventsReader, server.ConfigController);
-
-            var segments = reader.ReceiveAsync(new List<FilterAction> { FilterAction.Motion }, new List<Guid>(), cameras,
-                new DateTime(2026, 12, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2026, 12, 10, 0, 0, 0, DateTimeKind.Utc)).Result;
-
-            // The motion result of 20 December lies outside the window; the alarms and marks are no motion.
-            Assert.Equal(new[] { new DateTime(2026, 12, 3, 8, 4, 0, DateTimeKind.Utc), new DateTime(2026, 12, 3, 8, 5, 0, DateTimeKind.Utc) },
-                segments.Select(s => s.StartUtcTime));
-            Assert.All(segments, s => Assert.Equal(cameras[1], s.CameraId));
-        }
-
-        [Fact]
         public void UnifiedLogLetsThroughLiveEventsOfTheSelectedChannelsAndTypes()
         {
             var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());

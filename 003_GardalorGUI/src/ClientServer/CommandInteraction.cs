@@ -47,6 +47,14 @@ namespace Gardalor.ClientServer
             }
         }
 
+        public static bool HasConnectionServerUrls()
+        {
+            lock (Locker)
+            {
+                return ConnectionServerUrls.Count > 0;
+            }
+        }
+
         public static ServerUrls GetConnectionServerUrls(Guid serverId)
         {
             lock (Locker)

@@ -1,7 +1,15 @@
+using System.Collections.Generic;
+
 namespace Gardalor.ClientServer
 {
-    public abstract class ServerRequest
+    public class ServerRequest
     {
+        private readonly Dictionary<string, string> _additionalData = new Dictionary<string, string>();
+
+        public ServerRequest()
+        {
+        }
+
         protected ServerRequest(ServerUrls serverUrls)
         {
             ServerUrls = serverUrls;
@@ -10,6 +18,11 @@ namespace Gardalor.ClientServer
         public static IServerRequestHandler Handler { get; set; }
 
         public ServerUrls ServerUrls { get; }
+
+        public Dictionary<string, string> GetAdditionalData()
+        {
+            return _additionalData;
+        }
 
         public object Execute()
         {

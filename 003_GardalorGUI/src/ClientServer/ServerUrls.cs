@@ -19,12 +19,22 @@ namespace Gardalor.ClientServer
                 .Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(url => url.Trim())
                 .ToList();
-            ServerId = serverId;
+            DestinationServerId = serverId;
+        }
+
+        public ServerUrls(string localUrl, string externalUrl)
+            : this(localUrl)
+        {
+            ExternalUrl = externalUrl;
         }
 
         public List<string> Urls { get; }
 
-        public Guid ServerId { get; }
+        public Guid DestinationServerId { get; }
+
+        public string LocalUrl => Urls.FirstOrDefault();
+
+        public string ExternalUrl { get; }
 
         public override string ToString()
         {

@@ -19,7 +19,7 @@ namespace Gardalor.ClientServer
             lock (_locker)
             {
                 FirstConnectedServer = serverUrls;
-                _servers.RemoveAll(server => server.ServerId == serverUrls.ServerId);
+                _servers.RemoveAll(server => server.DestinationServerId == serverUrls.DestinationServerId);
                 _servers.Insert(0, serverUrls);
             }
         }
@@ -31,7 +31,7 @@ namespace Gardalor.ClientServer
 
             lock (_locker)
             {
-                if (_servers.All(server => server.ServerId != serverUrls.ServerId))
+                if (_servers.All(server => server.DestinationServerId != serverUrls.DestinationServerId))
                     _servers.Add(serverUrls);
             }
         }

@@ -16,7 +16,7 @@ namespace Gardalor.Config
 
         public string TimeZoneId { get; set; }
 
-        public ServerUrls GetServerUrls(NetworkProtocol connectionProtocol)
+        public ServerUrls GetServerUrls(NetworkProtocol connectionProtocol = NetworkProtocol.Tcp)
         {
             var port = connectionProtocol == NetworkProtocol.Encrypted ? ServerNetworkInfo.SslPort : ServerNetworkInfo.Port;
             return new ServerUrls(NetworkAddressHelper.GetServerAddress(ServerNetworkInfo.Ip, port, connectionProtocol), Id);
