@@ -1,9 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Gardalor.Action_;
 using Gardalor.Archiving.ArchiveExport;
+using Gardalor.Client.Services;
+using Gardalor.Client.Services.ArchiveExport;
+using Gardalor.Client.Services.VideoOperation;
+using Gardalor.Config;
 using Gardalor.GUI;
 using Server;
 using Xunit;
@@ -78,6 +84,58 @@ namespace Gardalor.Tests
                 Assert.Equal(21, sizes.Count(s => s == frameSize));
                 Assert.Equal(20, sizes.Count(s => s == 0));
                 Assert.Equal(frameSize, sizes[0]);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void ExportHandedAWatermarkDrawsItOnTheWrittenFramesAtItsSize()
+        {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string logoPath = Path.Combine(folder, "logo.png");
+                using (var logo = new Bitmap(8, 4))
+                {
+                    using (Graphics graphics = Graphics.FromImage(logo))
+                    {
+                        graphics.Clear(Color.FromArgb(255, 0, 0));
+                    }
+
+                    logo.Save(logoPath);
+                }
+
+                var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+                var fabric = new ArchiveViewerPresentationFabric(server.ArchiveFramesReader, server.ChannelsConfigReader, null);
+                string outFile = Path.Combine(folder, "export.avi");
+                var logic = new ArchiveExportLogic(new FrameDecodingService(), fabric, new Settings(), outFile);
+                var from = new DateTime(2026, 12, 10, 9, 30, 0, DateTimeKind.Utc);
+                var channels = new List<Channel>
+                {
+                    new Channel(Entrance, "Entrance", false, RotationModes.Original, Guid.Empty, false, TimeZoneInfo.Local, new TimeInterval(from, from.AddSeconds(1)))
+                };
+
+                logic.StartExport(channels, true, string.Empty, true, new WatermarkParameters(true, logoPath, new System.Windows.Size(32, 16)),
+                    ArchiveEncryptionSettings.CreateNotEncryptedSettings(), false, false, false, TimeZoneInfo.Local).Wait();
+
+                byte[] avi = File.ReadAllBytes(outFile);
+                int avih = IndexOf(avi, "avih") + 8;
+                int width = BitConverter.ToInt32(avi, avih + 32);
+                int height = BitConverter.ToInt32(avi, avih + 36);
+                int frame = IndexOf(avi, "00db") + 8;
+                bool IsLogo(int x, int y)
+                {
+                    int pixel = frame + (height - 1 - y) * ((width * 3 + 3) & ~3) + x * 3;
+                    return avi[pixel] == 0 && avi[pixel + 1] == 0 && avi[pixel + 2] == 255;
+                }
+
+                Assert.True(IsLogo(3, 3) && IsLogo(28, 12));
+                Assert.False(IsLogo(36, 3) || IsLogo(3, 20));
             }
             finally
             {

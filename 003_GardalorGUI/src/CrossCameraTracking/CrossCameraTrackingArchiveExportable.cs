@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Linq;
 using System.Windows;
 using Gardalor.Action_;
 using Gardalor.Archiving;
@@ -103,11 +102,11 @@ namespace Gardalor.GUI.CrossCameraTracking
                         exportType = ExportType.Mcm;
                         break;
                 }
-                _exportLogic = new ArchiveExportLogic(_frameDecodingService, _archiveProviderCreator ?? ProviderCreator, new ArchiveExportAviSettings()
-                    ) { ExportType = exportType };
+                _exportLogic = new ArchiveExportLogic(_frameDecodingService, _archiveProviderCreator ?? ProviderCreator, new ArchiveExportAviSettings(),
+                    fileName) { ExportType = exportType };
                 var watermarkParameters = GetWatermarkParameters(exportType);
                 var archiveEncryptionSettings = GetArchiveEncryptionSettings(exportType);
-                _exportLogic.StartExport(channels.Select(c => c.ToChannelForExport()).ToList(), fileName, startUtcTime, endUtcTime);
+                _exportLogic.StartExport(channels, true, string.Empty, true, watermarkParameters, archiveEncryptionSettings, false, false, false, TimeZoneInfo.Local);
 
                 var exportVm = new CrossCameraTrackingVideoExportVm();
                 _exportStatusWindow = new CrossCameraTrackingVideoExport { DataContext = exportVm };

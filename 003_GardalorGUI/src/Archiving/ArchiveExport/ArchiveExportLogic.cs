@@ -4,10 +4,14 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Gardalor.Avi;
+using Gardalor.Client.Services;
+using Gardalor.Client.Services.ArchiveExport;
+using Gardalor.Client.Services.VideoOperation;
 using Gardalor.Frames.Sound;
 using Gardalor.GUI;
 using Gardalor.RealTimeFrameProviding;
@@ -40,11 +44,19 @@ namespace Gardalor.Archiving.ArchiveExport
 
         private SynchronizationContext _eventsContext;
 
+        private Image _watermark;
+
         public ArchiveExportLogic(IFrameDecodingService frameDecodingService, IArchiveProviderCreator archiveProviderCreator, IAviExportSettings settings)
         {
             _frameDecodingService = frameDecodingService ?? throw new ArgumentNullException(nameof(frameDecodingService));
             _archiveProviderCreator = archiveProviderCreator ?? throw new ArgumentNullException(nameof(archiveProviderCreator));
             _fps = settings != null && settings.FpsVideoAvi > 0 ? settings.FpsVideoAvi : DefaultFps;
+        }
+
+        public ArchiveExportLogic(IFrameDecodingService frameDecodingService, IArchiveProviderCreator archiveProviderCreator, IAviExportSettings settings, string outFileName)
+            : this(frameDecodingService, archiveProviderCreator, settings)
+        {
+            OutFileName = outFileName;
         }
 
         public event Action ExportFinished;
@@ -81,6 +93,29 @@ namespace Gardalor.Archiving.ArchiveExport
         /// </summary>
         public Task StartExport(IList<ChannelForExport> channels, string outFileName, DateTime fromUtcTime, DateTime toUtcTime)
         {
+            return StartExport(channels.Select(channel => (channel, fromUtcTime, toUtcTime)).ToList(), outFileName);
+        }
+
+        /// <summary>
+        /// Выгрузка каждого канала за его интервал в файл, заданный при создании. Водяной знак рисуется на кадрах
+        /// в левом верхнем углу в своем размере; пароль шифрования в AVI не записывается.
+        /// </summary>
+        public Task StartExport(List<Channel> channels, bool flag1, string text, bool flag2, WatermarkParameters watermarkParameters,
+            ArchiveEncryptionSettings encryptionSettings, bool flag3, bool flag4, bool flag5, TimeZoneInfo timeZone)
+        {
+            if (watermarkParameters.IsEnabled)
+            {
+                using (Image logo = Image.FromFile(watermarkParameters.PathToWatermark))
+                {
+                    _watermark = new Bitmap(logo, (int)watermarkParameters.WatermarkSize.Width, (int)watermarkParameters.WatermarkSize.Height);
+                }
+            }
+
+            return StartExport(channels.Select(channel => (channel.ToChannelForExport(), channel.TimeInterval.TimeFrom, channel.TimeInterval.TimeTo)).ToList(), OutFileName);
+        }
+
+        private Task StartExport(List<(ChannelForExport Channel, DateTime From, DateTime To)> channels, string outFileName)
+        {
             if (IsExporting)
             {
                 throw new InvalidOperationException("Export is already running");
@@ -89,8 +124,7 @@ namespace Gardalor.Archiving.ArchiveExport
             OutFileName = outFileName;
             _isTerminateRequested = false;
             _eventsContext = SynchronizationContext.Current;
-            var channelsCopy = new List<ChannelForExport>(channels);
-            _exportTask = Task.Run(() => Export(channelsCopy, outFileName, fromUtcTime, toUtcTime));
+            _exportTask = Task.Run(() => Export(channels, outFileName));
             return _exportTask;
         }
 
@@ -104,14 +138,14 @@ namespace Gardalor.Archiving.ArchiveExport
             TerminateExport();
         }
 
-        private void Export(List<ChannelForExport> channels, string outFileName, DateTime fromUtcTime, DateTime toUtcTime)
+        private void Export(List<(ChannelForExport Channel, DateTime From, DateTime To)> channels, string outFileName)
         {
             var stopwatch = Stopwatch.StartNew();
             var exportedFramesCount = 0;
             var fileNumber = 0;
             try
             {
-                foreach (ChannelForExport channel in channels)
+                foreach ((ChannelForExport channel, DateTime fromUtcTime, DateTime toUtcTime) in channels)
                 {
                     Raise(() => OnStartedExportOneChannelEvent?.Invoke(channel.Id));
                     exportedFramesCount += ExportChannel(channel, outFileName, ref fileNumber, fromUtcTime, toUtcTime, stopwatch);
@@ -153,6 +187,8 @@ namespace Gardalor.Archiving.ArchiveExport
                 Raise(() => ExportFinishedSuccessfully?.Invoke(new ExportArchiveFinishEventArgs(exportedFramesCount, outFileName, false)));
             }
 
+            _watermark?.Dispose();
+            _watermark = null;
             Raise(() => OnTerminateExportEvent?.Invoke());
         }
 
@@ -290,7 +326,7 @@ namespace Gardalor.Archiving.ArchiveExport
         /// <summary>
         /// Кадр MJPEG в BGR 24 бит сверху вниз; размер задает первый кадр, другие приводятся к нему.
         /// </summary>
-        private static byte[] DecodeImage(RawFrame frame, ref Size frameSize)
+        private byte[] DecodeImage(RawFrame frame, ref Size frameSize)
         {
             if (!(frame is RawMJPEGFrame) || frame.Data == null)
             {
@@ -312,6 +348,10 @@ namespace Gardalor.Archiving.ArchiveExport
                         using (Graphics graphics = Graphics.FromImage(bitmap))
                         {
                             graphics.DrawImage(image, 0, 0, frameSize.Width, frameSize.Height);
+                            if (_watermark != null)
+                            {
+                                graphics.DrawImage(_watermark, 0, 0, _watermark.Width, _watermark.Height);
+                            }
                         }
 
                         BitmapData data = bitmap.LockBits(new Rectangle(Point.Empty, frameSize), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
