@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Forms;
+using Gardalor.ClientServer;
 using Gardalor.Config;
 using Gardalor.Network;
 using Gardalor.Util;
@@ -425,16 +426,7 @@ namespace Gardalor.GUI
 
                     foreach (var monitorNumber in toRunOnOtherMonitors)
                     {
-                        var authInfo = _commandLineArgs;
-                        
-                        var userType = CommandLineArgs.GetUserTypeString(authInfo);
-                        var password = CommandLineArgs.GetUserPasswordString(authInfo);
-                        
-                        var nsslstr = (_clientConfigsProvider.CommonConfig.GetProtocolType() == NetworkProtocol.Tls)
-                                          ? $"-sslport {_clientConfigsProvider.CommonConfig.SecondaryPort}"
-                                          : $"-port {_clientConfigsProvider.CommonConfig.SecondaryPort}";
-                        
-                        var args = $"-s {_clientConfigsProvider.CommonConfig.IP} {nsslstr} -login \"{authInfo.UserName}\" -ph {password} -connectionprotocol {(int)_clientConfigsProvider.CommonConfig.GetProtocolType()} -mon {monitorNumber} -usertype {userType} -noautoupdate -nosplash";
+                        var args = GetSlaveClientArgs(monitorNumber);
 
                         Process.Start(srFilePath, args);
                         Thread.Sleep(1000);
@@ -445,6 +437,22 @@ namespace Gardalor.GUI
                       Logger.GetLogger().LogExceptionAsError(e, string.Empty);
                 }
             });
+        }
+
+        internal string GetSlaveClientArgs(int monitorNumber)
+        {
+            var authInfo = AuthInfo.GetCurrent();
+
+            var userType = CommandLineArgs.GetUserTypeString(authInfo);
+            var password = CommandLineArgs.GetUserPasswordString(authInfo);
+
+            var nsslstr = (_clientConfigsProvider.CommonConfig.GetProtocolType() == NetworkProtocol.Tls)
+                              ? $"-sslport {_clientConfigsProvider.CommonConfig.SecondaryPort}"
+                              : $"-port {_clientConfigsProvider.CommonConfig.SecondaryPort}";
+
+            var args = $"-s {_clientConfigsProvider.CommonConfig.IP} {nsslstr} -login \"{authInfo.UserName}\" -ph {password} -connectionprotocol {(int)_clientConfigsProvider.CommonConfig.GetProtocolType()} -mon {monitorNumber} -usertype {userType} -noautoupdate -nosplash";
+
+            return args;
         }
         #endregion
 

@@ -1,0 +1,29 @@
+using System.IO;
+using Gardalor.GUI;
+using Gardalor.Network;
+using Gardalor.Support;
+using Gardalor.Util;
+using Xunit;
+
+namespace Gardalor.Tests
+{
+    [Collection(ServerStandInTests.Collection)]
+    public class MultiMonitorsTests
+    {
+        [Fact]
+        public void ClientsOnOtherMonitorsStartAsTheUserWhoLoggedInThroughTheLoginWindow()
+        {
+            var authentication = new UserAuthenticationService();
+            AuthBase.Initialize(authentication);
+            ClientConfigsProvider provider = GuardControllerTests.Start(new ClientConfigFilesProvider(new ClientConfigRootPathProvider(Path.GetTempPath())),
+                out _, "operator", null, authentication);
+            var controller = new MultiMonitorsController(provider, CommandLineArgs.Parse(new string[0]), new IpcExchangePathProvider(Path.GetTempPath()));
+
+            CommandLineArgs slave = CommandLineArgs.Parse(CommandLineTests.SplitCommandLine(controller.GetSlaveClientArgs(1)));
+
+            Assert.Equal("operator", slave.UserName);
+            Assert.Equal(MD5Helper.MD5HashWithCheckEmpty("operator"), slave.PassHash);
+            Assert.Equal(1, slave.MonitorNumber);
+        }
+    }
+}
