@@ -75,6 +75,38 @@ namespace Gardalor.Tests
             Assert.Equal(parking, Assert.Single(created).CameraId);
         }
 
+        [Fact]
+        public void PickingAMarkEnablesGoToArchiveForAUserWithExpertMode()
+        {
+            var authentication = new UserAuthenticationService();
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, authentication);
+            authentication.SetAuthenticated(new ConnectionData { User = server.Configuration.Users.Single(u => u.Name == "admin") }, AuthenticationMode.LocalServer);
+            Support.AuthBase.Initialize(authentication);
+            try
+            {
+                var finder = new ArchiveMarksFinder(server.ArchiveEventsReader, server.ChannelsConfigReader.GetAllConfigs().Select(c => c.ChDef.Id),
+                    new ChannelNameProvider(server.Configuration.CommonConfig.ChannelsConfig));
+                var viewModel = new ArchiveMarksViewerViewModel(finder, null, new ArchiveIntervalsProvider(server.ArchiveRecordsReader), null)
+                {
+                    DateTimeStartUtc = new DateTime(2026, 12, 1, 0, 0, 0, DateTimeKind.Utc),
+                    DateTimeEndUtc = new DateTime(2026, 12, 31, 0, 0, 0, DateTimeKind.Utc)
+                };
+                FindMarkNames(viewModel);
+                var announced = new List<string>();
+                viewModel.PropertyChanged += (sender, args) => announced.Add(args.PropertyName);
+                Assert.False(viewModel.CanExecuteGoToArchive);
+
+                viewModel.SelectedArchiveMark = viewModel.ArchiveMarkEvents[0];
+
+                Assert.Contains(nameof(ArchiveMarksViewerViewModel.CanExecuteGoToArchive), announced);
+                Assert.True(viewModel.CanExecuteGoToArchive);
+            }
+            finally
+            {
+                Support.AuthBase.Initialize(new UserAuthenticationService());
+            }
+        }
+
         private static string[] FindMarkNames(ArchiveMarksViewerViewModel viewModel)
         {
             var found = new ManualResetEventSlim();

@@ -61,6 +61,7 @@ namespace Gardalor.GUI.ArchiveMarks
 				if (value == _selectedArchiveMark) return;
 				_selectedArchiveMark = value;
 				OnPropertyChanged();
+				OnPropertyChanged(nameof(CanExecuteGoToArchive));
 			}
 		}
 
@@ -108,7 +109,7 @@ namespace Gardalor.GUI.ArchiveMarks
 
 		/// <summary>
 		/// Mirrors the go-to command's can-execute check for binding; it is computed on each read
-		/// and raises no change notification.
+		/// and announced when the selected mark changes.
 		/// </summary>
 		public bool CanExecuteGoToArchive => CanExecuteGoToArchiveCommand(null);
 
