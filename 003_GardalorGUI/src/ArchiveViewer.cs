@@ -26,6 +26,8 @@ namespace Gardalor.GUI
 
         private Tuple<Guid, DateTime> _eventAwaitingFrame;
 
+        private readonly StackPanel _intervalSelector;
+
         public ArchiveViewer()
         {
             var signatureButton = new Button
@@ -39,6 +41,23 @@ namespace Gardalor.GUI
             signatureButton.SetBinding(ContentProperty, new Binding(nameof(DigitalSignatureStatusPanelVm.Status)));
             signatureButton.SetBinding(VisibilityProperty, new Binding(nameof(DigitalSignatureStatusPanelVm.IsSigned)) { Converter = new BooleanToVisibilityConverter() });
             RootElements.Add(signatureButton);
+
+            _intervalSelector = new StackPanel
+            {
+                Orientation = Orientation.Horizontal,
+                HorizontalAlignment = HorizontalAlignment.Left,
+                VerticalAlignment = VerticalAlignment.Bottom,
+                Background = Brushes.White,
+                DataContext = VisualTimeIntervalSelectorVm,
+                Visibility = Visibility.Collapsed
+            };
+            foreach (string interval in new[] { nameof(IVisualTimeIntervalSelectorVm.IntervalStartLocalTime), nameof(IVisualTimeIntervalSelectorVm.IntervalEndLocalTime) })
+            {
+                var selector = new GUISDK.McDateTimeSelector { Margin = new Thickness(4) };
+                selector.SetBinding(GUISDK.McDateTimeSelector.DateTimeLocalProperty, new Binding(interval));
+                _intervalSelector.Children.Add(selector);
+            }
+            RootElements.Add(_intervalSelector);
         }
 
         public bool NeedBlackBackground
@@ -268,6 +287,7 @@ namespace Gardalor.GUI
         {
             base.ApplySettings(settings);
             ArchiveSettings = settings as ArchiveViewerSettings;
+            _intervalSelector.Visibility = ArchiveSettings?.DisplayIntervalSelectionControl == true ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public void SetTimelineTimeZone(TimeZoneInfo timeZone)
