@@ -38,7 +38,7 @@ namespace Gardalor.GUI
                 DataContext = DigitalSignatureStatusPanelVm,
                 Command = DigitalSignatureStatusPanelVm.ViewSignatureCommand
             };
-            signatureButton.SetBinding(ContentProperty, new Binding(nameof(DigitalSignatureStatusPanelVm.Status)));
+            signatureButton.SetBinding(ContentProperty, new Binding(nameof(DigitalSignatureStatusPanelVm.Status)) { Converter = new SignatureStatusToTextConverter() });
             signatureButton.SetBinding(VisibilityProperty, new Binding(nameof(DigitalSignatureStatusPanelVm.IsSigned)) { Converter = new BooleanToVisibilityConverter() });
             RootElements.Add(signatureButton);
 

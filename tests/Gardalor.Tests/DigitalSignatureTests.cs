@@ -3,6 +3,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Xml.Linq;
+using Gardalor.Common;
 using Gardalor.Config;
 using Gardalor.GUI;
 using Gardalor.GUI.Common.ClientConfig;
@@ -88,6 +89,33 @@ namespace Gardalor.Tests
             finally
             {
                 Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void ModifiedSignedFileShowsThatItWasModifiedInTheCellAndTheSignaturePanel()
+        {
+            string data = Path.GetTempFileName();
+            try
+            {
+                using (var certificate = CreateTestCertificate())
+                {
+                    new FileSigner(certificate).SignFile(data, data + ".msig");
+                }
+                File.WriteAllBytes(data, new byte[] { 1 });
+                DigitalSignatureInfo info = new DigitalSignatureService(new SigningConfig(), null).VerifyDataFile(data);
+                var cell = new DigitalSignatureStatusPanelVm();
+                cell.Initialize(info, null);
+                var panel = new SignatureInfoPanelVm(null, null, null);
+                panel.SetSignatureInfo(info);
+
+                Assert.Equal("The file was modified after it was signed.", cell.Status.GetLocalizedDescription());
+                Assert.Equal(cell.Status, panel.SignatureStatus);
+            }
+            finally
+            {
+                File.Delete(data);
+                File.Delete(data + ".msig");
             }
         }
 
