@@ -437,6 +437,7 @@ namespace Gardalor.GUI.GardalorClient
                 DisabledFeaturesInfo = _disabledFeaturesInfo,
                 FrameDecodingService = _frameDecodingService
             };
+            ServiceLocator.GetInstance().RegisterService(_gridsProvider);
             _toolPanel.GetChildControlFromBottom<ViewsSelector>().LocalViewsInteractor = _gridsController;
             _toolPanel.GetChildControlFromBottom<GridTypeSelector>().GridTypesController = _gridsController;
             _gridsController.Initialize(_guardController.GuardChannels, _missedAlarmController, _multiMonitorsController,

@@ -4,9 +4,11 @@ using System.Windows;
 using System.Windows.Input;
 using Gardalor.Config;
 using Gardalor.GUI.Common.ClientConfig;
+using Gardalor.GUI.Grids;
 using Gardalor.GUI.LocalViews;
 using Gardalor.GUI.PlansViewer;
 using Gardalor.RealTimeFrameProviding;
+using GUISDK;
 using GUISDK.Helpers;
 
 namespace Gardalor.GUI.Plans
@@ -54,7 +56,7 @@ namespace Gardalor.GUI.Plans
             if (_plansWindow == null)
             {
                 _plansWindow = new PlansWindow(PlansBrowserViewModel);
-                _plansWindow.PlanViewer.MouseLeftButtonUp += OnPlanViewerMouseLeftButtonUp;
+                _plansWindow.PlanViewer.AddHandler(UIElement.MouseLeftButtonUpEvent, new MouseButtonEventHandler(OnPlanViewerMouseLeftButtonUp), true);
                 _plansWindow.PlanViewer.CameraDoubleClicked += OnPlanViewerCameraDoubleClicked;
             }
             return _plansWindow;
@@ -78,13 +80,21 @@ namespace Gardalor.GUI.Plans
         private void OnPlanViewerMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             var camera = AncestorHelper.FindAncestor<TitledCameraOnPlanUserControl>(e.OriginalSource as DependencyObject);
-            if (camera != null)
-                CameraMouseButtonUp?.Invoke(this, camera.ChannelId);
+            if (camera == null)
+                return;
+
+            var planViewer = (PlanViewer)sender;
+            var pickedCameras = planViewer.SelectedCameras.ToList();
+            CameraMouseButtonUp?.Invoke(this, camera.ChannelId);
+            pickedCameras.ForEach(planViewer.SelectCamera);
         }
 
         private void OnPlanViewerCameraDoubleClicked(object sender, Guid channelId)
         {
-            var viewer = PlansBrowserViewModel.PlanViewerViewModel.CreatePlanViewer(channelId);
+            var viewer = (RtViewer)PlansBrowserViewModel.PlanViewerViewModel.CreatePlanViewer(channelId);
+            viewer.Initialize(ServiceLocator.GetInstance().GetService<GridsProvider>().CreateRtViewerInitParams(
+                _commonConfigReader.GetCommonConfig().ChannelsConfig.GetChannel(channelId), _rtChannelsProvider.GetRealTimeCameraChannel(channelId)));
+            viewer.GoToChannel(channelId);
             var window = new Window
             {
                 Title = _commonConfigReader.GetCommonConfig().ChannelsConfig.GetChannel(channelId)?.Name,

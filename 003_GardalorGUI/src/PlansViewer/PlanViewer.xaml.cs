@@ -75,6 +75,7 @@ namespace Gardalor.GUI.PlansViewer
                 Canvas.SetLeft(camera, planCamera.x * PlanElementsCanvas.Width - camera.Width / 2);
                 Canvas.SetTop(camera, planCamera.y * PlanElementsCanvas.Height - camera.Height / 2);
                 camera.MouseLeftButtonDown += OnCameraMouseLeftButtonDown;
+                camera.MouseLeftButtonUp += OnCameraMouseLeftButtonUp;
                 _cameras.Add(camera);
                 PlanElementsCanvas.Children.Add(camera);
             }
@@ -159,6 +160,11 @@ namespace Gardalor.GUI.PlansViewer
                 ClearSelection();
             }
             SelectCamera(camera);
+            e.Handled = true;
+        }
+
+        private void OnCameraMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
             e.Handled = true;
         }
 
