@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Gardalor.ClientServer;
 using Gardalor.GUI.Gis.UIServices.Factory;
 
 namespace Gardalor.Gis
@@ -26,7 +27,9 @@ namespace Gardalor.Gis
                 switch (gisObject)
                 {
                     case CameraObject camera:
-                        ObjectsModels.Add(ModelFactory.CreateCameraObjectModel(camera));
+                        var cameraModel = ModelFactory.CreateCameraObjectModel(camera);
+                        cameraModel.SecChannel = ClientManager.Config?.ChannelsConfig.GetChannel(camera.ChannelId);
+                        ObjectsModels.Add(cameraModel);
                         break;
                     case IoObject io:
                         ObjectsModels.Add(ModelFactory.CreateIoObjectModel(io));

@@ -1,8 +1,11 @@
 using System;
 using Gardalor.Archiving;
+using Gardalor.ClientServer;
 using Gardalor.Config;
 using Gardalor.GUI.Gis.UIServices.Interfaces;
+using Gardalor.GUI.Grids;
 using Gardalor.GUI.Security.DigitalSignature;
+using GUISDK;
 
 namespace Gardalor.GUI.Gis.UIServices
 {
@@ -26,7 +29,10 @@ namespace Gardalor.GUI.Gis.UIServices
             if (secChannel == null || _gridConfigsProvider.IsRealtimeForbidden(secChannel.Id))
                 return null;
 
-            return new RtViewer { ToolTip = secChannel.Name };
+            var viewer = new RtViewer { ToolTip = secChannel.Name };
+            viewer.Initialize(ServiceLocator.GetInstance().GetService<GridsProvider>().CreateRtViewerInitParams(
+                secChannel, ClientManager.GetClientRealTimeCameraChannel(secChannel.Id)));
+            return viewer;
         }
 
         public ArchiveViewer BuildArchive(SecChannel secChannel)
