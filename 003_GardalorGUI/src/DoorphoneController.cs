@@ -72,6 +72,7 @@ namespace Gardalor.GUI
 				{
                     if (!_isCallProcessedByUser && _doorphoneRingingVm != null)
                         _doorphoneRingingVm.NeedClose = true;
+                    _isCallProcessedByUser |= ((DoorphoneCallProcessedEvent)a.Value.RawEvent).AcceptorId == _doorphoneLogModel.Id;
 					StopPlayingCallSoundIfIsPlaying();
                 }
                 else
