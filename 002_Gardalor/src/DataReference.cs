@@ -80,6 +80,7 @@ namespace Gardalor
             {
                 lock (_data)
                 {
+                    _totalRefCount = 1;
                     if (_data != null) _data.Dispose();
                 }
             }

@@ -72,6 +72,23 @@ namespace Gardalor.Tests
         }
 
         [Fact]
+        public void ASlotsSecondUseKeepsACopysData()
+        {
+            var distributor = new DataDistributor<Slot, int>(1);
+            distributor.GetNewDataRef(100).Dispose();
+
+            IDataReference<Slot> frame = distributor.GetNewDataRef(200);
+            IDataReference<Slot> copy = frame.CreateReferencedCopy();
+            frame.Dispose();
+            distributor.GetNewDataRef(300);
+            Assert.Equal(200, copy.GetData().Value);
+            Assert.Equal(1, copy.GetData().DisposeCount);
+
+            copy.Dispose();
+            Assert.Equal(2, copy.GetData().DisposeCount);
+        }
+
+        [Fact]
         public void DisposingACopyOfAFilledDataReferenceKeepsTheOriginalsData()
         {
             var reference = new FilledDataReference<Slot, int>();
