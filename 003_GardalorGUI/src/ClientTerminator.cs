@@ -197,6 +197,7 @@ namespace Gardalor.GUI
         {
             _clientMainWindowContent.StopSessionTimers();
             _clientConfigsProvider.SaveCurrentSessionWithCorrectCloseFlag(true);
+            _clientConfigsProvider.WaitForSaveSession();
         }
 
         private void SendIpcEventShowStatusWindow()
