@@ -25,13 +25,18 @@ namespace Gardalor.GUI.Authentication
         public bool Authenticate(AuthorizationChecker authorizationChecker, AuthorizationParams authorizationParams)
         {
             var connectionParameters = authorizationParams as ConnectionParameters;
+            var clientCredentials = authorizationParams as ClientCredentials;
+            var startupInfo = ClientContext.StartupInfo;
+            var serverUrls = clientCredentials != null
+                ? NetworkAddressHelper.GetServerAddress(startupInfo.Host, startupInfo.Port, startupInfo.Protocol)
+                : connectionParameters?.ServerUrls;
             var serverInfoVm = new ServerInfoVm(_authHistoryController, null);
 
             try
             {
-                if (!string.IsNullOrEmpty(connectionParameters?.ServerUrls))
+                if (!string.IsNullOrEmpty(serverUrls))
                 {
-                    var serverUrl = new ServerUrls(connectionParameters.ServerUrls).Urls[0];
+                    var serverUrl = new ServerUrls(serverUrls).Urls[0];
                     serverInfoVm.UseSafeConnection = UrlHelper.GetNetworkProtocolFromUrl(serverUrl) == NetworkProtocol.Encrypted;
                     serverInfoVm.CurrentServerUrl = serverUrl;
                 }
@@ -40,13 +45,9 @@ namespace Gardalor.GUI.Authentication
                     serverInfoVm.SetFirstServer(ComboboxType.HistoryServerUrl);
                 }
 
-                var window = new AuthenticationWindow(serverInfoVm, connectionParameters?.ServerName,
+                var window = new AuthenticationWindow(serverInfoVm, connectionParameters?.ServerName ?? clientCredentials?.ServerName,
                     credentials => TryAuthorize(authorizationChecker, credentials));
-
-                if (Credentials != null)
-                {
-                    window.UserName = Credentials.GetAuthInfo().UserName;
-                }
+                window.UserName = clientCredentials?.UserName ?? Credentials?.GetAuthInfo().UserName;
 
                 if (window.ShowDialog() != true || window.Credentials == null)
                     return false;
