@@ -56,6 +56,15 @@ namespace Server
         public string UpdatePacketPath { get; }
 
         /// <summary>
+        /// The level, platform (x86 or x64) and type of the update packet, where <c>&lt;Update&gt;</c> names them; null for any.
+        /// </summary>
+        public string UpdatePacketLevel { get; }
+
+        public string UpdatePacketPlatform { get; }
+
+        public string UpdatePacketType { get; }
+
+        /// <summary>
         /// The server's analytics modules by id: name, and whether the server finds their events in the archive.
         /// </summary>
         public Dictionary<Guid, string> AnalyticsNames { get; } = new Dictionary<Guid, string>();
@@ -203,6 +212,9 @@ namespace Server
             UpdateVersion = new Version((string)update?.Attribute("version") ?? "0.0");
             if (update?.Attribute("packet") != null)
                 UpdatePacketPath = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(filePath)), (string)update.Attribute("packet"));
+            UpdatePacketLevel = (string)update?.Attribute("level");
+            UpdatePacketPlatform = (string)update?.Attribute("platform");
+            UpdatePacketType = (string)update?.Attribute("type");
             CommonConfig.GisConfig = GisConfigReader.Read(root.Element("Gis"));
             CommonConfig.SecMapsSwitchers.AddRange(root.Element("MapsSwitchers")?.Elements("MapsSwitcher").Select(switcher => new SecMapsSwitcher
             {

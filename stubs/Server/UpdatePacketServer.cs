@@ -1,9 +1,11 @@
 // Stand-in for the server's update download: answers the client's update requests
-// (<server url>/update?...) in-process with the update packet the configuration names, to a user
-// the configuration knows (name and password hash as the request's credentials).
+// (<server url>/update?level=...&x64=...&type=...) in-process with the update packet the configuration
+// names, where it is for the asked level, platform and type, to a user the configuration knows (name
+// and password hash as the request's credentials); other requests are refused as not found.
 using System;
 using System.IO;
 using System.Net;
+using System.Web;
 using Gardalor.ClientServer;
 using Localization;
 
@@ -53,9 +55,16 @@ namespace Server
                 NetworkCredential user = Credentials?.GetCredential(RequestUri, "Basic");
                 if (user == null || _configuration.FindUser(user.UserName, user.Password) == null)
                     throw new ServerNotAuthentificatedException(Strings.Common.MsgWrongAuthentificate);
-                if (_configuration.UpdatePacketPath == null)
-                    throw new WebException($"The server serves no update packet at {RequestUri}.", WebExceptionStatus.ProtocolError);
+                var asked = HttpUtility.ParseQueryString(RequestUri.Query);
+                if (_configuration.UpdatePacketPath == null || !Holds(_configuration.UpdatePacketLevel, asked["level"])
+                    || !Holds(_configuration.UpdatePacketPlatform, asked["x64"] == "1" ? "x64" : "x86") || !Holds(_configuration.UpdatePacketType, asked["type"]))
+                    throw new WebException($"The remote server returned an error: (404) Not Found: no update packet at {RequestUri}.", WebExceptionStatus.ProtocolError);
                 return new UpdatePacketResponse(RequestUri, File.ReadAllBytes(_configuration.UpdatePacketPath));
+            }
+
+            private static bool Holds(string named, string asked)
+            {
+                return named == null || named == asked;
             }
         }
 
