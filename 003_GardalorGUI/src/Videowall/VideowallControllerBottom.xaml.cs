@@ -14,6 +14,8 @@ namespace Gardalor.GUI.Videowall
     {
       InitializeComponent();
       DataContextChanged += OnDataContextChanged;
+      Loaded += (sender, args) => GetCurrentGrid(ListBox1)?.SetGridsAndColumnsCounts(ListBox1.Items.Count, 1);
+      ListBox1.ItemContainerGenerator.ItemsChanged += (sender, args) => GetCurrentGrid(ListBox1)?.SetGridsAndColumnsCounts(ListBox1.Items.Count, 1);
     }
 
     public void Dispose()
