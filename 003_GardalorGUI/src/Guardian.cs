@@ -24,6 +24,7 @@ namespace Gardalor.GUI
         private readonly bool _autoAccept;
         private readonly int _closeAfterSecs;
         private readonly bool _showMonitoringAlarmCell;
+        private readonly SynchronizationContext _uiContext = SynchronizationContext.Current ?? new SynchronizationContext();
 
         private readonly HashSet<Guid> _guardChannels = new HashSet<Guid>();
         private readonly List<Timer> _autoAcceptTimers = new List<Timer>();
@@ -237,7 +238,7 @@ namespace Gardalor.GUI
                     _autoAcceptTimers.Remove(timer);
                 }
                 timer.Dispose();
-                AcceptAlarm(alarmInfo);
+                _uiContext.Post(state => AcceptAlarm(alarmInfo), null);
             });
             lock (_locker)
             {

@@ -22,6 +22,7 @@ namespace Gardalor.GUI
             ShowSelfDiagnosticsNotifications = config.ShowSelfDiagnosticsNotifications;
             IsAlarmOnPlanEnabled = config.IsAlarmOnPlanEnabled;
             IsAutoAcceptAlarmEnabled = config.IsAutoAcceptAlarmEnabled;
+            AutoAcceptAlarmPeriod = config.AutoAcceptAlarmPeriod;
             IsDigitalSignatureEnabled = config.IsDigitalSignatureEnabled;
             DigitalSignatureCertificateThumbprint = config.DigitalSignatureCertificateThumbprint;
             IsUseGuardSchedulerEnabled = config.IsUseGuardShedulerEnadle;
@@ -55,6 +56,12 @@ namespace Gardalor.GUI
             set { NotifyPropertySet(() => IsAutoAcceptAlarmEnabled, value); }
         }
 
+        public int AutoAcceptAlarmPeriod
+        {
+            get { return NotifyPropertyGet(() => AutoAcceptAlarmPeriod); }
+            set { NotifyPropertySet(() => AutoAcceptAlarmPeriod, value); }
+        }
+
         public bool IsDigitalSignatureEnabled
         {
             get { return NotifyPropertyGet(() => IsDigitalSignatureEnabled); }
@@ -85,6 +92,7 @@ namespace Gardalor.GUI
             config.ShowSelfDiagnosticsNotifications = ShowSelfDiagnosticsNotifications;
             config.IsAlarmOnPlanEnabled = IsAlarmOnPlanEnabled;
             config.IsAutoAcceptAlarmEnabled = IsAutoAcceptAlarmEnabled;
+            config.AutoAcceptAlarmPeriod = AutoAcceptAlarmPeriod;
             config.IsDigitalSignatureEnabled = IsDigitalSignatureEnabled;
             config.DigitalSignatureCertificateThumbprint = DigitalSignatureCertificateThumbprint;
             config.IsUseGuardShedulerEnadle = IsUseGuardSchedulerEnabled;

@@ -57,6 +57,43 @@ namespace Gardalor.Tests
             }
         }
 
+        private class UiThreadContext : SynchronizationContext
+        {
+            public readonly BlockingCollection<Action> Posted = new BlockingCollection<Action>();
+
+            public override void Post(SendOrPostCallback callback, object state)
+            {
+                Posted.Add(() => callback(state));
+            }
+        }
+
+        [Fact]
+        public void AutoAcceptEndsTheAlarmOnlyThroughTheThreadThatMadeTheGuardian()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            server.ConfigController.SetCommonConfig(server.Configuration.CommonConfig);
+            var ui = new UiThreadContext();
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(ui);
+            var guardian = new Guardian(null, new Gardalor.Config.ChannelsConfigReader(server.ConfigController), server.RtChannelsProvider, false, true, 1, false, null);
+            SynchronizationContext.SetSynchronizationContext(previous);
+            guardian.ChannelEventReceived += guardian.ProcessEvent;
+            guardian.SetGuardChannels(new List<Guid> { Entrance }, true);
+            using (guardian)
+            {
+                SendMotionToServer(Entrance);
+                Action work;
+                while (guardian.Alarms.Count == 0 && ui.Posted.TryTake(out work, 5000))
+                    work();
+                Assert.Single(guardian.Alarms);
+
+                Assert.False(SpinWait.SpinUntil(() => guardian.Alarms.Count == 0, 2000));
+                while (guardian.Alarms.Count > 0 && ui.Posted.TryTake(out work, 5000))
+                    work();
+                Assert.Empty(guardian.Alarms);
+            }
+        }
+
         [Fact]
         public void AcceptingTheAlarmsOnLeavingEndsEveryRaisedAlarm()
         {
