@@ -75,7 +75,7 @@ namespace Gardalor.GUI.LocalViews
                     AlarmPlaces = session.AlarmPlacesForViews.TryGetValue(view.Id, out var places) ? new List<int>(places) : new List<int>()
                 }).ToList();
             if (viewVms.Count == 0)
-                viewVms.Add(new LocalViewVm(Guid.NewGuid(), Localization.Strings.GUI.ClientViews.MyLocalView + " 1", GridTypes.Grid2x3, ViewType.Client));
+                viewVms.Add(new LocalViewVm(Guid.NewGuid(), Localization.Strings.GUI.ClientViews.MyLocalView + " 1", GridTypes.G_1X1, ViewType.Client));
             var switchers = config?.SecMapsSwitchers ?? new List<SecMapsSwitcher>();
 
             return new LocalViewsController(viewVms.Concat<BaseViewVm>(switchers.Select(switcher => new AutoSwitchableViewVm(switcher, viewVms))),
