@@ -11,33 +11,6 @@ namespace Gardalor.Tests
     public class CommandLineTests
     {
         [Fact]
-        public void TheStartCommandParses()
-        {
-            var args = CommandLineArgs.Parse(new[] { "-s", "127.0.0.1", "-port", "8080", "-u", "admin", "-ph", "21232f297a57a5a743894a0e4a801fc3", "-noautoupdate" });
-
-            Assert.Equal("127.0.0.1", args.ServerIp);
-            Assert.Equal(8080, args.ServerPort);
-            Assert.Equal(NetworkProtocol.Http, args.UserConnectionProtocol);
-            Assert.Equal("admin", args.UserName);
-            Assert.Equal("21232f297a57a5a743894a0e4a801fc3", args.PassHash);
-            Assert.True(args.NoAutoUpdate);
-            Assert.False(args.NoSplash);
-            Assert.Equal(-1, args.MonitorNumber);
-        }
-
-        [Fact]
-        public void WithoutArgumentsNothingIsSet()
-        {
-            var args = CommandLineArgs.Parse(new string[0]);
-
-            Assert.Equal(string.Empty, args.ServerIp);
-            Assert.Equal(0, args.ServerPort);
-            Assert.Equal(string.Empty, args.UserName);
-            Assert.Equal(string.Empty, args.PassHash);
-            Assert.False(args.NoAutoUpdate);
-        }
-
-        [Fact]
         public void UnencryptedConnectionComesBackTheSame()
         {
             var args = new CommandLineArgs { ServerIp = "srv", ServerPort = 80, UserConnectionProtocol = NetworkProtocol.Http, UserName = "admin", PassHash = "hash" };

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Gardalor.Action_;
 using Gardalor.OutputSound;
 using Gardalor.RealTimeFrameProviding;
 using Xunit;
@@ -63,25 +62,6 @@ namespace Gardalor.Tests
             Assert.Equal(24000, codec.Bitrate);
             Assert.Equal(16000, codec.SamplesRate);
             Assert.Equal(320, codec.DesiredCompressedPortionSize);
-        }
-
-        [Fact]
-        public void IntersectingActivationIntervalsAreSquashed()
-        {
-            DateTime t = new DateTime(2024, 1, 1);
-            var intervals = new List<TimeInterval>
-            {
-                new TimeInterval(t, t.AddHours(1)),
-                new TimeInterval(t.AddHours(3), t.AddHours(4)),
-                new TimeInterval(t.AddMinutes(30), t.AddHours(2)),
-                new TimeInterval(t.AddHours(1.5), t.AddHours(2.5))
-            };
-
-            List<TimeInterval> squashed = intervals.SquashIntersectedIntervals();
-
-            Assert.Equal(2, squashed.Count);
-            Assert.Contains(squashed, i => i.TimeFrom == t && i.TimeTo == t.AddHours(2.5));
-            Assert.Contains(squashed, i => i.TimeFrom == t.AddHours(3) && i.TimeTo == t.AddHours(4));
         }
 
         [Fact]

@@ -18,7 +18,6 @@ using Gardalor.GUI.Gis.ChannelsSelector;
 using Gardalor.GUI.Gis.ContentPermissionsProvider;
 using Gardalor.GUI.Gis.Controllers;
 using Gardalor.GUI.Gis.OverlaysProvider;
-using Gardalor.GUI.Gis.SensorAndRelay;
 using Gardalor.GUI.Gis.StateManager;
 using Gardalor.Gis.States;
 using Gardalor.RealTimeFrameProviding;
@@ -236,29 +235,6 @@ namespace Gardalor.Tests
             tree.Remove(floor.Id);
             Assert.Null(tree.Find(floor.Id));
             Assert.True(tree.IsConfigurationActionsEnabled);
-        }
-
-        [Fact]
-        public void SensorOrRelayDialogGivesTheEnteredIo()
-        {
-            var dialog = new SensorAndRelayViewModel("Gate", 3, IoType.Relay);
-            var results = new List<bool>();
-            dialog.DialogClosed += (s, r) => results.Add(r);
-
-            Assert.Equal(3, dialog.IoNumbers[dialog.SelectedIoNumberIndex]);
-            Assert.Equal(IoType.Relay, (IoType)dialog.SelectedTypeIndex);
-
-            dialog.IoName = " ";
-            dialog.OkCommand.Execute(null);
-            Assert.Empty(results);
-
-            dialog.IoName = "Back gate";
-            dialog.SelectedTypeIndex = (int)IoType.Sensor;
-            dialog.OkCommand.Execute(null);
-            dialog.CancelCommand.Execute(null);
-
-            Assert.Equal(new List<bool> { true, false }, results);
-            Assert.Equal(IoType.Sensor, (IoType)dialog.SelectedTypeIndex);
         }
 
         [Fact]

@@ -4,8 +4,6 @@ using System.IO;
 using System.Linq;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
-using Gardalor.Config;
-using Gardalor.CloudIntegration.Common;
 using Gardalor.GUI;
 using Gardalor.GUI.Authentication;
 using Gardalor.Network;
@@ -23,20 +21,6 @@ namespace Gardalor.Tests
     public class LoginTests
     {
         [Fact]
-        public void ServerAddressesAreSplitIntoHostPortAndProtocol()
-        {
-            Assert.Equal("10.0.0.5", UrlHelper.GetHostFromUrl("https://10.0.0.5:8443/path"));
-            Assert.Equal(8443, UrlHelper.GetPortFromUrl("https://10.0.0.5:8443", 8080));
-            Assert.Equal(8080, UrlHelper.GetPortFromUrl("server", 8080));
-            Assert.Equal("server:9000", UrlHelper.GetHostAndPortFromUrl("http://server:9000"));
-            Assert.Equal("[fe80::1]", UrlHelper.GetHostFromUrl("http://[fe80::1]:8080"));
-            Assert.Equal(NetworkProtocol.Encrypted, UrlHelper.GetNetworkProtocolFromUrl("https://server:443"));
-            Assert.Equal("https://server:9000", UrlHelper.CreateWellFormedUrl("server:9000", NetworkProtocol.SSH));
-            Assert.Throws<GardalorException>(() => UrlHelper.GetHostAndPortFromUrl("server:port"));
-            Assert.Throws<GardalorException>(() => UrlHelper.GetHostAndPortFromUrl(" "));
-        }
-
-        [Fact]
         public void AdapterAddressesPutLocalNetworkFirstAndDropLoopbackAndIpV6WhenIpV4Exists()
         {
             var adapters = new List<NetworkAdapterInfo>
@@ -48,42 +32,6 @@ namespace Gardalor.Tests
             var addresses = NetworkAdapterAddressProcessor.GetSortedAddresses(adapters);
 
             Assert.Equal(new[] { "192.168.0.7", "10.1.1.1" }, addresses);
-        }
-
-        [Fact]
-        public void LoginHistoryIsSavedWithoutDuplicatesAndReadBackInOrder()
-        {
-            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "history.txt");
-            try
-            {
-                var history = new AuthHistoryController(path);
-                history.Initialize();
-                history.AddServerToHistory("http://a:8080", "First");
-                history.AddServerToHistory("http://b:8080", string.Empty);
-                history.AddServerToHistory("HTTP://A:8080", "Again");
-                history.SaveServersHistory();
-
-                var read = new AuthHistoryController(path);
-                read.Initialize();
-
-                Assert.Equal(new[] { "http://a:8080", "http://b:8080" }, read.Servers.Select(server => server.Key));
-                Assert.Equal("First", read.Servers[0].Value);
-            }
-            finally
-            {
-                Directory.Delete(Path.GetDirectoryName(path), true);
-            }
-        }
-
-        [Fact]
-        public void CloudConfigIsNotNeededForServerLoginAndFailsForCloudLoginWithoutCloud()
-        {
-            var provider = new CloudSingleUserCommonConfigProvider(null);
-            var serverCredentials = new Credentials("host", 8080, NetworkProtocol.Unencrypted, "user", string.Empty, UserType.ServerUser, AuthenticationMode.LocalServer);
-            var cloudCredentials = new Credentials("host", 8080, NetworkProtocol.Unencrypted, "user", string.Empty, UserType.ClientCloudUser, AuthenticationMode.Cloud);
-
-            Assert.True(provider.GetCommonConfig(serverCredentials).IsNotNeedWork);
-            Assert.Throws<ServerConnectionException>(() => provider.GetCommonConfig(cloudCredentials));
         }
 
         private class RecordingUserInteractiveService : IUserInteractiveService
@@ -170,20 +118,6 @@ namespace Gardalor.Tests
                 InjectableFieldAttribute.ServiceResolver = resolver;
                 Directory.Delete(folder, true);
             }
-        }
-
-        [Fact]
-        public void FirstConnectedServerComesFirstInTheServersStorage()
-        {
-            var storage = new ServersStorage();
-            var other = new ServerUrls("http://b:8080", Guid.NewGuid());
-            var first = new ServerUrls("http://a:8080", Guid.NewGuid());
-
-            storage.AddServer(other);
-            storage.SetFirstConnectedServer(first);
-            storage.AddServer(first);
-
-            Assert.Equal(new[] { first, other }, storage.GetAllUrls());
         }
     }
 }

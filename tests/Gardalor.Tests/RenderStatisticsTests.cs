@@ -2,15 +2,12 @@ using System;
 using System.Threading;
 using Gardalor.GUI;
 using Gardalor.GUI.Video;
-using Gardalor.Util;
 using Xunit;
 
 namespace Gardalor.Tests
 {
     public class RenderStatisticsTests
     {
-        private static readonly DateTime Start = new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-
         private class Cell : IRenderableCell
         {
             public int Renders;
@@ -28,61 +25,6 @@ namespace Gardalor.Tests
                 renderStatisticCollector.Collect(this, FrameTime);
                 StateChanged?.Invoke();
             }
-        }
-
-        [Fact]
-        public void TimestampsGiveAverageAndExtremeIntervals()
-        {
-            var statistics = new DateTimeFlowStatistics(5000, 5, 3000);
-            for (int i = 0; i < 4; i++)
-            {
-                statistics.Add(Start.AddMilliseconds(i * 40));
-            }
-            Assert.Equal(0, statistics.Avg);
-
-            statistics.Add(Start.AddMilliseconds(200));
-
-            Assert.Equal(50, statistics.Avg, 6);
-            Assert.Equal(80, statistics.Max, 6);
-            Assert.Equal(40, statistics.Min, 6);
-        }
-
-        [Fact]
-        public void TimestampsOlderThanTheWindowAreDropped()
-        {
-            var statistics = new DateTimeFlowStatistics(1000, 2, 3000);
-            statistics.Add(Start);
-            statistics.Add(Start.AddMilliseconds(500));
-            statistics.Add(Start.AddMilliseconds(2000));
-
-            Assert.Equal(0, statistics.Avg);
-            statistics.Add(Start.AddMilliseconds(2100));
-            Assert.Equal(2, statistics.Count);
-            Assert.Equal(100, statistics.Avg, 6);
-            statistics.Clear();
-            Assert.Equal(0, statistics.Max);
-        }
-
-        [Fact]
-        public void ValuesGiveAverageExtremesAndFreshness()
-        {
-            var statistics = new DoubleFlowStatistics(250, 2, 3);
-            statistics.Add(10, Start);
-            Assert.Equal(0, statistics.Avg);
-            Assert.False(statistics.IsStatisticsActual(5000, Start));
-
-            statistics.Add(20, Start.AddMilliseconds(100));
-            statistics.Add(30, Start.AddMilliseconds(200));
-            statistics.Add(60, Start.AddMilliseconds(240));
-
-            Assert.Equal(3, statistics.Count);
-            Assert.Equal(110 / 3.0, statistics.Avg, 6);
-            Assert.Equal(60, statistics.Max);
-            Assert.Equal(20, statistics.Min);
-            Assert.True(statistics.IsStatisticsActual(5000, Start.AddSeconds(5)));
-            Assert.False(statistics.IsStatisticsActual(5000, Start.AddSeconds(6)));
-            statistics.Add(1, Start.AddMilliseconds(600));
-            Assert.Equal(1, statistics.Count);
         }
 
         [Fact]

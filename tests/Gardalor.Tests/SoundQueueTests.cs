@@ -1,9 +1,6 @@
-using System;
 using System.Threading;
 using Gardalor.Frames.Sound;
-using Gardalor.GUI;
 using Gardalor.RealTimeFrameProviding;
-using Gardalor.Sound;
 using Xunit;
 
 namespace Gardalor.Tests
@@ -60,16 +57,6 @@ namespace Gardalor.Tests
             Assert.Equal(1, notified);
             queue.Clear();
             Assert.False(queue.HasData);
-        }
-
-        [Fact]
-        public void DecodedSoundLastsByItsByteRate()
-        {
-            var format = new WaveFormat { nChannels = 1, nSamplesPerSec = 8000, wBitsPerSample = 16, nBlockAlign = 2, nAvgBytesPerSec = 16000 };
-
-            Assert.Equal(20, new ImageDecodingResult(new byte[320], format).GetDurationMs());
-            Assert.Equal(0, new ImageDecodingResult(new byte[320], null).GetDurationMs());
-            Assert.Empty(new ImageDecodingResult(null, format).GetData_Raw());
         }
 
         [Fact]

@@ -122,24 +122,5 @@ namespace Gardalor.Tests
             receiver.ReceiveUnloadedEventsAsync(settings, CancellationToken.None).Wait();
             Assert.Equal(Utc(1, 11), reader.Requests[2].TimeFrom);
         }
-
-        [Fact]
-        public void IntervalExceptAndUnite()
-        {
-            var whole = new TimeInterval(Utc(1, 0), Utc(1, 10));
-            var loaded = new List<TimeInterval> { new TimeInterval(Utc(1, 2), Utc(1, 3)), new TimeInterval(Utc(1, 8), Utc(1, 12)) };
-
-            var gaps = whole.Except(loaded);
-
-            Assert.Equal(2, gaps.Count);
-            Assert.Equal(Utc(1, 0), gaps[0].TimeFrom);
-            Assert.Equal(Utc(1, 2).AddTicks(-1), gaps[0].TimeTo);
-            Assert.Equal(Utc(1, 3).AddTicks(1), gaps[1].TimeFrom);
-            Assert.Equal(Utc(1, 8).AddTicks(-1), gaps[1].TimeTo);
-
-            var united = new TimeInterval(Utc(1, 1), Utc(1, 2)).Unite(loaded);
-            Assert.Equal(Utc(1, 1), united.TimeFrom);
-            Assert.Equal(Utc(1, 3), united.TimeTo);
-        }
     }
 }

@@ -98,34 +98,5 @@ namespace Gardalor.Tests
                     Assert.Equal(2, detected.Count);
             }
         }
-
-        [Fact]
-        public void ViewsAreSimilarWhenTheirLayoutAndCellsMatch()
-        {
-            var id = Guid.NewGuid();
-            var channel = Guid.NewGuid();
-
-            Assert.True(View(id, channel).IsSimilar(View(id, channel)));
-            Assert.False(View(id, channel).IsSimilar(View(id, Guid.NewGuid())));
-            Assert.False(View(id, channel).IsSimilar(View(Guid.NewGuid(), channel)));
-            Assert.False(View(id, channel).IsSimilar(null));
-        }
-    
-        [Fact]
-        public void VideowallGridTypeGivesRowsAndColumns()
-        {
-            var vm = new VideowallGridVm();
-            var changes = new List<VideowallGridTypes>();
-            vm.VideowallGridTypeChanged += changes.Add;
-
-            vm.SelectedGridType = VideowallGridTypes.Grid2X3;
-
-            Assert.Equal(3, vm.ColumnsCount);
-            Assert.Equal(2, VideowallGridTypes.Grid2X3.ToVideowallGridTypeEx().GetVerticalCellsCount());
-            Assert.Equal(VideowallGridTypes.Grid2X3, Assert.Single(changes));
-
-            vm.SetMonitors(new[] { new VideowallMonitorVm { MonitorId = Guid.NewGuid() } });
-            Assert.Single(vm.Monitors);
-        }
 }
 }

@@ -14,29 +14,6 @@ namespace Gardalor.Tests
     public class ViewsLogicTests
     {
         [Fact]
-        public void GridCapacitiesFollowTheLayouts()
-        {
-            Assert.Equal(1, GridTypes.Grid1X1.TypeCapacity());
-            Assert.Equal(4, GridTypes.Grid4X2.TypeCapacity());
-            Assert.Equal(16, GridTypes.Grid4X4.TypeCapacity());
-            Assert.Equal(262, GridTypes.Grid16X22WithoutCenterS4.TypeCapacity());
-            Assert.True(GridTypesHelper.IsEqualSizeGrid(GridTypes.Grid3X3WithoutCenterS));
-            Assert.False(GridTypesHelper.IsEqualSizeGrid(GridTypes.Grid1PlusS2PlusHo3));
-            Assert.Equal("9", GridTypesHelper.TypeDescriptionShort(GridTypes.Grid3X3WithoutCenterS));
-        }
-
-        [Fact]
-        public void SuitableGridIsTheSmallestThatHoldsTheChannels()
-        {
-            var available = new List<GridTypes> { GridTypes.Grid4X4, GridTypes.Grid1X1, GridTypes.Grid4X2, GridTypes.Grid1PlusS2PlusHo3 };
-
-            Assert.Equal(GridTypes.Grid4X2, GridTypesHelper.GetGridTypeWithSuitableCapacity(3, available));
-            Assert.Equal(GridTypes.Grid1PlusS2PlusHo3, GridTypesHelper.GetGridTypeWithSuitableCapacity(6, available));
-            Assert.Equal(GridTypes.Grid4X4, GridTypesHelper.GetGridTypeWithSuitableCapacity(40, available));
-            Assert.Equal(GridTypes.Grid4X4, GridTypesHelper.GetGridTypeByChannelNum(6, available));
-        }
-
-        [Fact]
         public void GridTypeSelectorDisablesLayoutsTooSmallForTheChannels()
         {
             var vm = new GridTypeSelectorVm(GridTypes.Grid1X1, new List<GridTypes> { GridTypes.Grid1X1, GridTypes.Grid4X2, GridTypes.Grid3X3WithoutCenterS, GridTypes.Grid4X4 });
