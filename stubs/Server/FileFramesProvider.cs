@@ -21,8 +21,6 @@ namespace Server
             _intervalMs = 1000 / Math.Max(1, framesPerSecond);
         }
 
-        public int FramesCount => _frames.Count;
-
         protected override int IntervalMs => _intervalMs;
 
         protected override bool CanSendFrames() => _frames.Count > 0;

@@ -28,8 +28,6 @@ namespace Server
 
         public int ZoomSpeed { get; private set; }
 
-        public int FocusSpeed { get; private set; }
-
         /// <summary>
         /// The preset the device last went to; 0 is its home position, null while no command moved it there.
         /// </summary>
@@ -93,11 +91,8 @@ namespace Server
                     case StartZoomPtzCommand zoom:
                         ZoomSpeed = zoom.Speed;
                         break;
-                    case StartChangeFocusPtzCommand focus:
-                        FocusSpeed = focus.Speed;
-                        break;
                     case StopPtzCommand _:
-                        PanSpeed = TiltSpeed = ZoomSpeed = FocusSpeed = 0;
+                        PanSpeed = TiltSpeed = ZoomSpeed = 0;
                         break;
                     case GoHomePtzCommand _:
                         Preset = 0;

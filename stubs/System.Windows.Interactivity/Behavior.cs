@@ -12,15 +12,6 @@ namespace System.Windows.Interactivity
             _associatedType = associatedType;
         }
 
-        protected Type AssociatedType
-        {
-            get
-            {
-                ReadPreamble();
-                return _associatedType;
-            }
-        }
-
         private protected override void VerifyCanAttach(DependencyObject dependencyObject)
         {
             if (dependencyObject != null && !_associatedType.IsInstanceOfType(dependencyObject))

@@ -3,8 +3,6 @@ namespace GMap.NET
 {
     public enum AccessMode
     {
-        ServerOnly,
-        ServerAndCache,
-        CacheOnly
+        ServerAndCache
     }
 }
