@@ -285,6 +285,15 @@ namespace Gardalor.GUI
 
         public override void ApplySettings(VideoViewerSettings settings)
         {
+            if (InitParams is CrossCameraTracking.CrossCameraTrackingViewerInitParams crossCameraInitParams && settings != null && settings.UseContextMenu)
+            {
+                var exportable = crossCameraInitParams.ArchiveExportable;
+                settings.MenuActions.Add(new MenuAction
+                {
+                    Header = Localization.Strings.GUI.CrossCameraTracking.VideoExport,
+                    Command = new GUISDK.Helpers.RelayCommand(o => exportable.StartArchiveExportWithChannelsAutoSelection(ChannelId, exportable.DateTimeUtcStart, exportable.DateTimeUtcEnd))
+                });
+            }
             base.ApplySettings(settings);
             ArchiveSettings = settings as ArchiveViewerSettings;
             _intervalSelector.Visibility = ArchiveSettings?.DisplayIntervalSelectionControl == true ? Visibility.Visible : Visibility.Collapsed;
