@@ -390,7 +390,7 @@ namespace Gardalor.Tests
 
             search.Text = "ent";
             // The search runs once typing has paused.
-            for (var i = 0; i < 50 && search.SearchListContent.Count == 0; i++)
+            for (var i = 0; i < 50 && !search.IsSearchOpened; i++)
                 System.Threading.Thread.Sleep(50);
             Assert.Equal(new[] { "Entrance" }, search.SearchListContent.Cast<BaseViewVm>().Select(v => v.Name).ToArray());
             Assert.True(search.IsSearchOpened);
