@@ -52,7 +52,9 @@ namespace Gardalor.Tests
             var pfx = new Mono.Security.X509.PKCS12 { Password = "test" };
             pfx.AddCertificate(new Mono.Security.X509.X509Certificate(builder.Sign(rsa)));
             pfx.AddPkcs8ShroudedKeyBag(rsa);
-            return new X509Certificate2(pfx.GetBytes(), "test", X509KeyStorageFlags.Exportable);
+            var certificate = new X509Certificate2(pfx.GetBytes(), "test", X509KeyStorageFlags.Exportable);
+            // Mono's PKCS#12 import now and then drops a generated key: make another one.
+            return certificate.HasPrivateKey ? certificate : CreateTestCertificate();
         }
 
         [Fact]
