@@ -2,14 +2,11 @@ using System;
 using System.Linq;
 using System.Threading;
 using Gardalor.ClientServer;
-using Gardalor.ClientServer.ClientLib;
 using Gardalor.Config;
 using Gardalor.GUI;
 using Gardalor.GUI.Gis.OverlaysProvider;
 using Gardalor.GUI.Gis.UIObjects;
-using Gardalor.Network;
 using Gardalor.RealTimeFrameProviding;
-using Gardalor.Util;
 using Server;
 using Xunit;
 
@@ -24,11 +21,7 @@ namespace Gardalor.Tests
         public void AMapCameraFromTheConfigurationCarriesItsChannelWhoseLiveFramesItsViewerGets()
         {
             var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
-            var credentials = new Credentials("127.0.0.1", 8080, NetworkProtocol.Unencrypted, "admin", MD5Helper.MD5HashWithCheckEmpty("admin"),
-                UserType.ServerUser, AuthenticationMode.LocalServer);
-            server.ConfigController.SetCommonConfig(server.ClientLibServicesFabric
-                .CreateSingleUserConfigProvider(new ServerUrls(credentials.GetServerUrls()), credentials.GetAuthInfo())
-                .GetSingleUserConfig(ClientsConfigPriority.NetworkHighLocalLow));
+            server.ConfigController.SetCommonConfig(ServerStandInTests.GetConfig(server, ServerStandInTests.Login("admin", "admin")));
             ClientManager.Initialize(server.ConfigController, server.RtChannelsProvider);
             CommonConfig config = ClientManager.Config;
 

@@ -32,13 +32,13 @@ namespace Gardalor.Tests
             return Path.Combine(folder, "ServerConfiguration.xml");
         }
 
-        private static Credentials Login(string user, string password, int port = 8080)
+        internal static Credentials Login(string user, string password, int port = 8080)
         {
             return new Credentials("127.0.0.1", port, NetworkProtocol.Unencrypted, user, MD5Helper.MD5HashWithCheckEmpty(password),
                 UserType.ServerUser, AuthenticationMode.LocalServer);
         }
 
-        private static CommonConfig GetConfig(ServerStandIn server, Credentials credentials)
+        internal static CommonConfig GetConfig(ServerStandIn server, Credentials credentials)
         {
             return server.ClientLibServicesFabric
                 .CreateSingleUserConfigProvider(new ServerUrls(credentials.GetServerUrls()), credentials.GetAuthInfo())
