@@ -91,13 +91,17 @@ namespace Gardalor.GUI.Plans
 
         private void OnPlanViewerCameraDoubleClicked(object sender, Guid channelId)
         {
+            var secChannel = _commonConfigReader.GetCommonConfig().ChannelsConfig.GetChannel(channelId);
+            if (secChannel == null || !_guardController.ClientConfigsProvider.GetAllowedRealtimeChannels().Contains(channelId))
+                return;
+
             var viewer = (RtViewer)PlansBrowserViewModel.PlanViewerViewModel.CreatePlanViewer(channelId);
             viewer.Initialize(ServiceLocator.GetInstance().GetService<GridsProvider>().CreateRtViewerInitParams(
-                _commonConfigReader.GetCommonConfig().ChannelsConfig.GetChannel(channelId), _rtChannelsProvider.GetRealTimeCameraChannel(channelId)));
+                secChannel, _rtChannelsProvider.GetRealTimeCameraChannel(channelId)));
             viewer.GoToChannel(channelId);
             var window = new Window
             {
-                Title = _commonConfigReader.GetCommonConfig().ChannelsConfig.GetChannel(channelId)?.Name,
+                Title = secChannel.Name,
                 Content = viewer,
                 Width = 640,
                 Height = 480,
