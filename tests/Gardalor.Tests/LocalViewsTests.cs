@@ -56,7 +56,7 @@ namespace Gardalor.Tests
             return path;
         }
 
-        private static LocalViewsController FreshWorkplaceViews(string user)
+        private static LocalViewsProvider FreshWorkplaceViews(string user)
         {
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             var files = new ClientConfigFilesProvider(new ClientConfigRootPathProvider(folder));
@@ -69,7 +69,9 @@ namespace Gardalor.Tests
                 var session = (Session)FormatterServices.GetUninitializedObject(typeof(Session));
                 session.GridConfig = new GridConfig();
                 var viewsFile = files.GetViewsFilePath(provider.CommonConfig.Id, authentication.CurrentUser.Id, provider.MonitorConfigProvider.ClientCreatedOnMonitor);
-                return new LocalViewsProvider(server.ConfigController, viewsFile, session, null, provider.MonitorConfigProvider).GetLocalViewsController();
+                var views = new LocalViewsProvider(server.ConfigController, viewsFile, session, null, provider.MonitorConfigProvider);
+                views.GetLocalViewsController();
+                return views;
             }
             finally
             {
@@ -83,16 +85,19 @@ namespace Gardalor.Tests
         public void AFreshWorkplacesViewsControllerHasACurrentView()
         {
             // The operator's group may see none of the server's views.
-            var views = FreshWorkplaceViews("operator");
+            var provider = FreshWorkplaceViews("operator");
+            var views = provider.GetLocalViewsController();
 
             Assert.Same(views.LocalViewVms.Single(), views.CurrentLocalViewVm);
             Assert.Equal(ViewType.Client, views.CurrentLocalViewVm.ViewType);
+            // The first exit waits for the session save as every later one does.
+            Assert.True(provider.ViewsExist);
         }
 
         [Fact]
         public void TheSamplesSwitcherHasTheViewsItNames()
         {
-            var views = FreshWorkplaceViews("admin");
+            var views = FreshWorkplaceViews("admin").GetLocalViewsController();
 
             var tour = views.AutoSwitchableViewVms.Single();
             Assert.Equal("Tour", tour.Name);

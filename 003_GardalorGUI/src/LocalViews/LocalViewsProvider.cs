@@ -25,7 +25,7 @@ namespace Gardalor.GUI.LocalViews
                     ClientSessionToViewsConverter.Convert(session), new Dictionary<Guid, List<int>>());
         }
 
-        public bool ViewsExist => _viewsSession.LocalViews.Count > 0;
+        public bool ViewsExist => (_localViewsController?.LocalViewVms.Count ?? _viewsSession.LocalViews.Count) > 0;
 
         public LocalViewsController GetLocalViewsController()
         {
