@@ -40,7 +40,7 @@ namespace Gardalor.GUI.ToolPanelReports
 
         public ICommand BuildReportCommand => _buildReportCommand ?? (_buildReportCommand = new RelayCommand(o => BuildReport()));
 
-        public ICommand CancelReportCommand => _cancelReportCommand ?? (_cancelReportCommand = new RelayCommand(o => _report.CancelReportBuilding()));
+        public ICommand CancelReportCommand => _cancelReportCommand ?? (_cancelReportCommand = new RelayCommand(o => CancelReport()));
 
         public void DetachEventHandlers()
         {
@@ -53,6 +53,12 @@ namespace Gardalor.GUI.ToolPanelReports
             ErrorText = null;
             IsReportUpdating = true;
             _report.BuildReport();
+        }
+
+        private void CancelReport()
+        {
+            _report.CancelReportBuilding();
+            IsReportUpdating = false;
         }
 
         private void ReportOnSuccesCompleted()
