@@ -16,6 +16,7 @@ namespace Gardalor.GUI
         {
             Content = _tree;
             DataContextChanged += (sender, e) => BuildTree();
+            IsVisibleChanged += (sender, e) => CheckSelectedChannels();
         }
 
         public IChannelsProvider ChannelsProvider
@@ -24,6 +25,7 @@ namespace Gardalor.GUI
             set
             {
                 _channelsProvider = value;
+                _channelsProvider.ChannelsConfigChanged += CheckSelectedChannels;
                 BuildTree();
             }
         }
@@ -50,6 +52,12 @@ namespace Gardalor.GUI
             _channelsTreeBuilder.SetCheckedChannelsByGuid(_channelsProvider.GetSelectedChannels());
             _channelsTreeBuilder.ExpandAllTree(true);
             _tree.AfterInitializeTree();
+        }
+
+        private void CheckSelectedChannels()
+        {
+            if (IsVisible && _channelsProvider != null)
+                _channelsTreeBuilder.SetCheckedChannelsByGuid(_channelsProvider.GetSelectedChannels());
         }
     }
 }
