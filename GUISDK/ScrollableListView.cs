@@ -166,9 +166,9 @@ namespace GUISDK
 
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                foreach (var item in items)
+                for (var i = 0; i < items.Count; i++)
                 {
-                    _items.Insert(0, item);
+                    _items.Insert(i, items[i]);
                 }
             }));
         }
