@@ -14,7 +14,9 @@ namespace Gardalor.GUI.ArchiveEpisodes
             error.SetBinding(TextBlock.TextProperty, new Binding(nameof(ArchiveEpisodeJournalVm.ErrorText)));
             DockPanel.SetDock(error, Dock.Top);
 
-            var episodes = new ListView { DisplayMemberPath = nameof(ArchiveEpisode.StartTimeUtc), Width = 300 };
+            var startTime = new FrameworkElementFactory(typeof(TextBlock));
+            startTime.SetBinding(TextBlock.TextProperty, new Binding(nameof(ArchiveEpisode.StartTimeUtc)) { Converter = new UtcToLocalTimeConverter() });
+            var episodes = new ListView { ItemTemplate = new DataTemplate { VisualTree = startTime }, Width = 300 };
             DockPanel.SetDock(episodes, Dock.Left);
             episodes.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(nameof(ArchiveEpisodeJournalVm.Episodes)));
             episodes.SetBinding(Selector.SelectedItemProperty, new Binding(nameof(ArchiveEpisodeJournalVm.SelectedEpisode)) { Mode = BindingMode.TwoWay });
