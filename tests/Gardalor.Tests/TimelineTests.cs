@@ -1,21 +1,27 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Gardalor.Action_;
 using Gardalor.Archiving;
+using Gardalor.Archiving.New;
+using Gardalor.Config;
 using Gardalor.GUI;
 using Gardalor.GUI.Timeline;
 using Gardalor.NewArchive;
+using Gardalor.Util;
 using Server;
 using Xunit;
 
 namespace Gardalor.Tests
 {
+    [Collection(ServerStandInTests.Collection)]
     public class TimelineTests
     {
         private static readonly Guid Entrance = Guid.Parse("04456930-cb02-4b12-9e0f-7f15c7b89d8e");
+        private static readonly Guid Parking = Guid.Parse("4a9f0377-5231-4493-b9d1-10dc77e4dcd1");
 
         private static DateTime Utc(int day, int hour, int minute = 0)
         {
@@ -60,6 +66,78 @@ namespace Gardalor.Tests
 
             track.SetTimeRange(Utc(6, 0), Utc(8, 0));
             Assert.True(WaitFor(() => !track.AreAnyRecordSegmentsForTime(Utc(2, 12))));
+        }
+
+        [Fact]
+        public void PanelLayersPlaceEntrancesRecordAndParkingsMotionFragmentsAtTheirPixelsUnderAScaleOfTheRange()
+        {
+            var authentication = new UserAuthenticationService();
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, authentication);
+            server.ConfigController.SetCommonConfig(server.Configuration.CommonConfig);
+            authentication.SetAuthenticated(new ConnectionData { User = server.Configuration.Users.Single(u => u.Name == "admin"),
+                PassHash = MD5Helper.MD5HashWithCheckEmpty("admin") }, AuthenticationMode.LocalServer);
+            Support.AuthBase.Initialize(authentication);
+            try
+            {
+                // As the archive grid joins them: the grid receiver's record fragments of all places reach the panel through the
+                // fragments adapter, the motion fragments through the timeline's motion controller.
+                var panel = new TimelinePanelVm(null);
+                var adapter = new TimelineReceivingFragmentsAdapter(panel);
+                using (var receiver = new ArchiveGridReceiver(new ArchiveViewerPresentationFabric(server.ArchiveFramesReader, server.ChannelsConfigReader, null), true, 100, 3000, false))
+                {
+                    var channels = new ConcurrentDictionary<int, ArchiveGridChannelWithFragments>();
+                    Action<int, Guid, DateTime, DateTime, List<VideoFragment>> distribute = (place, channel, from, to, fragments) =>
+                    {
+                        channels[place] = new ArchiveGridChannelWithFragments(place, channel, place == 0 ? "Entrance" : "Parking",
+                            fragments.Select(f => new RecordFragment(f.begLink.timestmp, f.endLink.timestmp, f.FragmentType)).ToList());
+                        if (channels.Count == 2)
+                            adapter.SetFragments(channels.Values.ToList(), from, to);
+                    };
+                    receiver.PutChannel(0, Entrance, null, distribute, false);
+                    receiver.PutChannel(1, Parking, null, distribute, false);
+                    adapter.FragmentsRequested += (sender, e) =>
+                    {
+                        channels.Clear();
+                        receiver.RequestFragments(e.NewTimeInterval.TimeFrom, e.NewTimeInterval.TimeTo).Wait();
+                    };
+                    new TimelineReceivingElementsController<TimelineMotionDetectorSegment>(
+                        new List<IArchiveElementReader<TimelineMotionDetectorSegment>> { new ArchiveMotionDetectorEventsReader(server.ConfigController) },
+                        new List<Guid> { Entrance, Parking }, panel.StartUtcTime, panel.EndUtcTime, panel)
+                        .LoadNewFilters(new List<FilterAction> { FilterAction.Motion }, new List<Guid>());
+
+                    // The views give each layer and the scale their width, 600 pixels: half an hour around 09:40 is 3 seconds a pixel.
+                    // The converters (WPF, not loadable here) place a segment at (its start - the layer's start) / the time a pixel.
+                    DateTime AtPixel(TimelineBaseLayerVm layer, int pixels) => layer.StartUtcTime.AddTicks(pixels * layer.TimeSpanPerScaleDivision.Ticks);
+                    panel.SelectedTimeZone = TimeZoneInfo.CreateCustomTimeZone("UTC+5", TimeSpan.FromHours(5), "UTC+5", "UTC+5");
+                    panel.SetTimeRange(Utc(10, 9, 25), Utc(10, 9, 55));
+                    foreach (TimelineBaseLayerVm layer in panel.Tracks.SelectMany(t => t.Layers).Concat(new[] { panel.ScaleVm }))
+                    {
+                        layer.ScaleDivisionsCount = 600;
+                    }
+
+                    var records = (TimelineSegmentLayerVm)panel.Tracks.Single(t => t.CameraName == "Entrance").Layers[0];
+                    Assert.True(WaitFor(() => records.SegmentsInTimeRange.Count == 1));
+                    Assert.Equal(TimeSpan.FromSeconds(3), records.TimeSpanPerScaleDivision);
+                    Assert.Equal(Utc(10, 9, 30), records.SegmentsInTimeRange[0].StartUtcTime);
+                    Assert.Equal(AtPixel(records, 100), records.SegmentsInTimeRange[0].StartUtcTime);
+                    Assert.Equal(FragmentTypes.Normal, records.SegmentsInTimeRange[0].FragmentType);
+                    Assert.Equal(new[] { "14:30", "14:40", "14:50" }, panel.ScaleVm.ScaleLabels.Select(l => l.Text));
+
+                    // Ten minutes on 12-03 are a second a pixel: Parking's motion fragments of 08:04 and 08:05 stay apart, a pixel wide.
+                    panel.SetTimeRange(Utc(3, 8), Utc(3, 8, 10));
+                    var motion = (TimelineSegmentLayerVm)panel.Tracks.Single(t => t.CameraName == "Parking").Layers[1];
+                    Assert.True(WaitFor(() => motion.SegmentsInTimeRange.Count == 2));
+                    Assert.Equal(TimeSpan.FromSeconds(1), motion.TimeSpanPerScaleDivision);
+                    Assert.Equal(new[] { Utc(3, 8, 4), Utc(3, 8, 5) }, motion.SegmentsInTimeRange.Select(s => s.StartUtcTime));
+                    Assert.Equal(new[] { AtPixel(motion, 240), AtPixel(motion, 300) }, motion.SegmentsInTimeRange.Select(s => s.StartUtcTime));
+                    Assert.All(motion.SegmentsInTimeRange, s => Assert.Equal(FragmentTypes.MotionDetection, s.FragmentType));
+                    Assert.All(motion.SegmentsInTimeRange, s => Assert.Equal(s.StartUtcTime.AddSeconds(1), s.EndUtcTime));
+                }
+            }
+            finally
+            {
+                Support.AuthBase.Initialize(new UserAuthenticationService());
+            }
         }
 
         private class CountingReader : IArchiveElementReader<TimelineMotionDetectorSegment>

@@ -7,7 +7,7 @@ namespace Gardalor.NewArchive
         ExtraThinning,
         MotionDetection,
         Archive,
-        TimeFragment,
+        TimeFragment = Archive,
         RegularRecords = Normal,
         ReducedRecords = Thinning,
         ExtraReducedRecords = ExtraThinning,

@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 
 namespace Gardalor.GUI.Timeline
@@ -7,6 +8,15 @@ namespace Gardalor.GUI.Timeline
         public TimelineMarksLayer()
         {
             InitializeComponent();
+            SizeChanged += OnSizeChanged;
+        }
+
+        private void OnSizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            if (DataContext is TimelineBaseElementVm layerVm)
+            {
+                layerVm.ScaleDivisionsCount = e.NewSize.Width;
+            }
         }
     }
 }

@@ -27,6 +27,7 @@ namespace Gardalor.GUI.Timeline
             StartUtcTime = nowUtc.AddHours(-1);
             EndUtcTime = nowUtc;
             SelectionVm = new TimelineSelectionVm(this);
+            ScaleVm = new TimelineScaleVm(StartUtcTime, EndUtcTime, TimeZoneInfo.Local);
             TimeZones = new ObservableCollection<TimeZoneInfo> { TimeZoneInfo.Local };
             SelectedTimeZone = TimeZoneInfo.Local;
             InitializeTimeZones(timeZoneSettingsProvider);
@@ -51,6 +52,8 @@ namespace Gardalor.GUI.Timeline
 
         public TimelineSelectionVm SelectionVm { get; }
 
+        public TimelineScaleVm ScaleVm { get; }
+
         public ObservableCollection<TimeZoneInfo> TimeZones { get; }
 
         public DateTime StartUtcTime { get; private set; }
@@ -64,6 +67,7 @@ namespace Gardalor.GUI.Timeline
             {
                 NotifyPropertySet(() => SelectedTimeZone, value);
                 SelectionVm.SetTimeZone(value);
+                ScaleVm.SetTimeZone(value);
             }
         }
 
@@ -100,6 +104,7 @@ namespace Gardalor.GUI.Timeline
 
             StartUtcTime = startUtcTime;
             EndUtcTime = endUtcTime;
+            ScaleVm.SetTimeRange(startUtcTime, endUtcTime);
             foreach (TimelineTrackVm track in Tracks)
             {
                 track.SetTimeRange(startUtcTime, endUtcTime);

@@ -12,6 +12,15 @@ namespace Gardalor.GUI.Timeline
         public TimelineScale()
         {
             InitializeComponent();
+            SizeChanged += OnSizeChanged;
+        }
+
+        private void OnSizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            if (DataContext is TimelineBaseElementVm layerVm)
+            {
+                layerVm.ScaleDivisionsCount = e.NewSize.Width;
+            }
         }
     }
 }

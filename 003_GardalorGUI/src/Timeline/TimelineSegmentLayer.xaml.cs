@@ -11,6 +11,15 @@ namespace Gardalor.GUI.Timeline
         public TimelineSegmentLayer()
         {
             InitializeComponent();
+            SizeChanged += OnSizeChanged;
+        }
+
+        private void OnSizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            if (DataContext is TimelineBaseElementVm layerVm)
+            {
+                layerVm.ScaleDivisionsCount = e.NewSize.Width;
+            }
         }
     }
 }
