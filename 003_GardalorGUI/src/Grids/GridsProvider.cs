@@ -42,6 +42,8 @@ namespace Gardalor.GUI.Grids
         public event VideoPlacementEventHandler ViewerDetached;
         public event EventHandler<PopupViewerShownEventArgs> PopupViewerShown;
 
+        public IGridConfigsProvider GridConfigsProvider => _gridConfigsProvider;
+
         public GridsProvider(
             IGridConfigsProvider gridConfigsProvider,
             IArchiveExportService archiveExportService,

@@ -91,12 +91,13 @@ namespace Gardalor.GUI.Plans
 
         private void OnPlanViewerCameraDoubleClicked(object sender, Guid channelId)
         {
+            var gridsProvider = ServiceLocator.GetInstance().GetService<GridsProvider>();
             var secChannel = _commonConfigReader.GetCommonConfig().ChannelsConfig.GetChannel(channelId);
-            if (secChannel == null || !_guardController.ClientConfigsProvider.GetAllowedRealtimeChannels().Contains(channelId))
+            if (secChannel == null || gridsProvider.GridConfigsProvider.IsRealtimeForbidden(channelId))
                 return;
 
             var viewer = (RtViewer)PlansBrowserViewModel.PlanViewerViewModel.CreatePlanViewer(channelId);
-            viewer.Initialize(ServiceLocator.GetInstance().GetService<GridsProvider>().CreateRtViewerInitParams(
+            viewer.Initialize(gridsProvider.CreateRtViewerInitParams(
                 secChannel, _rtChannelsProvider.GetRealTimeCameraChannel(channelId)));
             viewer.GoToChannel(channelId);
             var window = new Window
