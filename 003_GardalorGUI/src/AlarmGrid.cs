@@ -84,6 +84,14 @@ namespace Gardalor.GUI
             };
         }
 
+        /// <summary>
+        /// Тревожная сетка показывает не вид, а ячейки тревог.
+        /// </summary>
+        public override List<GridViewerInfo> GetViewersInfo()
+        {
+            return GetShownViewersInfo();
+        }
+
         protected override VideoViewer CreateViewer(GridCellConfig gridCellConfig, IChannelDescription channelDescription)
         {
             var viewer = new RtViewer();

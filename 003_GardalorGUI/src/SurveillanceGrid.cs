@@ -269,7 +269,24 @@ namespace Gardalor.GUI
             return _selectedPlaceIndex < 0 ? null : ViewersGrid.FindVideoViewer(_selectedPlaceIndex);
         }
 
-        public List<GridViewerInfo> GetViewersInfo()
+        /// <summary>
+        /// Ячейки текущего вида, который показывает сетка; время и скорость архивной ячейки дает ее вьюер.
+        /// </summary>
+        public virtual List<GridViewerInfo> GetViewersInfo()
+        {
+            return GridConfigsProvider.GetViewersInfo().OrderBy(info => info.PlaceIndex).Select(info =>
+            {
+                var archiveViewer = ViewersGrid.FindVideoViewer(info.PlaceIndex) as ArchiveViewer;
+                return archiveViewer == null || archiveViewer.ChannelId != info.ChannelId
+                    ? info
+                    : new GridViewerInfo(info.PlaceIndex, info.Mode, info.ChannelId, archiveViewer.PlayTime, archiveViewer.Speed);
+            }).ToList();
+        }
+
+        /// <summary>
+        /// Ячейки, которые показывает сама сетка.
+        /// </summary>
+        protected List<GridViewerInfo> GetShownViewersInfo()
         {
             var result = new List<GridViewerInfo>();
             foreach (KeyValuePair<int, GridCellConfig> cell in _cellConfigs.OrderBy(c => c.Key))
