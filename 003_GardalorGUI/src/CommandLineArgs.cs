@@ -74,6 +74,7 @@ namespace Gardalor.GUI
                         break;
                     case "-cloud":
                         result.IsCloud = true;
+                        result.UserType = UserType.Cloud;
                         break;
                     case "-nosplash":
                         result.NoSplash = true;

@@ -45,6 +45,15 @@ namespace Gardalor.Tests
             Assert.True(again.IsExternalUser);
         }
 
+        [Fact]
+        public void CloudStartComesBackAsCloud()
+        {
+            var again = Reload(CommandLineArgs.Parse(new[] { "-s", "srv", "-port", "80", "-u", "admin", "-cloud" }));
+
+            Assert.True(again.IsCloud);
+            Assert.Equal(UserType.Cloud, again.UserType);
+        }
+
         private static void AssertSameConnection(CommandLineArgs expected, CommandLineArgs actual)
         {
             var expectedInfo = new StartupInfo(expected);
