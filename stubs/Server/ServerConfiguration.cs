@@ -66,6 +66,19 @@ namespace Server
         public string UpdatePacketType { get; }
 
         /// <summary>
+        /// Whether the configuration names an update packet of the asked level, platform and type.
+        /// </summary>
+        public bool HoldsUpdatePacket(string level, string platform, string type)
+        {
+            return UpdatePacketPath != null && Holds(UpdatePacketLevel, level) && Holds(UpdatePacketPlatform, platform) && Holds(UpdatePacketType, type);
+        }
+
+        private static bool Holds(string named, string asked)
+        {
+            return named == null || named == asked;
+        }
+
+        /// <summary>
         /// The server's analytics modules by id: name, and whether the server finds their events in the archive.
         /// </summary>
         public Dictionary<Guid, string> AnalyticsNames { get; } = new Dictionary<Guid, string>();

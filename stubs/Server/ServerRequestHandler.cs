@@ -6,6 +6,7 @@ using System.Text;
 using Gardalor.Archiving.InteractiveSearch;
 using Gardalor.ClientServer;
 using Gardalor.Config;
+using Gardalor.GUI.AutoUpdate;
 using Gardalor.ConfigProviding;
 using Gardalor.Util;
 using Localization;
@@ -38,7 +39,9 @@ namespace Server
                     return NetworkAdapters.GetAll();
                 case AutoUpdateStatusRequest autoUpdateRequest:
                     Authenticate(autoUpdateRequest.Credentials.GetAuthenticationToken());
+                    // The client then downloads the patch level's update packet for its platform.
                     return new AutoUpdateStatusResponse { Status = _configuration.UpdateVersion > typeof(AutoUpdateStatusRequest).Assembly.GetName().Version
+                        && _configuration.HoldsUpdatePacket(AutoUpdateLevels.Patch.ToString(), autoUpdateRequest.Is64BitProcess ? "x64" : "x86", AutoUpdateType.Update.ToString())
                         ? AutoUpdateStatus.DownloadRequired : AutoUpdateStatus.UpToDate };
                 case SAUAddressRequest _:
                     throw new ServerRequestErrorException($"The server {server.Name} names no update server.");
