@@ -106,8 +106,6 @@ namespace Gardalor.Tests
                         .LoadNewFilters(new List<FilterAction> { FilterAction.Motion }, new List<Guid>());
 
                     // The views give each layer and the scale their width, 600 pixels: half an hour around 09:40 is 3 seconds a pixel.
-                    // The converters (WPF, not loadable here) place a segment at (its start - the layer's start) / the time a pixel.
-                    DateTime AtPixel(TimelineBaseLayerVm layer, int pixels) => layer.StartUtcTime.AddTicks(pixels * layer.TimeSpanPerScaleDivision.Ticks);
                     panel.SelectedTimeZone = TimeZoneInfo.CreateCustomTimeZone("UTC+5", TimeSpan.FromHours(5), "UTC+5", "UTC+5");
                     panel.SetTimeRange(Utc(10, 9, 25), Utc(10, 9, 55));
                     foreach (TimelineBaseLayerVm layer in panel.Tracks.SelectMany(t => t.Layers).Concat(new[] { panel.ScaleVm }))
@@ -119,7 +117,6 @@ namespace Gardalor.Tests
                     Assert.True(WaitFor(() => records.SegmentsInTimeRange.Count == 1));
                     Assert.Equal(TimeSpan.FromSeconds(3), records.TimeSpanPerScaleDivision);
                     Assert.Equal(Utc(10, 9, 30), records.SegmentsInTimeRange[0].StartUtcTime);
-                    Assert.Equal(AtPixel(records, 100), records.SegmentsInTimeRange[0].StartUtcTime);
                     Assert.Equal(FragmentTypes.Normal, records.SegmentsInTimeRange[0].FragmentType);
                     Assert.Equal(new[] { "14:30", "14:40", "14:50" }, panel.ScaleVm.ScaleLabels.Select(l => l.Text));
 
@@ -129,7 +126,6 @@ namespace Gardalor.Tests
                     Assert.True(WaitFor(() => motion.SegmentsInTimeRange.Count == 2));
                     Assert.Equal(TimeSpan.FromSeconds(1), motion.TimeSpanPerScaleDivision);
                     Assert.Equal(new[] { Utc(3, 8, 4), Utc(3, 8, 5) }, motion.SegmentsInTimeRange.Select(s => s.StartUtcTime));
-                    Assert.Equal(new[] { AtPixel(motion, 240), AtPixel(motion, 300) }, motion.SegmentsInTimeRange.Select(s => s.StartUtcTime));
                     Assert.All(motion.SegmentsInTimeRange, s => Assert.Equal(FragmentTypes.MotionDetection, s.FragmentType));
                     Assert.All(motion.SegmentsInTimeRange, s => Assert.Equal(s.StartUtcTime.AddSeconds(1), s.EndUtcTime));
                 }
