@@ -270,17 +270,11 @@ namespace Gardalor.GUI
         }
 
         /// <summary>
-        /// Ячейки текущего вида, который показывает сетка; время и скорость архивной ячейки дает ее вьюер.
+        /// Ячейки текущего вида, который показывает сетка.
         /// </summary>
         public virtual List<GridViewerInfo> GetViewersInfo()
         {
-            return GridConfigsProvider.GetViewersInfo().OrderBy(info => info.PlaceIndex).Select(info =>
-            {
-                var archiveViewer = ViewersGrid.FindVideoViewer(info.PlaceIndex) as ArchiveViewer;
-                return archiveViewer == null || archiveViewer.ChannelId != info.ChannelId
-                    ? info
-                    : new GridViewerInfo(info.PlaceIndex, info.Mode, info.ChannelId, archiveViewer.PlayTime, archiveViewer.Speed);
-            }).ToList();
+            return WithArchivePlayback(GridConfigsProvider.GetViewersInfo());
         }
 
         /// <summary>
@@ -288,18 +282,21 @@ namespace Gardalor.GUI
         /// </summary>
         protected List<GridViewerInfo> GetShownViewersInfo()
         {
-            var result = new List<GridViewerInfo>();
-            foreach (KeyValuePair<int, GridCellConfig> cell in _cellConfigs.OrderBy(c => c.Key))
+            return WithArchivePlayback(_cellConfigs.Select(c => new GridViewerInfo(c.Key, c.Value.Mode, c.Value.ChannelGuid, null, null)));
+        }
+
+        /// <summary>
+        /// Ячейки по порядку; время и скорость архивной ячейки дает ее вьюер.
+        /// </summary>
+        private List<GridViewerInfo> WithArchivePlayback(IEnumerable<GridViewerInfo> viewersInfo)
+        {
+            return viewersInfo.OrderBy(info => info.PlaceIndex).Select(info =>
             {
-                var archiveViewer = ViewersGrid.FindVideoViewer(cell.Key) as ArchiveViewer;
-                result.Add(new GridViewerInfo(
-                    cell.Key,
-                    cell.Value.Mode,
-                    cell.Value.ChannelGuid,
-                    archiveViewer?.PlayTime,
-                    archiveViewer?.Speed));
-            }
-            return result;
+                var archiveViewer = ViewersGrid.FindVideoViewer(info.PlaceIndex) as ArchiveViewer;
+                return archiveViewer == null || archiveViewer.ChannelId != info.ChannelId
+                    ? info
+                    : new GridViewerInfo(info.PlaceIndex, info.Mode, info.ChannelId, archiveViewer.PlayTime, archiveViewer.Speed);
+            }).ToList();
         }
 
         public bool TurnOnFullScreenMode(int placeIndex)

@@ -66,11 +66,11 @@ namespace Server
         public string UpdatePacketType { get; }
 
         /// <summary>
-        /// Whether the configuration names an update packet of the asked level, platform and type.
+        /// Whether the configuration names an update packet of the asked level, platform (x64 or x86) and type.
         /// </summary>
-        public bool HoldsUpdatePacket(string level, string platform, string type)
+        public bool HoldsUpdatePacket(string level, bool x64, string type)
         {
-            return UpdatePacketPath != null && Holds(UpdatePacketLevel, level) && Holds(UpdatePacketPlatform, platform) && Holds(UpdatePacketType, type);
+            return UpdatePacketPath != null && Holds(UpdatePacketLevel, level) && Holds(UpdatePacketPlatform, x64 ? "x64" : "x86") && Holds(UpdatePacketType, type);
         }
 
         private static bool Holds(string named, string asked)

@@ -41,7 +41,7 @@ namespace Server
                     Authenticate(autoUpdateRequest.Credentials.GetAuthenticationToken());
                     // The client then downloads the patch level's update packet for its platform.
                     return new AutoUpdateStatusResponse { Status = _configuration.UpdateVersion > typeof(AutoUpdateStatusRequest).Assembly.GetName().Version
-                        && _configuration.HoldsUpdatePacket(AutoUpdateLevels.Patch.ToString(), autoUpdateRequest.Is64BitProcess ? "x64" : "x86", AutoUpdateType.Update.ToString())
+                        && _configuration.HoldsUpdatePacket(AutoUpdateLevels.Patch.ToString(), autoUpdateRequest.Is64BitProcess, AutoUpdateType.Update.ToString())
                         ? AutoUpdateStatus.DownloadRequired : AutoUpdateStatus.UpToDate };
                 case SAUAddressRequest _:
                     throw new ServerRequestErrorException($"The server {server.Name} names no update server.");

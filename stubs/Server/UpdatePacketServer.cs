@@ -56,7 +56,7 @@ namespace Server
                 if (user == null || _configuration.FindUser(user.UserName, user.Password) == null)
                     throw new ServerNotAuthentificatedException(Strings.Common.MsgWrongAuthentificate);
                 var asked = HttpUtility.ParseQueryString(RequestUri.Query);
-                if (!_configuration.HoldsUpdatePacket(asked["level"], asked["x64"] == "1" ? "x64" : "x86", asked["type"]))
+                if (!_configuration.HoldsUpdatePacket(asked["level"], asked["x64"] == "1", asked["type"]))
                     throw new WebException($"The remote server returned an error: (404) Not Found: no update packet at {RequestUri}.", WebExceptionStatus.ProtocolError);
                 return new UpdatePacketResponse(RequestUri, File.ReadAllBytes(_configuration.UpdatePacketPath));
             }
