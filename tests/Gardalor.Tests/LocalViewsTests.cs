@@ -126,9 +126,14 @@ namespace Gardalor.Tests
                 controller.CurrentLocalViewVm = second;
                 provider.SaveViewsOnDisk();
 
+                var entrance = Guid.NewGuid();
+                second.ModifyOrCreateCellConfig(0, entrance);
                 var copy = provider.GetCopyLocalViewsController();
                 Assert.NotSame(controller, copy);
                 Assert.Equal(3, copy.LocalViewVms.Count);
+                // The archive and fragments modes edit the copy's cells; the live views keep theirs.
+                copy.CurrentLocalViewVm.ModifyOrCreateCellConfig(0, Guid.NewGuid()).Mode = GridCellMode.Archive;
+                provider.SaveViewsOnDisk();
 
                 var readBack = NewProvider(path).GetLocalViewsController();
 
@@ -137,6 +142,9 @@ namespace Gardalor.Tests
                 Assert.True(readBack.LocalViewVms[0].IsPinned);
                 Assert.Equal(new[] { 3 }, readBack.LocalViewVms[0].AlarmPlaces);
                 Assert.Equal(second.Id, readBack.CurrentLocalViewVm.Id);
+                var cell = readBack.CurrentLocalViewVm.ViewCellConfigs.Single().CellConfig;
+                Assert.Equal(entrance, cell.ChannelGuid);
+                Assert.Equal(GridCellMode.Realtime, cell.Mode);
             }
             finally
             {

@@ -39,7 +39,7 @@ namespace Gardalor.GUI.LocalViews
         {
             lock (_locker)
             {
-                return CreateController(_localViewsController != null ? ToSession(_localViewsController) : _viewsSession);
+                return CreateController((_localViewsController != null ? ToSession(_localViewsController) : _viewsSession).ToRealCopy());
             }
         }
 
