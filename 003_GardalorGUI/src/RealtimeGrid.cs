@@ -100,7 +100,7 @@ namespace Gardalor.GUI
 
         public bool ProcessAlarmInfoForGuardian(AlarmInfo alarmInfo, ref bool shouldAddToLostAlarmLog)
         {
-            List<VideoViewer> viewers = ViewersGrid.GetViewers().Where(v => v.ChannelId == alarmInfo.ChannelId).ToList();
+            List<VideoViewer> viewers = GetChannelViewers(alarmInfo.ChannelId);
             if (viewers.Count == 0)
             {
                 shouldAddToLostAlarmLog = true;
@@ -129,7 +129,7 @@ namespace Gardalor.GUI
                 _guardChannels.Remove(channelId);
             }
 
-            ViewersGrid.GetViewers().Where(v => v.ChannelId == channelId).ToList().ForEach(ShowViewerAlarmState);
+            GetChannelViewers(channelId).ForEach(ShowViewerAlarmState);
         }
 
         public void AcceptAlarmInfoForGuardian(AlarmInfo alarmInfo)
@@ -139,12 +139,20 @@ namespace Gardalor.GUI
                 return;
             }
 
-            ViewersGrid.GetViewers().Where(v => v.ChannelId == alarmInfo.ChannelId).ToList().ForEach(ShowViewerAlarmState);
+            GetChannelViewers(alarmInfo.ChannelId).ForEach(ShowViewerAlarmState);
         }
 
         public bool IsViewerInAlarmMode(Guid channelId)
         {
             return _alarms.ContainsKey(channelId);
+        }
+
+        /// <summary>
+        /// Вьюеры канала в сетке и вьюер, развернутый на весь экран.
+        /// </summary>
+        private List<VideoViewer> GetChannelViewers(Guid channelId)
+        {
+            return ViewersGrid.GetViewers().Concat(new[] { _fullScreenViewer }).Where(v => v != null && v.ChannelId == channelId).ToList();
         }
 
         private void ShowViewerAlarmState(VideoViewer viewer)

@@ -270,11 +270,12 @@ namespace Gardalor.GUI
         }
 
         /// <summary>
-        /// Ячейки текущего вида, который показывает сетка.
+        /// Ячейки текущего вида, которые раскладывает тип сетки.
         /// </summary>
         public virtual List<GridViewerInfo> GetViewersInfo()
         {
-            return WithArchivePlayback(GridConfigsProvider.GetViewersInfo());
+            int capacity = GridType.TypeCapacity();
+            return WithArchivePlayback(GridConfigsProvider.GetViewersInfo().Where(info => info.PlaceIndex < capacity));
         }
 
         /// <summary>
@@ -329,7 +330,7 @@ namespace Gardalor.GUI
             ViewersGrid.SetPanel(placeIndex, viewer);
         }
 
-        private VideoViewer _fullScreenViewer;
+        protected VideoViewer _fullScreenViewer;
 
         protected virtual void PresentViewerInFullScreenMode(IFullScreenController fullScreenPresenter, VideoViewer viewer, int placeIndex)
         {
