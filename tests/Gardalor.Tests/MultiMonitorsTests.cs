@@ -24,6 +24,20 @@ namespace Gardalor.Tests
             Assert.Equal("operator", slave.UserName);
             Assert.Equal(MD5Helper.MD5HashWithCheckEmpty("operator"), slave.PassHash);
             Assert.Equal(1, slave.MonitorNumber);
+            Assert.False(slave.IsCloud);
+        }
+
+        [Fact]
+        public void ClientsOnOtherMonitorsOfACloudStartAreCloudClients()
+        {
+            var authentication = new UserAuthenticationService();
+            AuthBase.Initialize(authentication);
+            ClientConfigsProvider provider = GuardControllerTests.Start(new ClientConfigFilesProvider(new ClientConfigRootPathProvider(Path.GetTempPath())),
+                out var server, "operator", null, authentication);
+            server.UserAuthenticationController.SetAuthenticationModeAndReload(AuthenticationMode.Cloud);
+            var controller = new MultiMonitorsController(provider, CommandLineArgs.Parse(new[] { "-cloud" }), new IpcExchangePathProvider(Path.GetTempPath()));
+
+            Assert.True(CommandLineArgs.Parse(CommandLineTests.SplitCommandLine(controller.GetSlaveClientArgs(1))).IsCloud);
         }
     }
 }

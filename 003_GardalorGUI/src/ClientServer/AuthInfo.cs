@@ -20,7 +20,8 @@ namespace Gardalor.ClientServer
             if (user == null)
                 return null;
 
-            return new AuthInfo { UserName = user.Name, Password = connectionData.PassHash, UserType = user.UserType };
+            // Клиент облачного входа остается облачным, иначе тип берется у пользователя конфигурации.
+            return new AuthInfo { UserName = user.Name, Password = connectionData.PassHash, UserType = AuthBase.GetAuthenticationMode() == AuthenticationMode.Cloud ? UserType.Cloud : user.UserType };
         }
     }
 }
