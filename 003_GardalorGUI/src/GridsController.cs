@@ -1595,6 +1595,7 @@ namespace Gardalor.GUI
             surveillanceGridEx.DragAndDroppedToPlace += SurveillanceGridOnDragAndDroppedToPlace;
             surveillanceGridEx.ViewersExchanged += SurveillanceGridOnViewersExchanged;
             surveillanceGridEx.DragAndDroppedCameras += SetChannelsInOptimalView;
+            surveillanceGridEx.ViewerSelectionIndexExceeded += SurveillanceGridOnViewerSelectionIndexExceeded;
         }
 
         private void FullscreenPresenterOnClosed()
