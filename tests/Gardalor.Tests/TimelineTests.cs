@@ -69,7 +69,7 @@ namespace Gardalor.Tests
         }
 
         [Fact]
-        public void PanelLayersPlaceEntrancesRecordAndParkingsMotionFragmentsAtTheirPixelsUnderAScaleOfTheRange()
+        public void PanelLayersHoldEntrancesRecordAndParkingsMotionFragmentsWithTheirTimesAndTypesUnderTheTimePerDivisionAndScaleLabelsOfTheRange()
         {
             var authentication = new UserAuthenticationService();
             var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, authentication);
@@ -105,7 +105,7 @@ namespace Gardalor.Tests
                         new List<Guid> { Entrance, Parking }, panel.StartUtcTime, panel.EndUtcTime, panel)
                         .LoadNewFilters(new List<FilterAction> { FilterAction.Motion }, new List<Guid>());
 
-                    // The views give each layer and the scale their width, 600 pixels: half an hour around 09:40 is 3 seconds a pixel.
+                    // The views give each layer and the scale 600 divisions: half an hour around 09:40 is 3 seconds a division.
                     panel.SelectedTimeZone = TimeZoneInfo.CreateCustomTimeZone("UTC+5", TimeSpan.FromHours(5), "UTC+5", "UTC+5");
                     panel.SetTimeRange(Utc(10, 9, 25), Utc(10, 9, 55));
                     foreach (TimelineBaseLayerVm layer in panel.Tracks.SelectMany(t => t.Layers).Concat(new[] { panel.ScaleVm }))
@@ -120,7 +120,7 @@ namespace Gardalor.Tests
                     Assert.Equal(FragmentTypes.Normal, records.SegmentsInTimeRange[0].FragmentType);
                     Assert.Equal(new[] { "14:30", "14:40", "14:50" }, panel.ScaleVm.ScaleLabels.Select(l => l.Text));
 
-                    // Ten minutes on 12-03 are a second a pixel: Parking's motion fragments of 08:04 and 08:05 stay apart, a pixel wide.
+                    // Ten minutes on 12-03 are a second a division: Parking's motion fragments of 08:04 and 08:05 stay apart, a second long.
                     panel.SetTimeRange(Utc(3, 8), Utc(3, 8, 10));
                     var motion = (TimelineSegmentLayerVm)panel.Tracks.Single(t => t.CameraName == "Parking").Layers[1];
                     Assert.True(WaitFor(() => motion.SegmentsInTimeRange.Count == 2));
