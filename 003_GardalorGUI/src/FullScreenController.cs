@@ -54,9 +54,15 @@ namespace Gardalor.GUI
             VideoViewerPresented?.Invoke(this, new VideoViewerPresentedEventArgs(element));
         }
 
+        /// <summary>
+        /// Hides the presented element and closes the full screen as Escape does, whoever asks.
+        /// </summary>
         public void Hide()
         {
+            if (PresentedUiElement == null)
+                return;
             HideElement();
+            FullScreenClosed?.Invoke();
         }
 
         public void Dispose()
@@ -67,14 +73,6 @@ namespace Gardalor.GUI
             FullScreenClosed = null;
             VideoViewerPresented = null;
             PresentedElementHidden = null;
-        }
-
-        private void CloseByUser()
-        {
-            if (PresentedUiElement == null)
-                return;
-            HideElement();
-            FullScreenClosed?.Invoke();
         }
 
         private void HideElement()
@@ -149,14 +147,14 @@ namespace Gardalor.GUI
             if (_closeOnEscape && e.Key == Key.Escape && PresentedUiElement != null)
             {
                 e.Handled = true;
-                CloseByUser();
+                Hide();
             }
         }
 
         private void ContainerOnIsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if (_autoHide && !(bool)e.NewValue && PresentedUiElement != null && _container.Visibility == Visibility.Visible)
-                CloseByUser();
+                Hide();
         }
     }
 }

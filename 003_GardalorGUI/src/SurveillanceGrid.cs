@@ -28,6 +28,8 @@ namespace Gardalor.GUI
 
         private int _fullScreenPlaceIndex = -1;
 
+        private Window _keysWindow;
+
         private bool _isLoadingEnabled;
 
         private IFullScreenController _fullScreenController;
@@ -572,21 +574,25 @@ namespace Gardalor.GUI
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            Window window = Window.GetWindow(this);
-            if (window != null)
+            OnUnloaded(sender, e);
+            _keysWindow = Window.GetWindow(this);
+            if (_keysWindow != null)
             {
-                window.PreviewKeyDown += WindowOnPreviewKeyDown;
-                window.PreviewKeyDown += OnWindowPreviewKeyDownForSelection;
+                _keysWindow.PreviewKeyDown += WindowOnPreviewKeyDown;
+                _keysWindow.PreviewKeyDown += OnWindowPreviewKeyDownForSelection;
             }
         }
 
+        /// <summary>
+        /// Unloaded приходит, когда сетка уже вне окна, поэтому обработчики снимаются с окна, к которому их присоединили.
+        /// </summary>
         private void OnUnloaded(object sender, RoutedEventArgs e)
         {
-            Window window = Window.GetWindow(this);
-            if (window != null)
+            if (_keysWindow != null)
             {
-                window.PreviewKeyDown -= WindowOnPreviewKeyDown;
-                window.PreviewKeyDown -= OnWindowPreviewKeyDownForSelection;
+                _keysWindow.PreviewKeyDown -= WindowOnPreviewKeyDown;
+                _keysWindow.PreviewKeyDown -= OnWindowPreviewKeyDownForSelection;
+                _keysWindow = null;
             }
         }
 
@@ -598,18 +604,21 @@ namespace Gardalor.GUI
             }
 
             bool backwards = Keyboard.Modifiers.HasFlag(ModifierKeys.Shift);
-            int next = _selectedPlaceIndex + (backwards ? -1 : 1);
-            if (next < 0 || next >= GridType.TypeCapacity())
+            int step = backwards ? -1 : 1;
+            for (int next = _selectedPlaceIndex + step; next >= 0 && next < GridType.TypeCapacity(); next += step)
             {
-                ViewerSelectionIndexExceeded?.Invoke(!backwards);
-                return;
+                if (TrySelectViewer(next))
+                {
+                    return;
+                }
             }
 
-            TrySelectViewer(next);
+            ViewerSelectionIndexExceeded?.Invoke(!backwards);
         }
 
         public virtual void Dispose()
         {
+            OnUnloaded(this, null);
             TurnOffFullScreenMode();
             FullScreenController = null;
             foreach (int placeIndex in _cellConfigs.Keys.ToList())

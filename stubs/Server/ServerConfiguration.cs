@@ -269,7 +269,8 @@ namespace Server
 
         public User FindUser(AuthInfo authInfo)
         {
-            if (authInfo == null || authInfo.UserType != UserType.ServerUser)
+            // A cloud session's requests are served for the user that the cloud sign-in accepts.
+            if (authInfo == null || (authInfo.UserType != UserType.ServerUser && authInfo.UserType != UserType.Cloud))
             {
                 return null;
             }

@@ -21,17 +21,20 @@ namespace Gardalor.Tests
     {
         private static readonly Guid Entrance = new Guid("04456930-cb02-4b12-9e0f-7f15c7b89d8e");
 
-        [Fact]
-        public void TheDoorphoneViewersParametersPlayTheMicrophoneOnTheDoorphoneInTheCodecTheServerLearntFromIt()
+        [Theory]
+        [InlineData(UserType.ServerUser, AuthenticationMode.LocalServer)]
+        [InlineData(UserType.ClientCloudUser, AuthenticationMode.Cloud)]
+        public void TheDoorphoneViewersParametersPlayTheMicrophoneOnTheDoorphoneInTheCodecTheServerLearntFromIt(UserType userType, AuthenticationMode mode)
         {
             var authentication = new UserAuthenticationService();
             Support.AuthBase.Initialize(authentication);
             var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, authentication);
-            var credentials = new Credentials("127.0.0.1", 8080, NetworkProtocol.Unencrypted, "admin", MD5Helper.MD5HashWithCheckEmpty("admin"),
-                UserType.ServerUser, AuthenticationMode.LocalServer);
-            server.ConfigController.SetCommonConfig(server.ClientLibServicesFabric
-                .CreateSingleUserConfigProvider(new ServerUrls(credentials.GetServerUrls()), credentials.GetAuthInfo())
-                .GetSingleUserConfig(ClientsConfigPriority.NetworkHighLocalLow));
+            var credentials = new Credentials("127.0.0.1", 8080, NetworkProtocol.Unencrypted, "admin", MD5Helper.MD5HashWithCheckEmpty("admin"), userType, mode);
+            // A cloud start takes its configuration from the cloud sign-in, a server login from the server.
+            server.ConfigController.SetCommonConfig(mode == AuthenticationMode.Cloud
+                ? server.CloudCommonConfigReceiver.ReceiveCommonConfig(credentials).CommonConfig
+                : server.ClientLibServicesFabric.CreateSingleUserConfigProvider(new ServerUrls(credentials.GetServerUrls()), credentials.GetAuthInfo())
+                    .GetSingleUserConfig(ClientsConfigPriority.NetworkHighLocalLow));
             server.UserAuthenticationController.SaveUserPreferencesSettings(credentials);
             ClientContext.StartupInfo = new StartupInfo(new CommandLineArgs { UserConnectionProtocol = NetworkProtocol.Unencrypted });
             ClientManager.Initialize(server.ConfigController, server.RtChannelsProvider);
