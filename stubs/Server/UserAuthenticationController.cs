@@ -40,8 +40,7 @@ namespace Server
         public void SaveUserPreferencesSettings(Credentials credentials)
         {
             AuthInfo authInfo = credentials.GetAuthInfo();
-            User user = credentials.GetAuthenticationMode() == AuthenticationMode.Cloud
-                ? _configuration.FindUser(authInfo.UserName, authInfo.Password) : _configuration.FindUser(authInfo);
+            User user = _configuration.FindUser(authInfo);
             if (user == null)
                 throw new ServerNotAuthentificatedException(Strings.Common.MsgWrongAuthentificate);
 

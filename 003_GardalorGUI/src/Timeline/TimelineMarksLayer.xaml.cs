@@ -1,4 +1,3 @@
-using System.Windows;
 using System.Windows.Controls;
 
 namespace Gardalor.GUI.Timeline
@@ -8,15 +7,7 @@ namespace Gardalor.GUI.Timeline
         public TimelineMarksLayer()
         {
             InitializeComponent();
-            SizeChanged += OnSizeChanged;
-        }
-
-        private void OnSizeChanged(object sender, SizeChangedEventArgs e)
-        {
-            if (DataContext is TimelineBaseElementVm layerVm)
-            {
-                layerVm.ScaleDivisionsCount = e.NewSize.Width;
-            }
+            SizeChanged += TimelineSegmentLayer.OnLayerSizeChanged;
         }
     }
 }

@@ -12,15 +12,7 @@ namespace Gardalor.GUI.Timeline
         public TimelineScale()
         {
             InitializeComponent();
-            SizeChanged += OnSizeChanged;
-        }
-
-        private void OnSizeChanged(object sender, SizeChangedEventArgs e)
-        {
-            if (DataContext is TimelineBaseElementVm layerVm)
-            {
-                layerVm.ScaleDivisionsCount = e.NewSize.Width;
-            }
+            SizeChanged += TimelineSegmentLayer.OnLayerSizeChanged;
         }
     }
 }

@@ -11,12 +11,15 @@ namespace Gardalor.GUI.Timeline
         public TimelineSegmentLayer()
         {
             InitializeComponent();
-            SizeChanged += OnSizeChanged;
+            SizeChanged += OnLayerSizeChanged;
         }
 
-        private void OnSizeChanged(object sender, SizeChangedEventArgs e)
+        /// <summary>
+        /// Деления шкалы слоя или шкалы времени - пиксели ее ширины.
+        /// </summary>
+        internal static void OnLayerSizeChanged(object sender, SizeChangedEventArgs e)
         {
-            if (DataContext is TimelineBaseElementVm layerVm)
+            if ((sender as FrameworkElement)?.DataContext is TimelineBaseElementVm layerVm)
             {
                 layerVm.ScaleDivisionsCount = e.NewSize.Width;
             }
