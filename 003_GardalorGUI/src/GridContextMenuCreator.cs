@@ -68,7 +68,11 @@ namespace Gardalor.GUI
             result.Add(new MenuAction(3, 15, behavior)
             {
                 Header = Localization.Strings.GUI.CrossCameraTracking.CrossCameraTrackingText,
-                Command = new RelayCommand(_ => GridsController.StartCrossCameraTracking(behavior.GetPlaceIndex()))
+                Command = new RelayCommand(_ =>
+                {
+                    GridsController.TurnOffFullScreenMode();
+                    GridsController.StartCrossCameraTracking(behavior.GetPlaceIndex());
+                })
             });
 
             CalendarVm markTimeProvider = gridMenuActionsInitParams?.ArchiveMarkTimeProvider;

@@ -16,7 +16,7 @@ namespace Gardalor.GUI
     /// Сетка ячеек с видеовьюерами: раскладка, выбор, перестановка, полноэкранный режим.
     /// Вьюер ячейки создает наследник.
     /// </summary>
-    public abstract class SurveillanceGrid : UserControl, ISurveillanceGridEx
+    public abstract class SurveillanceGrid : UserControl, ISurveillanceGridEx, IViewersGrid
     {
         protected readonly IArchiveEpisodesGuiService _archiveEpisodesGuiService;
 
@@ -414,7 +414,7 @@ namespace Gardalor.GUI
         {
             foreach (int placeIndex in _cellConfigs.Keys.ToList())
             {
-                VideoViewer viewer = ViewersGrid.FindVideoViewer(placeIndex);
+                VideoViewer viewer = placeIndex == _fullScreenPlaceIndex ? _fullScreenViewer : ViewersGrid.FindVideoViewer(placeIndex);
                 IChannelDescription channelDescription = GridConfigsProvider.TryGetChannelDescription(_cellConfigs[placeIndex].ChannelGuid);
                 if (viewer == null || channelDescription == null)
                 {
@@ -467,9 +467,22 @@ namespace Gardalor.GUI
                     gridCellConfig.ChannelGuid,
                     channelDescription,
                     channelDescription.IsUseDeviceArchive,
-                    new ViewerPlaceFinder(viewer, ViewersGrid))
+                    new ViewerPlaceFinder(viewer, this))
                 ?? new List<MenuAction>();
             return settings;
+        }
+
+        /// <summary>
+        /// Место вьюера; вьюер на весь экран стоит на месте ячейки, из которой открыт.
+        /// </summary>
+        int IViewersGrid.FindVideoViewerIndex(VideoViewer viewer)
+        {
+            return viewer != null && viewer == _fullScreenViewer ? _fullScreenPlaceIndex : ViewersGrid.FindVideoViewerIndex(viewer);
+        }
+
+        int IViewersGrid.FindGridCellStubIndex(GridCellStub gridCellStub)
+        {
+            return ViewersGrid.FindGridCellStubIndex(gridCellStub);
         }
 
         protected virtual void WindowOnPreviewKeyDown(object sender, KeyEventArgs keyEventArgs)
@@ -496,6 +509,11 @@ namespace Gardalor.GUI
 
         private void RemoveViewer(int placeIndex)
         {
+            if (placeIndex == _fullScreenPlaceIndex)
+            {
+                TurnOffFullScreenMode();
+            }
+
             VideoViewer viewer = ViewersGrid.FindVideoViewer(placeIndex);
             _cellConfigs.Remove(placeIndex);
             if (placeIndex == _selectedPlaceIndex)

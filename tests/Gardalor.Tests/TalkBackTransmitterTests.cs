@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Gardalor.ClientServer;
 using Gardalor.ClientServer.ClientLib;
@@ -38,6 +40,9 @@ namespace Gardalor.Tests
             server.UserAuthenticationController.SaveUserPreferencesSettings(credentials);
             ClientContext.StartupInfo = new StartupInfo(new CommandLineArgs { UserConnectionProtocol = NetworkProtocol.Unencrypted });
             ClientManager.Initialize(server.ConfigController, server.RtChannelsProvider);
+            // A fresh start has learnt no codec and made no transmitter yet, so each row asks the codec for itself.
+            foreach (string cache in new[] { "DynamicOutputCodecsMapCache", "ChannelsOutputSoundTransmitters" })
+                ((IDictionary)typeof(OutputSoundTransmitter).GetField(cache, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 
             OutputSoundTransmitter transmitter = new DoorphoneRtViewerInitParams(null)
             {

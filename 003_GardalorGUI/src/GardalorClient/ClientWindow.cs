@@ -26,12 +26,14 @@ using Gardalor.RealTimeFrameProviding;
 using Gardalor.GUI.Security.DigitalSignature;
 using Gardalor.GUI.SelfDiagnostics;
 using Gardalor.GUI.SelfDiagnostics.Notifiers;
+using Gardalor.GUI.Timeline;
 using Gardalor.SelfDiagnostics.Issues;
 using Gardalor.GUI.Videowall;
 using GUISDK;
 using GUISDK.GuiEngine;
 using GUISDK.Helpers;
 using GUISDK.SidePanel;
+using GUISDK.Themes;
 using Localization;
 using Macroscop;
 
@@ -335,6 +337,14 @@ namespace Gardalor.GUI.GardalorClient
 
             var centralArea = new Grid();
             centralArea.Children.Add(_gridArea);
+            var timelinePanelContainer = new StackPanel();
+            var archiveManipulatorContainer = new Grid { HorizontalAlignment = HorizontalAlignment.Right };
+            archiveManipulatorContainer.Children.Add(new Border { Opacity = StyleDictionary.ComponentOpacity, Background = StyleDictionary.AlmostBlackBrushClient });
+            centralArea.Children.Add(new StackPanel
+            {
+                VerticalAlignment = VerticalAlignment.Bottom,
+                Children = { timelinePanelContainer, archiveManipulatorContainer }
+            });
             if (_lPanel.NullableCentralContent is UIElement centralContainer)
                 centralArea.Children.Add(centralContainer);
             centralArea.Children.Add(fullScreenContainer);
@@ -355,7 +365,7 @@ namespace Gardalor.GUI.GardalorClient
             layout.Children.Add(centralArea);
             Content.Content = layout;
 
-            InitializeGrids();
+            InitializeGrids(timelinePanelContainer, archiveManipulatorContainer);
             ConnectInputControllers();
             _multiMonitorsController.MonitorEventReceived += OnMonitorEventReceived;
 
@@ -411,11 +421,15 @@ namespace Gardalor.GUI.GardalorClient
             }
         }
 
-        private void InitializeGrids()
+        private void InitializeGrids(Panel timelinePanelContainer, Panel archiveManipulatorContainer)
         {
             _gridsController = new GridsController(_guardController, _multiMonitorsController, new VideoFrameExtractor(), new HelpConstructor(),
                 _fullScreenController, _archiveFramesReceiverFabric, _analyseSystemFabric, _viewerTitleParameters, _archiveEventsReader,
-                _productTypeServicesProvider, _clientConfigsPath, _userAuthenticationService);
+                _productTypeServicesProvider, _clientConfigsPath, _userAuthenticationService)
+            {
+                TimelinePanelPresenter = new PanelPresenter<TimelinePanel>(timelinePanelContainer),
+                ArchiveManipulatorPresenter = new PanelPresenter<ArchiveManipulatorView>(archiveManipulatorContainer)
+            };
             _gridsController.GridPlaced += grid => _gridArea.Content = grid;
             _gridsController.GridPlaced += SubscribeInteractiveSearch;
             _gridsController.ViewConfigChanged += RaiseChannelsConfigChanged;

@@ -123,6 +123,11 @@ namespace Gardalor.GUI.Grids
             {
                 Unsubscribe(oldGrid as ISurveillanceGrid);
                 oldGrid.Dispose();
+                if (oldGrid is ArchiveGrid)
+                {
+                    GridsController.TimelinePanelPresenter.Hide();
+                    GridsController.ArchiveManipulatorPresenter.Hide();
+                }
             }
 
             SurveillanceGrid grid;
@@ -152,7 +157,11 @@ namespace Gardalor.GUI.Grids
                     grid = new ArchiveGrid(_gridConfigsProvider, _archiveExportService, _archiveIntervalsProvider,
                         new ArchiveViewerPresentationFabric(_archiveFramesReceiverFabric, _channelsConfigReader, _multiServerConfigReader),
                         new VideoFrameExtractor(), _commonConfigReader, _archiveEventsReader, _digitalSignatureService, ArchiveDigitalSignatureProvider,
-                        PluginClientToolSet, _timeZoneSettingsProvider, _archiveEpisodesGuiService, _userAuthenticationService);
+                        PluginClientToolSet, _timeZoneSettingsProvider, _archiveEpisodesGuiService, _userAuthenticationService)
+                    {
+                        TimelinePanelPresenter = GridsController.TimelinePanelPresenter,
+                        ArchiveManipulatorPresenter = GridsController.ArchiveManipulatorPresenter
+                    };
                     break;
                 case GridModes.Alarm:
                     grid = new AlarmGrid(_gridConfigsProvider, _archiveExportService, _archiveEpisodesGuiService, _alarmGridParameters)
