@@ -829,6 +829,14 @@ namespace Gardalor.GUI
         }
 
         /// <summary>
+        /// Пункты меню, перестроенные сеткой, получают тот же календарь, что и при создании вьюера.
+        /// </summary>
+        protected override GridMenuActionsInitParams CreateMenuActionsInitParams()
+        {
+            return new GridMenuActionsInitParams { ArchiveMarkTimeProvider = this._calendarVm };
+        }
+
+        /// <summary>
         /// Создает экземпляр <see cref="VideoViewer"/>
         /// </summary>
         /// <param name="gridCellConfig">Параметры ячейки.</param>

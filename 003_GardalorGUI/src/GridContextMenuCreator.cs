@@ -206,6 +206,7 @@ namespace Gardalor.GUI
                 {
                     popup.IsOpen = false;
                     menuAction.ChannelId = selectedChannelId;
+                    menuAction.IsChecked = true;
                     ActiveChannelSwitchChannel(menuAction);
                 };
                 popup.Child = new ChannelSelectorForCell { DataContext = selectorVm };

@@ -9,6 +9,7 @@ using Gardalor.GUI.ArchiveMarks;
 using Gardalor.GUI.InputControllers;
 using Gardalor.GUI.IssueNotification;
 using Gardalor.GUI.LocalViews;
+using GUISDK.DragAndDrop;
 
 namespace Gardalor.GUI
 {
@@ -462,7 +463,7 @@ namespace Gardalor.GUI
             var settings = viewer.Settings;
             settings.UseContextMenu = GridConfigsProvider.CanWorkWithCell;
             settings.MenuActions = GridContextMenuCreator?.GetVideoViewerMenuActions(
-                    new GridMenuActionsInitParams(),
+                    CreateMenuActionsInitParams(),
                     gridCellConfig.Mode,
                     gridCellConfig.ChannelGuid,
                     channelDescription,
@@ -470,6 +471,14 @@ namespace Gardalor.GUI
                     new ViewerPlaceFinder(viewer, this))
                 ?? new List<MenuAction>();
             return settings;
+        }
+
+        /// <summary>
+        /// Параметры, с которыми сетка просит пункты меню вьюера.
+        /// </summary>
+        protected virtual GridMenuActionsInitParams CreateMenuActionsInitParams()
+        {
+            return new GridMenuActionsInitParams();
         }
 
         /// <summary>
@@ -556,7 +565,7 @@ namespace Gardalor.GUI
                 DragDrop.DoDragDrop(viewer, new DataObject(typeof(VideoViewer), viewer), DragDropEffects.Move);
                 ViewerDraggingEnd?.Invoke();
             };
-            viewer.Drop += (sender, args) => OnDrop(ViewersGrid.FindVideoViewerIndex(viewer), args);
+            viewer.Drop += (sender, args) => OnDrop(((IViewersGrid)this).FindVideoViewerIndex(viewer), args);
         }
 
         private void OnDrop(int placeIndex, DragEventArgs args)
@@ -584,9 +593,9 @@ namespace Gardalor.GUI
                 return;
             }
 
-            if (args.Data.GetData(typeof(Guid)) is Guid channelId)
+            if (args.Data.GetData(typeof(DragAndDropableItem)) is DragAndDropableItem droppedItem)
             {
-                DragAndDroppedToPlace?.Invoke(placeIndex, channelId);
+                DragAndDroppedToPlace?.Invoke(placeIndex, droppedItem.Id);
             }
         }
 
