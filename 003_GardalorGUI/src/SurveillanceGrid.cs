@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 using Gardalor.Config;
 using Gardalor.GUI.ArchiveMarks;
 using Gardalor.GUI.InputControllers;
@@ -500,7 +501,8 @@ namespace Gardalor.GUI
 
         private GridCellStub CreateGridCellStub(int placeIndex)
         {
-            var gridCellStub = new GridCellStub();
+            // A transparent background lets the empty cell take right-clicks and drops.
+            var gridCellStub = new GridCellStub { Background = Brushes.Transparent };
             List<MenuAction> menuActions = GridContextMenuCreator?.GetGridCellStubMenuActions(new GridCellStubPlaceFinder(gridCellStub, ViewersGrid));
             if (menuActions != null && menuActions.Count > 0)
             {

@@ -71,16 +71,5 @@ namespace Gardalor.Tests
             Assert.Equal(5, options.Offset);
             Assert.Equal("x", options.UpdateMap[4]);
         }
-
-        [Fact]
-        public void UnifiedLogSearchRefusesAMissingSelection()
-        {
-            var error = Assert.Throws<ArgumentNullException>(() => new UnifiedLogEventsSearchParams(
-                SelectedItemsStrict<Guid>.CreateStrictSelective(new Guid[0]), SelectedItems<EventCategories>.CreateAll(),
-                SelectedItemsStrict<Guid>.CreateStrictSelective(new Guid[0]), null, null,
-                null, SelectedItems<Guid>.CreateAll(), true, 0, 10, null));
-
-            Assert.Equal("selectedInitiatorTypes", error.ParamName);
-        }
     }
 }

@@ -64,6 +64,33 @@ namespace Gardalor.Tests
         }
 
         [Fact]
+        public void CellSelectorMarksTheCellsCameraWithoutReportingItAndReportsThePick()
+        {
+            var entrance = Channel("Entrance");
+            var parking = Channel("Parking");
+            var building = new SecObject { Id = Guid.NewGuid(), Name = "Building" };
+            building.channels.Add(parking);
+            var root = new SecObject { Id = Guid.NewGuid(), Name = "Root" };
+            root.channels.Add(entrance);
+            root.childObjects.Add(building);
+
+            // As the cell menu's popup builds it: the tree, then the cell's own camera marked.
+            var selector = new Gardalor.GUI.Grids.ContextMenu.ChannelSelectorForCellVm(root, new List<Guid> { entrance.Id, parking.Id }, entrance.Id);
+            var picked = new List<Guid>();
+            selector.ChannelSelected += picked.Add;
+            var tree = new Tree();
+            selector.BuildChannelTree(tree);
+            selector.SelectInitialChannel();
+
+            var top = (CheckableChannelTreeViewModel)tree.TopVisibleNode;
+            Assert.True(top.GetNodeById(entrance.Id).IsSelected);
+            Assert.Empty(picked);
+
+            top.GetNodeById(parking.Id).IsSelected = true;
+            Assert.Equal(new[] { parking.Id }, picked);
+        }
+
+        [Fact]
         public void CameraTimeZoneIsTheZoneOfItsServerUnlessTheClientZoneIsForced()
         {
             var otherZone = TimeZoneInfo.GetSystemTimeZones().First(zone => zone.BaseUtcOffset != TimeZoneInfo.Local.BaseUtcOffset);

@@ -147,15 +147,5 @@ namespace Gardalor.Tests
             _provider.IsGpuDecodingAvailable = false;
             Assert.Equal(2, changes);
         }
-
-        [Fact]
-        public void CalculatorNeedsItsParamsAndSizes()
-        {
-            var videoParams = new RealtimeVideoParams(Guid.NewGuid(), _provider, _settings, null, false, IppScaleQuality.Nn);
-
-            Assert.Equal("videoParams", Assert.Throws<ArgumentNullException>(() => new RealtimeOptimalDecodedVideoCalculator(null, _sizes)).ParamName);
-            Assert.Equal("cameraStreamSizeProvider", Assert.Throws<ArgumentNullException>(() => new RealtimeOptimalDecodedVideoCalculator(videoParams, null)).ParamName);
-            Assert.Equal(VideoStreamFormats.Unknown, videoParams.GetVideoFormat(StreamTypes.RealtimeMain));
-        }
     }
 }

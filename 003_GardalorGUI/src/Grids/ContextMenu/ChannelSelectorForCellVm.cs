@@ -13,6 +13,7 @@ namespace Gardalor.GUI.Grids.ContextMenu
         private readonly ISecObjectDescription _rootSecObject;
         private readonly List<Guid> _allowedChannels;
         private readonly Guid _initialChannelId;
+        private bool _isSelectingInitialChannel;
 
         public event Action<Guid> ChannelSelected;
 
@@ -21,7 +22,13 @@ namespace Gardalor.GUI.Grids.ContextMenu
             _rootSecObject = rootSecObject;
             _allowedChannels = allowedChannels;
             _initialChannelId = initialChannelId;
-            _treeBuilder.ChannelSelected += node => ChannelSelected?.Invoke(node.Description.Id);
+            _treeBuilder.ChannelSelected += node =>
+            {
+                if (!_isSelectingInitialChannel)
+                {
+                    ChannelSelected?.Invoke(node.Description.Id);
+                }
+            };
         }
 
         public void BuildChannelTree(IExtendedTree tree)
@@ -31,7 +38,10 @@ namespace Gardalor.GUI.Grids.ContextMenu
 
         public void SelectInitialChannel()
         {
+            // Marks the cell's own camera in the tree; that is no pick of the user.
+            _isSelectingInitialChannel = true;
             _treeBuilder.SetSelectedNode(_treeBuilder.TopVisibleNode?.GetNodeById(_initialChannelId), true);
+            _isSelectingInitialChannel = false;
         }
 
         public void Dispose()
