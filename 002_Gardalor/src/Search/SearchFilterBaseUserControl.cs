@@ -55,6 +55,7 @@ namespace Gardalor.Search
 
         protected override void OnClosing(CancelEventArgs e)
         {
+            base.OnClosing(e);
             switch (_closePanelResult)
             {
                 case ApplyOrCancelPanel.ModalResult.Ok:
