@@ -173,16 +173,20 @@ namespace Gardalor.GUI.Action_
                 // Calling Begin and then End at once blocks until the stream is ready, so the
                 // whole exchange runs synchronously on the UI thread.
                 IAsyncResult r = req.BeginGetRequestStream(null, null);
-                Stream reqStream = req.EndGetRequestStream(r);
                 byte[] bs = System.Text.Encoding.UTF8.GetBytes(post);
-                reqStream.Write(bs, 0, bs.Length);
-                reqStream.Close();
+                using (Stream reqStream = req.EndGetRequestStream(r))
+                {
+                    reqStream.Write(bs, 0, bs.Length);
+                }
 
                 r = req.BeginGetResponse(null, null);
 
-                HttpWebResponse response = req.EndGetResponse(r) as HttpWebResponse;
-                StreamReader sr = new StreamReader(response.GetResponseStream(), code_page);
-                String json = sr.ReadToEnd();
+                String json;
+                using (HttpWebResponse response = req.EndGetResponse(r) as HttpWebResponse)
+                using (StreamReader sr = new StreamReader(response.GetResponseStream(), code_page))
+                {
+                    json = sr.ReadToEnd();
+                }
                 // Quotes and surrounding whitespace are trimmed, so a JSON value written as "abc"
                 // is stored as abc.
                 m_access_token = SimpleJsonParser.GetJsonValue(json, "access_token").Trim("\"\t\r\n ".ToCharArray());
@@ -211,7 +215,10 @@ namespace Gardalor.GUI.Action_
                 // error text instead of the generic exception message.
                 if (ep.Response != null)
                 {
-                    errMsg = new StreamReader(ep.Response.GetResponseStream(), code_page).ReadToEnd();
+                    using (StreamReader esr = new StreamReader(ep.Response.GetResponseStream(), code_page))
+                    {
+                        errMsg = esr.ReadToEnd();
+                    }
                 }
 
                 HtmlElement ele = webOAUTH.Document.GetElementById("eas_auth_desc");
