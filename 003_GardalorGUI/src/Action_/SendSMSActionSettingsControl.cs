@@ -311,8 +311,15 @@ namespace Gardalor.GUI.Action_
         {
             // Edits go into resultModem, which is the passed modem itself when editing or a fresh
             // object when adding. The method returns resultModem only when the dialog closes with
-            // a true result. Otherwise it returns the argument, which is null when adding.
+            // a true result. Otherwise it returns the argument, which is null when adding, with its
+            // original values put back when editing.
             var resultModem = modem ?? new SendSMSAction.GSMModem();
+            var savedModelName = resultModem.modelName;
+            var savedPortName = resultModem.portName;
+            var savedBaudRate = resultModem.baudRate;
+            var savedParity = resultModem.parity;
+            var savedDataBits = resultModem.dataBits;
+            var savedStopBits = resultModem.stopBits;
 
             // The title tells adding apart from editing. The window is shown modally, stays on top
             // and sizes itself to its content.
@@ -759,7 +766,18 @@ namespace Gardalor.GUI.Action_
             if (settingsWindow.ShowDialog() == true)
                 return resultModem;
             else
+            {
+                if (modem != null)
+                {
+                    modem.modelName = savedModelName;
+                    modem.portName = savedPortName;
+                    modem.baudRate = savedBaudRate;
+                    modem.parity = savedParity;
+                    modem.dataBits = savedDataBits;
+                    modem.stopBits = savedStopBits;
+                }
                 return modem;
+            }
         }
     }
 }
