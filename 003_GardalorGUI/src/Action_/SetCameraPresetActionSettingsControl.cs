@@ -49,7 +49,10 @@ namespace Gardalor.GUI.Action_
             if (action.PresetIndex != -1)
                 portInput.Text = action.PresetIndex.ToString(System.Globalization.CultureInfo.InvariantCulture);
             else
+            {
+                action.PresetIndex = 1;
                 portInput.Text = 1.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            }
 
 
             portInput.TextChanged += (snd, e) =>
