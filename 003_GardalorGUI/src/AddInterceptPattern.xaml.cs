@@ -535,9 +535,8 @@ namespace Gardalor.GUI
                             }
                     }
                 }   
-                // The dirty rect is right - left by bottom - top, one pixel smaller than the
-                // painted range, so the last column and row may refresh only on a later update.
-                _source.AddDirtyRect(new Int32Rect(left, top, right-left, bottom-top));
+                // The dirty rect covers the whole painted range, with right and bottom included.
+                _source.AddDirtyRect(new Int32Rect(left, top, right-left+1, bottom-top+1));
             }
             finally
             {
@@ -549,8 +548,10 @@ namespace Gardalor.GUI
         {
             var x = (int) e.GetPosition(MaskImg).X;
             var y = (int) e.GetPosition(MaskImg).Y;
-            // The mask index comes straight from the mouse position with no clamp, so the point
-            // must lie inside the 180x320 image.
+            // The mask index comes straight from the mouse position with no clamp, so a point
+            // outside the image is ignored.
+            if (x < 0 || y < 0 || y >= _drawMask.GetLength(0) || x >= _drawMask.GetLength(1))
+                return;
             var mask = _drawMask[y, x];
             if (mask == BlockBackground || mask == BlockContour)
                 return;
@@ -564,12 +565,12 @@ namespace Gardalor.GUI
             try
             {
                 var pBackBuffer = _source.BackBuffer;
-                // The loops are limited by the displayed size minus one, so the last row and
-                // column of the image are never filled.
-                for (var i = 0; i < height -1; i++)
+                // The loops are limited by the displayed size, so every row and column of the
+                // image is filled.
+                for (var i = 0; i < height; i++)
                 {
                     var pRow = (byte*) (pBackBuffer + i*_source.BackBufferStride);
-                    for (var j = 0; j < width -1; j++)
+                    for (var j = 0; j < width; j++)
                     {
                         if (_drawMask[i, j] == mask)
                         {
@@ -666,10 +667,6 @@ namespace Gardalor.GUI
             {
                 if (!CheckIndexation())
                     return;
-                // The Car type marks the file-loaded state for Add_Click and for the visibility
-                // reset; it is set before the dialog, so it stays set even if the load is
-                // cancelled.
-                _drawType = PossibleClasses.Car;
                 var fileDialog = new OpenFileDialog
                 {
                     FileName = "",
@@ -695,6 +692,9 @@ namespace Gardalor.GUI
                         var resBitmap = PreparePattern(initBitmap, Rect.Empty);
                         if (resBitmap == null)
                             return;
+                        // The Car type marks the file-loaded state for Add_Click and for the
+                        // visibility reset; it is set only once the prepared image is accepted.
+                        _drawType = PossibleClasses.Car;
                         MaskImg.Source = resBitmap;
                         MaskImg.Stretch = Stretch.Fill;
                         // The file image is analysed as Human and not as drawn by the user.
