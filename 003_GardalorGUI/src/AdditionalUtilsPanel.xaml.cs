@@ -247,42 +247,41 @@ namespace Gardalor.GUI
 			RaiseClose();
 			
 			this._isArchiveEpisodeJournalOpen = true;
-			_archiveEpisodeJournalVm = new ArchiveEpisodeJournalVm(
-				_archiveViewerVmFactory,
-				_archiveEpisodesGuiService);
+			if (_wnd == null)
+				_archiveEpisodeJournalVm = new ArchiveEpisodeJournalVm(
+					_archiveViewerVmFactory,
+					_archiveEpisodesGuiService);
 			
 			
-			using (var journal = new ArchiveEpisodesJournal())
+			if (_wnd == null)
 			{
+				var journal = new ArchiveEpisodesJournal();
 				journal.DataContext = _archiveEpisodeJournalVm;
-
-				if (_wnd == null)
+				_wnd = new McStyledWindow()
 				{
-					_wnd = new McStyledWindow()
-					{
-						MinWidth = _windowPresenter.MinWidth, 
-						MinHeight = _windowPresenter.MinHeight, 
-						WindowState = WindowState.Maximized, 
-						Content = journal,
-						Title = Strings.GUI.ToolPanel.ArchiveEpisodes,
-						Owner = AncestorHelper.FindActiveWindow()
-					};
-					
-					_wnd.Closing += OnClosingArchiveEpisodeJournal;
-					_wnd.SetValue(WindowStyleDependencyObject.MinimizeEnabledProperty, false);
+					MinWidth = _windowPresenter.MinWidth, 
+					MinHeight = _windowPresenter.MinHeight, 
+					WindowState = WindowState.Maximized, 
+					Content = journal,
+					Title = Strings.GUI.ToolPanel.ArchiveEpisodes,
+					Owner = AncestorHelper.FindActiveWindow()
+				};
+				
+				_wnd.Closing += OnClosingArchiveEpisodeJournal;
+				_wnd.SetValue(WindowStyleDependencyObject.MinimizeEnabledProperty, false);
 
-					_wnd.Show();
-				}
-				else
-				{
-					_wnd?.Activate();
-				}
+				_wnd.Show();
+			}
+			else
+			{
+				_wnd?.Activate();
 			}
 		}
 
 		private void OnClosingArchiveEpisodeJournal(object sender, CancelEventArgs e)
 		{
 			_wnd.Closing -= OnClosingArchiveEpisodeJournal;
+			(_wnd.Content as IDisposable)?.Dispose();
 			_wnd.Owner.Activate();
 			_wnd = null;
 			e.Cancel = false;
