@@ -34,6 +34,7 @@ namespace Gardalor.GUI
                 // The list box shows this local copy while the channel keeps its own Alerts list;
                 // every add, delete and move below edits both so their order stays the same.
                 tours.Clear();
+                _loadedAlert = null;
 
                 // Throws if the assigned channel is null, since chDef.Alerts is read without a
                 // check.
@@ -425,6 +426,7 @@ namespace Gardalor.GUI
             if (e.AddedItems == null || e.AddedItems.Count == 0)
             {
                 this.DataContext = null;
+                _loadedAlert = null;
                 if (_activeSettingsEditor != null)
                     _activeSettingsEditor.LoadParams(null);
                 return;
