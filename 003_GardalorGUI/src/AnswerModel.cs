@@ -10,6 +10,13 @@ namespace Gardalor.GUI
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
+        private void RaisePropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(propertyName));
+        }
+
         private int _answerNumber;
 
         public int AnswerNumber
@@ -18,10 +25,10 @@ namespace Gardalor.GUI
             set
             {
                 _answerNumber = value;
-                PropertyChanged(this, new PropertyChangedEventArgs("AnswerNumber"));
+                RaisePropertyChanged("AnswerNumber");
 
                 if (_answerNumber > 0)
-                    PropertyChanged(this, new PropertyChangedEventArgs("CanSend"));
+                    RaisePropertyChanged("CanSend");
             }
         }
 
@@ -38,7 +45,7 @@ namespace Gardalor.GUI
             set
             {
                 _answerComment = value;
-                PropertyChanged(this, new PropertyChangedEventArgs("AnswerComment"));
+                RaisePropertyChanged("AnswerComment");
             }
         }
 
@@ -81,10 +88,14 @@ namespace Gardalor.GUI
                 var byteArray = Encoding.UTF8.GetBytes(postData);
                 request.ContentType = "application/x-www-form-urlencoded";
                 request.ContentLength = byteArray.Length;
-                var dataStream = request.GetRequestStream();
+                using (var dataStream = request.GetRequestStream())
+                {
+                    dataStream.Write(byteArray, 0, byteArray.Length);
+                }
 
-                dataStream.Write(byteArray, 0, byteArray.Length);
-                dataStream.Close();
+                using (request.GetResponse())
+                {
+                }
                 return true;
             }
             catch (Exception ex)
