@@ -101,5 +101,24 @@ namespace Gardalor.Tests
             Assert.Equal("Entrance,1,30,2,Archive present,No archive,", lines[1]);
             Assert.Equal("Archive present", info.ArchivedDays[0].ToString());
         }
+
+        [Fact]
+        public void ExportKeepsAChannelNameWithACommaInItsOwnCell()
+        {
+            var info = new DetailedArchiveChannelInfo
+            {
+                ChannelName = "Gate 2, north",
+                MinArchiveDepthFromSettingsInDay = 1,
+                MaxArchiveDepthFromSettingsInDay = 30,
+                RealArchiveDepthInDays = 1
+            };
+            info.ArchivedDays.Add(new ArchivedDay { DateTime = new DateTime(2026, 12, 1), ArchiveDayStatus = ArchiveDayStatus.IsArchiveExists });
+
+            var csv = new ExportHelper().PrepareDataForExport(
+                new List<DetailedArchiveChannelInfo> { info }, new DateTime(2026, 12, 1), new DateTime(2026, 12, 1));
+
+            var lines = csv.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal("\"Gate 2, north\",1,30,1,Archive present,", lines[1]);
+        }
     }
 }

@@ -36,7 +36,7 @@ namespace Gardalor.GUI.Archive.Report.Export
             foreach (var detailedArchiveChannelInfo in detailedArchiveChannelInfos)
             {
                 var rowStr = string.Concat(
-                    detailedArchiveChannelInfo.ChannelName, CommaSeparator,
+                    EscapeCsvCell(detailedArchiveChannelInfo.ChannelName), CommaSeparator,
                     detailedArchiveChannelInfo.MinArchiveDepthFromSettingsInDay, CommaSeparator,
                     detailedArchiveChannelInfo.MaxArchiveDepthFromSettingsInDay, CommaSeparator,
                     detailedArchiveChannelInfo.RealArchiveDepthInDays, CommaSeparator);
@@ -64,6 +64,14 @@ namespace Gardalor.GUI.Archive.Report.Export
                 ReportStrings.MinArchiveDepthFromSettingsHeader, CommaSeparator,
                 ReportStrings.MaxArchiveDepthFromSettingsHeader, CommaSeparator,
                 ReportStrings.SumOfDaysWithArchiveHeader, CommaSeparator);
+        }
+
+        private static string EscapeCsvCell(string value)
+        {
+            if (value == null || value.IndexOfAny(new[] { CommaSeparator, '"', '\r', '\n' }) < 0)
+                return value;
+
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
     }
 }
