@@ -209,8 +209,8 @@ namespace Gardalor.GUI.Archive.Report.Export
         }
 
         /// <summary>
-        /// Clears the busy flag at once. A running export still sets ExportStarted to false again
-        /// when its write returns.
+        /// Clears the busy flag at once. A running export, now cancelled, leaves ExportStarted as it
+        /// is when its write returns.
         /// </summary>
         private void OnExportStopCommand(object obj)
         {
@@ -229,20 +229,27 @@ namespace Gardalor.GUI.Archive.Report.Export
         /// </summary>
         private async void OnDisplayDateChangedCommand(object obj)
         {
-            var dateTime = DateTime.Parse(obj.ToString());
-            var utcDateTime = dateTime.Date.ToUniversalTime();
-            var intervals = await _archiveIntervalsProvider.GetArchiveIntervalsAsync(
-                _channels,
-                utcDateTime.AddMonths(-1),
-                utcDateTime.AddMonths(1));
+            try
+            {
+                var dateTime = DateTime.Parse(obj.ToString());
+                var utcDateTime = dateTime.Date.ToUniversalTime();
+                var intervals = await _archiveIntervalsProvider.GetArchiveIntervalsAsync(
+                    _channels,
+                    utcDateTime.AddMonths(-1),
+                    utcDateTime.AddMonths(1));
 
-            ArchiveDateTimeIntervals = intervals;
+                ArchiveDateTimeIntervals = intervals;
+            }
+            catch (Exception exception)
+            {
+                exception.LogHandledException("Error occured while loading archive intervals for the export");
+            }
         }
 
         /// <summary>
         /// The previous source is cancelled and replaced first, so a write still running from an
-        /// earlier start is abandoned. Closing the dialog without a file returns before tracking or
-        /// setting ExportStarted, and ExportStatus stays empty.
+        /// earlier start is abandoned. Closing the dialog without a file returns before tracking,
+        /// with ExportStarted cleared, and ExportStatus stays empty.
         /// </summary>
         private async void OnExportStartCommand(object obj)
         {
@@ -251,6 +258,7 @@ namespace Gardalor.GUI.Archive.Report.Export
                 _cancellationTokenSource.Cancel();
             }
             _cancellationTokenSource = new CancellationTokenSource();
+            var cancellationTokenSource = _cancellationTokenSource;
 
             ExportStatus = string.Empty;
             var fileNameTranslation = FileNameLocalization;
@@ -270,6 +278,8 @@ namespace Gardalor.GUI.Archive.Report.Export
             var dialogResult = _saveToFileDialogService.ShowDialog(params1);
             if (!dialogResult.IsSuccessfully)
             {
+                // A run cancelled above leaves the busy flag to this start, as it does to a stop.
+                ExportStarted = false;
                 return;
             }
 
@@ -290,9 +300,15 @@ namespace Gardalor.GUI.Archive.Report.Export
             var isSuccess = await _fileWriterService.WriteAsync(
                 dialogResult.SelectedFileName,
                 dataBytesWithBom,
-                _cancellationTokenSource.Token);
+                cancellationTokenSource.Token);
 
-            // This is reset after every write, whether it succeeded or not.
+            // A stopped or superseded run leaves the busy flag to the stop or to the newer run.
+            if (cancellationTokenSource.IsCancellationRequested)
+            {
+                return;
+            }
+
+            // This is reset after every write of the current run, whether it succeeded or not.
             ExportStarted = false;
             // FileWriterService turns errors and a cancelled write into false, so a failed or
             // stopped export ends here without the finished status.
