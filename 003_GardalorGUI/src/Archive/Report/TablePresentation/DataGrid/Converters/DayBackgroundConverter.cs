@@ -4,7 +4,7 @@
  * otherwise. For example, a Sunday with IsArchiveExists gets the hatched orange brush.
  */
 using System;
-using System.Drawing;
+using System.Windows.Media;
 using System.Windows.Data;
 using Gardalor.GUI.Archive.Report.ArchiveInfo;
 using GUISDK.Themes;
