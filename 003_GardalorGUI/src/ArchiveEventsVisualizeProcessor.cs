@@ -65,6 +65,14 @@ namespace Gardalor.GUI
                 sw.Stop();
             }
 
+            lock (_objLocker)
+            {
+                if (localRequestId != _requestId)
+                {
+                    return;
+                }
+            }
+
             var coreEvent = CoreEvent.CreateChannelEvent(channelId, ev, null, EventCategories.None);
             if (_archiveVisualizer != null && _archiveVisualizer.IsNeedVisualizeEvent(coreEvent.RawEvent.EventTime))
             {
