@@ -1183,10 +1183,12 @@ namespace Gardalor.GUI
 
                     archiveGridSyncChannel.ArcViewer.FrameDistribute(new EventArg<IFrameWithRequestId>(loadedFrame));
 
-                    if (this._framePartToVisualize != null
-                        && this._framePartToVisualize.ReqId == this._currentRequestId
-                        && this._framePartToVisualize.PlaceIndex == archiveGridSyncChannel.PlaceIndex)
+                    var framePartToVisualize = this._framePartToVisualize;
+                    if (framePartToVisualize != null
+                        && framePartToVisualize.ReqId == this._currentRequestId
+                        && framePartToVisualize.PlaceIndex == archiveGridSyncChannel.PlaceIndex)
                     {
+                        this._framePartToVisualize = null;
                         Task.Run(
                             async () =>
                                 {
@@ -1195,9 +1197,8 @@ namespace Gardalor.GUI
                                         () =>
                                             {
                                                 // показываем примитивы только после прихода кадра
-                                                archiveGridSyncChannel.ArcViewer.DrawRect(this._framePartToVisualize.Position);
+                                                archiveGridSyncChannel.ArcViewer.DrawRect(framePartToVisualize.Position);
                                             });
-                                    this._framePartToVisualize = null;
                                 });
                     }
 
