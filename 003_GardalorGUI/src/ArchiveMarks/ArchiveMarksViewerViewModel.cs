@@ -161,8 +161,8 @@ namespace Gardalor.GUI.ArchiveMarks
 		{
 			try
 			{
-				// Set while the search runs so the view can show progress; it is reset only after
-				// a successful load.
+				// Set while the search runs so the view can show progress; it is reset once the
+				// load completes or fails.
 				IsSearchStarted = true;
 				var foundArchiveMarks = await _archiveMarksFinder.FindArchiveMarksAsync(DateTimeStartUtc, DateTimeEndUtc);
 
@@ -180,6 +180,7 @@ namespace Gardalor.GUI.ArchiveMarks
 			catch (Exception exception)
 			{
 				exception.LogAll("FindArchiveMarks");
+				IsSearchStarted = false;
 			}
 		}
 
@@ -204,7 +205,7 @@ namespace Gardalor.GUI.ArchiveMarks
 			FindArchiveMarks();
 			// FindArchiveMarks is async void, so this starts while the mark search is still
 			// pending.
-			OnDisplayDateChangedCommand(DateTimeStartUtc);
+			OnDisplayDateChangedCommand(DateTimeStartUtc.ToLocalTime());
 		}
 
 		private void OnSelectionChangedCommand(object o)
