@@ -86,31 +86,30 @@ namespace Gardalor.GUI
                 var requestForConnectNotification = new ServerRequest();
                 RequestHelper.AddAuthInfo(requestForConnectNotification, authInfo);
 
-                // With routing enabled and the routed destination being the server itself, the
-                // server's own addresses go along as additional data while the request is sent to
-                // the destination addresses.
+                // With routing enabled, the server's own addresses go along as additional data
+                // while the request is sent to the destination addresses, for the connected
+                // server itself as for any other server reached through it.
                 if (ServerRouting.IsRoutingEnabled())
                 {
                     var destinationServerUrl = ServerRouting.GetDestinationServerUrls(serverId);
-                    if (destinationServerUrl.DestinationServerId.Equals(serverId))
-                    {
-                        requestForConnectNotification.GetAdditionalData().Add("targetserverurl", serverUrls.LocalUrl);
-                        requestForConnectNotification.GetAdditionalData().Add("targetexternalserverurl", serverUrls.ExternalUrl);
-                        serverUrls = destinationServerUrl;
-                    }
+                    requestForConnectNotification.GetAdditionalData().Add("targetserverurl", serverUrls.LocalUrl);
+                    requestForConnectNotification.GetAdditionalData().Add("targetexternalserverurl", serverUrls.ExternalUrl);
+                    serverUrls = destinationServerUrl;
                 }
 
                 var localUrl = ConstructRequestUrl(serverUrls.LocalUrl, fromTimeUtc, toTimeUtc, camerasIds, eventsReadLimit);
                 var externalUrl = ConstructRequestUrl(serverUrls.ExternalUrl, fromTimeUtc, toTimeUtc, camerasIds, eventsReadLimit);
                 var requestDestination = new ServerUrls(localUrl, externalUrl);
 
-                var response = await RequestHelper.SendAsync(requestForConnectNotification, requestDestination, CancellationToken.None);
-                // A non-success status yields an empty list rather than an error.
-                if (!response.IsSuccessStatusCode)
-                    return motionFragments;
+                using (var response = await RequestHelper.SendAsync(requestForConnectNotification, requestDestination, CancellationToken.None))
+                {
+                    // A non-success status yields an empty list rather than an error.
+                    if (!response.IsSuccessStatusCode)
+                        return motionFragments;
 
-                var content = await response.Content.ReadAsStringAsync();
-                motionFragments = JsonHelper.Deserialize<List<MotionFragment>>(content);
+                    var content = await response.Content.ReadAsStringAsync();
+                    motionFragments = JsonHelper.Deserialize<List<MotionFragment>>(content);
+                }
             }
             catch (Exception ex)
             {
