@@ -41,7 +41,7 @@ namespace Gardalor.GUI.Authentication.Cloud
         var isCloudMode = credentials.AuthenticationMode == AuthenticationMode.Cloud;
 
         if (configRequestResult.Warning.HasFlag(CloudConfigReceivingWarnings.ObsoletedSystemsFound))
-          ShowInfoMessage(configRequestResult, isCloudMode);
+          _userInteractiveService.ShowInfo(configRequestResult.GetObsoletedSystemsInfoText());
 
         if (!configRequestResult.IsSuccessCloudCommonConfigСreation)
         {
@@ -113,7 +113,7 @@ namespace Gardalor.GUI.Authentication.Cloud
 
     private string GetInfoMessage(CloudConfigReceivingResult configRequestResult, bool isCloudMode)
     {
-      switch (configRequestResult.Warning)
+      switch (configRequestResult.Warning & ~CloudConfigReceivingWarnings.ObsoletedSystemsFound)
       {
         case CloudConfigReceivingWarnings.EmptyPeerSystems:
           return isCloudMode ? ClientLib.EmptyCloudConnection : ClientLib.NoOneSystemException;
