@@ -895,7 +895,7 @@ namespace Gardalor.GUI.Authentication
 			if (url.Contains("("))
 			{
 				var index = url.IndexOf("(", StringComparison.Ordinal);
-				url = url.Substring(0, index - 1);
+				url = url.Substring(0, index);
 			}
 
 			// The port is read before the URL is reformatted. For example, "srv:9000" parses as a
