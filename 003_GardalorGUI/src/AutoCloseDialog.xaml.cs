@@ -123,7 +123,7 @@ namespace Gardalor.GUI
             if (closeTimer != null) closeTimer.Stop();
             // If the window is closed any other way, the result becomes true only when just the
             // Yes button exists, and false otherwise.
-            if (DialogResult == null)
+            if (ComponentDispatcher.IsThreadModal && DialogResult == null)
             {
                 DialogResult = isOnlyYesButton;
             }
