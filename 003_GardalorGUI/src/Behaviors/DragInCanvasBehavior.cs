@@ -81,6 +81,9 @@ namespace Gardalor.GUI.Behaviors
 
         private void AssociatedObject_MouseMove(object sender, MouseEventArgs e)
         {
+            if (_isDragging && !AssociatedObject.IsMouseCaptured)
+                _isDragging = false;
+
             // Disabling mid-drag only stops movement; the button-up handler still releases
             // capture.
             if (!IsEnabled)
