@@ -261,7 +261,7 @@ namespace Gardalor.GUI
 							{
 								currentItemIsChecked = GetItemChecked(currentItem);
 							}
-							OnChannelStateChanged(ch.Id, isChecked(ch.Id));
+							OnChannelStateChanged(ch.Id, GetItemChecked(currentItem) == true);
 						}
 					}
 				}
@@ -381,6 +381,11 @@ namespace Gardalor.GUI
 					{
 						allDisabled = false;
 					}
+				}
+
+				if (!allDisabled)
+				{
+					SetItemEnabled(ic, true);
 				}
 
 				if (allChecked)
@@ -646,7 +651,7 @@ namespace Gardalor.GUI
 			{
 				return null;
 			}
-			return chB.IsChecked == true && chB.IsEnabled;
+			return chB.IsEnabled ? chB.IsChecked : false;
 		}
 
 		private bool GetItemEnabled(ItemsControl ic)
