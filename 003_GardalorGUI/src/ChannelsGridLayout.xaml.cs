@@ -325,9 +325,10 @@ namespace Gardalor.GUI
             SetColumn(_borders[5], 4);
 
             vertLine1.Visibility = Visibility.Visible;
-            SetRowSpan(vertLine0, 4);
+            SetRowSpan(vertLine1, 4);
 
             vertLine3.Visibility = Visibility.Visible;
+            SetRowSpan(vertLine3, 4);
 
             horizLine0.Visibility = Visibility.Visible;
             SetColumn(horizLine0, 4);
@@ -467,14 +468,14 @@ namespace Gardalor.GUI
         {
             var lines = Children.Cast<UIElement>().Where(x => x is Line).Cast<Line>().ToArray();
 
-            foreach (var vertLine in lines.Where(x => x.Name.Contains("vertLine")).Take(rowCount))
+            foreach (var vertLine in lines.Where(x => x.Name.Contains("vertLine")).Take(colCount))
             {
                 vertLine.Visibility = Visibility.Visible;
                 SetRow(vertLine, 0);
                 SetRowSpan(vertLine, rowCount);
             }
 
-            foreach (var horizLine in lines.Where(x => x.Name.Contains("horizLine")).Take(colCount))
+            foreach (var horizLine in lines.Where(x => x.Name.Contains("horizLine")).Take(rowCount))
             {
                 horizLine.Visibility = Visibility.Visible;
                 SetColumn(horizLine, 0);
@@ -561,8 +562,8 @@ namespace Gardalor.GUI
             SetColumn(_borders[2], 1);
 
             vertLine0.Visibility = Visibility.Visible;
-            SetRow(vertLine0, 0);
-            SetRowSpan(vertLine0, 2);
+            SetRow(vertLine0, 1);
+            SetRowSpan(vertLine0, 1);
 
             horizLine0.Visibility = Visibility.Visible;
             SetColumn(horizLine0, 0);
@@ -884,11 +885,15 @@ namespace Gardalor.GUI
 
             vertLine0.Visibility = Visibility.Visible;
             SetRow(vertLine0, 0);
-            SetRowSpan(vertLine0, 4);
+            SetRowSpan(vertLine0, 3);
 
             vertLine1.Visibility = Visibility.Visible;
             SetRow(vertLine1, 0);
-            SetRowSpan(vertLine1, 4);
+            SetRowSpan(vertLine1, 3);
+
+            vertLine2.Visibility = Visibility.Visible;
+            SetRow(vertLine2, 0);
+            SetRowSpan(vertLine2, 3);
 
             horizLine0.Visibility = Visibility.Visible;
             SetColumn(horizLine0, 0);
@@ -897,10 +902,6 @@ namespace Gardalor.GUI
             horizLine1.Visibility = Visibility.Visible;
             SetColumn(horizLine1, 0);
             SetColumnSpan(horizLine1, 4);
-
-            horizLine2.Visibility = Visibility.Visible;
-            SetColumn(horizLine2, 0);
-            SetColumnSpan(horizLine2, 4);
         }
 
         void ConstructGridType13()
@@ -1486,9 +1487,9 @@ namespace Gardalor.GUI
             SetColumn(horizLine4, 0);
             SetColumnSpan(horizLine4, 7);
 
-            horizLine5.Visibility = Visibility.Visible;
-            SetColumn(horizLine5, 0);
-            SetColumnSpan(horizLine5, 7);
+            vertLine5.Visibility = Visibility.Visible;
+            SetRow(vertLine5, 0);
+            SetRowSpan(vertLine5, 6);
         }
 
         void ConstructGridType49()
@@ -2021,6 +2022,10 @@ namespace Gardalor.GUI
             SetColumn(horizLine8, 0);
             SetColumnSpan(horizLine8, 10);
 
+            horizLine9.Visibility = Visibility.Visible;
+            SetColumn(horizLine9, 0);
+            SetColumnSpan(horizLine9, 10);
+
             #endregion Lines
         }
 
@@ -2403,7 +2408,7 @@ namespace Gardalor.GUI
             SetColumn(_borders[4], 3);
 
             vertLine2.Visibility = Visibility.Visible;
-            SetRowSpan(vertLine0, 4);
+            SetRowSpan(vertLine2, 4);
 
             horizLine0.Visibility = Visibility.Visible;
             SetColumn(horizLine0, 3);
