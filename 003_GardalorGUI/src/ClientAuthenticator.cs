@@ -95,6 +95,10 @@ namespace Gardalor.GUI
                     }
                     authenticationService.Dispose();
                     commonConfig = TryLoginToServerAndGetConfig(credentials);
+                    if (commonConfig == null)
+                    {
+                        return false;
+                    }
                 }
                 _commandLineArgsObj.ServerIp = credentials.ServerAddress;
                 _commandLineArgsObj.ServerPort = credentials.ServerPort;
@@ -163,7 +167,7 @@ namespace Gardalor.GUI
                     CoreServerChannelEx.ClientLog(user.Id, GlobalVars.ApplicationId, hostName);
                 }
                 AppEventAggregator.Publish(AppEvents.Authorized);
-                LogHelper.GetLogger("Authentification").LogInfo(string.Format("Успешная авторизация: {0}.", InterClientChannelEx.CurrentUser.Name));
+                LogHelper.GetLogger("Authentification").LogInfo(string.Format("Успешная авторизация: {0}.", user != null ? user.Name : string.Empty));
                 ClientCoreEx.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(new AuthorizationEvent(), CoreServerChannelEx.GetInitiator(), EventCategories.Common));
                 ExtraOperations.Start(ClientSettings.Instance.GetExtraOperationsSettings());
                 return true;
@@ -319,7 +323,7 @@ namespace Gardalor.GUI
 				if (commonConfig != null && commonConfig.Plans != null)
 				{
 					List<Guid> list = new List<Guid>();
-					for (int i = 1; i < commonConfig.Plans.Count; i++)
+					for (int i = 0; i < commonConfig.Plans.Count; i++)
 					{
 						string path = Path.Combine(CoreFolders.GetPlanCacheRoot(), commonConfig.Id.ToString(), commonConfig.Plans[i].ImageId.ToString());
 						if (!FileHelper.FileExists(path))
