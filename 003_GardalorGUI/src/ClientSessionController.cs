@@ -221,6 +221,7 @@ namespace Gardalor.GUI
                 Logger.GetLogger().LogExceptionAsError(ex, "Failed to load session {3A081B16-10FE-459D-8B34-3097CB683E02}");
                 _userInteractiveService.ShowInfo(Localization.Strings.GUI.MainWindow.LoadingSessionError);
                 File.Delete(sessionFilePath);
+                session = null;
             }
 
             return session;
