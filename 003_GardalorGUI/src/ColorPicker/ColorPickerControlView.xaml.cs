@@ -96,7 +96,7 @@ namespace Gardalor.GUI.ColorPicker
           
             _advancedPickerWindow.KeyDown += AdvancedPickerPopUpKeyDown;
             pickDialog.DialogResultEvent += AdvancedColorPickerDialogDialogResultEvent;
-            _advancedPickerWindow.ShowDialog();
+            ShowModal(_advancedPickerWindow);
         }
 
         private void AdvancedColorPickerDialogDialogResultEvent(object sender, EventArgs e)
