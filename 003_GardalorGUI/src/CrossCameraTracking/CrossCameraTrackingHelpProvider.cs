@@ -133,6 +133,8 @@ namespace Gardalor.GUI.CrossCameraTracking
                 return;
             }
             
+            _browseChosenHelp.HideAndRemoveAllToolTips();
+
             var tollTip = _helpConstructor.CreateHelpToolTip(_bottomView, Strings.GUI.CrossCameraTracking.HelpBrowseChosen, HelpToolTipType.Closeable);
             tollTip.Location = HelpToolTipLocation.Bottom;
             tollTip.Offset  = GetToolTipOffsetForTargetTopElement(checkedPatternsContainer);
