@@ -66,7 +66,7 @@ namespace Gardalor.GUI.CrossCameraTracking
                     return i + 1;
                 }
             }
-            return -1;
+            return patternsCount;
         }
 
         private static int GetIndexOfNewObjectByTimeOrder(List<FramePartLink> patterns, FramePartLink newPattern)
