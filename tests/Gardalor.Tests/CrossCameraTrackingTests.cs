@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
+using Gardalor.Archiving;
 using Gardalor.Config;
 using Gardalor.GUI;
 using Gardalor.GUI.CrossCameraTracking;
@@ -144,6 +145,21 @@ namespace Gardalor.Tests
             Assert.Equal(3, lines.Length);
             Assert.Equal("Parking", lines[0]);
             Assert.Equal("-00:02:00", lines[2]);
+        }
+
+        [Fact]
+        public void CandidateAsFarInColourAsTheOnlyObjectOfItsGroupGoesRightAfterIt()
+        {
+            var group = Guid.NewGuid();
+            var patterns = new List<FramePartLink>
+            {
+                new FramePartLink { GroupId = group, ColorDistance = 0.3 },
+                new FramePartLink { GroupId = Guid.NewGuid(), ColorDistance = 0.6 }
+            };
+
+            var index = new CrossCameraTrackingPositionFinderByDist().FindPositionForPattern(new FramePartLink { GroupId = group, ColorDistance = 0.3 }, patterns);
+
+            Assert.Equal(1, index);
         }
     }
 }

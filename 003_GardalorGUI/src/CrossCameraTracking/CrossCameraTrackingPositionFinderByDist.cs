@@ -44,7 +44,7 @@ namespace Gardalor.GUI.CrossCameraTracking
                     return i + 1;
                 }
             }
-            return -1;
+            return patternsCount;
         }
 
         private static int GetIndexOfNewObjectByColorDistance(List<FramePartLink> patterns, FramePartLink newPattern)
