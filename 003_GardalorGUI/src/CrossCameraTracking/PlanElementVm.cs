@@ -10,6 +10,6 @@ namespace Gardalor.GUI.CrossCameraTracking
 		public Guid ChannelId { get; set; }
 		public string ChannelName { get; set; }
 		public ImageSource Image { get; set; }
-		public string RepString => $"{ChannelName}: {StartTime.ToLocalTime():hh:mm:ss}-{EndTime.ToLocalTime():hh:mm:ss}";
+		public string RepString => $"{ChannelName}: {StartTime.ToLocalTime():HH:mm:ss}-{EndTime.ToLocalTime():HH:mm:ss}";
 	}
 }
