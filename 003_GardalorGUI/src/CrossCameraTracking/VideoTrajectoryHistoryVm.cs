@@ -24,7 +24,10 @@ namespace Gardalor.GUI.CrossCameraTracking
                     CurrentThumbVm.IsActive = false;
 
                 if (value == null)
+                {
+                    NotifyPropertySet(() => CurrentThumbVm, value);
                     return;
+                }
 
                 value.IsActive = true;
                 NotifyPropertySet(() => CurrentThumbVm, value);
