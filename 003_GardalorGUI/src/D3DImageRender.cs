@@ -37,8 +37,9 @@ namespace Gardalor.GUI
                 D3DImage.Lock();
 
                 using (var sharpDxTexture = Texture.FromPointer(directViewDeviceBuffer.ComPointer))
+                using (var surface = sharpDxTexture.GetSurfaceLevel(0))
                 {
-                    D3DImage.SetBackBuffer(D3DResourceType.IDirect3DSurface9, sharpDxTexture.GetSurfaceLevel(0).ComPointer);
+                    D3DImage.SetBackBuffer(D3DResourceType.IDirect3DSurface9, surface.ComPointer);
                     D3DImage.AddDirtyRect(new Int32Rect(0, 0, D3DImage.PixelWidth, D3DImage.PixelHeight));
                 }
 
