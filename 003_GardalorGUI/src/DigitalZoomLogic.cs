@@ -69,6 +69,15 @@ namespace Gardalor.GUI
             DigitalZoomActivated = null;
             DigitalZoomMouseLeftButtonDown = null;
             _params.VideoViewer.SelectionChanged -= OnViewerSelectionChanged;
+            VideoViewer viewer = _params.VideoViewer;
+            viewer.MouseLeftButtonDown -= OnMouseLeftButtonDown;
+            viewer.MouseMove -= OnMouseMove;
+            viewer.MouseLeftButtonUp -= OnMouseLeftButtonUp;
+            viewer.MouseLeave -= OnMouseLeave;
+            viewer.MouseEnter -= OnMouseEnter;
+            viewer.MouseWheel -= OnMouseWheel;
+            viewer.MouseDown -= OnMouseDown;
+            _params.ParentElements.Remove(_zoomRectangle);
         }
 
         public void ChangeDigitalZoomStatus(bool shouldChangeDigitalZoomStatus = false)
