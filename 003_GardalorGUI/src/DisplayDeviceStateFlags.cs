@@ -16,7 +16,7 @@ namespace Gardalor.GUI
         MirroringDriver = 0x8,
 
         /// <summary>The device is VGA compatible.</summary>
-        VGACompatible = 0x16,
+        VGACompatible = 0x10,
 
         /// <summary>The device is removable; it cannot be the primary display.</summary>
         Removable = 0x20,
