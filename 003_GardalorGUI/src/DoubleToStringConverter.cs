@@ -18,7 +18,7 @@ namespace Gardalor.GUI
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             double result;
-            return double.TryParse((string)value, out result) ? result : (double?)null;
+            return double.TryParse((string)value, NumberStyles.Float | NumberStyles.AllowThousands, culture, out result) ? result : (double?)null;
         }
     }
 }
