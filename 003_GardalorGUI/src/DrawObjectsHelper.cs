@@ -103,10 +103,11 @@ namespace Gardalor.GUI
             {
                 // The GDI+ bitmap shares the back buffer memory. Format24bppRgb stores bytes in
                 // blue-green-red order, which matches the Bgr24 layout of the WriteableBitmap.
-                using (Graphics gr = Graphics.FromImage(new Bitmap(_bitmap.PixelWidth, _bitmap.PixelHeight,
+                using (Bitmap gdiBitmap = new Bitmap(_bitmap.PixelWidth, _bitmap.PixelHeight,
                                                                  _bitmap.BackBufferStride,
                                                                  PixelFormat.Format24bppRgb,
-                                                                 _bitmap.BackBuffer))) 
+                                                                 _bitmap.BackBuffer))
+                using (Graphics gr = Graphics.FromImage(gdiBitmap)) 
                 {
                     gr.SmoothingMode = SmoothingMode.HighSpeed;
                     gr.InterpolationMode = InterpolationMode.NearestNeighbor;
@@ -115,7 +116,7 @@ namespace Gardalor.GUI
                     gr.CompositingQuality = CompositingQuality.HighSpeed;
 
                     _bitmapGraphics = gr;
-                    _pen = new Pen(System.Drawing.Color.Orange, 3);
+                    _pen = new Pen(color, width);
 
                     // Groups with no contour draw nothing, but the whole image is still marked
                     // dirty.
