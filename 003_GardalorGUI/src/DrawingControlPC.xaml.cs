@@ -20,6 +20,7 @@ namespace Gardalor.GUI
         private DrawingLine _line;
         private DrawingRectangle _zone;
         private ChannelSettings _settings;
+        private AlertSettings _subscribedAlert;
         /// <summary>
         /// Set on each alert property change to whether optical flow is off; it stays false until
         /// the first change.
@@ -50,6 +51,7 @@ namespace Gardalor.GUI
             _line = new DrawingLine(renderCanvas, alertTmp, false, false);
             _line.IsNeedProcessDirectionInternal = true;
             alertTmp.PropertyChanged += settingsTmp_PropertyChanged;
+            _subscribedAlert = alertTmp;
             var pts1 = alertTmp.Points;
             _line.Points = pts1;
             _line.ShapeChanged += OnLineChanged;
@@ -75,6 +77,12 @@ namespace Gardalor.GUI
 
         public override void UnloadSettings()
         {
+            if (_subscribedAlert != null)
+            {
+                _subscribedAlert.PropertyChanged -= settingsTmp_PropertyChanged;
+                _subscribedAlert = null;
+            }
+
             if (_line != null)
             {
                 _line.ShapeChanged -= OnLineChanged;
