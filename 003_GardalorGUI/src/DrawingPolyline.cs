@@ -40,13 +40,18 @@ namespace Gardalor.GUI {
 			var p2 = (Polyline)Shape2;
 			p1.Points.Insert( index + 1, point );
 			p2.Points.Insert( index + 1, point );
+			// A new first corner of a closed outline also replaces the closing copy.
+			if ( index == -1 && IsShapeReady ) {
+				p1.Points[p1.Points.Count - 1] = point;
+				p2.Points[p2.Points.Count - 1] = point;
+			}
 		}
 
 		protected override void OnDeletePoint( int index ) {
 			_polyline1.Points.RemoveAt( index );
 			_polyline2.Points.RemoveAt( index );
 			// After removing the first corner the closing copy must follow the new first corner.
-			if ( index == 0 && _polyline1.Points.Count > 0 ) {
+			if ( IsShapeReady && index == 0 && _polyline1.Points.Count > 0 ) {
 				_polyline1.Points[_polyline1.Points.Count - 1] = _polyline1.Points[0];
 				_polyline2.Points[_polyline2.Points.Count - 1] = _polyline2.Points[0];
 			}
