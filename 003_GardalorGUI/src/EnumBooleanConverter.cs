@@ -28,6 +28,9 @@ namespace Gardalor.GUI
             if (parameterString == null)
                 return DependencyProperty.UnsetValue;
 
+            if (false.Equals(value))
+                return Binding.DoNothing;
+
             return Enum.Parse(targetType, parameterString);
         }
         #endregion
