@@ -3,6 +3,7 @@
  * marked handled so it is never inserted. Digits mode also bounds the number the text would
  * become, Number mode allows digits plus comma and period, and Any lets everything through.
  */
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -74,23 +75,23 @@ namespace Gardalor.GUI
     {
       base.OnPreviewTextInput(e);
 
-      char keyChar = System.Convert.ToChar(e.Text);
+      string typed = e.Text ?? string.Empty;
 
       FilteredTextBoxType type = Type;
       switch (type)
       {
         case FilteredTextBoxType.Digits:
-          if (!char.IsDigit(keyChar))
+          if (!AllMatch(typed, char.IsDigit))
             e.Handled = true;
           int result;
-          // The typed text is appended to the end whatever the caret position. If the result
+          // The typed text replaces the selection at the caret position. If the result
           // doesn't parse as int, for example when it overflows, the bounds below are skipped.
-          bool parsed = int.TryParse(Text + e.Text, out result);
+          bool parsed = int.TryParse(Text.Remove(SelectionStart, SelectionLength).Insert(SelectionStart, typed), out result);
           if ((MinimumDigit > -1) & parsed)
           {
-            // This also applies to partial input: with MinimumDigit 10, typing 5 into an empty box
-            // is rejected.
-            if (result < MinimumDigit)
+            // Partial input is only rejected when no further digit could bring it within bounds:
+            // with MinimumDigit 10, typing 5 into an empty box is allowed.
+            if (result < MinimumDigit && MaximumDigit > -1 && (long) result * 10 > MaximumDigit)
               e.Handled = true;
           }
 
@@ -102,22 +103,30 @@ namespace Gardalor.GUI
           }
           break;
         case FilteredTextBoxType.Letters:
-          if (!char.IsLetter(keyChar))
+          if (!AllMatch(typed, char.IsLetter))
             e.Handled = true;
           break;
         case FilteredTextBoxType.Punctuation:
-          if (!char.IsPunctuation(keyChar))
+          if (!AllMatch(typed, char.IsPunctuation))
             e.Handled = true;
           break;
         case FilteredTextBoxType.Symbol:
-          if (!char.IsSymbol(keyChar))
+          if (!AllMatch(typed, char.IsSymbol))
             e.Handled = true;
           break;
         case FilteredTextBoxType.Number:
-          if (!char.IsDigit(keyChar) && keyChar != ',' && keyChar != '.')
+          if (!AllMatch(typed, c => char.IsDigit(c) || c == ',' || c == '.'))
             e.Handled = true;
           break;
       }
+    }
+
+    private static bool AllMatch(string text, Func<char, bool> test)
+    {
+      foreach (char c in text)
+        if (!test(c))
+          return false;
+      return true;
     }
   }
 }
