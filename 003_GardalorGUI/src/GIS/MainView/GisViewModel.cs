@@ -369,7 +369,7 @@ namespace Gardalor.GUI.Gis.MainView
             AlarmStateModel alarmState = new AlarmStateModel(alarmInfo.ChannelId)
                                                             {
                                                                 AlarmName = eventName,
-                                                                IsAlarmAccepted = true,
+                                                                IsAlarmAccepted = false,
                                                                 AlarmTimeStamp =
                                                                     alarmInfo.AlarmCreationTime,
                                                                 MarkerIconResourceId =
