@@ -66,6 +66,7 @@ namespace Gardalor.GUI.GIS.OverlaysSelector.TreeView
                 parent.ChildrenOverlays.Add(planItemViewModel);
             else
                 Overlays.Add(planItemViewModel);
+            SelectedOverlayId = planItemViewModel.Id;
         }
 
         private TreeItemViewModel CreateTreeViewItemModel(GisOverlay gisOverlayModel, Guid overlayId)
@@ -105,6 +106,12 @@ namespace Gardalor.GUI.GIS.OverlaysSelector.TreeView
         public void Remove(Guid overlayId)
         {
             Remove(Overlays, overlayId);
+            if (_selectedOverlayId != NotSelectedId && Find(_selectedOverlayId) == null)
+            {
+                _selectedOverlayModel = null;
+                _selectedOverlayId = NotSelectedId;
+                OnSelectedOverlayIdChanged();
+            }
             if (!Overlays.Any())
                 SelectedOverlayId = Guid.Empty;
         }
@@ -131,7 +138,7 @@ namespace Gardalor.GUI.GIS.OverlaysSelector.TreeView
                 var overlayTreeItemViewModel = new TreeItemViewModel
                 {
                     Id = gisOverlayModel.Id,
-                    ParentId = NotSelectedId,
+                    ParentId = parentItem?.Id ?? NotSelectedId,
                     Name = gisOverlayModel.Name,
                     ItemModel = gisOverlayModel,
                     IsExpanded = true,
