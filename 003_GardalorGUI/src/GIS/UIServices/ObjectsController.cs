@@ -50,6 +50,7 @@ namespace Gardalor.GUI.GIS.UIServices
 
         public void Dispose()
         {
+            _findingTokenSource.Cancel();
             var objectsModels = _gMapAdapter.GMapControl.Markers.Select(m => (m as GmapMarkerModel)?.BaseObjectModel).ToList();
             _gMapAdapter.RemoveMarkers(objectsModels);
         }
