@@ -31,6 +31,7 @@ namespace Gardalor.GUI.GIS.UIServices
             if (SelectedModel == null)
                 return;
             SelectedModel.IsSelected = false;
+            SelectedModel = null;
             OnSelectionCleared();
         }
 
