@@ -30,6 +30,11 @@ namespace Gardalor.GUI
         /// </summary>
         private ListBoxItem clickedItem;
 
+        /// <summary>
+        /// Counts first clicks so that only the reset thread of the latest one clears Clicked.
+        /// </summary>
+        private int clickGeneration;
+
         #region create_double_click_event
 
         public event MouseButtonEventHandler DoubleClick
@@ -89,7 +94,7 @@ namespace Gardalor.GUI
                     // window for a second click.
                     System.Threading.Thread thread = new System.Threading.Thread(ResetThread);
                     clickedItem = hitItem;
-                    thread.Start(e);
+                    thread.Start(++clickGeneration);
                 }
             }
         }
@@ -101,7 +106,7 @@ namespace Gardalor.GUI
             // checked.
             lock (this)
             {
-                if (Clicked)
+                if (Clicked && (int)state == clickGeneration)
                 {
                     Clicked = false;
                 }
