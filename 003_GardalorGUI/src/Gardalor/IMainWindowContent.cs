@@ -17,7 +17,7 @@ namespace Gardalor
     /// <summary>
     /// Call GarbageCollection and conditionally call Application.Exit()
     /// </summary>
-    GarbageCollectionAndExit = 3,
+    GarbageCollectionAndExit = 8,
     /// <summary>
     /// Save current session (open windows)
     /// Used during application restarting.
