@@ -20,7 +20,7 @@ namespace Gardalor
 
         public override IReferencedData CreateReferencedCopy()
         {
-            return new ReferencedImageBasedOnBytes(Timestamp, Size, Stride, BitPerPixel, _referencedBytes.CreateReferencedBytesCopy());
+            return new ReferencedImageBasedOnBytes(Timestamp, Size, Stride, BitPerPixel, _referencedBytes);
         }
 
         public override void Dispose()
