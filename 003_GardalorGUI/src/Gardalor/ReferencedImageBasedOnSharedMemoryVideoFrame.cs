@@ -20,7 +20,7 @@ namespace Gardalor
 
         public override IReferencedData CreateReferencedCopy()
         {
-            return new ReferencedImageBasedOnSharedMemoryVideoFrame(Timestamp, Size, Stride, BitPerPixel, _sharedMemoryVideoFrame.CreateReferencedFrameCopy());
+            return new ReferencedImageBasedOnSharedMemoryVideoFrame(Timestamp, Size, Stride, BitPerPixel, _sharedMemoryVideoFrame);
         }
 
         public override void Dispose()
