@@ -37,7 +37,7 @@ namespace Gardalor
 
         public IReferencedData CreateReferencedCopy()
         {
-            return new ReferencedImageUnsafeBytes(_referencedBytes);
+            return new ReferencedImageUnsafeBytes(_referencedBytes, _offset);
         }
 
         public IntPtr Ptr { get; }
