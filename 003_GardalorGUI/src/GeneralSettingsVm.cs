@@ -104,13 +104,14 @@ namespace Gardalor.GUI
 
 		public async Task InitializeChannelsTreeAsync(IExtendedTree extendedTree)
 		{
-			var rootShell = GetChannelConfigOrDefault().RootSecObject;
+			var rootShell = GetChannelConfigOrDefault()?.RootSecObject;
 
 			var availableChannels = await _filterManager.GetAvailableChannelsAsync(_searchFilterType);
 			AvailableChannelsCount = availableChannels.Count;
 			SelectedChannels = availableChannels;
 
-			_channelsTreeBuilder.BuildChannelsTree(extendedTree, rootShell, SelectedChannels, true);
+			if (rootShell != null)
+				_channelsTreeBuilder.BuildChannelsTree(extendedTree, rootShell, SelectedChannels, true);
 			_channelsTreeBuilder.SetCheckedChannelsByGuid(SelectedChannels);
 			_channelsTreeBuilder.ExpandAllTree(true);
 			extendedTree.AfterInitializeTree();
