@@ -18,7 +18,7 @@ namespace Gardalor.GUI
 					               {
 									   ChannelConfig = new GUIChannelConfig(),
 						               ChannelGuid = gridCellParameterse.ChannelId,
-						               Mode = gridCellParameterse.IsArchive ? GridCellMode.Archive : GridCellMode.Live
+						               Mode = gridCellParameterse.IsArchive ? GridCellMode.Archive : GridCellMode.Realtime
 					               };
 
 				var viewCellConfig = new ViewCellConfig(gridCellParameterse.CellIndex, gridCellConfig);
