@@ -103,11 +103,11 @@ namespace Gardalor.GUI
 				throw new ArgumentNullException("cellConfig");
 			}
 			var cellConfigs = GetCellConfigs(gridType);
-			// A copy is stored, but the caller's own instance is returned, so later edits to the
-			// returned object do not reach the stored cell.
+			// A copy is stored and that copy is returned, so later edits to the returned object
+			// reach the stored cell.
 			var copy = cellConfig.ToRealCopy();
 			cellConfigs[placeIndex] = copy;
-			return cellConfig;
+			return copy;
 		}
 
 		/// <summary>
