@@ -151,7 +151,7 @@ namespace Gardalor.GUI
 
         public bool DraggingViewersDisabled
         {
-            get { return TryGetSurveillanceGrid().DraggingDisabled; }
+            get { return TryGetSurveillanceGrid()?.DraggingDisabled ?? false; }
             set
             {
                 var surveillanceGrid = TryGetSurveillanceGrid();
@@ -950,6 +950,13 @@ namespace Gardalor.GUI
             if (position == -1)
             {
                 return false;
+            }
+
+            var cellConfig = TryGetSurveillanceGrid()?.TryGetVideoViewerConfig(position);
+            if (cellConfig != null && cellConfig.Mode == GridCellMode.Archive)
+            {
+                cellConfig.ArchivePlayParams.PlayTime = timestamp;
+                TryGetSurveillanceGrid().PutViewer(position, cellConfig);
             }
 
             TurnOffFullScreenMode();
