@@ -28,8 +28,8 @@ namespace Gardalor.GUI
         /// <summary>
         /// Holds the binding being edited. The handlers change its members rather than assigning a
         /// new object, so the property's own change notification fires only when a caller hands in
-        /// a different instance. The default instance is created once at registration, so every box
-        /// left without its own value reads and changes that same object.
+        /// a different instance. The default instance is created once at registration; each box
+        /// sets its own instance in its constructor, so boxes left without a value do not share one.
         /// </summary>
         public static DependencyProperty HotkeysInputCombinationProperty = DependencyProperty.Register(
             "HotkeysInputCombination",
@@ -105,6 +105,7 @@ namespace Gardalor.GUI
             InitializeComponent();
             // Placeholder the watermark box shows while its input text is empty.
             InputControllerWaterMarkTextBox.DefaultText = Strings.GUI.JoystickHotkeysBox.AssignHotkeys;
+            SetCurrentValue(HotkeysInputCombinationProperty, new HotInputCombination());
 
             // Neither registration carries a change callback in its metadata, so these descriptor
             // listeners are how the box learns of a new Device or a new combination object.
@@ -134,9 +135,12 @@ namespace Gardalor.GUI
 
             _device = (IInputController)GetValue(DeviceProperty);
 
-            _device.AxisStateChanged += OnAxisStateChanged;
-            _device.ButtonDown += OnButtonDown;
-            _device.ButtonUp += OnButtonUp;
+            if (_device != null)
+            {
+                _device.AxisStateChanged += OnAxisStateChanged;
+                _device.ButtonDown += OnButtonDown;
+                _device.ButtonUp += OnButtonUp;
+            }
         }
 
         /// <summary>
@@ -175,6 +179,7 @@ namespace Gardalor.GUI
                     hotkeyCombination.PrimaryButton = null;
                     hotkeyCombination.SecondaryButton = null;
                 }
+                _primaryButtonIsDown = false;
                 // An empty default makes CheckAndFill empty the box so the watermark returns; the
                 // change event is raised by hand because changing members does not trigger the
                 // property listener.
@@ -195,6 +200,11 @@ namespace Gardalor.GUI
             TextBox inputTextBox = InputControllerWaterMarkTextBox.GetTextBox();
             if (inputTextBox == null || !inputTextBox.IsFocused)
             {
+                HotInputCombination current = HotkeysInputCombination;
+                if (current != null && current.PrimaryButton != null && args.Code == current.PrimaryButton)
+                {
+                    _primaryButtonIsDown = false;
+                }
                 return;
             }
 
