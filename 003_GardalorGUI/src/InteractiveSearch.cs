@@ -88,6 +88,14 @@ namespace Gardalor.GUI {
 				var frame = (FramePartWithReqId)data;
 				frame?.Dispose();
 			}
+
+			if (_channelsResult != null) {
+				foreach (var queue in _channelsResult.Values) {
+					while (queue.Count != 0) {
+						queue.Dequeue()?.Dispose();
+					}
+				}
+			}
 		}
 
 		public void BeginDownload(List<Guid> channels, SearchParams searchParamsDefault) {
@@ -272,6 +280,7 @@ namespace Gardalor.GUI {
 					}
 				}
 				if (resultWind == null) {
+					(data as IDisposable)?.Dispose();
 					return;
 				}
 
@@ -354,7 +363,7 @@ namespace Gardalor.GUI {
 			}
 
 			while (true) {
-				if (IsFinishedAll()) {
+				if (IsFinishedAll() && _channelsResult.Values.All(q => q.Count == 0)) {
 					OnStop(false);
 					return;
 				}
@@ -400,6 +409,7 @@ namespace Gardalor.GUI {
 			} else {
 				_serverProcessors[server].CancelSearch();
 				_serverFinished[server] = true;
+				frame.Dispose();
 			}
 		}
 		private Guid GetServerByChannel(Guid channel) {
