@@ -25,12 +25,10 @@ namespace Gardalor.GUI.IssueNotification
 		}
 		public void StopHidingNotification(Guid notificationId)
 		{
-			if (!_timers.ContainsKey(notificationId))
+			if (!_timers.TryRemove(notificationId, out var timer))
 				return;
 
-			_timers[notificationId].Dispose();
-
-			_timers.TryRemove(notificationId, out _);
+			timer.Dispose();
 		}
 
 		public void StopHidingAllNotifications()
