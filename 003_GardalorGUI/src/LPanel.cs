@@ -160,7 +160,7 @@ namespace Gardalor.GUI
         {
             try
             {
-                if (_currentContent != null)
+                if (_currentContent != null && _isContentAttached)
                     OnClosed();
 
                 CentralContentAttached = null;
@@ -366,6 +366,7 @@ namespace Gardalor.GUI
         void OnClosed()
         {
             _currentContent.AttachedCentralContent -= CurrentContentOnAttachedCentralContent;
+            _currentContent.DetachedCentralContent -= CurrentContentOnDetachedCentralContent;
             _currentContent.Detach();
 
             _leftPanelGrid.Visibility = Visibility.Collapsed;
