@@ -90,10 +90,11 @@ namespace Gardalor.GUI
 
             // MeasureText takes a font size in points, while WPF FontSize is in 1/96-inch units,
             // hence the 3/4 factor: 13 becomes 9.75 points.
-            SizeF sz = System.Windows.Forms.TextRenderer.MeasureText(tb.Text,
-                                                           new System.Drawing.Font(
+            SizeF sz;
+            using (System.Drawing.Font measureFont = new System.Drawing.Font(
                                                                System.Drawing.FontFamily.GenericSansSerif,
-                                                               (float)(tb.FontSize * 3d / 4d)));
+                                                               (float)(tb.FontSize * 3d / 4d)))
+                sz = System.Windows.Forms.TextRenderer.MeasureText(tb.Text, measureFont);
             // A line running to the right gets its label 5 pixels past the second end. Otherwise
             // the label ends at X2, so it lies beyond the line's end, clamped at the left edge.
             if (owner.X2 > owner.X1)
