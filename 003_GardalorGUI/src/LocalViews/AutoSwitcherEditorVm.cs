@@ -66,7 +66,7 @@ namespace Gardalor.GUI.LocalViews
 		public void Dispose()
 		{
 			LocalViewVms?.Clear();
-			SelectedLocalViewVmFromSwitcherView = null;
+			NotifyPropertySet(() => SelectedLocalViewVmFromSwitcherView, (LocalViewVm)null);
 		}
 	}
 }
