@@ -26,6 +26,7 @@ namespace Gardalor.GUI.LocalViews
 			if (Application.Current.Dispatcher != null)
 			{
 				_timer = new DispatcherTimer(TimeSpan.FromMilliseconds(1), SDKCommon.DefaultPluginDispatcherPriority, OnSetNextLocalViewFromSwitchableView, Application.Current.Dispatcher);
+				_timer.Stop();
 			}
 
 
@@ -59,7 +60,7 @@ namespace Gardalor.GUI.LocalViews
 		{
 			var localViews = _localViewsInteractor.CurrentViewsController.LocalViewVms;
 			int viewsCount = localViews.Count;
-			if (orderNum <= 0 || orderNum >= viewsCount) 
+			if (orderNum < 0 || orderNum >= viewsCount) 
 				return;
 
 			_localViewsInteractor.CurrentViewsController.CurrentLocalViewVm = localViews[orderNum];
@@ -157,7 +158,7 @@ namespace Gardalor.GUI.LocalViews
 				var viewVm = _localViewsInteractor.CurrentViewsController.LocalViewVms.FirstOrDefault(view => view.Id == localView.Id);
 
 				if (viewVm == null)
-					return;
+					continue;
 
 				foreach (var cell in viewVm.ViewCellConfigs)
 				{
