@@ -95,6 +95,7 @@ namespace Gardalor.GUI.LocalViews
 			{
 				_camerasInGridUpdating = false;
 			}
+			_camerasInGridUpdating = false;
 		}
 
 		private void OnChannelsConfigChanged()
@@ -145,7 +146,7 @@ namespace Gardalor.GUI.LocalViews
 
 		private void SetViewInfo()
 		{
-			var camerasInViewCount = CurrentViewVm.ViewCellConfigs.Select( cell => cell != null ).Count();
+			var camerasInViewCount = CurrentViewVm.ViewCellConfigs.Count( cell => cell != null );
 			BaseViewItemInfo = string.Format( ClientViews.CamerasCount, camerasInViewCount );
 			if (CurrentViewVm.ViewType == ViewType.Server)
 			{
