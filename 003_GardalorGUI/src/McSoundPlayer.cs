@@ -164,6 +164,7 @@ namespace Gardalor.GUI
 
             var rsFirstFrame = firstRef.FrameWrapper.Frame as RawSoundFrame;
             if (rsFirstFrame == null) return;
+            if (_player != null) _player.SyncStop();
             if (_syncDecoder != null) _syncDecoder.Dispose();
             _syncDecoder = _frameDecodingService.GetDecodingFrameProcessor(false);
 
@@ -211,7 +212,11 @@ namespace Gardalor.GUI
                     {
                         _player = new DirectSoundPlayer(result.Format, internalBufferSize, CountBuffers, OnBufferDataNeeded);
                         if (!_player.Initialize())
+                        {
+                            _player.Dispose();
+                            _player = null;
                             _directSoundTryFlag = false;
+                        }
                     }
                     if (!_directSoundTryFlag)
                     {
@@ -322,6 +327,11 @@ namespace Gardalor.GUI
             {
                 _player.Dispose();
                 _player = null;
+            }
+            if (_syncDecoder != null)
+            {
+                _syncDecoder.Dispose();
+                _syncDecoder = null;
             }
         }
         public int Volume
