@@ -27,7 +27,7 @@ namespace Gardalor.GUI
 		public bool WaitDialogWithTryCatch(WaitDialog.WaitDialogAction action)
 		{
 			// The status text is always the connecting-to-server string, whatever the action does.
-			var result = new WaitDialog(GUIcommon.FindActiveWindow(), Localization.Strings.Configurator.ConfiguratorMain.ConnectingToServer,
+			using (var result = new WaitDialog(GUIcommon.FindActiveWindow(), Localization.Strings.Configurator.ConfiguratorMain.ConnectingToServer,
 			                            host =>
 			                            	{
 			                            		// Any exception from the action becomes a false
@@ -42,11 +42,13 @@ namespace Gardalor.GUI
 			                            		{
 			                            			return false;
 			                            		}
-			                            	});
-			result.Run();
-			// The cast assumes Run leaves a bool in Result. That holds here because the wrapper
-			// lambda only returns true or false.
-			return (bool)result.Result;
+			                            	}))
+			{
+				result.Run();
+				// The cast assumes Run leaves a bool in Result. That holds here because the wrapper
+				// lambda only returns true or false.
+				return (bool)result.Result;
+			}
 		}
 
 		public bool ShowWaitDialog(string statusText, WaitDialog.WaitDialogAction action)
