@@ -107,10 +107,18 @@ namespace Gardalor.GUI
             ImagePlayerHelperF.ImagesHelper.ResizeImg(p1, ref p2, resBitmap.PixelWidth, resBitmap.PixelHeight, 3, resStride, newWidth, newHeight, ref newStride, IppScaleQuality.High);
 
 
-            var channelId = _pluginClientToolSet.ConfigReader
+            var channels = _pluginClientToolSet.ConfigReader
                 .GetChannels()
                 .Where(c => c.AttachedAnalysts.Contains(PluginId))
-                .ToList()[0].Id;
+                .ToList();
+            if (channels.Count == 0)
+            {
+                McMessageBox.ShowInfo(
+                    _parent,
+                    Strings.GUI.InterceptPatternAddWindow.NoChannelsWithIndexation);
+                return;
+            }
+            var channelId = channels[0].Id;
 
             var findObjectsCommand = new FindObjectsCommand(
                 objectType,
