@@ -52,10 +52,12 @@ namespace Gardalor.GUI
                     Point offset = _mouseActionProvider.GetOffset(isMouseOnRemoteMonitor);
                     if (offset != Point.Empty)
                     {
-                        _positionCalculator.CalculateVideowallPosition(offset.X, offset.Y);
-                        Point local = _positionCalculator.GetLocalPositionOnMonitor();
-                        VideowallMonitorVm remoteClient = _positionCalculator.FindFitMonitor();
-                        isMouseOnRemoteMonitor = _positionCalculator.IsMouseOnRemoteMonitor();
+                        var positionCalculator = _positionCalculator;
+                        if (positionCalculator == null) break;
+                        positionCalculator.CalculateVideowallPosition(offset.X, offset.Y);
+                        Point local = positionCalculator.GetLocalPositionOnMonitor();
+                        VideowallMonitorVm remoteClient = positionCalculator.FindFitMonitor();
+                        isMouseOnRemoteMonitor = positionCalculator.IsMouseOnRemoteMonitor();
                         RaiseMouseSet(local.X, local.Y, remoteClient, isMouseOnRemoteMonitor);
 
                         if (!isMouseOnRemoteMonitor)
