@@ -64,9 +64,17 @@ namespace Gardalor.GUI
 
         private Point NormalizePosition(Point point, Rectangle monitorLocation)
         {
+            while (point.X < 0)
+            {
+                point.X = point.X + monitorLocation.Width;
+            }
             while (point.X >= monitorLocation.Width)
             {
                 point.X = point.X - monitorLocation.Width;
+            }
+            while (point.Y < 0)
+            {
+                point.Y = point.Y + monitorLocation.Height;
             }
             while (point.Y >= monitorLocation.Height)
             {
