@@ -370,6 +370,12 @@ namespace Gardalor.GUI
                             {
                                 logger.LogInfo("Mutex was not free, complete the application.");
 
+                                if (_mutex != null)
+                                {
+                                    _mutex.Dispose();
+                                    _mutex = null;
+                                }
+
                                 // че-то пошло не так, не можем освободить мьютех, закрываемся
                                 return false;
                             }
@@ -408,8 +414,8 @@ namespace Gardalor.GUI
         private bool IsMainMonitor(int monNum)
         {
             return _clientConfigsProvider.LocalConfig.UsedMonitors.Count == 1
-                            || Screen.AllScreens[monNum].Primary
-                            || !_clientConfigsProvider.LocalConfig.UsedMonitors.Any(x => Screen.AllScreens[x].Primary)
+                            || (monNum >= 0 && monNum < Screen.AllScreens.Length && Screen.AllScreens[monNum].Primary)
+                            || !_clientConfigsProvider.LocalConfig.UsedMonitors.Any(x => x >= 0 && x < Screen.AllScreens.Length && Screen.AllScreens[x].Primary)
                                     && monNum == _clientConfigsProvider.LocalConfig.UsedMonitors.Min();
         }
 
