@@ -101,5 +101,17 @@ namespace Gardalor.Tests
             Assert.True(result[0].IsExternallyDefined);
             Assert.Equal(554, result[0].PortDefaultValue);
         }
+
+        [Fact]
+        public void DescriptionsWithoutStoredValuesTakeTheDefaultPort()
+        {
+            var descriptor = new ExternalNetworkPortDescriptor(554, "Rtsp") { PortKey = 1 };
+
+            var result = GUI.NetworkPortsSetup.PortContainersCollectionFactory.Create(
+                new Dictionary<int, ExternalNetworkPortInfo>(), new List<ExternalNetworkPortDescriptor> { descriptor });
+
+            Assert.Equal(554, result[0].PortValue);
+            Assert.False(result[0].IsExternallyDefined);
+        }
     }
 }

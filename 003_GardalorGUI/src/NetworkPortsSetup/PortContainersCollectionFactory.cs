@@ -32,8 +32,8 @@ namespace Gardalor.GUI.NetworkPortsSetup
                 }
                 else
                 {
-                    // With no stored info, PortValue stays 0 rather than the default value, and
-                    // IsExternallyDefined stays false, since this constructor sets neither.
+                    // With no stored info, PortValue takes the default value, and
+                    // IsExternallyDefined stays false.
                     result.Add(new NetworkPortDescription(externalNetworkPortDescriptor));
                 }
             }

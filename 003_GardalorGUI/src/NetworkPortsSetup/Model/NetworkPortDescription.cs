@@ -52,6 +52,7 @@ namespace Gardalor.GUI.NetworkPortsSetup.Model
         public NetworkPortDescription(ExternalNetworkPortDescriptor portDescriptor)
         {
             Initialize(portDescriptor);
+            PortValue = PortDefaultValue;
         }
 
         private void Initialize(ExternalNetworkPortDescriptor portDescriptor)
