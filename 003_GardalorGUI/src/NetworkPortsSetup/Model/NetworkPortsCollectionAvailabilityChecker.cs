@@ -21,6 +21,7 @@ namespace Gardalor.GUI.NetworkPortsSetup.Model
         private const int PortCheckingTaskTimeout = 4000;
 
         private readonly Dictionary<NetworkPortDescription, bool> _portsDescriptionsToAvailabilityMap = new Dictionary<NetworkPortDescription, bool>();
+        private readonly object _mapLock = new object();
         private readonly INetworkPortAvailabilityCheckerFactory _portAvailabilityCheckerFactory;
 
         public NetworkPortsCollectionAvailabilityChecker(INetworkPortAvailabilityCheckerFactory portAvailabilityCheckerFactory)
@@ -41,12 +42,15 @@ namespace Gardalor.GUI.NetworkPortsSetup.Model
             {
                 var localPortDescription = portDescription;
 
-                if (!_portsDescriptionsToAvailabilityMap.ContainsKey(localPortDescription))
+                lock (_mapLock)
                 {
-                    // Only ports not yet recorded are seeded as available. A port whose task has
-                    // not reported by the timeout therefore counts as available, or keeps its
-                    // result from an earlier run.
-                    _portsDescriptionsToAvailabilityMap[localPortDescription] = true;
+                    if (!_portsDescriptionsToAvailabilityMap.ContainsKey(localPortDescription))
+                    {
+                        // Only ports not yet recorded are seeded as available. A port whose task has
+                        // not reported by the timeout therefore counts as available, or keeps its
+                        // result from an earlier run.
+                        _portsDescriptionsToAvailabilityMap[localPortDescription] = true;
+                    }
                 }
                 
                 var task = Task.Factory.StartNew(() => portsChecker.CheckNetworkPortAvailibility(localPortDescription));
@@ -70,7 +74,10 @@ namespace Gardalor.GUI.NetworkPortsSetup.Model
         {
             // The latest result overwrites the entry. The lookup goes through Equals, so it
             // matches on PortKey and PortDefaultValue.
-            _portsDescriptionsToAvailabilityMap[e.PortDescription] = e.IsPortAvailable;
+            lock (_mapLock)
+            {
+                _portsDescriptionsToAvailabilityMap[e.PortDescription] = e.IsPortAvailable;
+            }
             if (PortChecked != null)
             {
                 PortChecked(sender, e);
@@ -81,7 +88,10 @@ namespace Gardalor.GUI.NetworkPortsSetup.Model
         {
             // All returns true for an empty map, so if no port was ever recorded the
             // all-unavailable event still fires.
-            return _portsDescriptionsToAvailabilityMap.Values.All(isPortAvailable => !isPortAvailable);
+            lock (_mapLock)
+            {
+                return _portsDescriptionsToAvailabilityMap.Values.All(isPortAvailable => !isPortAvailable);
+            }
         }
     }
 }
