@@ -32,6 +32,7 @@ namespace Gardalor.GUI.Oauth2
 		public string ExpiresIn = "";
 
 		private WebBrowser _webOauth;
+		private bool _tokenRequested;
 
 		private readonly IMcLogger _emailOauth2Logger = "EmailOauth2".GetLogger();
 
@@ -85,14 +86,17 @@ namespace Gardalor.GUI.Oauth2
 
 		private void webOAUTH_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
 		{
-			// Once a token is held, later page loads are ignored, so a code is not exchanged
-			// twice.
-			if (AccessToken.Length > 0)
+			// Once a token is held or requested, later page loads are ignored, so a code is not
+			// exchanged twice.
+			if (AccessToken.Length > 0 || _tokenRequested)
 				return;
 
 			string code = _mServHelper.ParseCode(_webOauth.Document);
 			if (!string.IsNullOrEmpty(code))
+			{
+				_tokenRequested = true;
 				GetAccessToken(code);
+			}
 		}
 
 		/// <summary>
@@ -136,7 +140,7 @@ namespace Gardalor.GUI.Oauth2
 					string responseString = await response.Content.ReadAsStringAsync();
 					var jss = new JSON();
 					AccessTokenResponse resp = jss.DeserializeObj<AccessTokenResponse>(responseString);
-					AccessToken = resp.access_token;
+					AccessToken = resp.access_token ?? "";
 					RefreshToken = resp.refresh_token;
 					ExpiresIn = resp.expires_in;
 					// An empty token means the server returned an error, so its raw response text
