@@ -438,6 +438,8 @@ namespace Gardalor.GUI
                     _graphics.Dispose();
                     _graphics = null;
                     picture.Dispose();
+                    pen1.Dispose();
+                    pen2?.Dispose();
                     _wBmp.AddDirtyRect(new Int32Rect(0, 0, (int)width1, (int)height));
                     _wBmp.Unlock();
                 }
