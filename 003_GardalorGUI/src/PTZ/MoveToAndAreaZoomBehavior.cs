@@ -115,9 +115,9 @@ namespace Gardalor.GUI.PTZ
 
             if (e.ClickCount > 1)
             {
-                // A second click marks a double click and drops the drag, so the pending timer
-                // skips its move-to and the following button-up does nothing.
-                _isDoubleClick = true;
+                // A second click while a move-to is pending marks a double click and drops the drag,
+                // so the pending timer skips its move-to and the following button-up does nothing.
+                _isDoubleClick = _doubleClickMoveToHelper.IsEnabled;
                 _areaZooming = false;
                 return;
             }
@@ -217,6 +217,8 @@ namespace Gardalor.GUI.PTZ
             AssociatedObject.ReleaseMouseCapture();
             _areaZooming = false;
             _areaZoomTo = Mouse.GetPosition((IInputElement)sender);
+            _areaZoomTo.X = Math.Max(0, _areaZoomTo.X);
+            _areaZoomTo.Y = Math.Max(0, _areaZoomTo.Y);
             _areaZoomRectangle.Visibility = Visibility.Hidden;
             double w = Math.Abs(_areaZoomFrom.X - _areaZoomTo.X);
             double h = Math.Abs(_areaZoomFrom.Y - _areaZoomTo.Y);
@@ -264,6 +266,7 @@ namespace Gardalor.GUI.PTZ
             // A right click cancels a drag: the rectangle is hidden, no zoom is raised, and the
             // click is marked handled so it is not routed further.
             _areaZooming = false;
+            AssociatedObject.ReleaseMouseCapture();
             _areaZoomRectangle.Visibility = Visibility.Hidden;
             e.Handled = true;
         }
