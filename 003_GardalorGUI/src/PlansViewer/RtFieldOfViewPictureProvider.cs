@@ -48,6 +48,7 @@ namespace Gardalor.GUI.PlansViewer
                     throw new NotResolvedDependencyException<RtFieldOfViewPictureProvider, IRtChannelsProvider>(() => RtChannelsProvider);
 
                 StopGetPictures(_curRequestId);
+                _oneFrameOnly = true;
                 foreach (var channelDescription in channelDescriptions)
                 {
                     var rtCameraChannel = RtChannelsProvider.GetRealTimeCameraChannel(channelDescription.Id);
@@ -70,8 +71,11 @@ namespace Gardalor.GUI.PlansViewer
 
         public void GetRtPicturesAsync(PictureSettingsParameters getPictureParameters, Action<GotPictureResult> gotBitmapCallback, Guid requestId, IEnumerable<IChannelDescription> channelIds)
         {
-            _oneFrameOnly = false;
-            GetPicturesAsync(getPictureParameters, gotBitmapCallback, requestId, channelIds);
+            lock (_lockObj)
+            {
+                GetPicturesAsync(getPictureParameters, gotBitmapCallback, requestId, channelIds);
+                _oneFrameOnly = false;
+            }
         }
 
         private void OnSharedMemoryFrameDecoded(DecodedFrameStatus status, SharedMemoryVideoFrame sharedMemoryVideoFrame)
@@ -94,7 +98,8 @@ namespace Gardalor.GUI.PlansViewer
                         ChannelId = channelId,
                         RequestId = _curRequestId
                     };
-                    distributor = _distributors[sharedMemoryVideoFrame.GetChannelId()];
+                    if (!_distributors.TryGetValue(channelId, out distributor))
+                        return;
                 }
 
                 if (_oneFrameOnly)
