@@ -111,8 +111,10 @@ namespace Gardalor.GUI
 			if (tilt < 0 && pan > 0 && !supportedContiniousDirections.HasFlag(PanTiltDirection.DownRight))
 				return (right || down);
 
-			return tilt < 0 && pan < 0 && !supportedContiniousDirections.HasFlag(PanTiltDirection.DownLeft) &&
-			       (left || down);
+			if (tilt < 0 && pan < 0 && !supportedContiniousDirections.HasFlag(PanTiltDirection.DownLeft))
+				return (left || down);
+
+			return true;
 		}
 
 		public void StartMove(int panSpeed, int tiltSpeed)

@@ -94,6 +94,17 @@ namespace Gardalor.Tests
         }
 
         [Fact]
+        public void DiagonalMoveWithThatDiagonalSupportedMovesContinuously()
+        {
+            var preparer = Preparer(new PtzCapabilities { SupportedContiniousMoveDirections = PanTiltDirection.Left | PanTiltDirection.UpRight });
+
+            preparer.StartMove(10, 10);
+
+            var move = Assert.IsType<StartMovePtzCommand>(_sent[0]);
+            Assert.Equal((10, 10), (move.PanSpeed, move.TiltSpeed));
+        }
+
+        [Fact]
         public void ZoomAndFocusFollowTheCameraSupport()
         {
             var preparer = Preparer(new PtzCapabilities { ContiniousZoomSupports = true, ContiniousFocusSupports = false });
