@@ -98,6 +98,12 @@ namespace Gardalor.GUI.Reports
                     throw reportBuildingException;
                 }
 
+                var prevCts = _currentCancellationTokenSource;
+                if (prevCts != null)
+                {
+                    prevCts.Cancel();
+                }
+
                 _currentCancellationTokenSource = new CancellationTokenSource();
                 var prevTask = _currentBuildReportTask;
                 
