@@ -201,7 +201,7 @@ namespace Gardalor.GUI
                                                 EventDescription eventDescription = CommonConfgWorkingInSchedulerExe.Instance().EventDescriptions[eventId];
                                                 EventFieldDescription eventFieldDesctiption = eventDescription.FieldsDescription[fieldNum];
                                                 var type = eventFieldDesctiption.Type;
-                                                if (sCondition.Value == null)
+                                                if (sCondition.Value == null || (a.RemovedItems != null && a.RemovedItems.Count > 0))
                                                 {
                                                     sCondition.Value = eventFieldDesctiption.DefaultValue;
                                                 }
@@ -311,7 +311,9 @@ namespace Gardalor.GUI
                                                     }
                                                     else
                                                     {
-                                                        valueBox = valueSelectorPanel.Children[0] as TextBox;
+                                                        valueBox = new TextBox { Width = 80, Margin = new Thickness(0, 2, 0, 0) };
+                                                        valueSelectorPanel.Children.RemoveAt(0);
+                                                        valueSelectorPanel.Children.Add(valueBox);
                                                     }
                                                     if (type == ArchiveDbDataType.String)
                                                     {
