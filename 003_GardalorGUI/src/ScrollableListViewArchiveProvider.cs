@@ -76,7 +76,7 @@ namespace Gardalor.GUI
                                                                 _options.SelectedInitiators,
                                                                 !sortByDesc,
                                                                 0,
-                                                                _options.Limit + 1,
+                                                                count,
                                                                 null);
 
             var result = reader.FindUnifiedLogEvents(searchParams);
