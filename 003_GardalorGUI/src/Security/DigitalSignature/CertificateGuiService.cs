@@ -105,6 +105,11 @@ namespace Gardalor.GUI.Security.DigitalSignature
             using (var certificate = _certStoreClient.
                 FindCertificateByThumbprint(certificateThumbprint))
             {
+                if (certificate == null)
+                {
+                    return;
+                }
+
                 DisplayCertificate(certificate);
             }
         }
