@@ -178,6 +178,87 @@ namespace Gardalor.Tests
             return viewer.Viewed;
         }
 
+        private class DataFilePickingService : IDigitalSignatureService
+        {
+            private readonly DigitalSignatureService _service = new DigitalSignatureService(new SigningConfig(), null);
+            public string PickedDataFile;
+
+            public void Sign(string dataFilePath, bool needExportUtility = false) => _service.Sign(dataFilePath, needExportUtility);
+            public void Sign(System.Collections.Generic.List<string> dataFilesPaths, bool needExportUtility = false) => _service.Sign(dataFilesPaths, needExportUtility);
+            public DigitalSignatureInfo VerifyDataFile(string dataFilePath) => _service.VerifyDataFile(dataFilePath);
+            public DigitalSignatureInfo VerifySignatureFile(string signatureFilePath) => _service.VerifySignatureFile(signatureFilePath);
+            public DigitalSignatureInfo Verify(string signatureFilePath, string dataFilePath) => _service.Verify(signatureFilePath, dataFilePath);
+            public string SelectSignatureFile() => throw new NotSupportedException();
+            public string SelectDataFile() => PickedDataFile;
+            public bool IsSigningEnabled => _service.IsSigningEnabled;
+            public string DigitalSignatureFileExtension => _service.DigitalSignatureFileExtension;
+        }
+
+        [Fact]
+        public void SignaturePanelGivenAResultVerifiesItsSignatureAgainstTheDataFileTheUserPicks()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string data = Path.Combine(folder, "cam1.mp4");
+                string moved = Path.Combine(folder, "copy.mp4");
+                File.WriteAllBytes(data, new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 });
+                using (var certificate = CreateTestCertificate())
+                {
+                    new FileSigner(certificate).SignFile(data, data + ".msig");
+                }
+                File.Move(data, moved);
+                var service = new DataFilePickingService { PickedDataFile = moved };
+                DigitalSignatureInfo info = service.VerifySignatureFile(data + ".msig");
+                Assert.Equal(DigitalSignatureStatus.DataFileNotFound, info.Status);
+
+                var panel = new SignatureInfoPanelVm(null, service, null);
+                panel.SetSignatureInfo(info);
+                panel.OpenDataFileCommand.Execute(null);
+
+                Assert.Contains(panel.SignatureStatus, new[] { DigitalSignatureStatus.Valid, DigitalSignatureStatus.UntrustedCertificate });
+                Assert.Equal("Export Signer", panel.AuthorName);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void SignaturePanelShowsNoSignerOfTheEarlierFileWhenTheNextSignatureIsCorrupted()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string data = Path.Combine(folder, "cam1.mp4");
+                string other = Path.Combine(folder, "cam2.mp4");
+                File.WriteAllBytes(data, new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 });
+                File.WriteAllBytes(other, new byte[] { 1, 2, 3 });
+                File.WriteAllBytes(other + ".msig", new byte[] { 0, 1, 2 });
+                using (var certificate = CreateTestCertificate())
+                {
+                    new FileSigner(certificate).SignFile(data, data + ".msig");
+                }
+                var panel = new SignatureInfoPanelVm(null, new DigitalSignatureService(new SigningConfig(), null), null);
+
+                panel.OpenSignatureFile(data + ".msig");
+                Assert.Equal("Export Signer", panel.SignatureInfoItems[2].Value);
+
+                panel.OpenSignatureFile(other + ".msig");
+                Assert.Equal(DigitalSignatureStatus.CorruptedSignature, panel.SignatureStatus);
+                Assert.Equal("cam2.mp4.msig", panel.SignatureInfoItems[0].Value);
+                Assert.True(string.IsNullOrEmpty(panel.SignatureInfoItems[2].Value));
+                Assert.True(string.IsNullOrEmpty(panel.SignatureInfoItems[3].Value));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
         [Fact]
         public void SigningIsSkippedWhenDisabled()
         {

@@ -127,13 +127,14 @@ namespace Gardalor.GUI.Security.DigitalSignature
         }
 
         /// <summary>
-        /// Shows a result produced by the caller without verifying it again. _signatureFilePath and
-        /// _dataFilePath are left as they were.
+        /// Shows a result produced by the caller without verifying it again. _signatureFilePath is
+        /// taken from the result and _dataFilePath is left as it was.
         /// </summary>
         public void SetSignatureInfo(DigitalSignatureInfo signatureInfo)
         {
             IsFileOpened = true;
             _signatureInfo = signatureInfo;
+            _signatureFilePath = signatureInfo.SignatureFilePath;
             InitFromSignatureInfo();
         }
 
@@ -213,8 +214,8 @@ namespace Gardalor.GUI.Security.DigitalSignature
         /// <summary>
         /// DataFilePath receives only the file name, so D:\Export\cam1.mp4 becomes cam1.mp4. For
         /// DataFileNotFound and CorruptedSignature the method returns right after setting the
-        /// status. In that case the author, the timestamp and the rows are not taken from this
-        /// result.
+        /// status. In that case the author and the timestamp are cleared rather than taken from
+        /// this result, and the rows are rebuilt.
         /// </summary>
         private void InitFromSignatureInfo()
         {
@@ -225,6 +226,9 @@ namespace Gardalor.GUI.Security.DigitalSignature
             if (SignatureStatus == DigitalSignatureStatus.DataFileNotFound ||
                 SignatureStatus == DigitalSignatureStatus.CorruptedSignature)
             {
+                LocalTimestamp = null;
+                AuthorName = null;
+                FillItemsViewModels();
                 return;
             }
 
