@@ -19,6 +19,24 @@ namespace Gardalor.GUI
 			InitializeComponent();
 			DependencyPropertyDescriptor.FromProperty(TitleProperty, typeof(SelectActionTemplate)).AddValueChanged(this, OnTitleChanged);
 			DependencyPropertyDescriptor.FromProperty(SubTitleProperty, typeof(SelectActionTemplate)).AddValueChanged(this, OnSubTitleChanged);
+			Loaded += OnLoaded;
+			Unloaded += OnUnloaded;
+		}
+
+		private void OnLoaded(object sender, RoutedEventArgs e)
+		{
+			var title = DependencyPropertyDescriptor.FromProperty(TitleProperty, typeof(SelectActionTemplate));
+			var subTitle = DependencyPropertyDescriptor.FromProperty(SubTitleProperty, typeof(SelectActionTemplate));
+			title.RemoveValueChanged(this, OnTitleChanged);
+			title.AddValueChanged(this, OnTitleChanged);
+			subTitle.RemoveValueChanged(this, OnSubTitleChanged);
+			subTitle.AddValueChanged(this, OnSubTitleChanged);
+		}
+
+		private void OnUnloaded(object sender, RoutedEventArgs e)
+		{
+			DependencyPropertyDescriptor.FromProperty(TitleProperty, typeof(SelectActionTemplate)).RemoveValueChanged(this, OnTitleChanged);
+			DependencyPropertyDescriptor.FromProperty(SubTitleProperty, typeof(SelectActionTemplate)).RemoveValueChanged(this, OnSubTitleChanged);
 		}
 
 		private void OnTitleChanged(object sender, EventArgs e)
