@@ -162,7 +162,7 @@ namespace Gardalor.GUI
         private void OnGetNextSlideCommand(object o)
         {
             Telemetry.Event(Telemetry.Events.Slides.NextButton);
-            var number = SlideImageModel.SlideNumber;
+            var number = SlideImageModel == null ? -1 : SlideImageModel.SlideNumber;
             number++;
             CanSlideRight = number != (_slideImagesCount - 1);
             if (!CanSlideRight) Telemetry.Event(Telemetry.Events.Slides.LastSlide);
