@@ -205,13 +205,13 @@ public class DirectSoundPlayer : ISoundPlayer
 
   public void Play()
   {
-    // The lock only guards this check, so a thread is started only when none is recorded.
+    // The lock guards both the check and the start, so a thread is started only when none is recorded.
     lock (this._getSoundDataThreadFreeLockObj)
     {
       if (this._getSoundDataThread != null)
         return;
+      this._getSoundDataThread = ThreadWrapper.Run(new ThreadWorkFunc(this.GetSoundDataThread), "Get sound data thread", ThreadUtils.ThreadMaxStackSize);
     }
-    this._getSoundDataThread = ThreadWrapper.Run(new ThreadWorkFunc(this.GetSoundDataThread), "Get sound data thread", ThreadUtils.ThreadMaxStackSize);
   }
 
   /// <summary>
@@ -298,6 +298,12 @@ public class DirectSoundPlayer : ISoundPlayer
       this.SyncStop();
       ((ComObject) this._playBuffer).Dispose();
       this._playBuffer = (SecondarySoundBuffer) null;
+      if (this._posWaitHandles != null)
+      {
+        foreach (WaitHandle posWaitHandle in this._posWaitHandles)
+          posWaitHandle?.Dispose();
+        this._posWaitHandles = (WaitHandle[]) null;
+      }
       GC.SuppressFinalize((object) this);
     }
     catch (Exception ex)
