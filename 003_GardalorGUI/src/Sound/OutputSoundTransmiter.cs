@@ -83,9 +83,12 @@ namespace Gardalor.GUI.Sound
 
                 lock (DynamicOutputCodecsGetters)
                 {
-                    if (DynamicOutputCodecsGetters.ContainsKey(_dynamicOutputCodecsCameraHash))
+                    Task runningGetter;
+                    if (DynamicOutputCodecsGetters.TryGetValue(_dynamicOutputCodecsCameraHash, out runningGetter))
                     {
                         //getter уже есть, доожидаемся только его
+                        var cameraHash = _dynamicOutputCodecsCameraHash;
+                        runningGetter.ContinueWith(t => ApplyCachedDynamicCodec(cameraHash));
                         return;
                     }
                 }
@@ -134,7 +137,7 @@ namespace Gardalor.GUI.Sound
                     {
                         lock (DynamicOutputCodecsMapCache)
                         {
-                            DynamicOutputCodecsMapCache.Add(_dynamicOutputCodecsCameraHash, outputSoundCodec);
+                            DynamicOutputCodecsMapCache.Add(chDef.Ip, outputSoundCodec);
                         }
                     }
 
@@ -148,11 +151,24 @@ namespace Gardalor.GUI.Sound
                 {
                     lock (DynamicOutputCodecsGetters)
                     {
-                        DynamicOutputCodecsGetters.Remove(_dynamicOutputCodecsCameraHash);
+                        DynamicOutputCodecsGetters.Remove(chDef.Ip);
                     }
                 }
 
             }, TaskCreationOptions.LongRunning);
+        }
+
+        private void ApplyCachedDynamicCodec(string cameraHash)
+        {
+            lock (DynamicOutputCodecsMapCache)
+            {
+                OutputSoundCodec foundedCodec;
+                if (cameraHash == _dynamicOutputCodecsCameraHash && _soundCapturerCodec is DynamicOutputSoundCodec
+                    && DynamicOutputCodecsMapCache.TryGetValue(cameraHash, out foundedCodec))
+                {
+                    _soundCapturerCodec = foundedCodec;
+                }
+            }
         }
 
         public void StartTransmitSound()
@@ -161,7 +177,7 @@ namespace Gardalor.GUI.Sound
                 return;
 
             // уже подписались на выборки
-            if (_soundCapturerSubscribers > 1)
+            if (_soundEncodeThread != null && !_soundEncodeTerminate)
             {
                 return;
             }
@@ -181,7 +197,7 @@ namespace Gardalor.GUI.Sound
 
         private bool TryInitializeSoundCapturer()
         {
-            if (_soundCapturer == null || _soundCapturer.DeviceId != GUIcommon.SoundCaptureDevicePreferredId)
+            if (_soundCapturer == null || (_soundCapturerSubscribers == 0 && _soundCapturer.DeviceId != GUIcommon.SoundCaptureDevicePreferredId))
             {
                 if (_soundCapturer != null)
                     _soundCapturer.Dispose();
@@ -283,28 +299,32 @@ namespace Gardalor.GUI.Sound
             {
                 ErrorPrompter.PromtError(exc, "Произошла ошибка при кодировании звука");
             }
+            finally
+            {
+                if (_soundEncoder != null)
+                {
+                    _soundEncoder.Dispose();
+                    _soundEncoder = null;
+                }
+            }
         }
 
         public void StopTransmitSound()
         {
-            if (--_soundCapturerSubscribers != 0 || _soundCapturer == null)
-                return;
-
-            _soundCapturer.Stop();
-            _soundCapturer.Dispose();
-            _soundCapturer.SoundCaptured -= SoundFragmentCaptured;
-            _soundCapturer = null;
-
-            if (_soundEncoder != null)
-            {
-                _soundEncoder.Dispose();
-                _soundEncoder = null;
-            }
+            if (_soundCapturer != null)
+                _soundCapturer.SoundCaptured -= SoundFragmentCaptured;
 
             if (_soundEncodeThread != null)
             {
                 _soundEncodeTerminate = true;
             }
+
+            if (--_soundCapturerSubscribers != 0 || _soundCapturer == null)
+                return;
+
+            _soundCapturer.Stop();
+            _soundCapturer.Dispose();
+            _soundCapturer = null;
         }
 
         private Gardalor.Sound.SoundEncoder CreateSoundEncoder()
