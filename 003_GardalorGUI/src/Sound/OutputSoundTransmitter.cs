@@ -168,7 +168,7 @@ public class OutputSoundTransmitter
         if (this._useCaching)
         {
           lock (OutputSoundTransmitter.DynamicOutputCodecsMapCache)
-            OutputSoundTransmitter.DynamicOutputCodecsMapCache.Add(this._dynamicOutputCodecsCameraHash, codec);
+            OutputSoundTransmitter.DynamicOutputCodecsMapCache[chDef.Ip] = codec;
         }
         // Assigned after caching so that other instances and this one agree on the codec once it
         // is set.
@@ -181,7 +181,7 @@ public class OutputSoundTransmitter
       finally
       {
         lock (OutputSoundTransmitter.DynamicOutputCodecsGetters)
-          OutputSoundTransmitter.DynamicOutputCodecsGetters.Remove(this._dynamicOutputCodecsCameraHash);
+          OutputSoundTransmitter.DynamicOutputCodecsGetters.Remove(chDef.Ip);
       }
     }), TaskCreationOptions.LongRunning);
   }
@@ -225,6 +225,11 @@ public class OutputSoundTransmitter
         return false;
       }
       OutputSoundTransmitter._soundCapturer.Start();
+      foreach (OutputSoundTransmitter transmitter in OutputSoundTransmitter.ChannelsOutputSoundTransmitters.Values)
+      {
+        if (transmitter._soundEncodeThread != null && !transmitter._soundEncodeTerminate)
+          OutputSoundTransmitter._soundCapturer.SoundCaptured += new EventHandler<EventArg<RawPCMFrame>>(transmitter.SoundFragmentCaptured);
+      }
     }
     return true;
   }
@@ -243,6 +248,10 @@ public class OutputSoundTransmitter
   {
     try
     {
+      while (threadArgs.IsNotCanceled && !this._soundEncodeTerminate && this._soundCapturerCodec is DynamicOutputSoundCodec)
+        this._soundQueue.Dequeue(100);
+      if (this._soundCapturerCodec is DynamicOutputSoundCodec)
+        return;
       using (SoundEncoder soundEncoder = this.CreateSoundEncoder())
       {
         bool isFirstFragment = true;
@@ -310,13 +319,15 @@ public class OutputSoundTransmitter
     }
     if (OutputSoundTransmitter.CountOfChannelsOutputSoundSubscribers[this._channelId] != 0)
       return;
+    if (OutputSoundTransmitter._soundCapturer != null)
+      OutputSoundTransmitter._soundCapturer.SoundCaptured -= new EventHandler<EventArg<RawPCMFrame>>(this.SoundFragmentCaptured);
     // The encode loop sees this flag within about one dequeue timeout of 100 ms and exits,
     // disposing its encoder.
     this._soundEncodeTerminate = true;
   }
 
   /// <summary>
-  /// Built from the codec current at thread start. A null encoder becomes an exception, which the
+  /// Built from the codec current once the encode thread has a resolved codec. A null encoder becomes an exception, which the
   /// encode thread reports before it ends.
   /// </summary>
   private SoundEncoder CreateSoundEncoder()
