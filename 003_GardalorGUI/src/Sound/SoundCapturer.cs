@@ -167,6 +167,7 @@ public class SoundCapturer : IDisposable
 
   public void Dispose()
   {
+    this.Stop();
     if (this._captureBuffer != null)
     {
       this._captureBuffer.Stop();
