@@ -172,6 +172,7 @@ namespace Gardalor.GUI.Tests
                 var result3Case = new IndexatorTestResult();
                 IndexatorTestAdditionalInfo avgAdditionalInfo = null;
                 IndexatorTestAdditionalInfo andAdditionalInfo = null;
+                var infoCount = 0;
                 var sb = new StringBuilder();
 
                 if (folderNames != null && folderNames.Length > 0)
@@ -213,6 +214,10 @@ namespace Gardalor.GUI.Tests
                             var rightselresults = new List<bool>();
                             var refindex = list.FindIndex(x => x.Link.id == testSample.Link.id);
                             var result2 = IndexatorTester.CalculateForOneSample(list, testSample, refindex, rightsel, out rightselresults);
+                            if (result2.AdditionalInfo != null)
+                            {
+                                infoCount++;
+                            }
                             // The first non-null info seeds both the sum and the intersection;
                             // later nulls are skipped.
                             if (avgAdditionalInfo == null)
@@ -265,10 +270,9 @@ namespace Gardalor.GUI.Tests
 
                     if (avgAdditionalInfo != null)
                     {
-                        // Divides by every folder, including ones that failed to load or had no
-                        // query, so with 10 folders of which 8 give info the sum is still divided
-                        // by 10.
-                        avgAdditionalInfo = avgAdditionalInfo / filesCount;
+                        // Divides by the cases that gave info, so with 10 folders of which 8 give
+                        // info the sum is divided by 8.
+                        avgAdditionalInfo = avgAdditionalInfo / infoCount;
                     }
                     
                     result3.AdditionalInfo = avgAdditionalInfo;
@@ -337,14 +341,15 @@ namespace Gardalor.GUI.Tests
                             var result3Case = new IndexatorTestResult();
                             IndexatorTestAdditionalInfo avgAdditionalInfo = null;
                             IndexatorTestAdditionalInfo andAdditionalInfo = null;
+                            var infoCount = 0;
                             var reportstr = string.Empty;
                             parameters.hueFactor = hf;
                             parameters.baseSpeed = bs;
                             parameters.contrastPenalty = c;
                             if (folderNames != null && folderNames.Length > 0)
                             {
-                                // The average divides by the folder count, not lists.Count, so
-                                // skipped folders lower it.
+                                // The average divides by the number of cases that gave info, so
+                                // skipped folders do not lower it.
                                 var filesCount = folderNames.Length;
                                 for (int i = 0; i < lists.Count; i++)
                                 {
@@ -376,6 +381,10 @@ namespace Gardalor.GUI.Tests
                                     var rightselresults = new List<bool>();
                                     var refindex = lists[i].FindIndex(x => x.Link.id == testSample.Link.id);
                                     var result2 = IndexatorTester.CalculateForOneSample(lists[i], testSample, refindex, rightsels[i], out rightselresults, parameters);
+                                    if (result2.AdditionalInfo != null)
+                                    {
+                                        infoCount++;
+                                    }
                                     if (avgAdditionalInfo == null)
                                     {
                                         avgAdditionalInfo = result2.AdditionalInfo;
@@ -418,7 +427,7 @@ namespace Gardalor.GUI.Tests
 
                                 if (avgAdditionalInfo != null)
                                 {
-                                    avgAdditionalInfo = avgAdditionalInfo / filesCount;
+                                    avgAdditionalInfo = avgAdditionalInfo / infoCount;
                                 }
 
                                 result3.AdditionalInfo = avgAdditionalInfo;
