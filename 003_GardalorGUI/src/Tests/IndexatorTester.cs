@@ -63,9 +63,12 @@ namespace Gardalor.GUI.Tests
                     IndexatorTestResult res = CalculateForOneSample(
                         links, sampleIndex, i,
                         truth, out oneCompared);
-                    // Only position i is merged, and the sample's own position is always set true,
+                    // Every position is merged, and the sample's own position is always set true,
                     // so every truth frame ends up marked true.
-                    compared[i] = compared[i] || oneCompared[i];
+                    for (int j = 0; j < linksLen; j++)
+                    {
+                        compared[j] = compared[j] || oneCompared[j];
+                    }
                     results.Add(res);
                 }
             }
