@@ -123,7 +123,7 @@ namespace Gardalor.GUI.Tests
             // The image sits beside the data file with the same base name, which is how LoadLink
             // and SearchData pair the two.
             file = Path.ChangeExtension(file, ImageExtension);
-            using (FileStream saveFile = new FileStream(file, FileMode.OpenOrCreate))
+            using (FileStream saveFile = new FileStream(file, FileMode.Create))
             {
                 PngBitmapEncoder encoder = new PngBitmapEncoder();
                 encoder.Frames.Add(BitmapFrame.Create(image));
@@ -408,6 +408,11 @@ namespace Gardalor.GUI.Tests
             IndexatorPattern indexatorPattern;
 
             var pattern = GetInterceptPatternFromBitmapSource(patternImage, true, PossibleClasses.Human);
+            if (pattern == null)
+            {
+                framePartWithReqId = null;
+                return false;
+            }
             indexatorPattern = pattern.ToIndexatorPattern();
             // The pattern time is set to now, and the same value becomes the link timestamp below.
             indexatorPattern.TimeStamp = DateTime.UtcNow;
@@ -437,6 +442,8 @@ namespace Gardalor.GUI.Tests
             bool drawnByUser = false,
             PossibleClasses objectType = PossibleClasses.Undefined)
         {
+            if (resBitmap.Format.BitsPerPixel != 24)
+                resBitmap = new FormatConvertedBitmap(resBitmap, PixelFormats.Bgr24, null, 0);
             var w = resBitmap.PixelWidth;
             var h = resBitmap.PixelHeight;
             var curentPixelFormat = resBitmap.Format;
