@@ -25,9 +25,9 @@ namespace Gardalor.GUI.Timeline
 
             var componentWidth = values[3] as double?;
             if (componentWidth == 0)
-                return 0;
+                return 0.0;
 
-            double offset = (startDateTime.Value - valueDateTime.Value).Ticks / timeSpanPerScaleDivision.Value.Ticks;
+            double offset = (double)(startDateTime.Value - valueDateTime.Value).Ticks / timeSpanPerScaleDivision.Value.Ticks;
 
             return offset - componentWidth/2;
         }
