@@ -23,7 +23,7 @@ namespace Gardalor.GUI.Timeline
             if (timeSpanPerScaleDivision.Value == TimeSpan.Zero)
                 return 0;
 
-            double offset = (startDateTime.Value - valueDateTime.Value).Ticks / timeSpanPerScaleDivision.Value.Ticks;
+            double offset = (double)(startDateTime.Value - valueDateTime.Value).Ticks / timeSpanPerScaleDivision.Value.Ticks;
 
             return offset;
         }
