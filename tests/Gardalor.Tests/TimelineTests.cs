@@ -11,6 +11,7 @@ using Gardalor.Config;
 using Gardalor.GUI;
 using Gardalor.GUI.Timeline;
 using Gardalor.NewArchive;
+using Gardalor.RealTimeFrameProviding;
 using Gardalor.Util;
 using Server;
 using Xunit;
@@ -134,6 +135,40 @@ namespace Gardalor.Tests
             {
                 Support.AuthBase.Initialize(new UserAuthenticationService());
             }
+        }
+
+        /// <summary>
+        /// The UI thread is busy with the handler that runs on it, so what is posted to it waits.
+        /// </summary>
+        private class BusyUiThreadContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state)
+            {
+            }
+        }
+
+        [Fact]
+        public void TheNextMarkIsFoundRightAfterTheUiThreadAddsTheMarks()
+        {
+            var track = new TimelineTrackVm(Entrance, "Entrance", 0, Utc(10, 9), Utc(10, 10));
+            var marks = Enumerable.Range(0, 1000)
+                .Select(i => new TimelineEventMark(CoreEvent.CreateChannelEvent(Entrance, new RawEvent { EventTime = Utc(10, 9).AddSeconds(i) }, null, EventCategories.Info), null))
+                .ToList();
+            var found = false;
+            TimelineMarkVm next = null;
+
+            // As the archive grid's event loading and the next-mark key do, one after the other on the UI thread.
+            var uiThread = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new BusyUiThreadContext());
+                track.AddArchiveEvents(marks);
+                found = track.TryGetNextMark(Utc(10, 9, 5), out next);
+            }) { IsBackground = true };
+            uiThread.Start();
+
+            Assert.True(uiThread.Join(10000));
+            Assert.True(found);
+            Assert.Equal(Utc(10, 9, 5).AddSeconds(1), next.EventUtcTime);
         }
 
         private class CountingReader : IArchiveElementReader<TimelineMotionDetectorSegment>

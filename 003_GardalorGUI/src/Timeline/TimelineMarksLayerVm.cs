@@ -46,16 +46,23 @@ namespace Gardalor.GUI.Timeline
         {
             _cancellationTokenSource?.Cancel();
 
-            await _semaphore.WaitAsync();
+            // The wait is queued here, so calls keep their order, but it is awaited and released
+            // off the calling thread, so a lookup on that thread cannot block the release.
+            var semaphoreWait = _semaphore.WaitAsync();
 
-            try
+            await Task.Run(async () =>
             {
-                await AddMarksInChronologicalOrderAsync(marks);
-            }
-            finally
-            {
-                _semaphore.Release();
-            }
+                await semaphoreWait;
+
+                try
+                {
+                    await AddMarksInChronologicalOrderAsync(marks);
+                }
+                finally
+                {
+                    _semaphore.Release();
+                }
+            });
 
             await UpdateElementsInTimeRangeAsync();
         }
