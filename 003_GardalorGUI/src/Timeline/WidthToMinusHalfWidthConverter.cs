@@ -11,7 +11,7 @@ namespace Gardalor.GUI.Timeline
             var width = value as double?;
 
             if (width == 0)
-                return 0;
+                return 0.0;
 
             return -width/2;
         }
