@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using Gardalor.Common;
@@ -37,7 +38,7 @@ namespace Gardalor.GUI
         }
 
         /// <summary>
-        /// Losing focus closes the popup unless it is already closing from its own button, avoiding
+        /// Losing focus closes the popup unless it is already closing, avoiding
         /// a second Close call.
         /// </summary>
         protected override void OnDeactivated(EventArgs e)
@@ -46,6 +47,15 @@ namespace Gardalor.GUI
             if (!_closed)
             {
                 Close();
+            }
+        }
+
+        protected override void OnClosing(CancelEventArgs e)
+        {
+            base.OnClosing(e);
+            if (!e.Cancel)
+            {
+                _closed = true;
             }
         }
 
