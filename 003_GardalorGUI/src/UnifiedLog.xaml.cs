@@ -400,17 +400,24 @@ namespace Gardalor.GUI
         /// </summary>
         private async void OnDisplayDateChangedCommand(object o)
         {
-            var archiveDateTime = DateTime.Parse(o.ToString()).ToUniversalTime();
-            var selectedChannels = GetSelectedChannels();
+            try
+            {
+                var archiveDateTime = DateTime.Parse(o.ToString()).ToUniversalTime();
+                var selectedChannels = GetSelectedChannels();
 
-            var archiveIntervals =
-                await
-                    ArchiveIntervalsProvider.GetArchiveIntervalsAsync(
-                        selectedChannels,
-                        archiveDateTime.AddMonths(-1),
-                        archiveDateTime.AddMonths(1));
+                var archiveIntervals =
+                    await
+                        ArchiveIntervalsProvider.GetArchiveIntervalsAsync(
+                            selectedChannels,
+                            archiveDateTime.AddMonths(-1),
+                            archiveDateTime.AddMonths(1));
 
-            ArchiveDateTimeIntervals = archiveIntervals;
+                ArchiveDateTimeIntervals = archiveIntervals;
+            }
+            catch (Exception e)
+            {
+                e.LogHandledException("Error occured while loading archive intervals in journal");
+            }
         }
 
         #endregion
@@ -656,7 +663,7 @@ namespace Gardalor.GUI
         {
             foreach (var channelInfo in channelsInfo)
             {
-                _rtChannelsProvider.GetRealTimeCameraChannel(channelInfo.Id).AttachEventQueue(
+                _rtChannelsProvider.GetRealTimeCameraChannel(channelInfo.Id)?.AttachEventQueue(
                     _suscrId,
                     _realTimeEvents,
                     null,
