@@ -531,7 +531,7 @@ namespace Gardalor.GUI
 
         private void ApplyRequestSize(CameraStreamResolutions<Int32Size> streamOriginalFrameResolutions, CameraStreamResolutions<Int32Size> streamRenderResolutions)
         {
-            CameraStreamResolutions<Int32Size> streamResolutionsToRequest = streamRenderResolutions;
+            CameraStreamResolutions<Int32Size> streamResolutionsToRequest = streamRenderResolutions.GetCopy();
             List<StreamTypes> cameraRoleStreamTypes =
                 VideoViewerInitParams.CameraStreamSettingsProvider.GetAllStreamTypesByRole(
                    VideoViewerInitParams.ChannelId, CameraStreamRole.PositionTracking);
