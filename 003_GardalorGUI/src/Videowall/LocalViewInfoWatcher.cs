@@ -21,6 +21,8 @@ namespace Gardalor.GUI.Videowall
 
 		private volatile bool _disposed;
 
+		private readonly object _syncRoot = new object();
+
 
 		public LocalViewInfoWatcher(IVideowallLocalViewManipulator videowallLocalViewManipulator,
 			IConnectedMonitorsManager connectedMonitorsManager)
@@ -34,8 +36,11 @@ namespace Gardalor.GUI.Videowall
 
 		public void SetViewInfo(Guid newMonitorId, ViewInfo newViewInfo)
 		{
-			_lastChangedRemoteMonitorId = newMonitorId;
-			_lastChangedRemoteViewInfo = newViewInfo;
+			lock (_syncRoot)
+			{
+				_lastChangedRemoteMonitorId = newMonitorId;
+				_lastChangedRemoteViewInfo = newViewInfo;
+			}
 		}
 
 		public void Start()
@@ -69,15 +74,24 @@ namespace Gardalor.GUI.Videowall
 			if (_disposed)
 				return;
 
-			if (_lastChangedRemoteMonitorId == Guid.Empty)
+			Guid monitorId;
+			lock (_syncRoot)
+			{
+				monitorId = _lastChangedRemoteMonitorId;
+			}
+
+			if (monitorId == Guid.Empty)
 				return;
 
 			var currentViewInfo = _videowallLocalViewManipulator.GetViewInfo();
-			if (!CanChange(currentViewInfo))
-				return;
+			lock (_syncRoot)
+			{
+				if (monitorId != _lastChangedRemoteMonitorId || !CanChange(currentViewInfo))
+					return;
+			}
 
 			var hasSpecViewOnMonitor = _connectedMonitorsManager.GetConnectedMonitors()
-				.FirstOrDefault(mon => mon.MonitorId == _lastChangedRemoteMonitorId)
+				.FirstOrDefault(mon => mon.MonitorId == monitorId)
 				?.NullableMonitorInfo
 				?.ViewInfos?.FirstOrDefault(view => view.ViewInfoId == currentViewInfo.ViewInfoId) != null;
 
@@ -85,13 +99,16 @@ namespace Gardalor.GUI.Videowall
 			if (!hasSpecViewOnMonitor && isEmptyViewForMonitor)
 				return;
 
-			_connectedMonitorsManager.SetViewInfoOnConnectedMonitor(_lastChangedRemoteMonitorId, currentViewInfo);
+			_connectedMonitorsManager.SetViewInfoOnConnectedMonitor(monitorId, currentViewInfo);
 			StartWaitingSendedViewInfo(currentViewInfo);
 		}
 
 		private void StartWaitingSendedViewInfo(ViewInfo currentViewInfo)
 		{
-			_lastChangedRemoteViewInfo = currentViewInfo;
+			lock (_syncRoot)
+			{
+				_lastChangedRemoteViewInfo = currentViewInfo;
+			}
 
 			RaiseNewerViewInfo();
 		}
