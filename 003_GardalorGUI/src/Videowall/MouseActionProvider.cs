@@ -12,11 +12,14 @@ namespace Gardalor.GUI.Videowall
         private Point _localCurPoint;
         private Point _localPrevPoint;
         private readonly object _locker = new object();
+        private readonly IVideowallMouseController _videowallMouseController;
+        private volatile bool _disposed;
 
         public MouseActionProvider(IVideowallMouseController videowallMouseController)
         {
             _sync = new ManualResetEvent(false);
 
+            _videowallMouseController = videowallMouseController;
             videowallMouseController.MouseOffsetGot += MouseActionRaise;
 
             MouseActionsNativeMethods.GetCursorPos(out _localPrevPoint);
@@ -24,13 +27,26 @@ namespace Gardalor.GUI.Videowall
 
         public void Dispose()
         {
-            _sync.Set();
+            lock (_locker)
+            {
+                if (_disposed)
+                {
+                    return;
+                }
+                _videowallMouseController.MouseOffsetGot -= MouseActionRaise;
+                _disposed = true;
+                _sync.Set();
+            }
         }
 
         private void MouseActionRaise(int dx, int dy)
         {
             lock (_locker)
             {
+                if (_disposed)
+                {
+                    return;
+                }
                 _dx = dx;
                 _dy = dy;
                 _sync.Set();
@@ -49,12 +65,16 @@ namespace Gardalor.GUI.Videowall
 
             if (isMouseOnRemoteMonitor)
             {
-                if (_sync.WaitOne(15000) == false)
+                if (_disposed || _sync.WaitOne(15000) == false)
                 {
                     return Point.Empty;
                 }
                 lock (_locker)
                 {
+                    if (_disposed)
+                    {
+                        return Point.Empty;
+                    }
                     dx = _dx;
                     dy = _dy;
                     _sync.Reset();
