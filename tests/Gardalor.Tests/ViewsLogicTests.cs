@@ -113,5 +113,27 @@ namespace Gardalor.Tests
             Assert.False(calculator.IsMouseOnRemoteMonitor());
             Assert.Equal(new[] { "external", "local" }, controller.Changes);
         }
+
+        [Fact]
+        public void VideowallMouseStaysPutInsteadOfEnteringAGapBetweenMonitors()
+        {
+            // The remote monitor is half as high as the local one, so the wall has an empty corner under it.
+            var local = new VideowallMonitorVm { MonitorId = Guid.NewGuid(), ComputerId = Guid.NewGuid(), Location = new Rectangle(0, 0, 100, 100) };
+            var remote = new VideowallMonitorVm { MonitorId = Guid.NewGuid(), ComputerId = Guid.NewGuid(), Location = new Rectangle(101, 0, 100, 50) };
+            var controller = new MouseController();
+            var calculator = new VideowallPositionCalculator(controller, new List<VideowallMonitorVm> { local, remote })
+            {
+                ControlClient = local,
+                VideowallPosition = new Point(50, 50)
+            };
+
+            Assert.Equal(new Point(50, 50), calculator.CalculateVideowallPosition(100, 30));
+            Assert.Same(local, calculator.FindFitMonitor());
+            Assert.Empty(controller.Changes);
+
+            Assert.Equal(new Point(150, 20), calculator.CalculateVideowallPosition(100, -30));
+            Assert.True(calculator.IsMouseOnRemoteMonitor());
+            Assert.Equal(new[] { "external" }, controller.Changes);
+        }
     }
 }

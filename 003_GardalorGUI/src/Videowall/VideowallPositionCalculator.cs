@@ -21,12 +21,22 @@ namespace Gardalor.GUI.Videowall
         {
             Point nextPoint = GetNextPoint(VideowallPosition, offsetX, offsetY);
 
+            if (FindFitMonitor(nextPoint.X, nextPoint.Y) == null)
+            {
+                return VideowallPosition;
+            }
+
             bool firstPointOnBoard = IsMouseOnBoard(VideowallPosition);
             bool executeOnBoardCalculation = IsMouseOnBoard(nextPoint);
 
             if (!firstPointOnBoard && executeOnBoardCalculation)
             {
                 nextPoint = GetNextPoint(nextPoint, offsetX, offsetY);
+            }
+
+            if (FindFitMonitor(nextPoint.X, nextPoint.Y) == null)
+            {
+                return VideowallPosition;
             }
 
             if (IsPointOnLocalMonitor(VideowallPosition) && IsPointOnRemoteMonitor(nextPoint))
