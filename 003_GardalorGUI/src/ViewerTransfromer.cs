@@ -129,8 +129,12 @@ namespace Gardalor.GUI
                 _videoTransformers.Clear();
                 _activeVideoTransformer = null;
                 _lastTransformedFrame.ClearObject();
-                using (_storage)
+                lock (_storageLock)
                 {
+                    using (_storage)
+                    {
+                    }
+                    _storage = null;
                 }
                 _fFmpegCachedConvertor.Dispose();
                 _fFmpegCachedConvertor = new FFmpegCachedConvertor(false);
