@@ -57,6 +57,8 @@ namespace Gardalor.GUI
 				return;
 			}
 
+			_vm.LocalViewChanged -= OnLocalViewChanged;
+			_vm.ViewsEditorOpening -= OpenViewsEditor;
 			_vm.LocalViewChanged += OnLocalViewChanged;
 			_vm.ViewsEditorOpening += OpenViewsEditor;
 
@@ -75,6 +77,12 @@ namespace Gardalor.GUI
 			_vm.LocalViewChanged -= OnLocalViewChanged;
 			_vm.ViewsEditorOpening -= OpenViewsEditor;
 			_vm.Dispose();
+			if (LocalViewsInteractor == null)
+			{
+				return;
+			}
+
+			LocalViewsInteractor.ExternalDataInitialized -= Initialize;
 			LocalViewsInteractor.CurrentLocalViewChanged -= OnCurrentLocalViewChanged;
 		}
 
@@ -91,6 +99,7 @@ namespace Gardalor.GUI
 			if (oldExternalData != null)
 			{
 				oldExternalData.ExternalDataInitialized -= viewsSelector.Initialize;
+				oldExternalData.CurrentLocalViewChanged -= viewsSelector.OnCurrentLocalViewChanged;
 			}
 			if (newExternalData != null)
 			{
