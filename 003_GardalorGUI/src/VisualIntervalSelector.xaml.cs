@@ -275,7 +275,7 @@ namespace Gardalor.GUI
             // inverting the interval. The highlight flags stay as they were.
             if (_isLeftSideDragging)
             {
-                if (IntervalStartDateTimeUtc >= IntervalEndDateTimeUtc)
+                if (dateTimeUtc >= IntervalEndDateTimeUtc)
                 {
                     IntervalEndDateTimeUtc = dateTimeUtc;
                     _isLeftSideDragging = false;
@@ -286,7 +286,7 @@ namespace Gardalor.GUI
             }
             else if (_isRightSideDragging)
             {
-                if (IntervalStartDateTimeUtc >= IntervalEndDateTimeUtc)
+                if (dateTimeUtc <= IntervalStartDateTimeUtc)
                 {
                     IntervalStartDateTimeUtc = dateTimeUtc;
                     _isLeftSideDragging = true;
