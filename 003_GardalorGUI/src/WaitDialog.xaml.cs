@@ -129,7 +129,14 @@ namespace Gardalor.GUI
             {
                 _checkTimer.Stop();
             }
-            _waitEvent.Set();
+            if (!_waitEvent.SafeWaitHandle.IsClosed)
+            {
+                _waitEvent.Set();
+                if (_backgroundThread == null)
+                {
+                    _waitEvent.Dispose();
+                }
+            }
             LoadingIndicator.Stop();
             _actionToDo = null;
             Owner = null;
