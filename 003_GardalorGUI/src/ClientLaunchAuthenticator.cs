@@ -261,7 +261,7 @@ namespace Gardalor.GUI
 
                 LogController.Log("LoginSuccessful", authLogMessage);
 
-                Logger.Get("Authentification").LogInfo("Successful authorization: " + _userAuthenticationController.CurrentUser.Name + ".");
+                Logger.Get("Authentification").LogInfo("Successful authorization: " + user?.Name + ".");
                 CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateSystemEvent(new AuthorizationEvent(), _userAuthenticationController.GetInitiator(), EventCategories.None));
 
                 StartPerformanceCounters.Start(PerformanceCountersSettings.Instance.GetCounters());
