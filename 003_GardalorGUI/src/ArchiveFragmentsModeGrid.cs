@@ -79,8 +79,15 @@ namespace Gardalor.GUI
                 return;
             }
 
-            var fragments = await _archiveIntervalsProvider.GetArchiveIntervalsAsync(new[] { viewer.ChannelId }, PeriodStartUtc, PeriodEndUtc);
-            viewer.GoToChannel(viewer.ChannelId, fragments.FirstOrDefault()?.StartArchiveDateTime ?? PeriodStartUtc);
+            try
+            {
+                var fragments = await _archiveIntervalsProvider.GetArchiveIntervalsAsync(new[] { viewer.ChannelId }, PeriodStartUtc, PeriodEndUtc);
+                viewer.GoToChannel(viewer.ChannelId, fragments.FirstOrDefault()?.StartArchiveDateTime ?? PeriodStartUtc);
+            }
+            catch (Exception exception)
+            {
+                exception.LogHandledException("Error occured while loading archive intervals of the fragments mode period");
+            }
         }
     }
 }
