@@ -1,9 +1,0 @@
-using System;
-
-namespace Gardalor.GUI
-{
-    public interface IChannelNameProvider
-    {
-        string GetChannelNameById(Guid channelId);
-    }
-}
