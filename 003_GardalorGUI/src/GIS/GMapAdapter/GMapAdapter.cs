@@ -121,9 +121,9 @@ namespace Gardalor.GUI.Gis.GMapAdapter
             }
         }
 
-        public void SetWorldPosition(double longtitude, double latitude)
+        public void SetWorldPosition(double latitude, double longitude)
         {
-            GMapControl.Position = new PointLatLng(longtitude, latitude);
+            GMapControl.Position = new PointLatLng(latitude, longitude);
         }
 
         public void PlaceObjectOnMapAsGlobal(GmapUiItem gmapUiItem)

@@ -33,7 +33,7 @@ namespace Gardalor.GUI.Gis.GMapAdapter
 
         WorldPoint WorldPosition { get; set; }
 
-        void SetWorldPosition(double longtitude, double latitude);
+        void SetWorldPosition(double latitude, double longitude);
 
         void PlaceObjectOnMapAsGlobal(GmapUiItem gmapUiItem);
 
