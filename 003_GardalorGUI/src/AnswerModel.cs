@@ -93,9 +93,7 @@ namespace Gardalor.GUI
                     dataStream.Write(byteArray, 0, byteArray.Length);
                 }
 
-                using (request.GetResponse())
-                {
-                }
+                request.GetResponse().Close();
                 return true;
             }
             catch (Exception ex)

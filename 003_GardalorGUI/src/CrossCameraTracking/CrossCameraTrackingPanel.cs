@@ -355,9 +355,7 @@ namespace Gardalor.GUI.CrossCameraTracking
 			_bottomView.IsEnabled = false;
 			_helpProvider.HideAllToolTips();
 
-			using (_checkedPatternsViewModel)
-			{
-			}
+			_checkedPatternsViewModel?.Dispose();
 			_checkedPatternsViewModel = new CheckedPatternsViewModel(_leftViewModel);
 			var checkedPatternsPresenter = new CheckedPatternsPresenter
 				{ DataContext = _checkedPatternsViewModel };

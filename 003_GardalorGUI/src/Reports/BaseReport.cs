@@ -98,11 +98,7 @@ namespace Gardalor.GUI.Reports
                     throw reportBuildingException;
                 }
 
-                var prevCts = _currentCancellationTokenSource;
-                if (prevCts != null)
-                {
-                    prevCts.Cancel();
-                }
+                _currentCancellationTokenSource?.Cancel();
 
                 _currentCancellationTokenSource = new CancellationTokenSource();
                 var prevTask = _currentBuildReportTask;
