@@ -71,7 +71,7 @@ namespace Gardalor.GUI
                     var events = result?.EventsWithInitiator ?? new IArchiveEventWithInitiator[0];
                     foreach (var item in events.Select(unifiedLog.UnifiedLogHelper.GetUnifiedLogItem))
                     {
-                        csv.AppendLine(string.Join(";", item.DateTime.ToString(CultureInfo.CurrentCulture), EscapeCsvCell(item.ChannelName), EscapeCsvCell(item.EventName), item.IsAlarm.ToString()));
+                        csv.AppendLine(string.Join(";", item.DateTime.ToString(CultureInfo.CurrentCulture), ExportHelper.EscapeCsvCell(item.ChannelName, ';'), ExportHelper.EscapeCsvCell(item.EventName, ';'), item.IsAlarm.ToString()));
                     }
 
                     if (events.Length < PageSize)
@@ -95,14 +95,6 @@ namespace Gardalor.GUI
             {
                 ExportButton.IsEnabled = true;
             }
-        }
-
-        private static string EscapeCsvCell(string value)
-        {
-            if (value == null || value.IndexOfAny(new[] { ';', '"', '\r', '\n' }) < 0)
-                return value;
-
-            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
 
         private UnifiedLogEventsSearchParams GetPage(int offset)

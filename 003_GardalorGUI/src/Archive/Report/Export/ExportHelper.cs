@@ -36,7 +36,7 @@ namespace Gardalor.GUI.Archive.Report.Export
             foreach (var detailedArchiveChannelInfo in detailedArchiveChannelInfos)
             {
                 var rowStr = string.Concat(
-                    EscapeCsvCell(detailedArchiveChannelInfo.ChannelName), CommaSeparator,
+                    EscapeCsvCell(detailedArchiveChannelInfo.ChannelName, CommaSeparator), CommaSeparator,
                     detailedArchiveChannelInfo.MinArchiveDepthFromSettingsInDay, CommaSeparator,
                     detailedArchiveChannelInfo.MaxArchiveDepthFromSettingsInDay, CommaSeparator,
                     detailedArchiveChannelInfo.RealArchiveDepthInDays, CommaSeparator);
@@ -66,9 +66,9 @@ namespace Gardalor.GUI.Archive.Report.Export
                 ReportStrings.SumOfDaysWithArchiveHeader, CommaSeparator);
         }
 
-        private static string EscapeCsvCell(string value)
+        internal static string EscapeCsvCell(string value, char separator)
         {
-            if (value == null || value.IndexOfAny(new[] { CommaSeparator, '"', '\r', '\n' }) < 0)
+            if (value == null || value.IndexOfAny(new[] { separator, '"', '\r', '\n' }) < 0)
                 return value;
 
             return "\"" + value.Replace("\"", "\"\"") + "\"";
