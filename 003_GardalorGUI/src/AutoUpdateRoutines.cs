@@ -389,6 +389,12 @@ namespace Gardalor.GUI
                 }
                 using (ZipFile zip = new ZipFile(updateFilePath))
                 {
+                    var extractRoot = Path.GetFullPath(extractPath) + Path.DirectorySeparatorChar;
+                    if (zip.Entries.Any(entry => !Path.GetFullPath(Path.Combine(extractPath, entry.FileName)).StartsWith(extractRoot, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        _logger.LogInfo("Архив обновления содержит путь вне папки распаковки, обновление будет прервано.");
+                        return false;
+                    }
                     zip.ExtractAll(extractPath, ExtractExistingFileAction.OverwriteSilently);
                 }
                 _logger.LogInfo("Завершили распаковку архива.");
