@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using Gardalor.GUI;
 using Gardalor.Network;
 using Gardalor.Support;
@@ -25,6 +28,29 @@ namespace Gardalor.Tests
             Assert.Equal(MD5Helper.MD5HashWithCheckEmpty("operator"), slave.PassHash);
             Assert.Equal(1, slave.MonitorNumber);
             Assert.False(slave.IsCloud);
+        }
+
+        [Fact]
+        public void ClientsOnOtherMonitorsGetAUserNameWithQuotesWhole()
+        {
+            const string user = "night \"shift\"";
+            XDocument configuration = XDocument.Load(ServerStandInTests.ConfigurationPath);
+            XElement account = configuration.Root.Descendants("User").Single(u => (string)u.Attribute("name") == "operator");
+            account.SetAttributeValue("name", user);
+            account.SetAttributeValue("passwordHash", MD5Helper.MD5HashWithCheckEmpty(user));
+            string path = Path.Combine(Path.GetDirectoryName(ServerStandInTests.ConfigurationPath), Guid.NewGuid() + ".xml");
+            configuration.Save(path);
+            var authentication = new UserAuthenticationService();
+            AuthBase.Initialize(authentication);
+            ClientConfigsProvider provider = GuardControllerTests.Start(new ClientConfigFilesProvider(new ClientConfigRootPathProvider(Path.GetTempPath())),
+                out _, user, path, authentication);
+            var controller = new MultiMonitorsController(provider, CommandLineArgs.Parse(new string[0]), new IpcExchangePathProvider(Path.GetTempPath()));
+
+            CommandLineArgs slave = CommandLineArgs.Parse(CommandLineTests.SplitCommandLine(controller.GetSlaveClientArgs(1)));
+
+            Assert.Equal(user, slave.UserName);
+            Assert.Equal(MD5Helper.MD5HashWithCheckEmpty(user), slave.PassHash);
+            File.Delete(path);
         }
 
         [Fact]
