@@ -2900,7 +2900,7 @@ internal partial class Module1
 					}
 					catch (OutOfMemoryException)
 					{
-						IntPtr newSize = new IntPtr((int)(*__pexit_list_size * 4U + 8U));
+						IntPtr newSize = new IntPtr((int)(*__pexit_list_size * 4U + 16U));
 						IntPtr oldBlock = new IntPtr((void*)begin);
 						IntPtr newBlock = Marshal.ReAllocHGlobal(oldBlock, newSize);
 						end = (delegate*<void>*)((byte*)newBlock.ToPointer() + ((byte*)end - (byte*)begin));
