@@ -31,6 +31,19 @@ namespace Gardalor.Tests
         }
 
         [Fact]
+        public void AnMpegAudioFrameKeepsItsSoundWhenTheSourceBufferIsReused()
+        {
+            IReferencedBytes bytes = Gardalor.VideoDecoding.CommonTools.CreateStorage(1024, 1024).CreateReferencedBytes(3);
+            bytes.Buffer[0] = 7;
+
+            var frame = new RawMPEGAudioFrame(bytes);
+            bytes.Buffer[0] = 9;
+            bytes.Dispose();
+
+            Assert.Equal(7, frame.Data[0]);
+        }
+
+        [Fact]
         public void DependencyChainRunsFromAKeyFrameThroughEachPreviousFrame()
         {
             var key = WithId(new RawH264_I_Frame(new byte[1]));

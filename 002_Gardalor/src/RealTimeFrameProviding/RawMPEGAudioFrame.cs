@@ -15,8 +15,8 @@ namespace Gardalor.RealTimeFrameProviding
 
         public RawMPEGAudioFrame(IReferencedBytes refBytes)
         {
-            // Data is whatever array GetReusableArray returns.
-            Data = refBytes.GetReusableArray();
+            // Data is the frame's own copy that CreateReusableArray returns.
+            Data = refBytes.CreateReusableArray();
         }
 
         public override FrameEncodingFormats EncodingFormat
