@@ -210,7 +210,7 @@ namespace Gardalor.GUI
                         {
                             return;
                         }
-                        eventsHandler(coreEvent.ChannelId, coreEvent.RawEvent, coreEvent.Category == Gardalor.RealTimeFrameProviding.EventCategories.DataEvent);
+                        eventsHandler(coreEvent.ChannelId, coreEvent.RawEvent, coreEvent.Category == Gardalor.RealTimeFrameProviding.EventCategories.AlarmingState);
                     }, false);
 
                     RealTimeCameraChannel channel = ClientManager.GetClientRealTimeCameraChannel(channelId);

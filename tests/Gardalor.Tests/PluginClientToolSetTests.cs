@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using Gardalor.ClientServer;
 using Gardalor.GUI;
 using Gardalor.RealTimeFrameProviding;
 using Gardalor.Services;
@@ -33,6 +34,25 @@ namespace Gardalor.Tests
             toolSet.GenerateEvent(Entrance, rawEvent);
             Assert.False(heard.TryTake(out received, 300));
             toolSet.Dispose();
+        }
+
+        [Fact]
+        public void AnOlderPluginHearsAnAlarmAsAnAlarmAndADataEventAsNoAlarm()
+        {
+            var server = new ServerStandIn(ServerStandInTests.ConfigurationPath, new UserAuthenticationService());
+            ClientManager.Initialize(server.ConfigController, server.RtChannelsProvider);
+            var heard = new BlockingCollection<bool>();
+            var subscriber = Guid.NewGuid();
+
+            PluginToolSet.Instance.SetEventsHandler(subscriber, Entrance, (channelId, ev, isAlarm) => heard.Add(isAlarm));
+            CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateChannelEvent(Entrance, new RawEvent { EventTime = DateTime.UtcNow }, null, EventCategories.AlarmingState));
+            Assert.True(heard.TryTake(out var alarm, 5000));
+            CoreEventController.GenerateCoreEventOnServer(CoreEvent.CreateChannelEvent(Entrance, new RawEvent { EventTime = DateTime.UtcNow }, null, EventCategories.DataEvent));
+            Assert.True(heard.TryTake(out var data, 5000));
+            PluginToolSet.Instance.SetEventsHandler(subscriber, Entrance, null);
+
+            Assert.True(alarm);
+            Assert.False(data);
         }
     }
 }
