@@ -206,6 +206,11 @@ namespace Gardalor.GUI.Archive.Report
                 // state.
                 _tablePresentationViewModel.IsReportBuildingByPagination = false;
             }
+            catch (Exception exception)
+            {
+                Logger.Error(exception, "PresentNextStepReport");
+                _tablePresentationViewModel.IsReportBuildingByPagination = false;
+            }
         }
 
         private void OnNeedBuildForInterval(object sender, DirectionStep directionStep)
