@@ -25,11 +25,14 @@ namespace Gardalor.GUI
         }
 
         /// <summary>
-        /// The value passed in is not read, so every call writes this button's own Proportion back
-        /// to the source.
+        /// Only a button that becomes checked writes its own Proportion back to the source; one that
+        /// becomes unchecked leaves the new selection in place.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
+            if (false.Equals(value))
+                return Binding.DoNothing;
+
             return (Proportion)parameter;
         }
     }
