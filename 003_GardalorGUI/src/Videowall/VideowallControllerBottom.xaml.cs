@@ -41,7 +41,7 @@ namespace Gardalor.GUI.Videowall
       var currentGrid = GetCurrentGrid(ListBox1);
       var gridType = selectedGridType.ToVideowallGridTypeEx();
 
-      currentGrid.SetGridsAndColumnsCounts(gridType.GetVerticalCellsCount(), gridType.GetColumnCount());
+      currentGrid.SetGridsAndColumnsCounts(gridType.GetColumnCount(), gridType.GetVerticalCellsCount());
     }
 
     private VideowallGrid GetCurrentGrid(DependencyObject parent)
