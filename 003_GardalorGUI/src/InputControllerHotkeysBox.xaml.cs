@@ -542,15 +542,16 @@ namespace Gardalor.GUI
         }
 
         /// <summary>
-        /// Writes the binding into the watermark box as text. The given default is written only
-        /// when it is null or empty, so a non-empty default leaves the current text as it is.
+        /// Writes the binding into the watermark box as text. With no binding to show, the given
+        /// default is written, so an empty default clears the box and a non-empty one replaces the
+        /// previous binding's text.
         /// </summary>
         private void CheckAndFill(string defaultText)
         {
             HotInputCombination hotkeysInputCombination = HotkeysInputCombination;
             if (hotkeysInputCombination == null)
             {
-                if (string.IsNullOrEmpty(defaultText))
+                if (defaultText != null)
                 {
                     InputControllerWaterMarkTextBox.InputText = defaultText;
                 }
@@ -582,14 +583,14 @@ namespace Gardalor.GUI
                     {
                         InputControllerWaterMarkTextBox.InputText = Strings.GUI.JoystickHotkeysBox.JoystickButton + " " + hotkeysInputCombination.PrimaryButton;
                     }
-                    else if (string.IsNullOrEmpty(defaultText))
+                    else if (defaultText != null)
                     {
                         InputControllerWaterMarkTextBox.InputText = defaultText;
                     }
                 }
                 else
                 {
-                    if (string.IsNullOrEmpty(defaultText))
+                    if (defaultText != null)
                     {
                         InputControllerWaterMarkTextBox.InputText = defaultText;
                     }
