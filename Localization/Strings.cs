@@ -1149,6 +1149,8 @@ namespace Localization
         {
             public static class EventDescriptions
             {
+                public static string AlarmFilesRemovingError => LocalizationManager.Instance.Translate("UnifiedLog.EventDescriptions.AlarmFilesRemovingError");
+
                 public static string EpisodeSaveFailed => LocalizationManager.Instance.Translate("UnifiedLog.EventDescriptions.EpisodeSaveFailed");
             }
         }

@@ -24,6 +24,7 @@ namespace Gardalor.Tests
                 converter.Convert(IssueCode.UntrustedSslCertificate, null));
             Assert.Equal("Untrusted certificate", converter.Convert(IssueCode.UntrustedSslCertificate, null).ShortText);
             Assert.Equal("Missed intercom call", converter.Convert(IssueCode.MissedDoorphoneCall, null).ShortText);
+            Assert.Equal("Could not remove the alarm files", converter.Convert(IssueCode.VidolAlarmFilesRemovingError, null).ShortText);
 
             NotificationDescription trial = converter.Convert(IssueCode.TrialLicenseExpiring, "Face search: 3 days");
             Assert.Equal("Face search: 3 days", trial.FullText);

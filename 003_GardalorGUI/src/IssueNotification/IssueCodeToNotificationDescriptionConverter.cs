@@ -92,7 +92,7 @@ namespace Gardalor.GUI.IssueNotification
             },
             {
                 IssueCode.VidolAlarmFilesRemovingError,
-                new NotificationDescription("{0}", Strings.UnifiedLog.EventDescriptions.EpisodeSaveFailed)
+                new NotificationDescription("{0}", Strings.UnifiedLog.EventDescriptions.AlarmFilesRemovingError)
             },
             {
                 IssueCode.ReloadApplicationRequired,
