@@ -10,16 +10,6 @@ using System.Windows.Input;
 
 namespace Gardalor.GUI
 {
-  public enum FilteredTextBoxType
-  {
-    Any,
-    Digits,
-    Punctuation,
-    Symbol,
-    Letters,
-    Number
-  }
-
   public class FilteredTextBox : TextBox
   {
     public static readonly DependencyProperty TypeProperty;
