@@ -86,7 +86,7 @@ namespace Gardalor.GUI
             return reloadCmds;
         }
 
-        private static string EscapeQuotes(string value)
+        internal static string EscapeQuotes(string value)
         {
             // Example: a"b becomes a\"b. A null value stays null, and string concatenation then
             // turns it into an empty quoted name.

@@ -456,7 +456,7 @@ namespace Gardalor.GUI
                               ? $"-sslport {_clientConfigsProvider.CommonConfig.SecondaryPort}"
                               : $"-port {_clientConfigsProvider.CommonConfig.SecondaryPort}";
 
-            var args = $"-s {_clientConfigsProvider.CommonConfig.IP} {nsslstr} -login \"{authInfo.UserName?.Replace("\"", "\\\"")}\" -ph {password} -connectionprotocol {(int)_clientConfigsProvider.CommonConfig.GetProtocolType()} -mon {monitorNumber} -usertype {userType} -noautoupdate -nosplash";
+            var args = $"-s {_clientConfigsProvider.CommonConfig.IP} {nsslstr} -login \"{ClientReloader.EscapeQuotes(authInfo.UserName)}\" -ph {password} -connectionprotocol {(int)_clientConfigsProvider.CommonConfig.GetProtocolType()} -mon {monitorNumber} -usertype {userType} -noautoupdate -nosplash";
 
             return args;
         }
